@@ -1,0 +1,15 @@
+using System;
+using JALDATIX.ProbeFramework.Serializables.ProbeDevices;
+
+namespace JALDATIX.ProbeFramework.Interfaces.EventArgs
+{
+    /// <summary>
+    /// Has the same members as IProbeMeasurementEventArgs, but the two are unrelated types.
+    /// </summary>
+    public interface IProbeCalibrationEventArgs
+    {
+        ProbeState ProbeState { get; }
+
+        DateTime TimeStamp { get; }
+    }
+}

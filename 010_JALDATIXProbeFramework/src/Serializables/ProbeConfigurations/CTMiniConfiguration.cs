@@ -1,0 +1,59 @@
+using System;
+
+namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
+{
+	/// <summary>
+	/// Holds the specific MPA580-configuration for the CTMini in the Model.
+	/// </summary>
+	[Serializable]
+	public class CTMiniConfiguration
+		: CutoBaseConfiguration
+	{
+		/// <summary>
+		/// The base constructor already calls ResetToDefault, which dispatches to the override
+		/// below.
+		/// </summary>
+		public CTMiniConfiguration()
+			: base()
+		{
+		}
+
+		public override void ResetToDefault()
+		{
+			this.NumberValuesForAverage = 0; // Defaults apply
+			this.MeasuringIntervalSeconds = 1;   // 1 second
+
+			// Detach from the old mode object before replacing it, so its later changes stop
+			// surfacing here. Then subscribe to the new one so its changes are forwarded.
+			this.UnsubscribeModeConfigurationEvents();
+			// 3 cycles, 450 mbar target, 3 s on, 3 s off.
+			this.CurrentModeConfiguration = new CutoModeConfiguration(3, 450, 3, 3);
+			this.SubscribeModeConfigurationEvents();
+
+			this.MeasurementStartDelaySeconds = 3;
+			this.AutostartMeasurement = true;
+		}
+
+		#region ModeConfiguration Event Handling
+
+		private void SubscribeModeConfigurationEvents()
+		{
+			if (this.CurrentModeConfiguration != null)
+				this.CurrentModeConfiguration.ProbeConfigurationChangedEvent += this.ModeConfiguration_ProbeConfigurationChangedEvent;
+		}
+
+		private void UnsubscribeModeConfigurationEvents()
+		{
+			if (this.CurrentModeConfiguration != null)
+				this.CurrentModeConfiguration.ProbeConfigurationChangedEvent -= this.ModeConfiguration_ProbeConfigurationChangedEvent;
+		}
+
+		/// <summary>
+		/// Forwards the mode's args unchanged, so subscribers see the mode's property type.
+		/// </summary>
+		private void ModeConfiguration_ProbeConfigurationChangedEvent(object sender, JALDATIX.ProbeFramework.Interfaces.EventArgs.IMeasurementConfigurationChangedEventArgs e) =>
+			this.OnProbeConfigurationChanged(e);
+
+		#endregion
+	}
+}

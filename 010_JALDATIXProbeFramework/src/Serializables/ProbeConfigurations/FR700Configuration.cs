@@ -1,0 +1,75 @@
+using System;
+using JALDATIX.Standard.Extensions;
+using JALDATIX.ProbeFramework.Definitions.Enums;
+using MPA.Shared.Model;
+
+namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
+{
+	[Serializable]
+	public class FR700Configuration
+		: ProbeConfigurationBase
+	{
+		private int _RotationSpeed;
+		private int _MeasurementDelaySeconds;
+
+		public virtual int RotationSpeed
+		{
+			get
+			{
+				return this._RotationSpeed;
+			}
+
+			set
+			{
+				// Passed through the Clamp extension with bounds 10 and 250.
+				this._RotationSpeed = value.Clamp(10, 250);
+				OnProbeConfigurationChanged(MeasurementConfigurationPropertyType.FR700RotationSpeed);
+			}
+		}
+
+		public virtual int MeasurementDelaySeconds
+		{
+			get
+			{
+				return this._MeasurementDelaySeconds;
+			}
+
+			set
+			{
+				// Passed through the Clamp extension with bounds 5 and 30.
+				this._MeasurementDelaySeconds = value.Clamp(5, 30);
+				OnProbeConfigurationChanged(MeasurementConfigurationPropertyType.FR700MeasurementDelay);
+			}
+		}
+
+		public virtual bool UseMeasurementDelay
+		{
+			get { return this.MeasurementDelaySeconds > 0; }
+		}
+
+
+
+		public FR700Configuration()
+			: base()
+		{
+			this.ResetToDefault();
+		}
+
+		/// <summary>
+		/// RotationSpeed and MeasurementDelaySeconds are not set here, so a new instance holds 0
+		/// for both until they are assigned.
+		/// </summary>
+		public override void ResetToDefault()
+		{
+			// Complete mode, unlike the spontaneous default of most probes.
+			this.CurrentMeasurementMode = ProbeMeasurementMode.Complete;
+			this.NumberValuesForAverage = 5;
+			this.NumberRepetitions = 0;   // Unlimited
+			this.MeasuringIntervalSeconds = 1;   // 1 second
+			this.ContinuousSpreadThreshold = 0;
+			this.ContinuousTimeThresholdSeconds = 0;
+			this.StopEvent = StopEventType.Spontaneous;
+			this.AcceptedMeasurementTolerance = 0.0;
+		}
+	}
+}

@@ -1,0 +1,108 @@
+using System;
+using System.Globalization;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Data;
+using JALDATIX.Standard.Helpers;
+
+namespace JALDATIX.Wpf.UI.Converters;
+
+/// <summary>
+/// Helper Value Converter for enums displayed as a string.
+/// It does not test if MVVM is enabled.
+/// </summary>
+[Localizability( LocalizationCategory.NeverLocalize )]
+public sealed class EnumToDisplayAttributeConverter : IValueConverter
+{
+    private StringCasing _casing;
+
+    /// <summary>
+    /// Gets or Sets the casing.
+    /// </summary>
+    public StringCasing Casing
+    {
+        get
+        {
+            return _casing;
+        }
+        set
+        {
+            _casing = value;
+        }
+    }
+    /// <summary>
+    /// Convert.
+    /// </summary>
+    /// <param name="value">Value.</param>
+    /// <param name="targetType">Target Type.</param>
+    /// <param name="parameter">Parameter.</param>
+    /// <param name="culture">Culture.</param>
+    /// <returns></returns>
+    public object Convert( object value,
+                           Type targetType,
+                           object parameter,
+                           CultureInfo culture )
+    {
+        var valueAsDisplayAttribute = value as Enum;
+        if( valueAsDisplayAttribute != null )
+        {
+            var splitEnum = false;
+            // Any parameter string containing "Split", in any case, turns splitting on.
+            var displayAsString = parameter as string;
+            if( ( displayAsString != null ) && ( displayAsString.Contains( "Split", StringComparison.OrdinalIgnoreCase ) ) )
+            {
+                splitEnum = true;
+            }
+
+            var valueAsString = string.Empty;
+            // Casing runs before splitting, so Upper makes every letter a split point: "AB"
+            // becomes "A B".
+            switch( Casing )
+            {
+                case StringCasing.Upper:
+                    valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum().ToUpper();
+                    break;
+
+                case StringCasing.Lower:
+                    valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum().ToLower();
+                    break;
+
+                default:
+                    valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum();
+                    break;
+            }
+
+            if( splitEnum )
+            {
+                // Splits before each capital except the first character; "DailyCheck" becomes
+                // "Daily Check".
+                var splitPattern = @"(?<!^)(?=[A-Z])";
+                var splitValues = Regex.Split( valueAsString, splitPattern );
+                valueAsString = string.Join( " ", splitValues );
+            }
+
+            return valueAsString;
+        }
+        // Non-enum values pass through as their ToString, and null stays null.
+        return value != null
+                   ? value.ToString()
+                   : null;
+
+    }
+
+    /// <summary>
+    /// Convert back not supported.
+    /// </summary>
+    /// <param name="value">Value.</param>
+    /// <param name="targetType">Target Type.</param>
+    /// <param name="parameter">Parameter.</param>
+    /// <param name="culture">Culture.</param>
+    /// <returns></returns>
+    public object ConvertBack( object value,
+                               Type targetType,
+                               object parameter,
+                               CultureInfo culture )
+    {
+        return Binding.DoNothing;
+    }
+}

@@ -1,0 +1,24 @@
+using JALDATIX.Wpf.UI.Controls;
+using JALDATIX.Wpf.UI.Mvx.Behaviors;
+using MvvmCross.Binding.BindingContext;
+using MvvmCross.Platforms.Wpf.Binding.BindingContext;
+using MvvmCross.Platforms.Wpf.Views;
+using System.Windows.Controls;
+using MvvmCross.ViewModels;
+using System.Windows;
+using JALDATIX.Standard.Extensions;
+using JALDATIX.Standard.Services;
+
+namespace JALDATIX.Wpf.UI.Mvx.Windows
+{
+    /// <summary>
+    /// WindowCommands subclass with no added behaviour; it exists as a separate type for this
+    /// assembly.
+    /// </summary>
+    public class MvxMetroWindowCommands : JALDATIX.Wpf.UI.Controls.MetroWindow.WindowCommands
+    {
+        public MvxMetroWindowCommands()
+        {
+        }
+    }
+}

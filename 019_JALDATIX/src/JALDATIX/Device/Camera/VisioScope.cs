@@ -1,0 +1,99 @@
+using JALDATIX.Device.Camera.UEye;
+using GenericCameraStd;
+using GenericCameraStd.Dongle;
+using System;
+using uEye;
+using uEye.Types;
+
+namespace JALDATIX.Device.Camera
+{
+    /// <summary>
+    /// Base for NortaLix; accepts its own models and types and opens through base.Open.
+    /// </summary>
+    public class VisioScope : GenericUEye
+    {
+        #region Konstruktor
+
+        /// <summary>
+        /// Creates the camera object.
+        /// </summary>
+        public VisioScope ()
+        {
+            try
+            {
+                _PendingMode = OnFrameMode.None;
+                _AcceptedUEyeModels = JALDATIX.Device.Camera.UEye.Constants.AcceptedUEyeModelsVisioScope;
+
+                _AcceptedCKCameraTypes = JALDATIX.Device.Camera.UEye.Constants.AcceptedCKCameraTypesVisioScope;
+
+                _MasterGainScaled_FactoryValue_Supported = true;
+                _MasterGainFactor_FactoryValue_Supported = true;
+
+                cam = new uEye.Camera ();
+                // Flips the image both up-down and left-right, which is a 180 degree turn.
+                cam.RopEffect.Set (uEye.Defines.RopEffectMode.UpDown | uEye.Defines.RopEffectMode.LeftRight, true);
+
+                cam.EventFrame += onFrameEvent;
+                cam.EventDeviceRemove += new EventHandler (Cam_EventDeviceRemove);
+                cam.EventDeviceReconnect += new EventHandler (Cam_EventDeviceReconnect);
+            }
+            catch ( Exception )
+            {
+                throw;
+            }
+        }
+
+        #endregion Konstruktor
+
+        #region Properties
+
+        public override double NormImageWidth_mm
+        {
+            get { return 8; }
+        }
+
+        public override double NormImageHeight_mm
+        {
+            get { return 8; }
+        }
+
+        #endregion Properties
+
+        #region Methoden
+
+        /// <summary>
+        /// Opens the camera object
+        /// </summary>
+        /// <param name="cameraInfo"></param>
+        public override void Open (CameraInfo cameraInfo)
+        {
+            try
+            {
+                base.Open (cameraInfo);
+            }
+            catch ( Exception )
+            {
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Reads the factory value of the master gain scale of the camara.
+        /// </summary>
+        /// <returns></returns>
+        protected override byte tryReadCaliMasterGainScaled ()
+        {
+            try
+            {
+                // Factory master gain is one byte at EEPROM offset 10.
+                return EEPROM_ReadByte (10);
+            }
+            catch ( Exception )
+            {
+                throw;
+            }
+        }
+
+        #endregion Methoden
+    }
+}

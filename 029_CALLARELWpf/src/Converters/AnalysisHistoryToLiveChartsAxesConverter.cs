@@ -1,0 +1,288 @@
+using System.Globalization;
+using System.Windows.Data;
+using CALLAREL.DataModel.Definitions.Enums;
+using CALLAREL.Localization;
+using CALLAREL.Standard.ViewModels.Container;
+using Axis = LiveChartsCore.SkiaSharpView.Axis;
+
+namespace CALLAREL.Wpf.Converters;
+
+public enum AxisType
+{
+    X,
+    Y
+}
+
+/// <summary>
+/// Builds LiveCharts axis lists from a measurement history. Set AxisType to choose whether the date
+/// axis (X) or the value axis (Y) is produced.
+/// </summary>
+public sealed class AnalysisHistoryToLiveChartsAxesConverter : IValueConverter
+{
+    public AxisType AxisType { get; set; }
+
+    public object? Convert(
+        object? value,
+        Type targetType,
+        object? parameter,
+        CultureInfo culture)
+    {
+        // Any other input yields null rather than an empty list.
+        if (value is AnalysisHistoryContainerBase analysisContainer)
+        {
+            List<Axis> axesCollection = new();
+            // AxisType is X when it is not set, because X is the enum's first member.
+            switch (AxisType)
+            {
+                case AxisType.X:
+                    axesCollection.Add(XAxis(analysisContainer));
+                    break;
+
+                case AxisType.Y:
+                    axesCollection.AddRange(YAxes(analysisContainer));
+                    break;
+            }
+
+            return axesCollection;
+        }
+
+        return null;
+    }
+
+    /// <summary>
+    /// Binding through this converter is one-way only.
+    /// </summary>
+    public object? ConvertBack(
+        object? value,
+        Type targetType,
+        object? parameter,
+        CultureInfo culture) =>
+        throw new NotImplementedException();
+
+    private Axis XAxis(AnalysisHistoryContainerBase analysisContainer)
+    {
+        Axis axis = BaseXAxis();
+
+        int minLimit = 5;
+
+        // Above five points only the first and last dates are labelled. The other slots keep empty
+        // strings so there is still one label per value and they stay aligned.
+        if (analysisContainer.Values.Count() > minLimit)
+        {
+            List<string> values = new();
+            int index = 1;
+
+            foreach (var item in analysisContainer.Values)
+            {
+                if (index == 1 || index == analysisContainer.Values.Count())
+                {
+                    values.Add(item.TimeStamp.ToShortDateString() ?? string.Empty);
+                }
+                else
+                {
+                    values.Add(string.Empty);
+                }
+
+                ++index;
+            }
+
+            axis.Labels = values;
+        }
+        else
+        {
+            axis.Labels = analysisContainer.Values.Select(t => t.TimeStamp.ToShortDateString() ?? string.Empty).ToList();
+        }
+
+        // Forcing the step to count minus one puts ticks only on the first and last index. For
+        // example, 8 values give a step of 7 and ticks at 0 and 7.
+        axis.MinStep = analysisContainer.Values.Count() - 1;
+        axis.ForceStepToMin = true;
+
+        return axis;
+    }
+
+    private List<Axis> YAxes(AnalysisHistoryContainerBase analysisContainer)
+    {
+        List<Axis> axesCollection = new();
+
+        Axis axis = BaseYAxis();
+
+        axis.MinStep = 1;
+
+        // Interpretation types not listed here get an empty axis name.
+        string name = analysisContainer.InterpretationType switch
+        {
+            SkinTypeInterpretation.Moisture => UIText.Label_MoistureValue,
+            SkinTypeInterpretation.Hydration => UIText.Label_TEWLIndex,
+            SkinTypeInterpretation.Pigmentation => UIText.Label_PigmentationValue,
+            SkinTypeInterpretation.SkinTone => UIText.Label_SkinToneValue,
+            SkinTypeInterpretation.Redness => UIText.Label_RednessValue,
+            SkinTypeInterpretation.Sebum => UIText.Label_SebumValue,
+            SkinTypeInterpretation.SebumType => UIText.Label_Sebum,
+            SkinTypeInterpretation.Elasticity => UIText.Label_Elasticity + " [%]",
+            SkinTypeInterpretation.Temperature => UIText.Label_Temperature + " [°F]",
+            SkinTypeInterpretation.TemperatureDifference => UIText.Label_TemperatureDifference + " [°F]",
+            SkinTypeInterpretation.PHValue => UIText.Label_PhValue,
+            SkinTypeInterpretation.CoarsePores => UIText.Label_CoarsePores + " [%]",
+            SkinTypeInterpretation.FinePores => UIText.Label_FinePores + " [%]",
+            SkinTypeInterpretation.Pores => UIText.Label_Pores ?? string.Empty,
+            SkinTypeInterpretation.ComplexionEvenness => UIText.Label_ComplexionEvenness + " [%]",
+            SkinTypeInterpretation.DistinctSpots => UIText.Label_DistinctSpots + " [%]",
+            SkinTypeInterpretation.SpotStructures => UIText.Label_SpotStructures + " [%]",
+            SkinTypeInterpretation.Wrinkles => UIText.Label_Wrinkles + " [%]",
+            SkinTypeInterpretation.CrowsFeet => UIText.Label_CrowsFeet + " [%]",
+            SkinTypeInterpretation.Scaliness => UIText.Label_Scaliness ?? string.Empty,
+            SkinTypeInterpretation.ScalinessEvenness => UIText.Label_ScalinessEvenness ?? string.Empty,
+            SkinTypeInterpretation.SebumArea => UIText.Label_SebumArea + " [%]",
+            SkinTypeInterpretation.Fluorescence => UIText.Label_Fluorescence + " [%]",
+            _ => string.Empty
+        };
+
+        // ToUpper uses the current culture.
+        axis.Name = name.ToUpper();
+
+        axis.MinLimit = analysisContainer.InterpretationType switch
+        {
+            SkinTypeInterpretation.SebumType => 1,
+            SkinTypeInterpretation.Temperature => 29,
+            _ => 0
+        };
+
+        // Severity readings use their own, mostly smaller scale. Types not listed in that scale
+        // fall back to 100.
+        axis.MaxLimit = analysisContainer.InterpretationCategory == InterpretationCategory.Severity
+                ? analysisContainer.InterpretationType switch
+                {
+                    SkinTypeInterpretation.CoarsePores => 3.2,
+                    SkinTypeInterpretation.FinePores => 3.2,
+                    SkinTypeInterpretation.Pores => 12,
+                    SkinTypeInterpretation.DistinctSpots => 6,
+                    SkinTypeInterpretation.Wrinkles => 8,
+                    SkinTypeInterpretation.ComplexionEvenness => 8,
+                    _ => 100
+                }
+                : analysisContainer.InterpretationType switch
+                {
+                    SkinTypeInterpretation.Moisture => 99,
+                    SkinTypeInterpretation.Hydration => 22,
+                    SkinTypeInterpretation.Pigmentation => 99,
+                    SkinTypeInterpretation.SkinTone => 15,
+                    SkinTypeInterpretation.Redness => 99,
+                    SkinTypeInterpretation.Sebum => 99,
+                    SkinTypeInterpretation.SebumType => 11,
+                    SkinTypeInterpretation.Elasticity => 99,
+                    SkinTypeInterpretation.Temperature => 36,
+                    SkinTypeInterpretation.TemperatureDifference => 2,
+                    SkinTypeInterpretation.PHValue => 14,
+                    SkinTypeInterpretation.CoarsePores => 13,
+                    SkinTypeInterpretation.FinePores => 9,
+                    SkinTypeInterpretation.Pores => 12,
+                    SkinTypeInterpretation.ComplexionEvenness => 48,
+                    SkinTypeInterpretation.DistinctSpots => 12,
+                    SkinTypeInterpretation.SpotStructures => 50,
+                    SkinTypeInterpretation.Wrinkles => 28,
+                    SkinTypeInterpretation.CrowsFeet => 28,
+                    SkinTypeInterpretation.Scaliness => 39,
+                    SkinTypeInterpretation.ScalinessEvenness => 100,
+                    SkinTypeInterpretation.SebumArea => 15,
+                    SkinTypeInterpretation.Fluorescence => 9,
+                    _ => 100
+                };
+
+        // A text size of 0 hides the tick labels for these types. The axis name keeps its own
+        // NameTextSize.
+        axis.TextSize = analysisContainer.InterpretationType switch
+        {
+            SkinTypeInterpretation.SebumType => 0,
+            SkinTypeInterpretation.ScalinessEvenness => 0,
+            SkinTypeInterpretation.Pores => 0,
+            _ => 28
+        };
+
+        // This makes one label per integer from the unpadded lower limit to the upper limit, so it
+        // must run before the padding below. Temperature gives "29" to "36", and a 3.2 limit gives
+        // "0" to "3".
+        List<string> labels = new();
+        for (int index = (int)axis.MinLimit; index <= axis.MaxLimit; ++index)
+        {
+            labels.Add(index.ToString());
+        }
+
+        axis.Labels = labels;
+
+        // Both ends are widened by 10% of the upper limit, not of the range. Temperature 29..36
+        // becomes 25.4..39.6.
+        axis.MinLimit = axis.MinLimit - (axis.MaxLimit * 0.1);
+        axis.MaxLimit = axis.MaxLimit + (axis.MaxLimit * 0.1);
+
+        axesCollection.Add(axis);
+
+        return axesCollection;
+    }
+
+    /// <summary>
+    /// Null limits leave scaling to the chart. The Y axis overrides them.
+    /// </summary>
+    private Axis DefaultAxis()
+    {
+        return new Axis
+        {
+            TextSize = 28,
+            MinLimit = null,
+            MaxLimit = null,
+            LabelsPaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(SkiaSharp.SKColors.White),
+            NamePadding = new LiveChartsCore.Drawing.Padding(0, 0, 0, 0)
+        };
+    }
+
+    private void SetFirstAxisProperties(Axis axis)
+    {
+        axis.NamePadding = new LiveChartsCore.Drawing.Padding(0, 40, 0, 0);
+
+        axis.Padding = new LiveChartsCore.Drawing.Padding(0, 40, 0, 0);
+
+        axis.NameTextSize = 28;
+
+        axis.NamePaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(SkiaSharp.SKColors.White);
+
+        axis.LabelsRotation = 0;
+
+        // With no separators paint, no gridlines are drawn along the X axis.
+        axis.SeparatorsPaint = null;
+    }
+
+    private void SetSecondAxisProperties(Axis axis)
+    {
+        axis.NamePadding = new LiveChartsCore.Drawing.Padding(0, 0, 0, 0);
+
+        axis.Padding = new LiveChartsCore.Drawing.Padding(40, 0, 40, 0);
+
+        axis.NameTextSize = 28;
+
+        axis.NamePaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(SkiaSharp.SKColors.White);
+
+        // White at alpha 32 of 255 draws faint gridlines across the value axis.
+        axis.SeparatorsPaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(new SkiaSharp.SKColor((byte)255,
+                                                                 (byte)255,
+                                                                 (byte)255,
+                                                                 32));
+    }
+
+    private Axis BaseXAxis()
+    {
+        var axis = DefaultAxis();
+
+        SetFirstAxisProperties(axis);
+
+        return axis;
+    }
+
+    private Axis BaseYAxis()
+    {
+        var axis = DefaultAxis();
+
+        SetSecondAxisProperties(axis);
+
+        return axis;
+    }
+}

@@ -1,0 +1,49 @@
+#region Using
+
+using System;
+using System.Globalization;
+using System.Windows.Data;
+using CALLAREL.DataModel.Definitions.Enums;
+using CALLAREL.Standard.Helpers;
+
+#endregion
+
+namespace CALLAREL.Wpf.Converters
+{
+    /// <summary>
+    /// <c>FacialSkinTypeAnalysisTypeToInformationConverter</c> 是 SkinAnalysisType 转换为皮肤分析信息的转换器类.
+    /// </summary>
+    public sealed class FacialSkinTypeAnalysisTypeToInformationConverter : IValueConverter
+    {
+        #region Public - Method
+
+        /// <inheritdoc />
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            if (value is SkinAnalysisType type)
+            {
+                var temp = LocalizationHelper.FacialSkinTypeAnalysisTypeToInformationLocalization(type);
+
+                // Unlike the device name converter, the parameter must equal "u" or "l" exactly,
+                // ignoring case. "upper" or any other string returns the localized text unchanged.
+                if (parameter is string p)
+                {
+                    if (p.ToLower().Equals("u")) return temp.ToUpper();
+                    if (p.ToLower().Equals("l")) return temp.ToLower();
+                }
+
+                return temp;
+            }
+
+            // Values that are not a SkinAnalysisType give null.
+            return null;
+        }
+
+        /// <inheritdoc />
+        public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            throw new NotImplementedException();
+        }
+        #endregion
+    }
+}

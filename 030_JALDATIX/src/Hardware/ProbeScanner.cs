@@ -1,0 +1,168 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Hardware
+{
+    /// <summary>
+    /// One tick of probe polling. The sebum timer runs first, and while it runs every other probe
+    /// is skipped.
+    /// </summary>
+    internal class ProbeScanner : IRunnable
+    {
+        JALDATIX.CKPort _port;
+        JALDATIX.Broadcast _broadCast;
+        List<JALDATIX.ISimpleProbe> _probes;
+        JALDATIX.Cutometer _cuto;
+        JALDATIX.AirControl _airCtrl;
+        bool _cutoAvailable;
+        JALDATIX.Sebumeter _seb;
+        bool _sebMeasInProgress;
+        int _sebTickCounter;
+        int _sebTickMax = 10;
+
+        /// <summary>
+        /// A null timerTick keeps 10 ticks as the length of a sebum measurement.
+        /// </summary>
+        public ProbeScanner(JALDATIX.CKPort port, JALDATIX.Broadcast broadCast, IReadOnlyList<JALDATIX.Probe> probes, int? timerTick)
+        {
+            this._broadCast = broadCast;
+            _port = port;
+
+            _cuto = probes.OfType<JALDATIX.Cutometer>().FirstOrDefault();
+            _airCtrl = probes.OfType<JALDATIX.AirControl>().FirstOrDefault();
+
+            // Cutometer und AirControl müssen beide vorhanden sein
+            _cutoAvailable = _cuto != null && _airCtrl != null;
+
+
+            _seb = probes.OfType<JALDATIX.Sebumeter>().FirstOrDefault();
+            _probes = probes.OfType<JALDATIX.ISimpleProbe>().ToList();
+            // With the default of 10, a sebum measurement ends on the tenth timer tick unless the
+            // reed switch ends it first.
+            _sebTickMax = timerTick.HasValue ? timerTick.Value : 10; // default timer tick 10
+        }
+
+
+        void OnCriticalError(JALDATIX.Probe probe, JALDATIX.ProbeError error)
+        {
+            _broadCast?.OnCriticalError(probe, error);
+        }
+
+
+
+        public void Do()
+        {
+            PollSebumeter();
+
+            // sebTimer läuft noch, die restlichen Kodierer erstmal ausschalten
+            if (_sebMeasInProgress)
+                return;
+
+            // simple Messkopf, die kontinuierlich messen
+            PollSimpleProbes();
+
+            // pollt den Cutometer
+            PollCutometer();
+        }
+
+        void PollSimpleProbes()
+        {
+            foreach (JALDATIX.ISimpleProbe simpleProbe in _probes)
+            {
+                JALDATIX.ProbeState state = simpleProbe.SelectProbe();
+                if (state.isError)
+                    OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
+                else if (state.isPosChangeReedswitch || simpleProbe.IsContinuousMeasurement == true)
+                {
+                    JALDATIX.ProbeMeasureValue measVal = simpleProbe.ReadMeasureValue();
+                    if (measVal.State.isError)
+                        OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
+                    else
+                        _broadCast.OnCriticalError(simpleProbe.Probe, measVal);
+                }
+            }
+        }
+
+        /// <summary>
+        /// methode zum pollingen des cutometers
+        /// </summary>
+        void PollCutometer()
+        {
+            if (_cutoAvailable)
+            {
+                JALDATIX.ProbeState state = _cuto.SelectProbe();
+                if (state.isError)
+                {
+                    OnCriticalError(_cuto, _cuto.ReadError());
+                    return;
+                }
+
+                // unterscheidet zwischen auf- / zugefahrenem Kopf: 
+                if (state.isPosChangeReedswitch)
+                {
+                    // wird ein Messkopf aufgefahren, startet die automatische Messung
+                    JALDATIX.CutoMeasurement cutoMeasurement = new JALDATIX.CutoMeasurement(_port, _broadCast, _cuto, _airCtrl, JALDATIX.AirControl.AutoMode.M1_MiddleBottom, 0x01, 400, 3000, 3000);
+                    // Runs synchronously inside the tick and blocks polling until the measurement
+                    // completes.
+                    cutoMeasurement.DoMeasurement();
+                }
+            }
+        }
+
+        void PollSebumeter()
+        {
+            if (_seb != null)
+            {
+                // Reedschalter, ob der SebumMessKopf aufgefahren wird und startet eine neue Messung
+
+                JALDATIX.ProbeState state = _seb.SelectProbe();
+                if (state.isError)
+                {
+                    OnCriticalError(_seb, _seb.ReadError());
+                    return;
+                }
+
+
+                // The first reed switch change starts the timer; a second change while it runs
+                // ends the measurement early.
+                if (state.isPosChangeReedswitch && _sebMeasInProgress == false)
+                {
+                    _sebTickCounter = 0;
+
+                    // starte Sebumeter Zeitmessung
+                    state = _seb.StartTimer();
+                    if (state.isError)
+                    {
+                        OnCriticalError(_seb, _seb.ReadError());
+                        return;
+                    }
+
+                    _sebMeasInProgress = true;
+
+                    if (_broadCast != null)
+                        _broadCast.OnCriticalError(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.Start, tickCounter = _sebTickCounter, maxTicks = _sebTickMax });
+                }
+                else if ((state.isPosChangeReedswitch && _sebMeasInProgress == true) || _sebTickCounter == _sebTickMax)
+                {
+                    // Messkopf wird aufgefahren und die Messung wird beendet, Wert wird ausglesen
+                    _sebMeasInProgress = false;
+                    _sebTickCounter = 0;
+
+                    JALDATIX.ProbeMeasureValue measVal = _seb.ReadMeasureValue();
+
+                    if (_broadCast != null)
+                        _broadCast.OnCriticalError(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.End, tickCounter = _sebTickCounter, maxTicks = _sebTickMax, measureValue = measVal });
+                }
+                else if (state.isSebumTimerFlag)
+                {
+                    // Zählt sich bis zum eingestellten Wert hoch
+                    _sebTickCounter++;
+                    // Counts only the ticks the probe flags with its timer flag, not every polling
+                    // tick.
+                    if (_broadCast != null)
+                        _broadCast.OnCriticalError(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.Tick, tickCounter = _sebTickCounter, maxTicks = _sebTickMax });
+                }
+            }
+        }
+    }
+}
