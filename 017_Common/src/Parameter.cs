@@ -9,7 +9,11 @@ namespace Common
     public enum Gender_Group { Female, Male, Both }
     public enum SessionType { VisioFace1000D, VisioFace1300D, VisioFace2000D, VisioFaceLite, HandCamera}
 
-    public enum ColorChannel { Natural, Red, Green, Blue}
+    /// <summary>
+    /// B, G and R index the channels of a BGR image; V is the value channel of HSV; Sum (all
+    /// channels as grey) is what Natural selects.
+    /// </summary>
+    public enum ColorChannel { Natural, Red, Green, Blue, V, B = 0, G = 1, R = 2, Sum = Natural }
 
     //! Parameter class 
     [Serializable]

@@ -421,7 +421,20 @@ namespace ImageAnalyzer
                     splitimage[1].Dispose();
                 }
 
-                // Any channel other than Sum, Blue, Green or Red reaches here with no result.
+                if (colorChannel == Common.ColorChannel.V)
+                {
+                    foreach (Image<Gray, T> plane in splitimage)
+                        plane.Dispose();
+                    using (Image<Hsv, T> hsv = img.Convert<Hsv, T>())
+                    {
+                        Image<Gray, T>[] hsvPlanes = hsv.Split();
+                        result = hsvPlanes[2];
+                        hsvPlanes[0].Dispose();
+                        hsvPlanes[1].Dispose();
+                    }
+                }
+
+                // Any channel other than Sum, Blue, Green, Red or V reaches here with no result.
                 if (result == null)
                     throw new NotImplementedException();
 
