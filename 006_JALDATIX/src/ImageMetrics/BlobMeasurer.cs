@@ -7,7 +7,7 @@ namespace ImageMetrics
     using Emgu.CV.CvEnum;
     using Emgu.CV.Structure;
     using Emgu.CV.Util;
-    using Util = JALDATIX.IP.ImageAnalyzer.Util;
+    using Util = global::ImageAnalyzer.Util;
 
     /// <summary>
     /// Gathers one outline's measurements into a single Blob; call ComputeShapeMetrics first, since

@@ -17,7 +17,7 @@ namespace ImageMetrics
         public double HueAngle()
         {
             // Uses L* and b* only, in degrees.
-            return Math.Atan(LStar - 50.0) / BStar * (180.0 / Math.PI);
+            return Math.Atan((LStar - 50.0) / BStar) * (180.0 / Math.PI);
         }
 
         public LabColor() { }

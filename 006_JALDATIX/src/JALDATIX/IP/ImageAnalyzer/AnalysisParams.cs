@@ -15,7 +15,7 @@ namespace JALDATIX.IP.ImageAnalyzer
 
         [Category("General")]
         [Description("Für welche Analyse sollen die Parameter gelten?")]
-        public Analysis Analysis
+        public Common.AnalysisType Analysis
         {
             get;
             set;

@@ -252,7 +252,7 @@ namespace JALDATIX.IP.ImageAnalyzer
         private static List<Blob> BlobDetector(AnalysisParams _parameter, Image<Bgr, byte> _srcBGR, Image<Gray, byte> _dest, Image<Gray, byte> _custom)
         {
             // Convert a Bgr to Gray image
-            Image<Gray, byte> tmp = Util.ConvertToGray(_srcBGR, _parameter.ColorChannel);
+            Image<Gray, byte> tmp = Util.ContertToGray(_srcBGR, (Common.ColorChannel)_parameter.ColorChannel);
 
             // RetrType.List returns inner and outer outlines alike with no hierarchy, so holes
             // become blobs too.
@@ -341,7 +341,7 @@ namespace JALDATIX.IP.ImageAnalyzer
             // Subtracts the blurred background and re-centres the result at 127, so an even
             // background becomes mid-grey.
             currentCustomBlurMask = Util.ShadeCorrection(image,
-                parameter.ColorChannel, parameter.SecondColorChannel,
+                (Common.ColorChannel)parameter.ColorChannel, (Common.ColorChannel)parameter.SecondColorChannel,
                 parameter.ShadeCorrectionKernelSize,
                 127,
                 parameter.BlurKernelSize);

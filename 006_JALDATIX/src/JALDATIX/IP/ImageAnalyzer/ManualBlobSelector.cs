@@ -33,7 +33,7 @@ namespace JALDATIX.IP.ImageAnalyzer
             this.orgImage = bmpInput.ToImage<Bgr, byte>();
 
             //  明度補正
-            this.grayImage = Util.ShadeCorrection(this.orgImage, ColorChannel.Blue, 100, 128, 2);
+            this.grayImage = Util.ShadeCorrection(this.orgImage, Common.ColorChannel.Blue, 100, 128, 2);
         }
 
         /// <summary>

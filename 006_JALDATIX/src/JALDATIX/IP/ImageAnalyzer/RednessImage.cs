@@ -95,7 +95,7 @@ namespace JALDATIX.IP.ImageAnalyzer
             Emgu.CV.Image<Bgr, byte> maskBgr = this.bmpInput.ToImage<Bgr, byte>();
             Emgu.CV.Image<Bgr, byte> mask = this.MakeRedImg(imageInput);
             // Only the red channel of the HSV-style image is used as the selection mask.
-            Emgu.CV.Image<Gray, byte> maskGray = Util.ConvertToGray<byte>(mask, ColorChannel.Red);
+            Emgu.CV.Image<Gray, byte> maskGray = Util.ContertToGray<byte>(mask, Common.ColorChannel.Red);
 
             // マスク画像が指定されていたら、マスク外を除く
             if (this.bmpMask != null)
