@@ -1,0 +1,59 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Threading.Tasks;
+using JALDATIX.IP.Extensions;
+using Xunit;
+
+namespace JALDATIX.IP.Tests
+{
+    public class BitmapAndWebcamTests
+    {
+        [Fact]
+        public void SaveCompressed_WritesAJpegThatReloadsWithSizeAndColours()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                using (var bitmap = new Bitmap(40, 30, PixelFormat.Format24bppRgb))
+                {
+                    using (var g = Graphics.FromImage(bitmap))
+                    {
+                        g.Clear(Color.FromArgb(200, 150, 120));
+                        g.FillRectangle(Brushes.Navy, 0, 0, 20, 30);
+                    }
+
+                    string path = bitmap.SaveCompressed(90, folder, null, "take");
+
+                    Assert.StartsWith("take", Path.GetFileName(path));
+                    Assert.Equal(".jpeg", Path.GetExtension(path));
+                    using (var reloaded = new Bitmap(path))
+                    {
+                        Assert.Equal(bitmap.Size, reloaded.Size);
+                        Color right = reloaded.GetPixel(30, 15), left = reloaded.GetPixel(5, 15);
+                        Assert.InRange(right.R, 190, 210);
+                        Assert.InRange(right.B, 110, 130);
+                        Assert.True(left.B > left.R + 60);
+                    }
+                    Assert.Throws<ArgumentOutOfRangeException>(() => bitmap.SaveCompressed(101, folder));
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public async Task Webcam_DoesNotConnectWithoutADevice()
+        {
+            using (var webcam = new Webcam.Webcam())
+            {
+                Assert.False(await webcam.ConnectAsync());
+                Assert.False(webcam.IsConnected);
+            }
+        }
+    }
+}
