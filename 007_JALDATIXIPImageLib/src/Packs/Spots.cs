@@ -79,9 +79,8 @@ namespace JALDATIX.IP.ImageLib.Packs
 
             Bitmap original = new Bitmap(bitmap);
             
-            // The named argument is LabelImage's Treshold parameter (10000), not the field. Blob
-            // size is capped by the image area.
-            LabelImage labelImage = new LabelImage(bitmap_Gaussian, 0,1,255, 0, Treshold :10000,bitmap_Gaussian.Width* bitmap_Gaussian.Height, 3, 0);
+            // Blobs under 10000 pixels are dropped; blob size is capped by the image area.
+            LabelImage labelImage = new LabelImage(bitmap_Gaussian, 0,1,255, 0, minBlobSize: 10000,bitmap_Gaussian.Width* bitmap_Gaussian.Height, 3, 0);
 
             DrawSettings ds = new DrawSettings();
             ds.drawBoundaryBruteForce = true;
@@ -133,8 +132,8 @@ namespace JALDATIX.IP.ImageLib.Packs
 
             Bitmap original = new Bitmap(bitmap);
 
-            LabelImage labelImage = new LabelImage(bitmap_Gaussian, 0, 1, 255, 0, Treshold: 10000, bitmap_Gaussian.Width * bitmap_Gaussian.Height, 3, 0);
-            LabelImage labelImageBack = new LabelImage(pAdditionalBitmap, 0, 1, 255,0, Treshold: 10000, bitmap_Gaussian.Width * bitmap_Gaussian.Height, 3, 0);
+            LabelImage labelImage = new LabelImage(bitmap_Gaussian, 0, 1, 255, 0, minBlobSize: 10000, bitmap_Gaussian.Width * bitmap_Gaussian.Height, 3, 0);
+            LabelImage labelImageBack = new LabelImage(pAdditionalBitmap, 0, 1, 255,0, minBlobSize: 10000, bitmap_Gaussian.Width * bitmap_Gaussian.Height, 3, 0);
 
             DrawSettings ds = new DrawSettings();
             ds.drawBoundaryBruteForce = true;
