@@ -16,6 +16,7 @@ namespace Hardware
         JALDATIX.AirControl _airCtrl;
         bool _cutoAvailable;
         JALDATIX.Sebumeter _seb;
+        JALDATIX.CutometerMini _cutoMini;
         bool _sebMeasInProgress;
         int _sebTickCounter;
         int _sebTickMax = 10;
@@ -36,12 +37,22 @@ namespace Hardware
 
 
             _seb = probes.OfType<JALDATIX.Sebumeter>().FirstOrDefault();
+            _cutoMini = probes.OfType<JALDATIX.CutometerMini>().FirstOrDefault();
             _probes = probes.OfType<JALDATIX.ISimpleProbe>().ToList();
             // With the default of 10, a sebum measurement ends on the tenth timer tick unless the
             // reed switch ends it first.
             _sebTickMax = timerTick.HasValue ? timerTick.Value : 10; // default timer tick 10
         }
 
+
+        /// <summary>
+        /// Ends a sebum measurement in progress; the next tick polls every probe again.
+        /// </summary>
+        public void Stop()
+        {
+            _sebMeasInProgress = false;
+            _sebTickCounter = 0;
+        }
 
         void OnCriticalError(JALDATIX.Probe probe, JALDATIX.ProbeError error)
         {
@@ -63,6 +74,8 @@ namespace Hardware
 
             // pollt den Cutometer
             PollCutometer();
+
+            _cutoMini?.DoMeasurement(_broadCast);
         }
 
         void PollSimpleProbes()
@@ -77,9 +90,16 @@ namespace Hardware
                     JALDATIX.ProbeMeasureValue measVal = simpleProbe.ReadMeasureValue();
                     if (measVal.State.isError)
                         OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
+                    else if (measVal.State.isCalibrationMode)
+                        _broadCast.OnCriticalError(new JALDATIX.CalibrationMeasurementEventArgs(simpleProbe.Probe, measVal));
                     else
                         _broadCast.OnCriticalError(simpleProbe.Probe, measVal);
                 }
+
+                // A continuous measurement that was stopped since the last tick has ended.
+                if (simpleProbe.IsContinuousMeasurement && simpleProbe.LastMeasurementStarted && !simpleProbe.MeasurementStarted)
+                    _broadCast?.OnContinuousMeasurementEnded(simpleProbe.Probe, null);
+                simpleProbe.LastMeasurementStarted = simpleProbe.MeasurementStarted;
             }
         }
 

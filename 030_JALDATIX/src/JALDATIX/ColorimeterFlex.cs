@@ -2,7 +2,6 @@ using System;
 using System.IO.Ports;
 using System.Linq;
 using App.Resources;
-using Ext;
 
 namespace JALDATIX
 {

@@ -1,6 +1,5 @@
 using System;
 using App.Resources;
-using Ext;
 using JALDATIX.HMath;
 
 namespace JALDATIX

@@ -1,7 +1,6 @@
 using System;
 using System.IO.Ports;
 using App.Resources;
-using Ext;
 
 namespace JALDATIX
 {

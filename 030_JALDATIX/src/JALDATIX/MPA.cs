@@ -16,7 +16,7 @@ namespace JALDATIX
         private string serialNumber;
         private Broadcast m_broadcast;
         private PollingLoop pollingClass;
-        private GenericPollerMPACTStrategy mpactStartegy;
+        private ProbeScanner mpactStartegy;
         private List<Probe> deviceProbeList;
         private int pollingDelay_ms;
         private bool isConnected;
@@ -61,7 +61,7 @@ namespace JALDATIX
         /// False before any polling has started and after StopPolling, because StopPolling clears
         /// the loop.
         /// </summary>
-        public bool IsStarted => pollingClass != null && pollingClass.IsRunning();
+        public bool IsStarted => pollingClass != null && pollingClass.IsRunning;
 
         public string COMPort => comPort;
 
@@ -207,7 +207,7 @@ namespace JALDATIX
         {
             
             StopPolling();
-            mpactStartegy = new GenericPollerMPACTStrategy(this, m_broadcast, SebumTicker);
+            mpactStartegy = new ProbeScanner(ckPort, m_broadcast, ProbeList, SebumTicker);
 
             pollingClass = new PollingLoop(mpactStartegy, pollingDelay_ms, tryStartToStartTiming, m_broadcast);
             pollingClass.Start();

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using CKTMHex_Lib;
-using CK.Framework_ltk;
 using System.Runtime.CompilerServices;
 using Hardware;
 
@@ -126,7 +125,7 @@ namespace JALDATIX
          .Concat(SerializeMatrices());
 
             // Add CRC16
-            var crc16 = Crc16Calculator.CRC16(rv.ToArray());
+            var crc16 = Crc16Calculator.ComputeCrc16(rv.ToArray());
 
             // The CRC covers every preceding byte and is appended as the final two bytes.
             rv = rv.Concat(BitConverter.GetBytes(crc16));
@@ -228,7 +227,7 @@ namespace JALDATIX
             if (data.Length < 35) throw new TewameterHex.TewameterHexCalibrationCorruptException("Calibration dataset length mismatch");
 
             // Check CRC
-            var crc16Calc = Crc16Calculator.CRC16(data.Take(data.Length - 2).ToArray());
+            var crc16Calc = Crc16Calculator.ComputeCrc16(data.Take(data.Length - 2).ToArray());
             // The stored CRC sits in the last two bytes and covers everything before them.
             var crc16Storaged = BitConverter.ToUInt16(data, data.Length - 2);
 
@@ -384,7 +383,7 @@ namespace JALDATIX
            .Concat(this.MatrixToBytes());
 
             // Add CRC16
-            var crc16 = Crc16Calculator.CRC16(rv.ToArray());
+            var crc16 = Crc16Calculator.ComputeCrc16(rv.ToArray());
 
             // Appending the CRC last gives a total length of 35 + 4*rows*cols, as the reader
             // expects.

@@ -119,7 +119,7 @@ namespace JALDATIX
                                                     .Concat(OffToBin());
             // The CRC covers every byte before it and is appended little-endian on little-endian
             // hosts.
-            UInt16 chkSum = Hardware.Crc16Calculator.Calculate(binData.ToArray());
+            UInt16 chkSum = Hardware.Crc16Calculator.ComputeCrc16(binData.ToArray());
             return binData.Concat(BitConverter.GetBytes(chkSum)).ToArray();
         }
 

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using CK.Exceptions;
-using CK.Framework_ltk;
 using Hardware;
 
 namespace JALDATIX
@@ -234,7 +232,7 @@ namespace JALDATIX
             // sent. The state is the final byte of the 8-byte reply.
             byte[] cmd = { 0xb5, 0xaa, 0x12, 0x16, 0xbb };
             ushort crc16;
-            crc16 = Crc16Calculator.CRC16(cmd);
+            crc16 = Crc16Calculator.ComputeCrc16(cmd);
             cmd = cmd.Concat(BitConverter.GetBytes(crc16)).ToArray();
             byte[] dataRead;
             dataRead = GetPort().DoCommand(cmd.Length + 1, cmd);
@@ -384,7 +382,7 @@ namespace JALDATIX
             // ReadSystemError waits another 10 seconds.
             System.Threading.Thread.Sleep(10000);
             ushort crc16;
-            crc16 = Crc16Calculator.CRC16(cmd);
+            crc16 = Crc16Calculator.ComputeCrc16(cmd);
             cmd = cmd.Concat(BitConverter.GetBytes(crc16)).ToArray();
             var dataRead = GetPort().DoCommand(cmd.Length + 2, cmd);
             // The state byte follows directly after the echoed command and its CRC.

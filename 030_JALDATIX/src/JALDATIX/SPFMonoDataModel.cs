@@ -363,7 +363,7 @@ namespace JALDATIX
         /// </summary>
         public void CheckCRC() {
             nBytes = 0xFFFF;
-            ushort calculatedCRC = Crc16Calculator.ep(Data.Skip(2).ToArray());
+            ushort calculatedCRC = Crc16Calculator.ComputeCrc16(Data.Skip(2).ToArray());
             if (calculatedCRC != CRC)
                 throw new SPFMonoCRCException(String.Format(StringTable.Text098(), CRC, calculatedCRC));
         }
@@ -386,7 +386,7 @@ namespace JALDATIX
         public void UpdateCRC()
         {
             // The CRC covers bytes from index 3 onward and is written to bytes 0-1.
-            ushort calculatedCRC = Crc16Calculator.ep(Data.Skip(3).ToArray());
+            ushort calculatedCRC = Crc16Calculator.ComputeCrc16(Data.Skip(3).ToArray());
             CRC = calculatedCRC;
         }
     }

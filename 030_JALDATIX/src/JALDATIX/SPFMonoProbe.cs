@@ -1,4 +1,3 @@
-using CK.Framework_ltk;
 
 namespace JALDATIX
 {

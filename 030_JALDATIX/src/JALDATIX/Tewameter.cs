@@ -1,6 +1,4 @@
 using System;
-using CK.Exceptions;
-using CK.Framework_ltk;
 
 namespace JALDATIX
 {

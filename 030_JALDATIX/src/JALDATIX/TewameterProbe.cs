@@ -388,6 +388,11 @@ namespace JALDATIX
             return new ProbeState(ar.Last());
         }
 
+        public ProbeState WriteCalibrationOffset()
+        {
+            throw new NotSupportedException();
+        }
+
         protected override string ErrorMessage(int code)
         {
             switch (code)

@@ -113,6 +113,11 @@ namespace JALDATIX
             ProbeState state = new ProbeState(buffer[4]);
         }
 
+        public ProbeState WriteCalibrationOffset()
+        {
+            throw new NotSupportedException();
+        }
+
         protected override string ErrorMessage(int code)
         {
             if (code == 10)

@@ -41,6 +41,11 @@ namespace JALDATIX
             return new ProbeMeasureValue(ps, new Double[] { temperature });
         }
 
+        public ProbeState WriteCalibrationOffset()
+        {
+            throw new NotSupportedException();
+        }
+
         /// <summary>
         /// Converts Celsius into Fahrenheit
         /// </summary>

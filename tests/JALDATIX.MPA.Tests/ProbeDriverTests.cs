@@ -1,0 +1,103 @@
+using System.Collections.Generic;
+using System.Linq;
+using Hardware;
+using Xunit;
+
+namespace JALDATIX.MPA.Tests
+{
+    public class ProbeDriverTests
+    {
+        private const byte ReedswitchChanged = 0x02, Error = 0x40;
+
+        [Fact]
+        public void DetectProbes_CreatesTheProbesOnTheBusWithTheirSerialNumbers()
+        {
+            var bus = new SimulatedBus();
+            bus.Attach(16, 600, 0x34, 0x12, 0x02, 0x01);
+            bus.Attach(9, 2150, 0x78, 0x56, 0x04, 0x03);
+
+            List<Probe> probes = new ProbeDetector(new Broadcast()).FindProbes(bus);
+
+            Assert.Collection(probes,
+                p => { Assert.IsType<Corneometer>(p); Assert.Equal("01021234", p.SerialNumber); Assert.Equal(0xA1, p.Address); },
+                p => { Assert.IsType<Thermometer>(p); Assert.Equal("03045678", p.SerialNumber); Assert.Equal(0xA2, p.Address); });
+        }
+
+        [Fact]
+        public void DetectProbes_EndsWhenNoProbeAnswersTheScan()
+        {
+            Assert.Empty(new ProbeDetector(new Broadcast()).FindProbes(new SimulatedBus()));
+        }
+
+        [Fact]
+        public void Probes_ComputeTheirValuesFromTheRawReply()
+        {
+            var bus = new SimulatedBus();
+            bus.Attach(16, 600, 1, 0, 0, 0);
+            bus.Attach(9, -250, 2, 0, 0, 0);
+            var probes = new ProbeDetector(new Broadcast()).FindProbes(bus);
+
+            var corneometer = (Corneometer)probes[0];
+            corneometer.SelectProbe();
+            // Type 16 maps raw 0-1000 to 0-99.
+            Assert.Equal(59.4, corneometer.ReadMeasureValue().Value[0], 6);
+            var thermometer = (Thermometer)probes[1];
+            thermometer.SelectProbe();
+            Assert.Equal(-2.5, thermometer.ReadMeasureValue().Value[0]);
+        }
+
+        [Fact]
+        public void Poller_BroadcastsAMeasurementAndAProbeError()
+        {
+            var bus = new SimulatedBus();
+            var corneometer = bus.Attach(16, 500, 1, 0, 0, 0);
+            var thermometer = bus.Attach(9, 3000, 2, 0, 0, 0);
+            var broadcast = new Broadcast();
+            var probes = new ProbeDetector(broadcast).FindProbes(bus);
+            var measured = new List<SimpleProbeMeasureValueEventArgs>();
+            var errors = new List<ProbeErrorEventArgs>();
+            broadcast.ProbeMeasurement += (s, e) => measured.Add(e);
+            broadcast.ProbeError += (s, e) => errors.Add(e);
+            corneometer.State = ReedswitchChanged;
+            thermometer.State = Error;
+            thermometer.Error = 10;
+
+            new ProbeScanner(bus, broadcast, probes, null).Do();
+
+            var measurement = Assert.Single(measured);
+            Assert.Same(probes[0], measurement.Probe);
+            Assert.Equal(49.5, measurement.MeasureValue.Value[0], 6);
+            var error = Assert.Single(errors);
+            Assert.Same(probes[1], error.Probe);
+            Assert.Equal(10, error.Error.ErrorCode);
+        }
+
+        [Fact]
+        public void Poller_EndsAStoppedContinuousMeasurement()
+        {
+            var bus = new SimulatedBus();
+            bus.Attach(16, 100, 1, 0, 0, 0);
+            var broadcast = new Broadcast();
+            var probe = (Corneometer)new ProbeDetector(broadcast).FindProbes(bus).Single();
+            var ended = new List<SimpleProbeMeasureValueEventArgs>();
+            broadcast.ContinuousMeasurementEnded += (s, e) => ended.Add(e);
+            var scanner = new ProbeScanner(bus, broadcast, new[] { probe }, null);
+            probe.IsContinuousMeasurement = true;
+            probe.StartMeasurement();
+
+            scanner.Do();
+            Assert.Empty(ended);
+            probe.StopMeasurement();
+            scanner.Do();
+
+            Assert.Same(probe, Assert.Single(ended).Probe);
+        }
+
+        [Fact]
+        public void Crc16_OfAKnownVector()
+        {
+            // CRC-16 with the reflected polynomial 0xA001 and start 0 (CRC-16/ARC) of "123456789".
+            Assert.Equal(0xBB3D, Crc16Calculator.ComputeCrc16(System.Text.Encoding.ASCII.GetBytes("123456789")));
+        }
+    }
+}
