@@ -3,7 +3,7 @@ using JALDATIX.Algorithms.MPA580.CutometerModels;
 using JALDATIX.Algorithms.MPA580.Structs;
 using JALDATIX.ProbeFramework.Serializables.Models;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using MPA.Shared.Model;
+using JALDATIX;
 using System.Collections.Generic;
 
 namespace CutometerAnalysis

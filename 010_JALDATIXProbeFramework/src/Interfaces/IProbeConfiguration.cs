@@ -1,6 +1,6 @@
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.Collections.Generic;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Input;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Interfaces
 {

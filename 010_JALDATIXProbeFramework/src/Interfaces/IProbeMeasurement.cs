@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using JALDATIX.Standard.Serializables;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Interfaces
 {

@@ -1,5 +1,5 @@
 using JALDATIX.Standard.Serializables;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Interfaces
 {

@@ -1,7 +1,7 @@
 using System.Collections.ObjectModel;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.Standard.Serializables;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Interfaces
 {

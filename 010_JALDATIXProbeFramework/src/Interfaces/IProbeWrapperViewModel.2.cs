@@ -2,7 +2,7 @@ using System;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Interfaces
 {

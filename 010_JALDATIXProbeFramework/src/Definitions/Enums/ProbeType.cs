@@ -7,6 +7,8 @@ namespace JALDATIX.ProbeFramework.Definitions.Enums
     {
         Undefined,
         Marketing,
-        Scientific
+        Scientific,
+        CutoDual,
+        CutoMono
     }
 }

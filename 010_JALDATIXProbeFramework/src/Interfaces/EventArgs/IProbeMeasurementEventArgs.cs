@@ -1,5 +1,4 @@
 using System;
-using JALDATIX.ProbeFramework.Serializables.ProbeDevices;
 
 namespace JALDATIX.ProbeFramework.Interfaces.EventArgs
 {

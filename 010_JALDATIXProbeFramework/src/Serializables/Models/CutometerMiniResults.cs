@@ -1,5 +1,5 @@
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using MPA.Shared.Model;
+using JALDATIX;
 using System.Collections.Generic;
 using System.Linq;
 

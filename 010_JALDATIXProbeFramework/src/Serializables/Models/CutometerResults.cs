@@ -1,5 +1,6 @@
 using JALDATIX.Algorithms.MPA580;
-using MPA.Shared.Model;
+using CutometerParameters = JALDATIX.Algorithms.MPA580.CutometerParameters;
+using JALDATIX;
 using System;
 using System.Linq;
 using System.Text;

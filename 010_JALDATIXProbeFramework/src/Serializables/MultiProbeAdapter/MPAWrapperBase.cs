@@ -3,7 +3,7 @@ using JALDATIX.ProbeFramework.Extensions;
 using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using CutometerAnalysis;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -120,7 +120,7 @@ namespace JALDATIX.ProbeFramework.Serializables.MultiProbeAdapter
         public bool StartPolling(uint sebumeterTicks)
         {
             // Keeps the ticks between 10 and 120, so 5 becomes 10 and 500 becomes 120.
-            sebumeterTicks = Math.Clamp(sebumeterTicks, 10, 120);
+            sebumeterTicks = Standard.Extensions.ComparableExtensions.Clamp(sebumeterTicks, 10u, 120u);
 
             WrappedMpa.StartMPACTPolling((int)sebumeterTicks, false);
 

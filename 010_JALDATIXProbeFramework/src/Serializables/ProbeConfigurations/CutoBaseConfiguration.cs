@@ -4,7 +4,7 @@ using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.Standard;
 using JALDATIX.Standard.Extensions;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 {

@@ -1,7 +1,7 @@
 using System;
 using JALDATIX.Standard.Extensions;
 using JALDATIX.ProbeFramework.Definitions.Enums;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 {

@@ -1,6 +1,6 @@
 using System;
 using JALDATIX.ProbeFramework.Definitions.Enums;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 {

@@ -1,5 +1,6 @@
 using System;
-using MPA.Shared.Model;
+using JALDATIX;
+using JALDATIX.ProbeFramework.Definitions.Enums;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 {

@@ -1,4 +1,4 @@
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations

@@ -1,7 +1,7 @@
 using System;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 {

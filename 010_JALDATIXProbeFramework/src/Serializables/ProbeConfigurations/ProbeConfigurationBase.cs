@@ -6,7 +6,7 @@ using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.Standard;
-using MPA.Shared.Model;
+using JALDATIX;
 using JALDATIX.Standard.Extensions;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations

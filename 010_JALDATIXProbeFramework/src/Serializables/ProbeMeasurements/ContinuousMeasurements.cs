@@ -7,7 +7,6 @@ using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.ProbeFramework.Serializables.Structs;
 using JALDATIX.ProbeFramework.Statistics.AverageCalculator;
-using JALDATIX.Standard.Definitions;
 using JALDATIX.Standard.Serializables;
 using System;
 using System.Linq;

@@ -4,7 +4,7 @@ using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.Linq;
 

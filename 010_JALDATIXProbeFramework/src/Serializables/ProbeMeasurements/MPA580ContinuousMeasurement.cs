@@ -10,7 +10,7 @@ using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.ProbeFramework.Serializables.Structs;
 using JALDATIX.ProbeFramework.Serializables.Models;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
 {

@@ -68,7 +68,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 // pH values, so both describe identical input.
                 var huberKEstimator = new HuberKEstimator(TakesForAverage.Select(x => x.PHValue!.Value).ToArray(),
                     0.0001, 1.34);
-                PHValueAverage = huberKEstimator.mu;
+                PHValueAverage = huberKEstimator.Location;
                 PHValueSigma = huberKEstimator.sigma;
             }
             else

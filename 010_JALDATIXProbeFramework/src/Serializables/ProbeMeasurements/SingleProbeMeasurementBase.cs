@@ -6,7 +6,7 @@ using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Extensions;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements

@@ -2,7 +2,7 @@ using System;
 using JALDATIX.Standard.Serializables;
 using JALDATIX.Standard.Extensions;
 using JALDATIX.ProbeFramework.Serializables.Structs;
-using MPA.Shared.Model;
+using JALDATIX;
 using JALDATIX.ProbeFramework.Interfaces;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeSamples

@@ -5,7 +5,7 @@ using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes.Container;
 using JALDATIX.ProbeFramework.Serializables.Structs;
 using JALDATIX.Standard.Serializables;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
 {

@@ -1,7 +1,7 @@
 using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes.Container;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.Collections.Generic;
 using System.Linq;

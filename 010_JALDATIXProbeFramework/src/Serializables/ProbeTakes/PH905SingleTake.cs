@@ -4,7 +4,7 @@ using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes.Container;
 using JALDATIX.ProbeFramework.Serializables.Structs;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
 {

@@ -80,7 +80,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
             TEWLCurve.SetSizeForAverage(ConfigurationMetaData.NumberValuesForAverage);
             // Appends only the samples TEWLCurve has not seen yet. Example: 10 samples and 7
             // values takes the last 3. Math.Max keeps the count at zero or more.
-            var valuesToProcess = Samples.TakeLast(Math.Max(0, Samples.Count - TEWLCurve.NumberValues));
+            var valuesToProcess = Samples.Skip(Math.Min(Samples.Count, TEWLCurve.NumberValues));
             TEWLCurve.AppendValues(valuesToProcess.Select(x => x.TewameterValues.TEWL));
         }
 

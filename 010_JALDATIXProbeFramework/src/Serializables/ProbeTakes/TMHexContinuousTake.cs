@@ -171,7 +171,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
             // The take count is computed once, before TEWLCurve grows in the loop, so every later
             // enumeration of needsUpdateSamples returns the same new samples. This relies on all
             // curves staying the same length as TEWLCurve.
-            var needsUpdateSamples = Samples.TakeLast(Math.Max(0, Samples.Count - TEWLCurve.NumberValues));
+            var needsUpdateSamples = Samples.Skip(Math.Min(Samples.Count, TEWLCurve.NumberValues));
             // The averaging window follows the current configuration on every update.
             TEWLCurve.SetSizeForAverage(ConfigurationMetaData.NumberValuesForAverage);
             RobustTEWLProgressionCurve.SetSizeForAverage(ConfigurationMetaData.NumberValuesForAverage);
@@ -229,7 +229,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
             double sigma = huber_TEWL.sigma;
 
             var huber_TEWL_err = new JALDATIX.HMath.RobustEstimator.HuberKEstimator(values_TEWL_err, 1E-4, 1.34);
-            double mu = huber_TEWL_err.mu;
+            double mu = huber_TEWL_err.Location;
 
             // Half the root of the summed squares. Example: sigma 3 and mu 4 give sqrt(9 + 16) / 2
             // = 2.5.

@@ -8,8 +8,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
     public abstract class AdvancedProbeWrapperBase : ProbeWrapperBase
     {
         #region abstract methods
-        protected abstract void Init();
-        protected abstract void UpdateSerializableAdvancedProbeProperties();
+        protected virtual void Init() { }
+        protected virtual void UpdateSerializableAdvancedProbeProperties() { }
         public abstract override DateTime? ReadServicingDate();
         protected abstract override ProbeErrorCode? GetProbeErrorCode(ProbeErrorEventArgs e);
         #endregion

@@ -3,7 +3,7 @@ using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
@@ -19,6 +19,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         where TProbeSample : ProbeSampleBase
         where  TProbeMeasurementEventArgs : AdvancedProbeMeasurementEventArgsBase<TProbeSample>
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TProbe WrappedProbe => base.WrappedProbe as TProbe;
+
         /// <summary>
         /// The handler field is not serialized, so subscribers are not carried into a serialized
         /// wrapper.
@@ -63,6 +66,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         where TProbeMeasurementEventArgs : AdvancedProbeMeasurementEventArgsBase<TProbeSample>
         where TProbeCalibrationEventArgs : AdvancedProbeMeasurementEventArgsBase
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TProbe WrappedProbe => base.WrappedProbe as TProbe;
+
         [field: NonSerialized]
         public event EventHandler<TProbeMeasurementEventArgs> MeasurementEvent;
         /// <summary>

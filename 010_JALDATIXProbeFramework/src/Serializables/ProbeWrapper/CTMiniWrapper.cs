@@ -5,9 +5,7 @@ using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using MPA;
-using MPA.Shared.Interfaces;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 {
@@ -50,7 +48,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 			return new CTMiniConfiguration();
 		}
 
-		public CTMiniWrapper(CutometerMini probe, ProbeType type, MPA.MPA mpa)
+		public CTMiniWrapper(CutometerMini probe, ProbeType type, JALDATIX.MPA mpa)
 			: base(probe, type, mpa)
 		{
 		}
@@ -74,7 +72,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 		{
 			// The broadcast is shared by all connected probes. Events for other serial numbers are
 			// ignored.
-			if (!string.Equals(e.Probe.SN, SerialNumber))
+			if (!string.Equals(e.Probe.SerialNumber, SerialNumber))
 			{
 				return;
 			}
@@ -83,7 +81,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
 			switch (e.step)
 			{
-				case CutometerMeasurementEventArgs.StepType.ANSWER_START:
+				case CutometerMeasurementEventArgs.StepType.Start:
 
 					// IsMeasuring is set before the event is raised, so handlers already see the
 					// new state.
@@ -94,7 +92,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 						Offset = e.offset
 					};
 					break;
-				case CutometerMeasurementEventArgs.StepType.ANSWER_MEASURE:
+				case CutometerMeasurementEventArgs.StepType.MeasureValues:
 
 					var handleAntwortMessungValue = new CTMiniSample(e.value, e.pressure, e.counter);
 
@@ -103,14 +101,14 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 						Offset = e.offset
 					};
 					break;
-				case CutometerMeasurementEventArgs.StepType.ANSWER_MESSUNG_DONE:
+				case CutometerMeasurementEventArgs.StepType.End:
 
 					IsMeasuring = false;
 					newMeasurementEventArgs = new CTMiniMeasurementEventArgs(AdvancedProbeMeasurementEventType.MeasurementEnded);
 					break;
 				// A device error raises a probe error instead of a measurement event. It returns
 				// before ProbeState is set.
-				case CutometerMeasurementEventArgs.StepType.MEASSUREMENT_ERROR:
+				case CutometerMeasurementEventArgs.StepType.Failure:
 
 					IsMeasuring = false;
 

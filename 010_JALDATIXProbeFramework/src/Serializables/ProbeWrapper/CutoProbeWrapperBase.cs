@@ -4,7 +4,7 @@ using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
@@ -44,6 +44,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         : CutoProbeWrapperBase
         where TCutoProbe : Probe
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TCutoProbe WrappedProbe => base.WrappedProbe as TCutoProbe;
+
         protected CutoProbeWrapperBase( TCutoProbe cutometer, ProbeType type, MPA mpa )
             : base( cutometer, type, mpa )
         {
@@ -63,6 +66,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         where TCutoSample : CutoBaseSample
         where TCutoMeasurementEventArgs : CutoBaseMeasurementEventArgs<TCutoSample>, new()
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TCutoProbe WrappedProbe => base.WrappedProbe as TCutoProbe;
+
         /// <summary>
         /// Not serialized, so subscribers are not stored with the wrapper.
         /// </summary>

@@ -75,7 +75,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
             {
                 Action action = property switch
                 {
-                    MeasurementConfigurationPropertyType.FR700_RotationSpeed => () =>
+                    MeasurementConfigurationPropertyType.FR700RotationSpeed => () =>
                     {
                         // The speed is read from CurrentConfiguration when the action runs, not
                         // from e. A duplicate entry in PropertiesChanged sends it twice.

@@ -6,7 +6,7 @@ using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.Standard.Helpers;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.ComponentModel;
 

@@ -5,10 +5,7 @@ using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using JALDATIX.Standard.Extension;
-using MPA;
-using MPA.Shared.Interfaces;
-using MPA.Shared.Model;
+using JALDATIX;
 
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
@@ -29,7 +26,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 		#endregion
 		#region Constructor
 
-		public MB560Wrapper(Meibometer probe, ProbeType type, MPA.MPA mpa)
+		public MB560Wrapper(Meibometer probe, ProbeType type, JALDATIX.MPA mpa)
 			: base(probe, type, mpa)
 		{
 			// A fresh default configuration is applied on construction.
@@ -55,7 +52,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 		{
 			// The broadcast is shared by all probes. Only events for this serial number are
 			// handled.
-			if (!string.Equals(e.Probe.SN, this.SerialNumber))
+			if (!string.Equals(e.Probe.SerialNumber, this.SerialNumber))
 			{
 				return;
 			}
@@ -63,7 +60,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 			MB560MeasurementEventArgs args = null;
 			switch (e.step)
 			{
-				case MeibometerMeasurementEventArgs.StepType.START:
+				case MeibometerMeasurementEventArgs.StepType.Start:
 					IsMeasuring = true;
 					// A new list is created for each measurement. MEASURE and STOP need a
 					// preceding START, because the list is null before that.
@@ -74,7 +71,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 						MaxTicks = e.maxTicks
 					};
 					break;
-				case MeibometerMeasurementEventArgs.StepType.MEASURE:
+				case MeibometerMeasurementEventArgs.StepType.Tick:
 					// Only the first element of the reading becomes the tick sample.
 					var measureValue = e.measureValue.Value[0];
 					this._tickValues.Add(measureValue);
@@ -86,7 +83,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 					};
 					break;
 
-				case MeibometerMeasurementEventArgs.StepType.STOP:
+				case MeibometerMeasurementEventArgs.StepType.End:
 					IsMeasuring = false;
 					// The list is copied so the ended sample keeps its values after the Clear
 					// below.

@@ -4,8 +4,7 @@ using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using JALDATIX.ProbeFramework.Serializables.WrapperUpdate.MPA580;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
@@ -95,7 +94,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         /// </summary>
         private void MpaBroadcast_CutoMeasurement( object sender, CutometerMeasurementEventArgs e )
         {
-            if ( !e.Probe.SN.Equals( SerialNumber ) ) return;
+            if ( !e.Probe.SerialNumber.Equals( SerialNumber ) ) return;
 
             MPA580MeasurementEventArgs evt;
 
@@ -109,8 +108,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
                     evt = new MPA580MeasurementEventArgs( AdvancedProbeMeasurementEventType.MeasurementStarted ) { Offset = e.offset };
                     break;
 
-                case CutometerMeasurementEventArgs.StepType.Measurement:
-                    var sample = new MPA580Sample( (int)e.value, (int)e.pressure, e.counter );
+                case CutometerMeasurementEventArgs.StepType.MeasureValues:
+                    var sample = new MPA580Sample( e.value, e.pressure, e.counter );
                     evt = new MPA580MeasurementEventArgs( AdvancedProbeMeasurementEventType.MeasurementTick, sample ) { Offset = e.offset };
                     break;
 
@@ -121,7 +120,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
                 // Returns before ProbeState is set, so an error raises a probe error and no
                 // measurement event. IsMeasuring is cleared first.
-                case CutometerMeasurementEventArgs.StepType.Error:
+                case CutometerMeasurementEventArgs.StepType.Failure:
                     IsMeasuring = false;
                     OnProbeError( new ProbeErrorEventArgsBase( ProbeErrorCode.MPA580_MeasurementFailed ) );
                     return;
@@ -198,7 +197,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
             foreach ( var typeOfConfigurationChanged in e.PropertiesChanged )
             {
-                _ = ( typeOfConfigurationChanged switch
+                ( typeOfConfigurationChanged switch
                 {
                     MeasurementConfigurationPropertyType.CutoAutoMode => HandleAutoModeChanged,
                     MeasurementConfigurationPropertyType.CutoTriggerWithReedswitch => HandleTriggerWithReedswitchChanged,
@@ -220,10 +219,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         {
             var autoMode = CurrentConfiguration.AutoMode switch
             {
-                CutometerAutomaticMode.M1M3 => CutometerAutoMode.M1M3,
-                CutometerAutomaticMode.M2M4 => CutometerAutoMode.M2M4,
-                CutometerAutomaticMode.M1M3_Repeat => CutometerAutoMode.M1M3_Repeat,
-                CutometerAutomaticMode.M2M4_Repeat => CutometerAutoMode.M2M4_Repeat
+                CutometerAutomaticMode.M1M3 => CutometerAutoMode.M1_MiddleBottom,
+                CutometerAutomaticMode.M2M4 => CutometerAutoMode.M2_UpDownBottom,
+                CutometerAutomaticMode.M1M3_Repeat => CutometerAutoMode.M3_MiddleDown,
+                CutometerAutomaticMode.M2M4_Repeat => CutometerAutoMode.M4_UpBottom
             };
             AirBoxCmd.AutoMode = autoMode;
 

@@ -10,7 +10,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
     using CutometerAnalysis;
 
-    using MPA.Shared.Model;
+    using JALDATIX;
 
     /// <summary>
     /// Base classe for wrapping the MPA-SDK Probes.
@@ -167,7 +167,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
             var probeErrorEventArgs = e;
             // The broadcast is shared by all probes of the MPA, so only errors whose probe serial
             // number matches this wrapper are handled. Errors with no probe are ignored.
-            if (probeErrorEventArgs.Probe != null && probeErrorEventArgs.Probe.SN == SerialNumber)
+            if (probeErrorEventArgs.Probe != null && probeErrorEventArgs.Probe.SerialNumber == SerialNumber)
             {
                 // Codes 0 to 8 are generic to all probes. Any other code yields null here and is
                 // passed to the probe-specific mapping.
@@ -247,6 +247,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         public virtual bool IsLastCheckCalSuccessful { get; set; }
         public virtual bool IsFirstCheckCalPerformed { get; set; }
         public abstract ProbeModel ProbeModel { get; }
+        public abstract ProbeMeasurementMode CurrentMeasurementMode { get; set; }
 
         public abstract void SubscribeProbeEvents();
 
@@ -267,7 +268,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         /// </summary>
         private void HandleProbeChanged()
         {
-            SerialNumber = WrappedProbe.SN;
+            SerialNumber = WrappedProbe.SerialNumber;
             FirmwareVersion = WrappedProbe.Version;
             FirmwareSubVersion = WrappedProbe.Subversion;
             FirmwareFullVersion = WrappedProbe.FullVersion;

@@ -4,8 +4,7 @@ using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using JALDATIX.ProbeFramework.Serializables.WrapperUpdate.SM815;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 {
@@ -36,7 +35,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         /// </summary>
         protected virtual void Broadcast_SebumMeasurement(object sender, SebumMeasurementEventArgs e)
         {
-            if (!string.Equals(e.Probe.SN, SerialNumber)) return;
+            if (!string.Equals(e.Probe.SerialNumber, SerialNumber)) return;
 
             SM815MeasurementEventArgs evt;
 

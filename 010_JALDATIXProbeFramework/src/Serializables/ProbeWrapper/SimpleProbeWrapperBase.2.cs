@@ -2,7 +2,7 @@ using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeCalibrationEventArgs;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Interfaces.EventArgs;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 using System.Runtime.CompilerServices;
 using System.Text.Json;

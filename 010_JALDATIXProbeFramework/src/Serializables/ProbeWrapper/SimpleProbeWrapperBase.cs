@@ -5,13 +5,12 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
     using JALDATIX.ProbeFramework.Definitions.Enums;
     using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeCalibrationEventArgs;
     using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
-    using JALDATIX.ProbeFramework.Probes;
     using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
     using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 
     using CutometerAnalysis;
 
-    using MPA.Shared.Model;
+    using JALDATIX;
 
     /// <summary>
     /// Base class for wrapping simple sensor/probes.
@@ -30,6 +29,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
             where TProbeMeasurementEventArgs : SimpleProbeMeasurementEventArgsBase<TProbeSample>
             where TProbeCalibrationEventArgs : SimpleProbeCalibrationEventArgsBase
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TProbe WrappedProbe => base.WrappedProbe as TProbe;
+
         #region Properties
 
         /// <inheritdoc cref="ProbeWrapperBase.CurrentConfiguration" />
@@ -69,7 +71,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         /// </summary>
         protected override void Broadcast_ProbeMeasurement(object sender, SimpleProbeMeasureValueEventArgs e)
         {
-            if (string.Compare(e.Probe.SN, SerialNumber) != 0)
+            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
             {
                 return;
             }
@@ -106,7 +108,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
         protected override void Broadcast_ContinuousMeasurementEnded(object sender, SimpleProbeMeasureValueEventArgs e)
         {
-            if (string.Compare(e.Probe.SN, SerialNumber) != 0)
+            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
             {
                 return;
             }
@@ -131,7 +133,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
         protected override void MpaBroadcast_CalibrationMeasurement(object sender, CalibrationMeasurementEventArgs e)
         {
-            if (string.Compare(e.Probe.SN, SerialNumber) != 0)
+            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
             {
                 return;
             }
@@ -165,7 +167,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
         protected override void MpaBroadcast_CalibrationResult(object sender, CalibrationResultEventArgs e)
         {
-            if (string.Compare(e.Probe.SN, SerialNumber) != 0)
+            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
             {
                 return;
             }

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Linq;
 using JALDATIX.Algorithms.TMHex;
 using JALDATIX.ProbeFramework.Definitions;
-using JALDATIX.ProbeFramework.Definitions.Configurations;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;

@@ -87,6 +87,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
     [Serializable]
     public abstract class TMProbeWrapperBase<TTMProbe> : TMProbeWrapperBase where TTMProbe : GenericSimpleProbe
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TTMProbe WrappedProbe => base.WrappedProbe as TTMProbe;
+
         protected TMProbeWrapperBase(TTMProbe tewameter, ProbeType type, MPA mpa) : base(tewameter, type, mpa)
         {
         }
@@ -99,6 +102,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
     [Serializable]
     public abstract class TMProbeWrapperBase<TTMProbe, TTMConfiguration, TTMSample, TTMMeasurementEventArgs> : TMProbeWrapperBase where TTMProbe : GenericSimpleProbe where TTMConfiguration : TMBaseConfiguration where TTMSample : TMBaseSample where TTMMeasurementEventArgs : TMBaseMeasurementEventArgs<TTMSample>, new()
     {
+        /// <summary> The wrapped probe as its own type. </summary>
+        public new TTMProbe WrappedProbe => base.WrappedProbe as TTMProbe;
+
         #region Public events
 
         /// <summary>

@@ -1,6 +1,6 @@
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper;
 

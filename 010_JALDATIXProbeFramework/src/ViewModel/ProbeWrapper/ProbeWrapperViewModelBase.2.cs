@@ -1,9 +1,7 @@
-using JALDATIX.ProbeFramework.Definitions.EventArgs.MeasurementData;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Commands;
-using JALDATIX.Standard.ViewModel;
 
 namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper
 {

@@ -6,7 +6,7 @@ using JALDATIX.ProbeFramework.Interfaces.EventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Classes;
 using CutometerAnalysis;
-using MPA.Shared.Model;
+using JALDATIX;
 using System;
 
 #pragma warning disable CS8618
@@ -255,6 +255,17 @@ public abstract class ProbeWrapperViewModelBase : Notifier, IProbeWrapperViewMod
 
     private void HandleProbeError(object? sender, IProbeErrorEventArgs e) => OnProbeError(e);
 
+    #endregion
+
+    #region Public Methods
+    /// <summary>
+    /// Hands on to the wrapped <see cref="ProbeWrapperBase.CreateMeasurement()"/>. The measurement
+    /// is not handed back (see <see cref="IProbeWrapperViewModel.CreateMeasurement()"/>).
+    /// </summary>
+    public void CreateMeasurement() => wrapper.CreateMeasurement();
+
+    /// <inheritdoc cref="CreateMeasurement()"/>
+    public void CreateMeasurement(IProbeConfiguration configuration) => wrapper.CreateMeasurement(configuration);
     #endregion
 
     #region Protected Methods

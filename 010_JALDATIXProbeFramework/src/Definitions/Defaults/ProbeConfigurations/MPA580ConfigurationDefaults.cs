@@ -1,4 +1,4 @@
-using MPA.Shared.Model;
+using JALDATIX;
 
 namespace JALDATIX.ProbeFramework.Definitions.Defaults.ProbeConfigurations
 {
