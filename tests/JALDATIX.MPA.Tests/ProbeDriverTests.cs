@@ -3,7 +3,7 @@ using System.Linq;
 using Hardware;
 using Xunit;
 
-namespace JALDATIX.MPA.Tests
+namespace JALDATIX.Tests
 {
     public class ProbeDriverTests
     {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 
-namespace JALDATIX.MPA.Tests
+namespace JALDATIX.Tests
 {
     /// <summary>
     /// Plays the adapter's bus for the drivers: every reply starts with the echoed command byte.

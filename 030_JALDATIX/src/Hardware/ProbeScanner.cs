@@ -85,7 +85,7 @@ namespace Hardware
                 JALDATIX.ProbeState state = simpleProbe.SelectProbe();
                 if (state.isError)
                     OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
-                else if (state.isPosChangeReedswitch || simpleProbe.IsContinuousMeasurement == true)
+                else if (state.isPosChangeReedswitch || (simpleProbe.IsContinuousMeasurement == true && simpleProbe.MeasurementStarted))
                 {
                     JALDATIX.ProbeMeasureValue measVal = simpleProbe.ReadMeasureValue();
                     if (measVal.State.isError)

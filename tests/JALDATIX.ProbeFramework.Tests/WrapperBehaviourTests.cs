@@ -1,0 +1,75 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+using Hardware;
+using JALDATIX.Tests;
+using JALDATIX.ProbeFramework.Definitions.Enums;
+using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
+using JALDATIX.ProbeFramework.Interfaces.EventArgs;
+using JALDATIX.ProbeFramework.Serializables.DTO;
+using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
+using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
+using Xunit;
+
+namespace JALDATIX.ProbeFramework.Tests
+{
+    public class WrapperBehaviourTests
+    {
+        private readonly SimulatedBus bus = new SimulatedBus();
+        private readonly Broadcast broadcast = new Broadcast();
+
+        private CM825Wrapper Corneometer(out SimulatedBus.SimulatedProbe simulated, out Corneometer probe)
+        {
+            simulated = bus.Attach(16, 500, 1, 0, 0, 0);
+            probe = (Corneometer)new ProbeDetector(broadcast).FindProbes(bus).Single();
+            return new CM825Wrapper(probe, ProbeType.Scientific, new JALDATIX.MPA("simulated", broadcast));
+        }
+
+        [Fact]
+        public void ProbeError_ReachesTheWrappersErrorEvent()
+        {
+            var wrapper = Corneometer(out var simulated, out var probe);
+            var errors = new List<ProbeErrorEventArgsBase>();
+            wrapper.ErrorEvent += (s, e) => errors.Add(e);
+            simulated.State = 0x40;
+            simulated.Error = 14;
+
+            new ProbeScanner(bus, broadcast, new[] { probe }, null).Do();
+
+            Assert.Equal(ProbeErrorCode.CM825_PressedTooQuickly, Assert.Single(errors).ErrorCode);
+        }
+
+        [Fact]
+        public void ConfigurationChange_SwitchesBetweenSingleAndContinuous()
+        {
+            var wrapper = Corneometer(out _, out var probe);
+
+            wrapper.CurrentMeasurementMode = ProbeMeasurementMode.Continuous;
+            Assert.IsType<CM825ContinuousMeasurement>(wrapper.CreateMeasurement());
+            Assert.True(probe.IsContinuousMeasurement);
+
+            wrapper.CurrentMeasurementMode = ProbeMeasurementMode.Single;
+            Assert.IsType<CM825SingleMeasurement>(wrapper.CreateMeasurement());
+            Assert.False(probe.IsContinuousMeasurement);
+        }
+
+        [Fact]
+        public void MeasurementEventDto_RoundTripsThroughJson()
+        {
+            var wrapper = Corneometer(out var simulated, out var probe);
+            var events = new List<CM825MeasurementEventArgs>();
+            wrapper.MeasurementEvent += (s, e) => events.Add(e);
+            simulated.State = 0x02;
+            new ProbeScanner(bus, broadcast, new[] { probe }, null).Do();
+
+            string json = JsonSerializer.Serialize(CM825MeasurementEventArgsDTO.ArgsToDto(Assert.Single(events)));
+            var dto = (MeasurementEventArgsDTOBase)JsonSerializer.Deserialize(json, typeof(CM825MeasurementEventArgsDTO));
+            var args = ((CM825MeasurementEventArgsDTO)dto).ToEventArgs();
+
+            Assert.Equal(SimpleProbeMeasurementEventType.Measurement, args.MeasurementEventType);
+            Assert.Equal(49.5, args.MeasuredSample.Moisture, 6);
+            Assert.Equal(0x02, args.ProbeState.StateByte);
+            Assert.Equal(events[0].TimeStamp, args.TimeStamp);
+        }
+    }
+}
