@@ -220,6 +220,18 @@ namespace CALLAREL.Localization {
             }
         }
         
+        public static string ProbeDoesntSupportContinuousMeasurement {
+            get {
+                return ResourceManager.GetString("ProbeDoesntSupportContinuousMeasurement", resourceCulture);
+            }
+        }
+        
+        public static string ProbeDoesntSupportSingleMeasurement {
+            get {
+                return ResourceManager.GetString("ProbeDoesntSupportSingleMeasurement", resourceCulture);
+            }
+        }
+        
         public static string Text_AcceptPrivacyPolicyContinue {
             get {
                 return ResourceManager.GetString("Text_AcceptPrivacyPolicyContinue", resourceCulture);
@@ -352,9 +364,39 @@ namespace CALLAREL.Localization {
             }
         }
         
+        public static string Text_ExportError {
+            get {
+                return ResourceManager.GetString("Text_ExportError", resourceCulture);
+            }
+        }
+        
+        public static string Text_ExportSuccess {
+            get {
+                return ResourceManager.GetString("Text_ExportSuccess", resourceCulture);
+            }
+        }
+        
+        public static string Text_FeatureIsLockedInConfigs {
+            get {
+                return ResourceManager.GetString("Text_FeatureIsLockedInConfigs", resourceCulture);
+            }
+        }
+        
         public static string Text_FinalizeSessionWarning {
             get {
                 return ResourceManager.GetString("Text_FinalizeSessionWarning", resourceCulture);
+            }
+        }
+        
+        public static string Text_ImportError {
+            get {
+                return ResourceManager.GetString("Text_ImportError", resourceCulture);
+            }
+        }
+        
+        public static string Text_ImportSuccess {
+            get {
+                return ResourceManager.GetString("Text_ImportSuccess", resourceCulture);
             }
         }
         
@@ -457,6 +499,12 @@ namespace CALLAREL.Localization {
         public static string Text_PleaseTryAgain {
             get {
                 return ResourceManager.GetString("Text_PleaseTryAgain", resourceCulture);
+            }
+        }
+        
+        public static string Text_PrintOnPrintDocumentFail {
+            get {
+                return ResourceManager.GetString("Text_PrintOnPrintDocumentFail", resourceCulture);
             }
         }
         

@@ -13,6 +13,9 @@ namespace CALLAREL.Localization.Tests
         [InlineData(typeof(CalibrationText))]
         [InlineData(typeof(InterpretationText))]
         [InlineData(typeof(StatusMessages))]
+        [InlineData(typeof(UIText))]
+        [InlineData(typeof(Misc))]
+        [InlineData(typeof(LB))]
         public void EveryTextOfTheClassIsFound(Type resourceClass)
         {
             var texts = resourceClass.GetProperties(BindingFlags.Public | BindingFlags.Static)

@@ -30,6 +30,15 @@ namespace JALDATIX.Standard.Extensions
       return (T)Copy(source, new Dictionary<object, object>(ReferenceComparer.Instance));
     }
 
+    /// <summary>
+    /// DeepCopy with a caller-given map from already copied originals to their copies, which the
+    /// copy reuses and adds to (its keys should compare by reference); null starts an empty one.
+    /// </summary>
+    internal static T DeepCopy<T>(T source, Dictionary<object, object> copies)
+    {
+      return (T)Copy(source, copies ?? new Dictionary<object, object>(ReferenceComparer.Instance));
+    }
+
     private static object Copy(object source, Dictionary<object, object> copies)
     {
       if (source == null)

@@ -206,5 +206,14 @@ namespace JALDATIX.Standard.Helpers
         return false;
       }
     }
+
+    /// <summary>
+    /// True when the path names an existing file; a null, empty or blank path, a directory or an
+    /// invalid path gives false.
+    /// </summary>
+    public static bool IsFileInPathExisting(this string filePath)
+    {
+      return !string.IsNullOrWhiteSpace(filePath) && File.Exists(filePath);
+    }
   }
 }

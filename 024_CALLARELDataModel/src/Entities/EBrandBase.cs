@@ -1,4 +1,4 @@
-using CK.Application.Domain;
+using JALDATIX.Application.Domain;
 
 namespace CALLAREL.DataModel.Entities;
 

@@ -1,4 +1,4 @@
-using CK.Application.Domain;
+using JALDATIX.Application.Domain;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-using CK.Application.Domain;
+using JALDATIX.Application.Domain;
 using JALDATIX.Standard.Helpers;
 using Newtonsoft.Json;
 using CALLAREL.DataModel.Definitions.Enums;

@@ -1,5 +1,4 @@
-using CK.Application.Domain;
-using CK.Core;
+using JALDATIX.Application.Domain;
 using CALLAREL.DataModel.Definitions.Enums;
 using System;
 using JALDATIX.Standard.Helpers;

@@ -1,7 +1,5 @@
 using System;
-using CK.Application;
-using CK.Application.Domain;
-using CK.PrimitiveMapping;
+using JALDATIX.Application.Domain;
 
 namespace CALLAREL.DataModel.Entities
 {

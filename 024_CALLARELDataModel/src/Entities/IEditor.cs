@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using CK.Application;
-using CK.Application.Domain;
-using CK.PrimitiveMapping;
+using JALDATIX.Application.Domain;
 using CALLAREL.DataModel.Serializables;
 
 namespace CALLAREL.DataModel.Entities

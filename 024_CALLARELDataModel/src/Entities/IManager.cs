@@ -1,5 +1,5 @@
 using System;
-using CK.Application.Domain;
+using JALDATIX.Application.Domain;
 
 namespace CALLAREL.DataModel.Entities
 {

@@ -1,6 +1,4 @@
-using CK.Application;
-using CK.Application.Domain;
-using CK.PrimitiveMapping;
+using JALDATIX.Application.Domain;
 using CALLAREL.DataModel.Definitions.Enums;
 using System;
 using System.Collections.Generic;

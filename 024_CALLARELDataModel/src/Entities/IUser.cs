@@ -1,5 +1,4 @@
-using CK.Application;
-using CK.Application.Domain;
+using JALDATIX.Application.Domain;
 
 namespace CALLAREL.DataModel.Entities
 {

@@ -1,5 +1,4 @@
-using CK.Application.Domain;
-using CK.Core;
+using JALDATIX.Application.Domain;
 using Newtonsoft.Json;
 using CALLAREL.DataModel.Serializables;
 using CALLAREL.DataModel.Serializables.MeasurePoint;

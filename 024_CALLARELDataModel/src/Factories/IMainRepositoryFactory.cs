@@ -1,5 +1,3 @@
-using CK.Application.Factories;
-using CK.Application.Repositories;
 using CALLAREL.DataModel.Repositories;
 
 namespace CALLAREL.DataModel.Factories

@@ -4,12 +4,13 @@ using Newtonsoft.Json.Converters;
 namespace CALLAREL.DataModel.Definitions.Enums
 {
     /// <summary>
-    /// Serialized as the strings "Json" or "Base64", so renaming a member breaks stored payloads.
+    /// Serialized as the strings "Json", "Base64" or "ETakeList", so renaming a member breaks stored payloads.
     /// </summary>
     [JsonConverter(typeof(StringEnumConverter))]
     public enum PayloadType
     {
         Json,
-        Base64
+        Base64,
+        ETakeList
     }
 }

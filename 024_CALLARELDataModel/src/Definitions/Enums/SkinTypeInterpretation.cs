@@ -8,11 +8,11 @@ namespace CALLAREL.DataModel.Definitions.Enums
     /// <summary>
     ///  Represents a skin type interpretation of an analysis result.
     /// </summary>
-    [JsonConverter(typeof(SkinTypeInterpretationConverter))]
+    [JsonConverter(typeof(CustomConverter))]
     public enum SkinTypeInterpretation
     {
         /// <summary>
-        /// This enum uses SkinTypeInterpretationConverter instead of StringEnumConverter, so its
+        /// This enum uses CustomConverter instead of StringEnumConverter, so its
         /// JSON form depends on that converter and not on these member names alone.
         /// </summary>
         [Display(ResourceType = typeof(UIText), Name = "Label_Undefined")]

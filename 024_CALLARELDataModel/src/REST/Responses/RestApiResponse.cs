@@ -15,7 +15,7 @@ namespace CALLAREL.DataModel.REST.Responses
     /// be empty or null.
     /// </summary>
     [Serializable]
-    public struct RestApiResponse
+    public class RestApiResponse
     {
         #region Properties
 

@@ -60,8 +60,8 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         /// </summary>
         public void AppendImages(Bitmap rawImage, Bitmap resultImage, string directory)
         {
-            var rawImagePath = rawImage.SaveCompressed(90, directory, filePrefix: "raw");
-            var resultImagePath = resultImage.SaveCompressed(90, directory, filePrefix: "result");
+            var rawImagePath = rawImage.SaveCompressed(90, directory, prefix: "raw");
+            var resultImagePath = resultImage.SaveCompressed(90, directory, prefix: "result");
             var imageSet = new ImageSet(rawImagePath, resultImagePath);
             this.AppendImageSet(imageSet);
         }
@@ -72,8 +72,8 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         /// </summary>
         public void SetImages(Bitmap rawImage, Bitmap resultImage, string directory)
         {
-            var rawImagePath = rawImage.SaveCompressed(90, directory, filePrefix: "raw");
-            var resultImagePath = resultImage.SaveCompressed(90, directory, filePrefix: "result");
+            var rawImagePath = rawImage.SaveCompressed(90, directory, prefix: "raw");
+            var resultImagePath = resultImage.SaveCompressed(90, directory, prefix: "result");
             var imageSet = new ImageSet(rawImagePath, resultImagePath);
             this.SetImageSet(imageSet);
         }

@@ -1,6 +1,6 @@
 using JALDATIX.Standard.Helpers;
 using CALLAREL.DataModel.Definitions.Enums;
-using CALLAREL.DataModel.Entities.General;
+using CALLAREL.DataModel.Serializables.Settings.Base;
 using System;
 using System.Collections.Generic;
 using System.Linq;
