@@ -6,7 +6,7 @@ using NHibernate;
 
 namespace JALDATIX.Nhibernate.Queries
 {
-    public abstract class BaseQueryOverHandler<TQuery> : BaseNhibernateQueryHandler<TQuery> where TQuery : IQuery
+    public abstract class BaseQueryOverHandler<TQuery> : BaseNhibernateQueryHandler<TQuery> where TQuery : JALDATIX.Application.Queries.IQuery
     {
         protected BaseQueryOverHandler(NhibernateUnitOfWork unitOfWork) : base(unitOfWork) { }
 
@@ -18,7 +18,7 @@ namespace JALDATIX.Nhibernate.Queries
             return queryOver.UnderlyingCriteria.Future<TResult>();
         }
 
-        public override Task<IEnumerable<TResult>> ExecuteAsync<TResult>(TQuery query)
+        public virtual Task<IEnumerable<TResult>> ExecuteAsync<TResult>(TQuery query)
         {
             var queryOver = GetQueryOver<TResult>(query);
             return queryOver.UnderlyingCriteria.Future<TResult>().GetEnumerableAsync();

@@ -11,7 +11,7 @@ namespace JALDATIX.Nhibernate.Repositories
 {
     /// <summary>
     /// Every override first calls BeginNewSession, so each operation starts from an emptied
-    /// session; the synchronous writes then commit at once.
+    /// session; the writes then commit at once.
     /// </summary>
     public abstract class GenericRepository<TEntity, ID> : NhibernateRepository<TEntity, ID> where TEntity : Entity<ID>, IAggregateRoot
     {
@@ -44,9 +44,9 @@ namespace JALDATIX.Nhibernate.Repositories
         public override Task DeleteAsync(TEntity aggregateRoot)
         {
             BeginNewSession();
-            // The delete runs on a pool thread and nothing here commits it, unlike the synchronous
+            // The delete runs on a pool thread and is committed there, like the synchronous
             // Delete.
-            return Task.Run(() => base.Delete(aggregateRoot));
+            return Task.Run(() => { base.Delete(aggregateRoot); _unitOfWork.Commit(); });
         }
 
         public override void Save(TEntity entity)
@@ -115,20 +115,20 @@ namespace JALDATIX.Nhibernate.Repositories
         public override Task SaveAsync(TEntity aggregateRoot)
         {
             BeginNewSession();
-            // As with DeleteAsync, this write is not followed by a commit.
-            return Task.Run(() => base.Save(aggregateRoot));
+            // As with DeleteAsync, this write is followed by a commit.
+            return Task.Run(() => { base.Save(aggregateRoot); _unitOfWork.Commit(); });
         }
 
         public override Task UpdateAsync(TEntity aggregateRoot)
         {
             BeginNewSession();
-            return Task.Run(() => base.Update(aggregateRoot));
+            return Task.Run(() => { base.Update(aggregateRoot); _unitOfWork.Commit(); });
         }
 
         public override Task SaveOrUpdateAsync(TEntity aggregateRoot)
         {
             BeginNewSession();
-            return Task.Run(() => base.SaveOrUpdate(aggregateRoot));
+            return Task.Run(() => { base.SaveOrUpdate(aggregateRoot); _unitOfWork.Commit(); });
         }
 
         /// <summary>

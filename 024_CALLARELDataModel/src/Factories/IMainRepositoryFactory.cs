@@ -5,7 +5,7 @@ namespace CALLAREL.DataModel.Factories
     /// <summary>
     /// Represents a factory providing the main repositories.
     /// </summary>
-    public interface IMainRepositoryFactory
+    public interface IMainRepositoryFactory : IRepositoryFactory
     {
         /// <summary>
         /// Each repository is read-only from the factory's view; callers get the instance through

@@ -6,7 +6,7 @@ namespace CALLAREL.DataModel.Factories
     /// Gives access to the product database repositories; the brand and product repositories here
     /// are the local variants with separate save and update and read-only deletion.
     /// </summary>
-    public interface IProductRepositoryFactory
+    public interface IProductRepositoryFactory : IRepositoryFactory
     {
         // Allgemein
         IMetadataRepository MetadataRepository { get; }
