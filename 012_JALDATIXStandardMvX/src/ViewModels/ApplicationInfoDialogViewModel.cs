@@ -10,40 +10,6 @@ using System.Threading.Tasks;
 namespace JALDATIX.Standard.Mvx.ViewModels
 {
     /// <summary>
-    /// Parameters passed to the about dialog. The two driver format labels are fed to string.Format
-    /// with the driver name as argument 0, so they must hold a valid format with no index above 0.
-    /// </summary>
-    public interface ApplicationInfoDialogVMParameters
-    {
-        /// <summary>Application name</summary>
-        String ApplicationName { get; set; }
-        /// <summary>Application version</summary>
-        String ApplicationVersion { get; set; }
-        /// <summary>Database version</summary>
-        String DatabaseVersion { get; set; }
-        /// <summary>Copyright ("1999-2023")</summary>
-        String CopyrightYearOrRange { get; set; }
-        /// <summary>Driver not found localized format label</summary>
-        String DriverNotFoundLocalizedFormatLabel { get; set; }
-        /// <summary>Driver localized format</summary>
-        String DriverLocalizedFormatLabel { get; set; }
-        /// <summary>Show the optional camera driver</summary>
-        Boolean ShowCameraDriver { get; set; }
-        /// <summary>Check for updates label</summary>
-        String CheckForUpdatesLocalizedLabel { get; set; }
-        /// <summary>Can't update label</summary>
-        String CantUpdateLocalizedLabel { get; set; }
-        /// <summary>Data base label</summary>
-        String DataBaseLocalizedLabel { get; set; }
-        /// <summary>Get help online</summary>
-        String GetHelpOnlineLocalizedLabel { get; set; }
-        /// <summary>Service in your country</summary>
-        String ServiceInYourCountryLocalizedLabel { get; set; }
-        /// <summary>System information</summary>
-        String SystemInformationLocalizedLabel { get; set; }
-    }
-
-    /// <summary>
     /// About dialog box
     /// </summary>
     public class ApplicationInfoDialogViewModel : MvxViewModel<ApplicationInfoDialogVMParameters>

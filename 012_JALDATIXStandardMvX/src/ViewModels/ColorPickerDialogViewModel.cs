@@ -9,17 +9,6 @@ using System.Threading.Tasks;
 namespace JALDATIX.Standard.Mvx.ViewModels
 {
     /// <summary>
-    /// ViewModel parameters for the color picker dialog
-    /// </summary>
-    public interface ColorPickerDialogVMParameters
-    {
-        /// <summary>
-        /// Null means the dialog was cancelled; the caller reads this after the dialog has closed.
-        /// </summary>
-        Color? SelectedColor { get; set; }
-    }
-
-    /// <summary>
     /// ViewModel for the color picker dialog
     /// </summary>
     public class ColorPickerDialogViewModel : MvxViewModel<ColorPickerDialogVMParameters>

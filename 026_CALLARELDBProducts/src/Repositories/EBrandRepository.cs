@@ -29,7 +29,7 @@ namespace CALLAREL.DB.Products.Repositories
         {
             // Loads every brand and filters in memory, whereas GetOnlyVisible filters hidden
             // brands inside the database query.
-            List<EBrandBase> brands = await GetAllAsync();
+            IList<EBrandBase> brands = await GetAllAsync();
             List<EBrandBase> result = new List<EBrandBase>();
             foreach (var item in brands)
             {
@@ -50,9 +50,9 @@ namespace CALLAREL.DB.Products.Repositories
         public async Task<bool> HasAnyProductsAsync(EBrandBase brand)
         {
             BeginNewSession();
-            // A brand counts as in use when at least one IBrand references it; zero matches return
+            // A brand counts as in use when at least one product references it; zero matches return
             // false.
-            int count = await _unitOfWork.Session.Query<IBrand>().Where(x => x.Brand == brand).CountAsync();
+            int count = await _unitOfWork.Session.Query<EProductBase>().Where(x => x.Brand == brand).CountAsync();
             return count > 0;
         }
 
@@ -62,7 +62,7 @@ namespace CALLAREL.DB.Products.Repositories
             // Deletes matching brands one at a time, each awaited before the next is checked.
             foreach (var brand in brands)
             {
-                if (brand.IsReadonly)
+                if (brand.IsReadOnly)
                 {
                     await DeleteAsync(brand);
                 }

@@ -1,0 +1,26 @@
+using JALDATIX.Nhibernate.UnitOfWork;
+using NHibernate.Linq;
+using CALLAREL.DataModel.Entities;
+using CALLAREL.DataModel.Repositories;
+
+namespace CALLAREL.DB.Products.Repositories
+{
+    public class EManagerRepository : EntityRepository<EManager>, IManagerRepository
+    {
+        public EManagerRepository(NhibernateUnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
+        public Task<EManager> GetByUserIdAsync(Guid userId)
+        {
+            BeginNewSession();
+            return _unitOfWork.Session.Query<EManager>().FirstOrDefaultAsync(x => x.UserId == userId);
+        }
+
+        public Task<bool> ExistsByUserIdAsync(Guid userId)
+        {
+            BeginNewSession();
+            return _unitOfWork.Session.Query<EManager>().AnyAsync(x => x.UserId == userId);
+        }
+    }
+}
