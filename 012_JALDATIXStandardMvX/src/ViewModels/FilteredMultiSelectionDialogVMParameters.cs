@@ -182,7 +182,7 @@ namespace JALDATIX.Standard.Mvx.ViewModels
     /// Wrapper that allows to select any object.
     /// Also allows to hide the item through a Filter needed on logical transformation (like the alliance of 2 bool properties - example employer or consultant = 'is a provider')
     /// </summary>
-    public class SelectionWrapper : MvxViewModel
+    public class SelectionWrapper : JALDATIX.Standard.Wrapper.SelectionWrapperBase
     {
         private object _value;
         private bool _isVisible;
@@ -214,6 +214,8 @@ namespace JALDATIX.Standard.Mvx.ViewModels
             // false.
             IsVisible = true;
         }
+
+        protected override object GetWrappedValue() => Value;
 
         public override string ToString()
         {
