@@ -8,7 +8,7 @@ namespace CALLAREL.DataModel.Entities
     /// <summary>
     /// Represents an editor in a database.
     /// </summary>
-    public class EEditor : Entity<Guid>, IEditor, IEquatable<EEditor>
+    public class EEditor : Entity<Guid>, IAggregateRoot, IEditor, IEquatable<EEditor>
     {
         /// <summary>
         /// Name of the editor.

@@ -6,7 +6,7 @@ namespace CALLAREL.DataModel.Entities
     /// <summary>
     /// Represents a manager in a database.
     /// </summary>
-    public class EManager : Entity<Guid>, IManager, IEquatable<EManager>
+    public class EManager : Entity<Guid>, IAggregateRoot, IManager, IEquatable<EManager>
     {
         /// <summary>
         /// Name of the manager.

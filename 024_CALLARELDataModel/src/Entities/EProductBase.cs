@@ -14,7 +14,7 @@ namespace CALLAREL.DataModel.Entities
     /// Represents a product in a database. <br/><br/>
     /// This class is abstract and all methods and properties are virtual, to allow override from other classes, mostly meant for Models which bind to those entities.
     /// </summary>
-    public abstract class EProductBase : Entity<Guid>, IProduct, IEquatable<IProduct>, IEquatable<EProductBase>
+    public abstract class EProductBase : Entity<Guid>, IAggregateRoot, IProduct, IEquatable<IProduct>, IEquatable<EProductBase>
     {
         // Metadata
         /// <summary>

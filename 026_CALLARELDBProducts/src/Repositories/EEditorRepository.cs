@@ -1,3 +1,4 @@
+using JALDATIX.Nhibernate.Repositories;
 using JALDATIX.Nhibernate.UnitOfWork;
 using NHibernate.Linq;
 using CALLAREL.DataModel.Entities;
@@ -5,7 +6,7 @@ using CALLAREL.DataModel.Repositories;
 
 namespace CALLAREL.DB.Products.Repositories
 {
-    public class EEditorRepository : EntityRepository<EEditor>, IEditorRepository
+    public class EEditorRepository : GenericRepository<EEditor, Guid>, IEditorRepository
     {
         public EEditorRepository(NhibernateUnitOfWork unitOfWork) : base(unitOfWork)
         {

@@ -1,3 +1,4 @@
+using JALDATIX.Nhibernate.Repositories;
 using JALDATIX.Nhibernate.UnitOfWork;
 using NHibernate.Linq;
 using CALLAREL.DataModel.Entities;
@@ -5,7 +6,7 @@ using CALLAREL.DataModel.Repositories;
 
 namespace CALLAREL.DB.Products.Repositories
 {
-    public class EManagerRepository : EntityRepository<EManager>, IManagerRepository
+    public class EManagerRepository : GenericRepository<EManager, Guid>, IManagerRepository
     {
         public EManagerRepository(NhibernateUnitOfWork unitOfWork) : base(unitOfWork)
         {

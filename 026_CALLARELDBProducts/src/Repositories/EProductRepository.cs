@@ -1,3 +1,4 @@
+using JALDATIX.Nhibernate.Repositories;
 using JALDATIX.Nhibernate.Generators;
 using JALDATIX.Nhibernate.UnitOfWork;
 using NHibernate.Linq;
@@ -6,7 +7,7 @@ using CALLAREL.DataModel.Repositories;
 
 namespace CALLAREL.DB.Products.Repositories
 {
-    public class EProductRepository : EntityRepository<EProductBase>, IProductRepository
+    public class EProductRepository : GenericRepository<EProductBase, Guid>, IProductRepository
     {
         public EProductRepository(NhibernateUnitOfWork unitOfWork) : base(unitOfWork)
         {
