@@ -40,6 +40,10 @@ namespace UeyeCamera
         public const uint FlagSixteen    = 16u;
         public const uint FlagThirtyTwo  = 32u;
         public const uint FlagSixtyFour  = 64u;
+        /// <summary>
+        /// Wait argument of the capture calls: return only when the call is done.
+        /// </summary>
+        public const int Wait            = 1;
 
         /// <summary>
         /// Sequential layout means field order and sizes must match the native struct exactly.
@@ -170,5 +174,21 @@ namespace UeyeCamera
         [DllImport(LibraryName, EntryPoint = "is_WaitEvent")]
         public static extern int WaitEvent(
             IntPtr camera, int eventId, int timeout);
+
+        [DllImport(LibraryName, EntryPoint = "is_FreezeVideo")]
+        public static extern int FreezeVideo(
+            IntPtr camera, int wait);
+
+        [DllImport(LibraryName, EntryPoint = "is_EnableAutoExit")]
+        public static extern int EnableAutoExit(
+            IntPtr camera, int enable);
+
+        [DllImport(LibraryName, EntryPoint = "is_SetSensorConfiguration")]
+        public static extern int SetSensorConfiguration(
+            IntPtr camera, int scaling, int formatId, int subSampling, int binning);
+
+        [DllImport(LibraryName, EntryPoint = "is_SetExposureTime")]
+        public static extern int SetExposureTime(
+            IntPtr camera, double exposure, out double newExposure);
     }
 }

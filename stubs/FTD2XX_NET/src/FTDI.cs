@@ -18,6 +18,7 @@ namespace FTD2XX_NET
             public FT_DEVICE Type;
             public uint ID;
             public string SerialNumber;
+            public string Description;
         }
 
         /// <summary> Never true: no device can be opened. </summary>
@@ -34,6 +35,8 @@ namespace FTD2XX_NET
 
         public FT_STATUS OpenBySerialNumber(string serialnumber) => FT_STATUS.FT_DEVICE_NOT_FOUND;
 
+        public FT_STATUS OpenByDescription(string description) => FT_STATUS.FT_DEVICE_NOT_FOUND;
+
         public FT_STATUS GetCOMPort(out string ComPortName)
         {
             ComPortName = null;
@@ -49,6 +52,12 @@ namespace FTD2XX_NET
         public FT_STATUS SetTimeouts(uint ReadTimeout, uint WriteTimeout) => FT_STATUS.FT_DEVICE_NOT_OPENED;
 
         public FT_STATUS SetDTR(bool Enable) => FT_STATUS.FT_DEVICE_NOT_OPENED;
+
+        public FT_STATUS SetRTS(bool Enable) => FT_STATUS.FT_DEVICE_NOT_OPENED;
+
+        public FT_STATUS SetBreak(bool Enable) => FT_STATUS.FT_DEVICE_NOT_OPENED;
+
+        public FT_STATUS GetPinStates(ref byte PinStates) => FT_STATUS.FT_DEVICE_NOT_OPENED;
 
         public FT_STATUS SetLatency(byte Latency) => FT_STATUS.FT_DEVICE_NOT_OPENED;
 

@@ -23,6 +23,12 @@ namespace JALDATIX.Device.Camera
 		Live = 0,
 		Standby,
 		SnapImage,
+		None,
+		SnapAsFrame,
+		SnapForLenseAdjustAsFrame,
+		Idle = None,
+		Straight = SnapAsFrame,
+		LenseAdjust = SnapForLenseAdjustAsFrame,
 	}
 	
 	public delegate void OnImageSnappedEventHandler(OnImageSnappedEventArgs args);
@@ -31,6 +37,7 @@ namespace JALDATIX.Device.Camera
 	{
 		Raw = 0,
 		Jpeg,
+		Standard,
 	}
 	
 	/// <summary>
@@ -49,6 +56,10 @@ namespace JALDATIX.Device.Camera
 		O,
 		DummyCam,
 		Unknown,
+		VisioScope,
+		Visiopor,
+		NortaLix,
+		LiveStream_Visioline,
 	}
 	
 	/// <summary>

@@ -7,6 +7,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Threading.Tasks;
+using UeyeCamera;
 
 namespace JALDATIX.Device.Camera
 {
@@ -76,7 +77,7 @@ namespace JALDATIX.Device.Camera
         {
             // A non-zero return leaves the handle unset and reports failure without throwing; all
             // later failures in Open throw instead.
-            if (NativeCameraWrapper.IS_InitCamera(ref _hCam, IntPtr.Zero) != 0) return false;
+            if (UeyeApi.InitCamera(ref _hCam, IntPtr.Zero) != 0) return false;
             System.Threading.Thread.Sleep(100);
             try
             {
@@ -90,7 +91,7 @@ namespace JALDATIX.Device.Camera
                         throw new Exception("Configuration load failed.");
                     }
                     // Auto-exit is turned on only when a configuration file was given.
-                    NativeCameraWrapper.IS_EnableAutoExit(_hCam, 1);
+                    UeyeApi.EnableAutoExit(_hCam, 1);
                 }
 
                 // 2) Speicher besorgen und mit Kamera verknüpfen
@@ -108,7 +109,7 @@ namespace JALDATIX.Device.Camera
                     // The handle is released on any failure, so a caller that catches the rethrown
                     // exception gets a closed camera, but memory allocated before the failure is
                     // not freed here.
-                    NativeCameraWrapper.IS_ExitCamera(_hCam);
+                    UeyeApi.ExitCamera(_hCam);
                     _hCam = IntPtr.Zero;
                 }
                 throw;
@@ -119,8 +120,8 @@ namespace JALDATIX.Device.Camera
         {
             // Memory size follows the current _width, _height and _bpp, e.g. 1280 x 1024 x 24 bits
             // = 3,932,160 bytes.
-            if (NativeCameraWrapper.IS_AllocImageMem(_hCam, _width, _height, _bpp, out _pMem, out _memId) != 0) return false;
-            return NativeCameraWrapper.IS_SetImageMem(_hCam, _pMem, _memId) == 0;
+            if (UeyeApi.AllocImageMem(_hCam, _width, _height, _bpp, out _pMem, out _memId) != 0) return false;
+            return UeyeApi.SetImageMem(_hCam, _pMem, _memId) == 0;
         }
 
         // --------------------------
@@ -138,7 +139,7 @@ namespace JALDATIX.Device.Camera
         {
             // IS_FreezeVideo with IS_WAIT blocks until one frame is captured; the capture loop
             // starts only if that succeeded.
-            int ret = NativeCameraWrapper.IS_FreezeVideo(_hCam, NativeCameraWrapper.IS_WAIT);
+            int ret = UeyeApi.FreezeVideo(_hCam, UeyeApi.Wait);
             if (autoStartCapture && ret == 0)
             {
                 StartCaptureLoop();
@@ -156,7 +157,7 @@ namespace JALDATIX.Device.Camera
             // The capture task is stopped before live video so it no longer waits on a camera that
             // is stopping.
             StopCaptureLoop();
-            return NativeCameraWrapper.IS_StopLiveVideo(_hCam, NativeCameraWrapper.IS_WAIT) == 0;
+            return UeyeApi.StopLiveVideo(_hCam, UeyeApi.Wait) == 0;
         }
 
         // --------------------------
@@ -171,7 +172,7 @@ namespace JALDATIX.Device.Camera
         {
             // Continuous capture starts before the task so IS_WaitEvent has frames to wait for;
             // its return value is not checked.
-            NativeCameraWrapper.IS_CaptureVideo(_hCam, NativeCameraWrapper.IS_WAIT);
+            UeyeApi.CaptureVideo(_hCam, UeyeApi.Wait);
             _cts = new CancellationTokenSource();
             // A second call without StopCaptureLoop replaces _cts and _captureTask, leaving the
             // first loop unreachable by StopCaptureLoop.
@@ -199,7 +200,7 @@ namespace JALDATIX.Device.Camera
             {
                 // Waits up to 1000 ms for event 1; a timeout or a freed buffer just loops again
                 // without delivering a frame.
-                if (NativeCameraWrapper.IS_WaitEvent(_hCam, 1, 1000) == 0 && _pMem != IntPtr.Zero)
+                if (UeyeApi.WaitEvent(_hCam, 1, 1000) == 0 && _pMem != IntPtr.Zero)
                 {
                     int bytesPerPixel = _bpp / 8;
                     // A new array per frame, so subscribers may keep the frame without it being
@@ -240,14 +241,14 @@ namespace JALDATIX.Device.Camera
             {
                 // Memory is freed while the handle is still valid, since IS_FreeImageMem needs the
                 // handle.
-                NativeCameraWrapper.IS_FreeImageMem(_hCam, _pMem, _memId);
+                UeyeApi.FreeImageMem(_hCam, _pMem, _memId);
                 _pMem = IntPtr.Zero;
             }
 
             // 4) Kamera freigeben
             if (_hCam != IntPtr.Zero)
             {
-                NativeCameraWrapper.IS_ExitCamera(_hCam);
+                UeyeApi.ExitCamera(_hCam);
                 _hCam = IntPtr.Zero;
             }
         }
@@ -276,7 +277,7 @@ namespace JALDATIX.Device.Camera
             int param_media_id = int.Parse(GetValueOrDefault(sensor, "Param Media ID", "0"));
 
             // IS_SetSensorConfiguration
-            int st1 = NativeCameraWrapper.IS_SetSensorConfiguration(_hCam, scaling, format_id, sub_sampling, bin);
+            int st1 = UeyeApi.SetSensorConfiguration(_hCam, scaling, format_id, sub_sampling, bin);
             if (st1 != 0)
                 throw new Exception($"IS_SetSensorConfiguration failed (ret={st1}).");
 
@@ -285,14 +286,14 @@ namespace JALDATIX.Device.Camera
             // Pixel clock defaults to 10 when the Misc section or key is missing.
             int pixClk = int.Parse(GetValueOrDefault(misc, "Pixel clock", "10"));
             
-            int st2 = NativeCameraWrapper.IS_SetPixelClock(_hCam, pixClk);
+            int st2 = UeyeApi.SetPixelClock(_hCam, pixClk);
             if (st2 != 0)
                 throw new Exception($"IS_SetPixelClock failed (ret={st2}).");
 
             // 3) Belichtung aus "Misc"
             double exp0 = double.Parse(GetValueOrDefault(misc, "Exposure", "0.1"), CultureInfo.InvariantCulture);
             int st3; double st4;
-            st3 = NativeCameraWrapper.IS_Exposure(_hCam, exp0, out st4);
+            st3 = UeyeApi.SetExposureTime(_hCam, exp0, out st4);
             if (st3 != 0)
                 throw new Exception($"IS_SetExposureTime failed (ret={st3}).");
 
@@ -304,8 +305,8 @@ namespace JALDATIX.Device.Camera
             double max_framerate = double.Parse(GetValueOrDefault(block, "Max. Framerate", "40.0"), CultureInfo.InvariantCulture);
             // Both frame-rate calls run before either result is checked, so the second is applied
             // even when the first failed.
-            int result1 = NativeCameraWrapper.IS_SetFrameRate(_hCam, 34818, ref fA, ref fB);
-            int result2 = NativeCameraWrapper.IS_SetFrameRate(_hCam, 34816, ref min_framerate, ref max_framerate);
+            int result1 = UeyeApi.SetAutoParameter(_hCam, 34818, ref fA, ref fB);
+            int result2 = UeyeApi.SetAutoParameter(_hCam, 34816, ref min_framerate, ref max_framerate);
 
             if (result1 != 0)
                 throw new Exception($"IS_SetFrameRate failed (ret={result1}).");
