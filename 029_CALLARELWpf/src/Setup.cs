@@ -125,11 +125,11 @@ namespace CALLAREL.Wpf
             var isRetry = false;
             // The flag is read and cleared before the licence check, so a true value is honoured
             // for one start only. A null or non-bool value is ignored.
-            var retryTrial = settingsService.GetSetting(Setting.CheckTrialLicenseFirst);
+            var retryTrial = settingsService.GetSetting(Setting.ResetLicenseEvaluation);
 
             if (retryTrial is bool && (bool)retryTrial)
             {
-                settingsService.SetSetting(Setting.CheckTrialLicenseFirst, false);
+                settingsService.SetSetting(Setting.ResetLicenseEvaluation, false);
             }
 
             licensingService.CheckLicense(false, 
@@ -139,8 +139,8 @@ namespace CALLAREL.Wpf
                 ApplicationConstants.MUTEX_NAME,
                 ApplicationConstants.PUBLIC_KEY,culture:null,isRetry:isRetry);
 
-            var cmip = licensingService.IsModuleAuthenticated(AuthenticatedModules.Cm825);
-            var tlint = licensingService.IsModuleAuthenticated(AuthenticatedModules.TM300);
+            var cmip = licensingService.IsModuleAuthenticated(AuthenticatedModules.Evaluation);
+            var tlint = licensingService.IsModuleAuthenticated(AuthenticatedModules.Base);
             // Access needs at least one of the two probe modules. Other modules alone do not grant
             // it.
             var accessGranted = cmip || tlint;
@@ -266,7 +266,7 @@ namespace CALLAREL.Wpf
             var settingsService = iocProvider.Resolve<ISettingsService>();
             // Stored settings are upgraded before any value is read.
             settingsService.UpgradeSettings();
-            var measureInMm = settingsService.GetSetting(Setting.UpdateAnalysisSettingsDefault);
+            var measureInMm = settingsService.GetSetting(Setting.ResetAnalysisSettings);
 
             // This is a one-time reset of the analysis settings to defaults. The flag is cleared
             // afterwards so later starts keep the user's values.
@@ -274,7 +274,7 @@ namespace CALLAREL.Wpf
             {
                 var analysisSettings = SettingsHelper.GetDefaultAnalysisSettings();
                 SettingsHelper.SaveApplicationSetting(analysisSettings);
-                settingsService.SetSetting(Setting.UpdateAnalysisSettingsDefault,false);
+                settingsService.SetSetting(Setting.ResetAnalysisSettings,false);
             }
 
             var generalSettings = settingsService.GetSetting(Setting.GeneralSettings);
@@ -336,11 +336,11 @@ namespace CALLAREL.Wpf
             var uiService = iocProvider.Resolve<IUIService>();
             uiService.ChangeUIColor(layoutSettings.AccentColorCode);
 
-            var cultureName = settingsService.GetSetting(Setting.Culture).ToString();
+            var cultureName = settingsService.GetSetting(Setting.Language).ToString();
             // CultureInfo throws CultureNotFoundException for a name it does not recognise.
             iocProvider.Resolve<ICultureService>().ChangeUICulture(new CultureInfo(cultureName));
 
-            var useRestApi = settingsService.GetSetting(Setting.UseRestApi);
+            var useRestApi = settingsService.GetSetting(Setting.IsRestApiConfigured);
 
             // The REST client is registered only when the flag is true and a RestApiConfiguration
             // is stored. Otherwise ISCSRestClient stays unregistered.

@@ -1,3 +1,4 @@
+using System;
 using JALDATIX.Standard.Classes;
 
 namespace JALDATIX.Standard.Wrapper
@@ -9,10 +10,21 @@ namespace JALDATIX.Standard.Wrapper
   {
     private bool isSelected;
 
+    /// <summary>
+    /// Raised after <see cref="IsSelected"/> changed.
+    /// </summary>
+    public event EventHandler SelectedChanged;
+
     public bool IsSelected
     {
       get => isSelected;
-      set => SetPropertyWhenChanged(ref isSelected, value);
+      set
+      {
+        if (SetPropertyWhenChanged(ref isSelected, value))
+        {
+          SelectedChanged?.Invoke(this, EventArgs.Empty);
+        }
+      }
     }
 
     public object WrappedValue => GetWrappedValue();

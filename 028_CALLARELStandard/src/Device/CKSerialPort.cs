@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO.Ports;
+using CALLAREL.Model.Serial;
 
 namespace CALLAREL.Standard.Device
 {

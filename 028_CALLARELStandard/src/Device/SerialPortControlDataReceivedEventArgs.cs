@@ -1,4 +1,3 @@
-using CALLAREL.Model.Serial;
 using System;
 
 namespace CALLAREL.Standard.Device

@@ -17,7 +17,7 @@ namespace CALLAREL.Standard.Evaluators
     public sealed class ProductEvaluator
     {
         private ProductEvaluationRule evaluationRule;
-        private static readonly PhysicalMeasurePoint[] facePoints = { PhysicalMeasurePoint.CE };
+        private static readonly PhysicalMeasurePoint[] facePoints = { PhysicalMeasurePoint.Face };
         /// <summary>
         /// Gets the products which remained unranked 
         /// because they didn't match the criteria.
@@ -90,7 +90,7 @@ namespace CALLAREL.Standard.Evaluators
             {
                 // face must be consider
                 sarel = measuredSkinAreas.Where(f => !facePoints.Contains(f)).ToList();
-                sarel.Add(PhysicalMeasurePoint.CE);
+                sarel.Add(PhysicalMeasurePoint.Face);
             }
             else
             {
@@ -99,7 +99,7 @@ namespace CALLAREL.Standard.Evaluators
             // An undefined customer gender is treated as Unisex. Products whose own gender is
             // Undefined always pass the gender filter.
             var gender = customer.Gender == Gender.Undefined
-                ? Gender.Unisex : customer.Gender;
+                ? Gender.Undefined : customer.Gender;
             // Hidden products are materialized once. The filters below stay deferred and are only
             // re-evaluated when fltproduct is enumerated.
             IEnumerable<EProductBase> fltproduct = lter.ToList();

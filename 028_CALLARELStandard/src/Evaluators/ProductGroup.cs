@@ -8,7 +8,6 @@ using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
 using JALDATIX.Standard.Classes;
 using CALLAREL.DataModel.Extensions;
-using CK.Application.Domain;
 
 namespace CALLAREL.Standard.Evaluators
 {

@@ -3,7 +3,6 @@ using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using CALLAREL.Standard.Definitions.Constants;
 using CALLAREL.DataModel.Definitions.Enums;
-using CALLAREL.DataModel.Definitions.Models;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.ROI;
 using CALLAREL.DataModel.Serializables.Settings;
@@ -1001,6 +1000,29 @@ namespace CALLAREL.Standard.Extensions
             if (measurePoint != null && incompatibleArray.Any(m => m.Equals(measurePoint.Value))) return false;
             return true;
         }
+
+        #endregion
+
+        #region Facial Skin Tour:
+
+        public static List<SkinAnalysisETakeViewModelBase> GetSkinTakes(this MeasurementTcpClient measurementDevice, AgeGroup ageGroup)
+            => measurementDevice.ToSkinTypeAnalysisETakeViewModelList(ageGroup);
+
+        public static List<SkinAnalysisETakeViewModelBase> GetSkinTakes(this MDSDevice mdsDevice, AgeGroup ageGroup)
+            => mdsDevice.ToSkinTypeAnalysisETakeViewModelList(ageGroup);
+
+        public static List<SkinAnalysisETakeViewModelBase> GetSkinTakes(this IEnumerable<IProbeWrapper> probeWrappers, AgeGroup ageGroup)
+            => probeWrappers.ToSkinTypeAnalysisETakeViewModelList(ageGroup);
+
+        public static List<SkinAnalysisETakeViewModelBase> GetGenericCameraProbeTakes(this GenericCamera camera, AgeGroup ageGroup)
+            => new[] { camera }.ToSkinTypeAnalysisETakeViewModelList(ageGroup);
+
+        /// <summary>
+        /// Without a hand camera the device's own image gives only the complexion (melanin) take,
+        /// the alternative to the pigmentation probe.
+        /// </summary>
+        public static List<SkinAnalysisETakeViewModelBase> GetMelaninOnlyTakes(this MDSDevice mdsDevice, AgeGroup ageGroup)
+            => mdsDevice.ToSkinAnalysisETakeViewModelList(ageGroup).Where(t => t.SkinAnalysisType == SkinAnalysisType.Complexion).ToList();
 
         #endregion
 

@@ -127,31 +127,31 @@ namespace CALLAREL.Standard.Helpers
 
                         switch (tcpprobe)
                         {
-                            case ATP_Mds3050Device.INTERNALID_MOISTURE:
+                            case ApplicationConstants.CM_825_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Moisture);
                                 break;
-                            case ATP_Mds3050Device.INTERNALID_BARRIER:
+                            case ApplicationConstants.TM_300_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Barrier);
                                 break;
-                            case ATP_Mds3050Device.INTERNALID_SEBUM:
+                            case ApplicationConstants.SM_815_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Sebum);
                                 break;
-                            case ATP_Mds3050Device.INTERNALID_ELASTICITY:
+                            case ApplicationConstants.CUTOMETER_DUO_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Elasticity);
                                 break;
-                            case ATP_Mds3050Device.INTERNALID_MELANIN:
+                            case ApplicationConstants.MX_18_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Pigmentation, SkinAnalysisType.Redness);
                                 break;
-                            case ATP_Mds3050Device.INTERNALID_THERMAL:
+                            case ApplicationConstants.ST_500_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Temperature);
                                 break;
-                            case ATP_Mds3050Device.INTERNALID_PH:
+                            case ApplicationConstants.PH_905_PROBE_ID:
                                 foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.PhValue);
                                 break;
@@ -189,13 +189,13 @@ namespace CALLAREL.Standard.Helpers
             if (deviceManager.GetConnectedHandCamera() != null)
             {
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
-                    isSimpleModeActive, SkinAnalysisType.Topometry);
+                    isSimpleModeActive, SkinAnalysisType.Complexion);
 
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
-                    isSimpleModeActive, SkinAnalysisType.PoresPublic);
+                    isSimpleModeActive, SkinAnalysisType.Pores);
 
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
-                    isSimpleModeActive, SkinAnalysisType.Desquamation);
+                    isSimpleModeActive, SkinAnalysisType.Scaliness);
 
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
                     isSimpleModeActive, SkinAnalysisType.Sebufix);
@@ -204,10 +204,10 @@ namespace CALLAREL.Standard.Helpers
                     isSimpleModeActive, SkinAnalysisType.Spots);
 
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
-                    isSimpleModeActive, SkinAnalysisType.WrinklesPublic);
+                    isSimpleModeActive, SkinAnalysisType.Wrinkles);
 
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
-                    isSimpleModeActive, SkinAnalysisType.Texture);
+                    isSimpleModeActive, SkinAnalysisType.FreeImageCapture);
             }
 
             // The porphyrin camera is also checked independently of the probe branches. It is
@@ -215,7 +215,7 @@ namespace CALLAREL.Standard.Helpers
             if (deviceManager.GetConnectedPorphyrinCamera() != null)
             {
                 AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, analysisSettings,
-                    isSimpleModeActive, SkinAnalysisType.Porphyrine);
+                    isSimpleModeActive, SkinAnalysisType.Porphyrin);
             }
 
             // Distinct relies on the equality of PhysicalMeasurePoint. It removes points
@@ -328,24 +328,24 @@ namespace CALLAREL.Standard.Helpers
                     case SkinAnalysisType.Temperature:
                         return ApplicationConstants.TEMPERATURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
                     // Thermography shares the temperature list.
-                    case SkinAnalysisType.Thermography:
+                    case SkinAnalysisType.Microcirculation:
                         return ApplicationConstants.TEMPERATURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
                     case SkinAnalysisType.PhValue:
                         return ApplicationConstants.PH_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
-                    case SkinAnalysisType.PoresPublic:
+                    case SkinAnalysisType.Pores:
                         return ApplicationConstants.PORES_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
                     case SkinAnalysisType.Spots:
                         return ApplicationConstants.SPOTS_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
-                    case SkinAnalysisType.WrinklesPublic:
+                    case SkinAnalysisType.Wrinkles:
                         return ApplicationConstants.WRINKLES_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
                     // WrinklesInside shares the wrinkles list.
-                    case SkinAnalysisType.WrinklesInside:
+                    case SkinAnalysisType.CrowsFeet:
                         return ApplicationConstants.WRINKLES_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
-                    case SkinAnalysisType.Desquamation:
+                    case SkinAnalysisType.Scaliness:
                         return ApplicationConstants.DESQUAMATION_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
                     case SkinAnalysisType.Sebufix:
                         return ApplicationConstants.SEBUFIX_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
-                    case SkinAnalysisType.Porphyrine:
+                    case SkinAnalysisType.Porphyrin:
                         return ApplicationConstants.PORPHYRIN_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS;
                     // Topometry, Texture and any other type without an entry return null.
                     default:
@@ -409,14 +409,14 @@ namespace CALLAREL.Standard.Helpers
                 }
 
                 // The current analysis is set before any navigation, so the next view model can
-                // read it. It is also set for the locked analyses that do not navigate.
+                // read it.
                 Mvx.IoCProvider.Resolve<AnalysisSessionInventory>().SetCurrentAnalysis(analysis);
 
                 if (!needsConcerns)
                 {
                     switch (analysis)
                     {
-                        case AnalysisType.FaceBodyAnalysis:
+                        case AnalysisType.FaceBodyMeasurements:
                             await navigationService.Navigate<FaceBodyMeasurementsViewModel>();
                             break;
                         case AnalysisType.Porphyrine:
@@ -424,18 +424,6 @@ namespace CALLAREL.Standard.Helpers
                             break;
                         case AnalysisType.Visioface:
                             await navigationService.Navigate<VisioFaceCaptureViewModel>();
-                            break;
-                        case AnalysisType.DermaLabAnalysis:
-                            // DermaLab and symptom check only show a notification and stay on the
-                            // current view.
-                            Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(
-                                NotificationSeverity.Information,
-                                StatusMessages.Text_FeatureIsLockedInConfigs, 5);
-                            break;
-                        case AnalysisType.SymptomCcheck:
-                            Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(
-                                NotificationSeverity.Information,
-                                StatusMessages.Text_FeatureIsLockedInConfigs, 5);
                             break;
                         case AnalysisType.FacialSkinTour:
                             await navigationService.Navigate<FacialSkinTourAnalysisViewModel>();
@@ -445,8 +433,7 @@ namespace CALLAREL.Standard.Helpers
                 else
                 {
                     // With concerns enabled, every navigable analysis goes through the concern
-                    // selection first, carrying the chosen analysis type. Locked analyses only
-                    // show a notification, as they do in the other branch.
+                    // selection first, carrying the chosen analysis type.
                     switch (analysis)
                     {
                         case AnalysisType.FacialSkinTour:
@@ -455,10 +442,10 @@ namespace CALLAREL.Standard.Helpers
                                 new SelectSkinConcernsVMParameters(AnalysisType.FacialSkinTour));
                             break;
 
-                        case AnalysisType.FaceBodyAnalysis:
+                        case AnalysisType.FaceBodyMeasurements:
                             await navigationService.Navigate<SelectSkinConcernsViewModel,
                                 SelectSkinConcernsVMParameters>(
-                                new SelectSkinConcernsVMParameters(AnalysisType.FaceBodyAnalysis));
+                                new SelectSkinConcernsVMParameters(AnalysisType.FaceBodyMeasurements));
                             break;
 
                         case AnalysisType.Porphyrine:
@@ -471,16 +458,6 @@ namespace CALLAREL.Standard.Helpers
                             await navigationService.Navigate<SelectSkinConcernsViewModel,
                                 SelectSkinConcernsVMParameters>(
                                 new SelectSkinConcernsVMParameters(AnalysisType.Visioface));
-                            break;
-                        case AnalysisType.DermaLabAnalysis:
-                            Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(
-                                NotificationSeverity.Information,
-                                StatusMessages.Text_FeatureIsLockedInConfigs, 5);
-                            break;
-                        case AnalysisType.SymptomCcheck:
-                            Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(
-                                NotificationSeverity.Information,
-                                StatusMessages.Text_FeatureIsLockedInConfigs, 5);
                             break;
                     }
                 }
@@ -521,7 +498,7 @@ namespace CALLAREL.Standard.Helpers
 
                     if (analysisSettings.UseFaceBodyMeasurements)
                     {
-                        possibleAnalyses.Add(AnalysisType.FaceBodyAnalysis);
+                        possibleAnalyses.Add(AnalysisType.FaceBodyMeasurements);
                     }
                 }
 
@@ -529,7 +506,7 @@ namespace CALLAREL.Standard.Helpers
                 else
                 {
                     possibleAnalyses.Add(AnalysisType.FacialSkinTour);
-                    possibleAnalyses.Add(AnalysisType.FaceBodyAnalysis);
+                    possibleAnalyses.Add(AnalysisType.FaceBodyMeasurements);
                 }
             }
 
@@ -555,18 +532,18 @@ namespace CALLAREL.Standard.Helpers
                             {
                                 // This guard prevents a second FaceBodyAnalysis entry when the
                                 // skin tour block already added one.
-                                if (!possibleAnalyses.Any(x => x == AnalysisType.FaceBodyAnalysis))
+                                if (!possibleAnalyses.Any(x => x == AnalysisType.FaceBodyMeasurements))
                                 {
-                                    possibleAnalyses.Add(AnalysisType.FaceBodyAnalysis);
+                                    possibleAnalyses.Add(AnalysisType.FaceBodyMeasurements);
                                 }
                             }
                         }
                         else
                         {
                             possibleAnalyses.Add(AnalysisType.Porphyrine);
-                            if (!possibleAnalyses.Any(x => x == AnalysisType.FaceBodyAnalysis))
+                            if (!possibleAnalyses.Any(x => x == AnalysisType.FaceBodyMeasurements))
                             {
-                                possibleAnalyses.Add(AnalysisType.FaceBodyAnalysis);
+                                possibleAnalyses.Add(AnalysisType.FaceBodyMeasurements);
                             }
                         }
                     }
@@ -698,7 +675,7 @@ namespace CALLAREL.Standard.Helpers
                         // Two separate arguments bind to the two-parameter overload. Thermography
                         // is looked up only in the facial skin tour list, and Temperature only in
                         // the face/body list.
-                        result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Thermography,
+                        result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Microcirculation,
                             SkinAnalysisType.Temperature);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.PH905Wrapper)
@@ -729,29 +706,29 @@ namespace CALLAREL.Standard.Helpers
                 {
                     switch (tcpprobe)
                     {
-                        case ATP_Mds3050Device.INTERNALID_MOISTURE:
+                        case ApplicationConstants.CM_825_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Moisture);
                             break;
-                        case ATP_Mds3050Device.INTERNALID_BARRIER:
+                        case ApplicationConstants.TM_300_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Barrier);
                             break;
-                        case ATP_Mds3050Device.INTERNALID_SEBUM:
+                        case ApplicationConstants.SM_815_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Sebum);
                             break;
-                        case ATP_Mds3050Device.INTERNALID_ELASTICITY:
+                        case ApplicationConstants.CUTOMETER_DUO_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Elasticity);
                             break;
-                        case ATP_Mds3050Device.INTERNALID_MELANIN:
+                        case ApplicationConstants.MX_18_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings,
                                 new[] { SkinAnalysisType.Pigmentation, SkinAnalysisType.Redness });
                             break;
-                        case ATP_Mds3050Device.INTERNALID_THERMAL:
+                        case ApplicationConstants.ST_500_PROBE_ID:
                             // As above, Thermography is checked only in the skin tour list and
                             // Temperature only in the face/body list.
-                            result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Thermography,
+                            result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Microcirculation,
                                 SkinAnalysisType.Temperature);
                             break;
-                        case ATP_Mds3050Device.INTERNALID_PH:
+                        case ApplicationConstants.PH_905_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.PhValue);
                             break;
                     }
@@ -791,15 +768,15 @@ namespace CALLAREL.Standard.Helpers
                 {
                     return true;
                 }
-                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Topometry))
+                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Complexion))
                 {
                     return true;
                 }
-                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.PoresPublic))
+                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Pores))
                 {
                     return true;
                 }
-                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Desquamation))
+                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Scaliness))
                 {
                     return true;
                 }
@@ -811,12 +788,12 @@ namespace CALLAREL.Standard.Helpers
                 {
                     return true;
                 }
-                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.WrinklesInside,
-                             SkinAnalysisType.WrinklesPublic))
+                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.CrowsFeet,
+                             SkinAnalysisType.Wrinkles))
                 {
                     return true;
                 }
-                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Texture))
+                else if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.FreeImageCapture))
                 {
                     return true;
                 }
@@ -842,17 +819,17 @@ namespace CALLAREL.Standard.Helpers
 
         private static bool HasBrScanActive(AnalysisSettings analysisSettings)
         {
-            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Topometry))
+            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Complexion))
             {
                 return true;
             }
 
-            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.PoresPublic))
+            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Pores))
             {
                 return true;
             }
 
-            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Desquamation))
+            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Scaliness))
             {
                 return true;
             }
@@ -869,13 +846,13 @@ namespace CALLAREL.Standard.Helpers
 
             // This uses the same split lookup as in HasMds3: WrinklesInside in the skin tour list,
             // WrinklesPublic in the face/body list.
-            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.WrinklesInside,
-                    SkinAnalysisType.WrinklesPublic))
+            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.CrowsFeet,
+                    SkinAnalysisType.Wrinkles))
             {
                 return true;
             }
 
-            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Texture))
+            if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.FreeImageCapture))
             {
                 return true;
             }
@@ -889,7 +866,7 @@ namespace CALLAREL.Standard.Helpers
             // either list.
             if (deviceManager.GetConnectedPorphyrinCamera() is Visiopor)
             {
-                if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Porphyrine))
+                if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Porphyrin))
                 {
                     return true;
                 }
@@ -916,7 +893,7 @@ namespace CALLAREL.Standard.Helpers
         {
             if (deviceManager.IsAnyVisiofaceAnalysisDeviceConnected)
             {
-                if (IsVisiofaceMeasurementTypeUsed(analysisSettings, SkinAnalysisType.PoresPublic))
+                if (IsVisiofaceMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Pores))
                 {
                     return true;
                 }
@@ -924,11 +901,11 @@ namespace CALLAREL.Standard.Helpers
                 {
                     return true;
                 }
-                else if (IsVisiofaceMeasurementTypeUsed(analysisSettings, SkinAnalysisType.WrinklesPublic))
+                else if (IsVisiofaceMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Wrinkles))
                 {
                     return true;
                 }
-                else if (IsVisiofaceMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Topometry))
+                else if (IsVisiofaceMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Complexion))
                 {
                     return true;
                 }

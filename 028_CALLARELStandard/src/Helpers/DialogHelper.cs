@@ -96,7 +96,7 @@ namespace CALLAREL.Standard.Helpers
         /// <param name="maxSelections">The maximum selections which are possible to select by the user.</param>
         /// <param name="structure">Which kind of stack behaviour is demanded from the multi selection dialog.</param>
         /// <returns>Returns <see langword="null"/> if the selection was cancelled. Else the selected items are returned.</returns>
-        public async static Task<IEnumerable<T>> PerformMultiSelectionItemsDialogAsync<T>(IEnumerable<T> availableItems, IEnumerable<T> preselectedItems = null, int? minSelections = null, int? maxSelections = null, string title = null, string text = null, bool useCancel = false, bool useSearch = false, SelectionStructure structure = SelectionStructure.Stack) {
+        public async static Task<IEnumerable<T>> PerformMultiSelectionDialogAsync<T>(IEnumerable<T> availableItems, IEnumerable<T> preselectedItems = null, int? minSelections = null, int? maxSelections = null, string title = null, SelectionStructure structure = SelectionStructure.Stack, string text = null, bool useCancel = false, bool useSearch = false) {
             var navigationService = Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>();
 
             // Text, useCancel and useSearch are accepted but not passed to the dialog parameters,
@@ -123,7 +123,7 @@ namespace CALLAREL.Standard.Helpers
         /// <param name="gender">If the gender is set, only the measure points permitted for it are avaiable. All are available if <see cref="Gender.NotDefined"/> is set.</param>
         /// <param name="title">The title of the selection dialog.</param>
         /// <returns>A <see cref="IEnumerable{T}"/> of the selected measure points if everything went right, else <see langword="null"/>.</returns>
-        public static async Task<IEnumerable<PhysicalMeasurePoint>> SelectMeasurePointsAsync(IEnumerable<PhysicalMeasurePoint> availableMeasurePoints, IEnumerable<PhysicalMeasurePoint> preselectedMeasurePoints, Gender gender = Gender.NotDefined, string title = null) {
+        public static async Task<IEnumerable<PhysicalMeasurePoint>> SelectMeasurePointsAsync(IEnumerable<PhysicalMeasurePoint> availableMeasurePoints, IEnumerable<PhysicalMeasurePoint> preselectedMeasurePoints, Gender gender = Gender.Undefined, string title = null) {
             var navigationService = Mvx.IoCProvider.Resolve<MvvmCross.Navigation.IMvxNavigationService>();
             // The gender filter is applied by the dialog view model; Gender.NotDefined leaves all
             // available measure points selectable.

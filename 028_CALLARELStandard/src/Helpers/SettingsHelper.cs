@@ -1,3 +1,4 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
 using System.Collections.Generic;
 using System.IO;
 using System;
@@ -174,7 +175,7 @@ namespace CALLAREL.Standard.Helpers
 
             uint activeLedIntensity = 15u;
             bool usePolarizedLighting = false;
-            PigmentationScale pigmentationScale = PigmentationScale.Eumelanin;
+            PigmentationScale pigmentationScale = PigmentationScale.All;
             uint whiteLedIntensity = 15u;
             // The three numbers are passed to VisioporColorParameter in the order that constructor
             // defines.
@@ -199,9 +200,10 @@ namespace CALLAREL.Standard.Helpers
                 return settings;
             }
 
-            var migReportFramePath = DefaultSettingsFilenames.MigReportFrame;
+            // The accent colour and the title come first in the constructor.
+            var migReportFramePath = ApplicationConstants.DEFAULT_ACCENT_COLOR_CODE;
             string? migCoverImageSourceFileName = null;
-            var imagesReportHeadPath = DefaultSettingsFilenames.ImagesReportHead;
+            var imagesReportHeadPath = ApplicationConstants.APPLICATION_NAME;
             string? imagesReportHeadSourceFileName = null;
             var eyecatcherVideoSourceFileName = FileStructureHelper.EyecatcherVideoFileNamePath;
             List<string> eyecatcherImagesSourceFileNames = FileStructureHelper.EyecatcherImagesFileNamePaths;
@@ -305,16 +307,14 @@ namespace CALLAREL.Standard.Helpers
         }
 
         /// <summary>
-        /// Unknown and SpecificRange are excluded, so they are never offered as interpretations to
-        /// consider.
+        /// Undefined is excluded, so it is never offered as an interpretation to consider.
         /// </summary>
         public static List<SkinTypeInterpretation> GetAllDistinctInterpretations()
         {
-            List<SkinTypeInterpretation> allInterpretations = EnumHelper.GetAllValues<SkinTypeInterpretation>().ToList();
+            List<SkinTypeInterpretation> allInterpretations = JALDATIX.Standard.Helpers.EnumHelper.GetAllValues<SkinTypeInterpretation>().ToList();
             // List.Remove drops only the first match, which is enough because enum values come
             // back once each.
-            allInterpretations.Remove(SkinTypeInterpretation.Unknown);
-            allInterpretations.Remove(SkinTypeInterpretation.SpecificRange);
+            allInterpretations.Remove(SkinTypeInterpretation.Undefined);
 
             return allInterpretations;
         }
@@ -331,53 +331,42 @@ namespace CALLAREL.Standard.Helpers
             var allAgesList = Enum.GetValues(typeof(AgeGroup)).OfType<AgeGroup>().ToList();
 
 
-            // Each call builds a fresh sorted list without UnknownMeasurePoint, and the
-            // per-analysis incompatible points are then removed from it.
+            // Each call builds a fresh sorted list without Undefined, and the per-analysis
+            // incompatible points are then removed from it.
             List<PhysicalMeasurePoint> validMeasurepointsForMoisture = GetSortedMeasurePointsList().Except(ApplicationConstants.MOISTURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS).ToList();
             List<PhysicalMeasurePoint> validMeasurepointsForSebum = GetSortedMeasurePointsList().Except(ApplicationConstants.SEBUM_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS).ToList();
             List<PhysicalMeasurePoint> validMeasurepointsForSebuFix = GetSortedMeasurePointsList().Except(ApplicationConstants.SEBUFIX_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS).ToList();
             List<PhysicalMeasurePoint> validMeasurepointsForPH = GetSortedMeasurePointsList().Except(ApplicationConstants.PH_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS).ToList();
+            // Rows stored for the forehead stand for every measure point.
+            List<PhysicalMeasurePoint> forehead = new List<PhysicalMeasurePoint> { PhysicalMeasurePoint.Forehead };
 
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Moisture, InterpretationCategory.PhysicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Sebum, InterpretationCategory.PhysicalMeasurement, allAgesList, validMeasurepointsForMoisture));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.TEWL, InterpretationCategory.PhysicalMeasurement, allAgesList, validMeasurepointsForSebum));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.SebumFixation, InterpretationCategory.PhysicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Skintype, InterpretationCategory.PhysicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.UVProtection, InterpretationCategory.PhysicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Elasticity, InterpretationCategory.PhysicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.TPI, InterpretationCategory.PhysicalMeasurement, allAgesList, validMeasurepointsForPH));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Moisture, InterpretationCategory.Probe, allAgesList, validMeasurepointsForMoisture));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Sebum, InterpretationCategory.Probe, allAgesList, validMeasurepointsForSebum));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Barrier, InterpretationCategory.Probe, allAgesList, forehead));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Elasticity, InterpretationCategory.Probe, allAgesList, forehead));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.PigmentationSkinTone, InterpretationCategory.Probe, allAgesList, forehead));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Redness, InterpretationCategory.Probe, allAgesList, forehead));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.Microcirculation, InterpretationCategory.Probe, allAgesList, forehead));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.PhValue, InterpretationCategory.Probe, allAgesList, validMeasurepointsForPH));
 
-            // The same interpretation can appear under both the cosmetic and the morphological
+            // The same interpretation can appear under both the camera and the visioface
             // category. The two are separate entries keyed by category.
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.PigmentationCondition, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.WrinkleCondition, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.AcneCondition, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.CellulitisCondition, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.LASCIndex, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.SkinAge, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.SkinHealthScore, InterpretationCategory.CosmeticMeasurement, allAgesList, validMeasurepointsForSebuFix));
+            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.SebufixSebum, InterpretationCategory.Camera, allAgesList, validMeasurepointsForSebuFix));
+            foreach (SkinTypeInterpretation interpretation in new[] { SkinTypeInterpretation.PoresFine, SkinTypeInterpretation.PoresCoarse, SkinTypeInterpretation.SpotsDistinct, SkinTypeInterpretation.SpotStructures, SkinTypeInterpretation.Wrinkles, SkinTypeInterpretation.CrowsFeet, SkinTypeInterpretation.ScalinessAmount, SkinTypeInterpretation.ScalinessEvenness, SkinTypeInterpretation.Porphyrin })
+            {
+                defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(interpretation, InterpretationCategory.Camera, allAgesList, forehead));
+            }
 
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.CapillaryCondition, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.IrritationCondition, InterpretationCategory.CosmeticMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.PigmentationCondition, InterpretationCategory.MorphologicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.WrinkleCondition, InterpretationCategory.MorphologicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.AcneCondition, InterpretationCategory.MorphologicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.LASCIndex, InterpretationCategory.MorphologicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
-            defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation.CapillaryCondition, InterpretationCategory.MorphologicalMeasurement, allAgesList, PhysicalMeasurePoint.Forehead));
+            foreach (SkinTypeInterpretation interpretation in new[] { SkinTypeInterpretation.PoresFine, SkinTypeInterpretation.PoresCoarse, SkinTypeInterpretation.SpotsDistinct, SkinTypeInterpretation.SpotStructures, SkinTypeInterpretation.Wrinkles, SkinTypeInterpretation.Complexion })
+            {
+                defaultIntepretationRanges.AddRange(CreateIntepretationRangeConfigurationsFor(interpretation, InterpretationCategory.Visioface, allAgesList, forehead));
+            }
 
             // The list holds one entry per interpretation, category, age group and measuring point
             // combination.
             return new InterpretationSettings(defaultIntepretationRanges);
 
             #region Local Functions
-            // Wraps a single measuring point so that single-point and multi-point calls share one
-            // builder.
-            static List<InterpretationRangeConfiguration> CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation interpretation, InterpretationCategory category, List<AgeGroup> ageGroups, PhysicalMeasurePoint measurepoint)
-            {
-                return CreateIntepretationRangeConfigurationsFor(interpretation, category, ageGroups, new List<PhysicalMeasurePoint> { measurepoint });
-            }
-
             // Builds the cross product of age groups and points. For example, 4 age groups and 3
             // points give 12 configurations. An empty list on either side gives none.
             static List<InterpretationRangeConfiguration> CreateIntepretationRangeConfigurationsFor(SkinTypeInterpretation interpretation, InterpretationCategory category, List<AgeGroup> ageGroups, List<PhysicalMeasurePoint> measurepoints)
@@ -405,15 +394,15 @@ namespace CALLAREL.Standard.Helpers
         }
 
         /// <summary>
-        /// By default, only UnknownMeasurePoint is removed. The order is whatever
+        /// By default, only Undefined is removed. The order is whatever
         /// EnumHelper.GetAllValues returns.
         /// </summary>
         private static List<PhysicalMeasurePoint> GetSortedMeasurePointsList(bool removeUnknownMeasurepoint = true, List<PhysicalMeasurePoint>? measureapointsToRemove = null)
         {
-            List<PhysicalMeasurePoint> sortedMeasurepoints = EnumHelper.GetAllValues<PhysicalMeasurePoint>().ToList();
+            List<PhysicalMeasurePoint> sortedMeasurepoints = JALDATIX.Standard.Helpers.EnumHelper.GetAllValues<PhysicalMeasurePoint>().ToList();
             if (removeUnknownMeasurepoint)
             {
-                sortedMeasurepoints.Remove(PhysicalMeasurePoint.UnknownMeasurePoint);
+                sortedMeasurepoints.Remove(PhysicalMeasurePoint.Undefined);
             }
 
             // Points in the removal list that are absent from the list are ignored, because

@@ -259,10 +259,10 @@ public class AnalysisSessionInventory
             case AnalysisType.FaceBodyMeasurements:
                 this.FaceBodyMeasurementProductRecommendations = recommendationData;
                 break;
-            case AnalysisType.PorphyrinFree:
+            case AnalysisType.Porphyrine:
                 this.PorphyrinProductRecommendations = recommendationData;
                 break;
-            case AnalysisType.VisiofaceMeasurements:
+            case AnalysisType.Visioface:
                 this.VisiofaceProductRecommendations = recommendationData;
                 break;
         }
@@ -278,9 +278,9 @@ public class AnalysisSessionInventory
                 return FacialSkinTourProductRecommendations;
             case AnalysisType.FaceBodyMeasurements:
                 return FaceBodyMeasurementProductRecommendations;
-            case AnalysisType.PorphyrinFree:
+            case AnalysisType.Porphyrine:
                 return PorphyrinProductRecommendations;
-            case AnalysisType.VisiofaceMeasurements:
+            case AnalysisType.Visioface:
                 return VisiofaceProductRecommendations;
         }
         return null;
@@ -295,10 +295,10 @@ public class AnalysisSessionInventory
             case AnalysisType.FaceBodyMeasurements:
                 this.FaceBodyMeasurementProductRecommendations = null;
                 break;
-            case AnalysisType.PorphyrinFree:
+            case AnalysisType.Porphyrine:
                 this.PorphyrinProductRecommendations = null;
                 break;
-            case AnalysisType.VisiofaceMeasurements:
+            case AnalysisType.Visioface:
                 this.VisiofaceProductRecommendations = null;
                 break;
         }
@@ -319,12 +319,12 @@ public class AnalysisSessionInventory
     }
     public void StartNewPorphyrinAnalysisSession()
     {
-        var eSession = new ESession(AnalysisType.PorphyrinFree, null);
+        var eSession = new ESession(AnalysisType.Porphyrine, null);
         CurrentPorphyrinAnalysisSession = new ESessionViewModel(eSession);
     }
     public void StartNewVisiofaceAnalysisSession()
     {
-        var eSession = new ESession(AnalysisType.VisiofaceMeasurements, null);
+        var eSession = new ESession(AnalysisType.Visioface, null);
         CurrentVisiofaceAnalysisSession = new ESessionViewModel(eSession);
     }
     /// <summary>
@@ -576,10 +576,10 @@ public class AnalysisSessionInventory
                 case AnalysisType.FaceBodyMeasurements:
                     this.SaveFaceBodyMeasurementsAnalysis();
                     break;
-                case AnalysisType.PorphyrinFree:
+                case AnalysisType.Porphyrine:
                     this.SavePorphyrinAnalysis();
                     break;
-                case AnalysisType.VisiofaceMeasurements:
+                case AnalysisType.Visioface:
                     this.SaveVisiofaceAnalysis();
                     break;
             }

@@ -1,15 +1,11 @@
 using JALDATIX.Device.Camera;
 using JALDATIX.ProbeFramework;
-using JALDATIX.ProbeFramework.Definitions.Devices;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Interfaces;
-using JALDATIX.ProbeFramework.Serializables.MultiImageProbeAdapter;
 using JALDATIX.ProbeFramework.Serializables.MultiProbeAdapter;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard;
 using JALDATIX.Standard.Classes;
-using JALDATIX.Standard.Mvx.Exceptions;
-using JALDATIX.Standard.Mvx.Services;
 using JALDATIX.Standard.Services;
 using GenericVisioFace;
 using Microsoft.Extensions.Logging;
@@ -18,11 +14,11 @@ using MvvmCross.Base;
 using CALLAREL.DataModel.Serializables.Devices;
 using CALLAREL.DataModel.Serializables.Settings;
 using CALLAREL.Localization;
+using CALLAREL.Standard.Definitions.Constants;
 using CALLAREL.Standard.Definitions.Enums;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.Services.MDS3k;
 using CALLAREL.Standard.Transport;
 using CALLAREL.Standard.ViewModels.Serializables.Devices;
 using System;
@@ -41,7 +37,25 @@ namespace CALLAREL.Standard.Managers
     {
         #region Constants
 
-        private const string IPAddress = "10.3.142.1";
+        /// <summary>
+        /// The address of the MDS 3000, from the device settings.
+        /// </summary>
+        private static string IPAddress => SettingsHelper.LoadApplicationSetting<DeviceSettings>().Mds3kIPAddress;
+
+        private const string ProductKeyVisioscope = "Visioscope";
+        private const string ProductKeyVisiopor = "Visiopor";
+        private const string Mds3kDeviceName = "Multi Dermascope MDS 3000";
+        private const string MpaDeviceName = "Multi Probe Adapter MPA";
+        private const string MinimumUEyeDriverVersion = "4.90";
+
+        // The names the MDS 3000 reports its probes under (the keys of its measurement events).
+        private const string Sebum300 = ApplicationConstants.SM_815_PROBE_ID;
+        private const string Corneometer = ApplicationConstants.CM_825_PROBE_ID;
+        private const string Tewameter = ApplicationConstants.TM_300_PROBE_ID;
+        private const string Mpa5 = "MPA 580";
+        private const string Mexameter = ApplicationConstants.MX_18_PROBE_ID;
+        private const string SkinIcTemperature = ApplicationConstants.ST_500_PROBE_ID;
+        private const string Reviscometer = ApplicationConstants.CUTOMETER_DUO_PROBE_ID;
 
         #endregion
 
@@ -346,7 +360,7 @@ namespace CALLAREL.Standard.Managers
             {
                 // The MDS-3k base unit is listed before its probes, and each probe's type comes
                 // from its name through the string overload of GetDeviceType.
-                devices.Add(new DeviceInfo(DataModel.Definitions.Enums.CALLARELDeviceType.Mds3kDevice, this.mds3kClient.DeviceInfo.SerialNumber, this.mds3kClient.DeviceInfo.FirmwareVersion));
+                devices.Add(new DeviceInfo(DataModel.Definitions.Enums.CALLARELDeviceType.MDS3k, this.mds3kClient.DeviceInfo.SerialNumber, this.mds3kClient.DeviceInfo.FirmwareVersion));
                 foreach (var probe in this.mds3kClient.ConnectedProbes)
                 {
                     devices.Add(new DeviceInfo(this.GetDeviceType(probe.Name), probe.SerialNumber, probe.FirmwareVersion));
@@ -355,7 +369,7 @@ namespace CALLAREL.Standard.Managers
 
             if (this.mdsDevice != null)
             {
-                devices.Add(new DeviceInfo(DataModel.Definitions.Enums.CALLARELDeviceType.MdsDevice, this.mdsDevice.SerialNumber));
+                devices.Add(new DeviceInfo(DataModel.Definitions.Enums.CALLARELDeviceType.MDS, this.mdsDevice.SerialNumber));
             }
 
             if (this.handCamera != null)
@@ -425,6 +439,25 @@ namespace CALLAREL.Standard.Managers
             this.probeFrameworkManagement.DisconnectMPAs();
             this.connectedProbes?.Clear();
             this.mpaWrapper = null;
+        }
+
+        /// <summary>
+        /// Searches the multi probe adapters, keeps the first one found and detects its probes.
+        /// </summary>
+        private async Task ConnectMpaDevice()
+        {
+            this.DisconnectMpaDevices();
+            this.CurrentStatus = DeviceManagerStatus.SearchingDevices;
+            this.mpaWrapper = (await Task.Run(this.probeFrameworkManagement.FindMPAs)).FirstOrDefault();
+
+            if (this.mpaWrapper != null)
+            {
+                this.probeFrameworkManagement.MpaConnectionLost -= this.OnMpaConnectionLost;
+                this.probeFrameworkManagement.MpaConnectionLost += this.OnMpaConnectionLost;
+                var message = string.Format(StatusMessages.FormatText_DeviceConnected, MpaDeviceName);
+                this.notificationService.ShowNotification(NotificationSeverity.Info, message);
+                await this.DetectDevices();
+            }
         }
 
         /// <summary>
@@ -1036,15 +1069,15 @@ namespace CALLAREL.Standard.Managers
             // IsSupportedProbe needs an exact type match.
             return t switch
             {
-                CM825Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.Sebum300,
-                TM300Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.Corneometer,
-                SM815Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.Tewameter,
-                MPA580Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.MPA5,
-                MX18Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.Mexameter,
-                ST500Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.SkinTemperatureProbe,
-                PH905Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.Colorimeter,
-                CTMiniWrapper => DataModel.Definitions.Enums.CALLARELDeviceType.Reviscometer,
-                _ => DataModel.Definitions.Enums.CALLARELDeviceType.NA,
+                CM825Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.MoistureProbe,
+                TM300Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.TEWLProbe,
+                SM815Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.SebumProbe,
+                MPA580Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.ElasticityProbe,
+                MX18Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.PigmentationProbe,
+                ST500Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.TemperatureProbe,
+                PH905Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.PhProbe,
+                CTMiniWrapper => DataModel.Definitions.Enums.CALLARELDeviceType.ElasticityProbeMini,
+                _ => DataModel.Definitions.Enums.CALLARELDeviceType.Undefined,
             };
         }
 
@@ -1058,25 +1091,25 @@ namespace CALLAREL.Standard.Managers
             switch (t)
             {
                 case Sebum300:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.Sebum300;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.SebumProbe;
                 case Corneometer:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.Corneometer;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.MoistureProbe;
                 case Tewameter:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.Tewameter;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.TEWLProbe;
                 case Mpa5:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.MPA5;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.ElasticityProbe;
                 case Mexameter:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.Mexameter;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.PigmentationProbe;
                 case SkinIcTemperature:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.SkinTemperatureProbe;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.TemperatureProbe;
                 // The colorimeter name is matched as a string literal, while the other cases use
                 // named constants.
                 case "CL-400":
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.Colorimeter;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.PigmentationProbe;
                 case Reviscometer:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.Reviscometer;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.ElasticityProbeMini;
                 default:
-                    return DataModel.Definitions.Enums.CALLARELDeviceType.NA;
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.Undefined;
             }
         }
 

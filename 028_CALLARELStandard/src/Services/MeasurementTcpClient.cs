@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Serializables.DTO;
 using CALLAREL.Standard.Transport;
+using CALLAREL.DataModel.Serializables.Devices;
 
 namespace CALLAREL.Standard.Services {
     /// <summary>
@@ -149,7 +150,7 @@ namespace CALLAREL.Standard.Services {
                     var tmp = new TcpClient {
                         NoDelay = true,   // Nagle off - small JSON lines, latency matters.
                     };
-                    await tmp.ConnectAsync(host, port, dialCts.Token).ConfigureAwait(false);
+                    using (dialCts.Token.Register(tmp.Close)) await tmp.ConnectAsync(host, port).ConfigureAwait(false);
                     _tcpClient = tmp;
                     // Seed the heartbeat stamp so the watchdog has a reference point before
                     // the first host frame arrives.

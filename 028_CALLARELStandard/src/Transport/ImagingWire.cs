@@ -33,7 +33,7 @@ namespace CALLAREL.Standard.Transport
             await stream.WriteAsync( header, 0, header.Length, ct ).ConfigureAwait( false );
             if( !payload.IsEmpty )
             {
-                await stream.WriteAsync( payload, ct ).ConfigureAwait( false );
+                await stream.WriteAsync( payload.ToArray(), 0, payload.Length, ct ).ConfigureAwait( false );
             }
             await stream.FlushAsync( ct ).ConfigureAwait( false );
         }

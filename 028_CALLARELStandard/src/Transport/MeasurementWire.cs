@@ -7,6 +7,15 @@ namespace CALLAREL.Standard.Transport;
 /// </summary>
 public static class MeasurementWire
 {
+    /// <summary>Envelope type names.</summary>
+    public static class MessageType
+    {
+        public const string Hello = "Hello";
+        public const string Ping = "Ping";
+        public const string Pong = "Pong";
+        public const string MeasurementEvent = "MeasurementEvent";
+    }
+
     /// <summary>JSON-Envelope <c>{ "type", "payload" }</c> — JSON-only.</summary>
     public static Envelope Wrap<T>(string type, T payload)
     {

@@ -1,5 +1,4 @@
 using JALDATIX.Standard.Helpers;
-using JALDATIX.Standard.ViewModels;
 using CALLAREL.DataModel.Definitions.Enums;
 
 namespace CALLAREL.Standard.ViewModels
@@ -10,11 +9,11 @@ namespace CALLAREL.Standard.ViewModels
     public class AgeGroupRangeDialogVMParameters
     {
         /// <summary>
-        /// Both bounds default to Infant when not set after construction.
+        /// Both bounds default to the youngest group when not set after construction.
         /// </summary>
-        public AgeGroup MinAgeGroup { get; set; } = AgeGroup.Infant;
+        public AgeGroup MinAgeGroup { get; set; } = AgeGroup.AgeGroupUnder20;
 
-        public AgeGroup MaxAgeGroup { get; set; } = AgeGroup.Infant;
+        public AgeGroup MaxAgeGroup { get; set; } = AgeGroup.AgeGroupUnder20;
 
         /// <summary>
         /// Stays null until the dialog sets a result, so null can mean no selection was returned.

@@ -1,4 +1,3 @@
-using CK.Core;
 using CALLAREL.DataModel;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;

@@ -7,6 +7,7 @@ using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
 using CALLAREL.DataModel.Services;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Containers;
+using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.ViewModels.Container;
 using CALLAREL.Standard.ViewModels.Entities.Subject;
@@ -315,57 +316,15 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
                     // CalculateHistory never runs and no notice is shown.
                     AllTakes = Parameters.AnalysisType switch
                     {
-                        AnalysisType.SkinHealth => TransformTakesToUv(takes),
-                        AnalysisType.GlossAnalysis => TransformTakesToDeg85(takes),
-                        AnalysisType.SkinAging => throw new NotImplementedException(),
-                        AnalysisType.DirtAqua => TransformTakesToVisia(takes),
-                        AnalysisType.FourInOne => TransformTakesToFourInOne(takes),
-                        AnalysisType.SkinAnalysis => throw new NotImplementedException(),
+                        AnalysisType.FacialSkinTour => takes.ToSkinTypeAnalysisETakeViewModelList(Customer.AgeGroup),
+                        AnalysisType.FaceBodyMeasurements => takes.ToSkinAnalysisETakeViewModelList(Customer.AgeGroup),
+                        AnalysisType.Porphyrine => takes.ToSkinAnalysisETakeViewModelList(Customer.AgeGroup),
+                        AnalysisType.Visioface => takes.ToVisiofaceSkinAnalysisETakeViewModelList(Customer.AgeGroup).Cast<SkinAnalysisETakeViewModelBase>().ToList(),
                         _ => throw new NotImplementedException()
                     };
                 }
             }
         });
-    }
-
-    private List<SkinAnalysisETakeViewModelBase> TransformTakesToUv(IEnumerable<ITake> takes)
-    {
-        if (takes != null)
-        {
-            return Transformers.ToUvBase(takes, Customer.AgeGroup);
-        }
-
-        return null;
-    }
-
-    private List<SkinAnalysisETakeViewModelBase> TransformTakesToDeg85(IEnumerable<ITake> takes)
-    {
-        if (takes != null)
-        {
-            return Transformers.ToDeg85Base(takes, Customer.AgeGroup);
-        }
-
-        return null;
-    }
-
-    private List<SkinAnalysisETakeViewModelBase> TransformTakesToFourInOne(IEnumerable<ITake> takes)
-    {
-        if (takes != null)
-        {
-            return Transformers.ToFourInOneBase(takes, Customer.AgeGroup).Cast<SkinAnalysisETakeViewModelBase>().ToList();
-        }
-
-        return null;
-    }
-
-    private List<SkinAnalysisETakeViewModelBase> TransformTakesToVisia(IEnumerable<ITake> takes)
-    {
-        if (takes != null)
-        {
-            return Transformers.ToDeg85Base(takes, Customer.AgeGroup);
-        }
-
-        return null;
     }
 
     private void CalculateHistory()
@@ -379,9 +338,9 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
             // (see ConvertTakeToGroupedHistoryValue).
             bool useRatios = Parameters.AnalysisType switch
             {
-                AnalysisType.SkinHealth => true,
-                AnalysisType.DirtAqua => true,
-                AnalysisType.FourInOne => true,
+                AnalysisType.FacialSkinTour => true,
+                AnalysisType.Porphyrine => true,
+                AnalysisType.Visioface => true,
                 _ => false,
             };
 
@@ -524,7 +483,7 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
 
         // Drops the SkinType classification and any interpretation without a value. Neither can be
         // drawn as a time series.
-        totalInterpretations = totalInterpretations.Where(x => !(x.Value.Interpretation.Identifier is SkinTypeInterpretation identifier && identifier == SkinTypeInterpretation.SkinType) && x.Value.Interpretation.Value.HasValue).ToList();
+        totalInterpretations = totalInterpretations.Where(x => !(x.Value.Interpretation.Identifier is SkinTypeInterpretation identifier && identifier == SkinTypeInterpretation.Undefined) && x.Value.Interpretation.Value.HasValue).ToList();
 
         // Convert combined interpretations
         var combined = takes.Where(x => x.CombinedInterpretation != null).ToList();

@@ -381,16 +381,14 @@ namespace CALLAREL.Standard.ViewModels
 
                     if (LTakes != null && LTakes.Count > 0)
                     {
-                        // ThreeFacePhotography, Visiometer and any type not listed throw inside
-                        // the task.
+                        // Any type not listed throws inside the task.
                         List<ETakeViewModelBase> LEtakesVMBase = Parameters.AnalysisType switch
                         {
-                            AnalysisType.Camera => GetCameraAnalysisETakes(LTakes),
-                            AnalysisType.HalfFacePhotography => GetHalfFaceAnalysisETakes(LTakes),
-                            AnalysisType.ThreeFacePhotography => throw new NotImplementedException(),
-                            AnalysisType.Visiomed => GetVisiomedAnalysisETakes(LTakes),
-                            AnalysisType.Bestcontrol => GetBestControlAnalysisETakes(LTakes),
-                            AnalysisType.Visiometer => throw new NotImplementedException(),
+                            AnalysisType.FacialSkinTour => LTakes.ToSkinTypeAnalysisETakeViewModelList(Customer.AgeGroup).Cast<ETakeViewModelBase>().ToList(),
+                            AnalysisType.FaceBodyMeasurements => LTakes.ToSkinAnalysisETakeViewModelList(Customer.AgeGroup).Cast<ETakeViewModelBase>().ToList(),
+                            AnalysisType.Porphyrine => LTakes.ToSkinAnalysisETakeViewModelList(Customer.AgeGroup).Cast<ETakeViewModelBase>().ToList(),
+                            AnalysisType.Visioface => LTakes.ToVisiofaceSkinAnalysisETakeViewModelList(Customer.AgeGroup).Cast<ETakeViewModelBase>()
+                                                            .Concat(LTakes.ToVisiofaceMagnifyAnalysisETakeViewModelList()).ToList(),
                             _ => throw new NotImplementedException()
                         };
 
@@ -402,84 +400,6 @@ namespace CALLAREL.Standard.ViewModels
 
 
 
-        /// <summary>
-        /// Gets all ETakes according to the Analysistype.
-        /// </summary>
-        /// <param name="iTakes">All takes to convert.</param>
-        private List<ETakeViewModelBase> GetCameraAnalysisETakes(IEnumerable<ITake> iTakes)
-        {
-            if (iTakes != null)
-            {
-                var LTakes = iTakes;
-
-                // The customer's age group goes into the conversion; Customer must have been set
-                // in Prepare.
-                return LTakes.GetCameraAnalysisETakes(Customer.AgeGroup).Cast<ETakeViewModelBase>().ToList();
-            }
-            else
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// Gets all ETakes according to the Analysistype.
-        /// </summary>
-        /// <param name="iTakes">All takes to convert.</param>
-        private List<ETakeViewModelBase> GetHalfFaceAnalysisETakes(IEnumerable<ITake> iTakes)
-        {
-            if (iTakes != null)
-            {
-                var LTakes = iTakes;
-
-                return LTakes.GetHalfFaceAnalysisETakes(Customer.AgeGroup).Cast<ETakeViewModelBase>().ToList();
-            }
-            else
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// Gets all ETakes according to the Analysistype.
-        /// </summary>
-        /// <param name="iTakes">All takes to convert.</param>
-        private List<ETakeViewModelBase> GetVisiomedAnalysisETakes(IEnumerable<ITake> iTakes)
-        {
-            if (iTakes != null)
-            {
-                var LTakes = iTakes;
-
-                return LTakes.GetVisiomedAnalysisETakes(Customer.AgeGroup).Cast<ETakeViewModelBase>().ToList();
-            }
-            else
-            {
-                return null;
-            }
-        }
-
-        /// <summary>
-        /// Gets all ETakes according to the Analysistype.
-        /// </summary>
-        /// <param name="iTakes">All takes to convert.</param>
-        private List<ETakeViewModelBase> GetBestControlAnalysisETakes(IEnumerable<ITake> iTakes)
-        {
-            if (iTakes != null)
-            {
-                var LTakes = iTakes;
-
-                // The 3D takes come first and the Travision takes after them, in one list.
-                List<ETakeViewModelBase> el = new List<ETakeViewModelBase>();
-                el.AddRange(LTakes.GetBestcontrol3DAnalysisETakes(Customer.AgeGroup));
-                el.AddRange(LTakes.GetBestcontrolTravisionAnalysisETakes());
-
-                return el.Cast<ETakeViewModelBase>().ToList();
-            }
-            else
-            {
-                return null;
-            }
-        }
         #endregion
 
         #region image border generation
@@ -539,7 +459,7 @@ namespace CALLAREL.Standard.ViewModels
                         LTemp.Add(new VisiofaceAnalysisImageContainer(
                               Iete.CaptureAngle
                             , LCurrentMp.SkinAnalysisType
-                            , ImageType.RAW
+                            , ImageType.RawImage
                             , Iete.ETake.CreationTime
                             , LImageSet.RawImagePath
                             , Iete.Remark
@@ -550,7 +470,7 @@ namespace CALLAREL.Standard.ViewModels
                         LTemp.Add(new VisiofaceAnalysisImageContainer(
                               Iete.CaptureAngle
                             , LCurrentMp.SkinAnalysisType
-                            , ImageType.Result
+                            , ImageType.ResultImage
                             , Iete.ETake.CreationTime
                             , LImageSet.ResultImagePath
                             , Iete.Remark
@@ -569,13 +489,13 @@ namespace CALLAREL.Standard.ViewModels
         private List<VisiofaceAnalysisImageContainer> GetVisiomedImageBorders(VisiofaceMagnifyAnalysisETakeViewModel Iete)
         {
             // UV and redness images belong to no skin parameter and to no image set, so they carry
-            // NoParameter and no image-set remark.
+            // Undefined and no image-set remark.
             return new List<VisiofaceAnalysisImageContainer>()
             {
                 new VisiofaceAnalysisImageContainer(
                       Iete.CaptureAngle
-                    , SkinAnalysisType.NoParameter
-                    , ImageType.UV
+                    , SkinAnalysisType.Undefined
+                    , ImageType.UVLike
                     , Iete.ETake.CreationTime
                     , Iete.UvImagePath
                     , Iete.Remark
@@ -583,8 +503,8 @@ namespace CALLAREL.Standard.ViewModels
                     ),
                 new VisiofaceAnalysisImageContainer(
                       Iete.CaptureAngle
-                    , SkinAnalysisType.NoParameter
-                    , ImageType.Redness
+                    , SkinAnalysisType.Undefined
+                    , ImageType.ColorEnhanced
                     , Iete.ETake.CreationTime
                     , Iete.RednessImagePath
                     , Iete.Remark
@@ -614,7 +534,7 @@ namespace CALLAREL.Standard.ViewModels
                         LTemp.Add(new(
                               LCurrentMp.PhysicalMeasurePoint
                             , LCurrentMp.SkinAnalysisType
-                            , ImageType.RAW
+                            , ImageType.RawImage
                             , Iete.ETake.CreationTime
                             , LImageSet.RawImagePath
                             , Iete.Remark
@@ -625,7 +545,7 @@ namespace CALLAREL.Standard.ViewModels
                         LTemp.Add(new(
                               LCurrentMp.PhysicalMeasurePoint
                             , LCurrentMp.SkinAnalysisType
-                            , ImageType.Result
+                            , ImageType.ResultImage
                             , Iete.ETake.CreationTime
                             , LImageSet.ResultImagePath
                             , Iete.Remark
@@ -658,12 +578,12 @@ namespace CALLAREL.Standard.ViewModels
                 NavigateBack();
             }
 
-            SelectableImageTypes = new List<ImageType>() { ImageType.RAW, ImageType.Result };
+            SelectableImageTypes = new List<ImageType>() { ImageType.RawImage, ImageType.ResultImage };
 
-            if (Parameters.AnalysisType == AnalysisType.Bestcontrol)
+            if (Parameters.AnalysisType == AnalysisType.Visioface)
             {
-                SelectableImageTypes.Add(ImageType.UV);
-                SelectableImageTypes.Add(ImageType.Redness);
+                SelectableImageTypes.Add(ImageType.UVLike);
+                SelectableImageTypes.Add(ImageType.ColorEnhanced);
             }
 
             // The backing field is written directly so SelectedImageTypeChanged does not run
@@ -671,11 +591,10 @@ namespace CALLAREL.Standard.ViewModels
             // this method.
             _selectedImageType = Parameters.AnalysisType switch
             {
-                AnalysisType.Camera => ImageType.Result,
-                AnalysisType.HalfFacePhotography => ImageType.Result,
-                AnalysisType.Visiomed => ImageType.Result,
-                AnalysisType.Bestcontrol => ImageType.RAW,
-                _ => ImageType.RAW
+                AnalysisType.FacialSkinTour => ImageType.ResultImage,
+                AnalysisType.FaceBodyMeasurements => ImageType.ResultImage,
+                AnalysisType.Visioface => ImageType.ResultImage,
+                _ => ImageType.RawImage
             };
 
             // Every distinct parameter in the loaded containers becomes selectable, in the order
@@ -683,9 +602,9 @@ namespace CALLAREL.Standard.ViewModels
             List<SkinAnalysisType> LParameters = AllImageContainers.Select(ic => ic.SkinAnalysisType)
                                                                    .Distinct()
                                                                    .ToList();
-            // NoParameter only marks the UV and redness containers, which belong to no skin
+            // Undefined only marks the UV and redness containers, which belong to no skin
             // parameter, so it is never offered as a choice.
-            LParameters.Remove(SkinAnalysisType.NoParameter);
+            LParameters.Remove(SkinAnalysisType.Undefined);
 
             SelectableParameters = LParameters;
             SelectedParameter = SelectableParameters.FirstOrDefault();
@@ -714,15 +633,6 @@ namespace CALLAREL.Standard.ViewModels
                                                                 .Select(x => x.MeasurePoint)
                                                                 .Distinct()
                                                                 .ToList();
-
-                    //Camera analysis shows all measure points together
-                    if (Parameters.AnalysisType == AnalysisType.Camera)
-                    {
-                        // For Camera the list always holds exactly NoHemiSphere, whichever points
-                        // the containers carry.
-                        LMp.Clear();
-                        LMp.Add(PhysicalMeasurePoint.NoHemiSphere);
-                    }
 
                     // Ordered by the rank SortOrderHelper gives each point, so the first entry,
                     // which is selected next, is the one ranked lowest.
@@ -786,20 +696,20 @@ namespace CALLAREL.Standard.ViewModels
         /// </summary>
         private void SelectedImageTypeChanged()
         {
-            // UV and redness containers are always built with NoParameter, so the parameter is
+            // UV and redness containers are always built with Undefined, so the parameter is
             // forced to it or the filter would match nothing; the field is set directly so
             // SelectedParameterChanged does not rebuild the measure point and angle lists.
-            if(SelectedImageType == ImageType.UV || SelectedImageType == ImageType.Redness)
+            if(SelectedImageType == ImageType.UVLike || SelectedImageType == ImageType.ColorEnhanced)
             {
-                _selectedParameter = SkinAnalysisType.NoParameter;
+                _selectedParameter = SkinAnalysisType.Undefined;
                 RaisePropertyChanged(() => SelectedParameter);
             }
             else
             {
                 //Reset selected parameter only when something else than uv/redness selected
                 //because selecting skinanalysisparameter automatically selects uv/redness 
-                //thus SkinAnalysisType.NoParameter requires to be set to First SelectedParameter.
-                if(_selectedParameter == SkinAnalysisType.NoParameter)
+                //thus SkinAnalysisType.Undefined requires to be set to First SelectedParameter.
+                if(_selectedParameter == SkinAnalysisType.Undefined)
                 {
                     // First throws when SelectableParameters is empty, which happens when every
                     // loaded container is a UV or redness image.
@@ -855,10 +765,9 @@ namespace CALLAREL.Standard.ViewModels
                                         .Where(ic => ic is SkinAnalysisImageContainer)
                                         .Cast<SkinAnalysisImageContainer>();
 
-                // NoHemiSphere is only offered for Camera analysis, where it stands for all
-                // measure points together, so this branch filters by parameter and image type and
+                // All stands for all measure points together, so this branch filters by parameter and image type and
                 // ignores the measure point of each container.
-                if (SelectedMeasurePoint == PhysicalMeasurePoint.NoHemiSphere)
+                if (SelectedMeasurePoint == PhysicalMeasurePoint.All)
                 {
                     IEnumerable<SkinAnalysisImageContainer> cont = LSkinAnalyisImageContainers.Where(SelectableSkinParameterAndMeasurePointAndImageType);
 
@@ -919,7 +828,7 @@ namespace CALLAREL.Standard.ViewModels
         private bool SelectableSkinParameterAndMeasurePointAndImageType(SkinAnalysisImageContainer ic)
         {
             // Matches on parameter and image type only; the measure point is left out on purpose,
-            // for the NoHemiSphere case.
+            // for the All case.
             return ic.SkinAnalysisType == SelectedParameter && ic.ImageType == SelectedImageType;
         }
 

@@ -2,7 +2,6 @@ using CALLAREL.Localization;
 using JALDATIX.Standard;
 using CALLAREL.DataModel;
 using CALLAREL.DataModel.Entities;
-using CALLAREL.Standard.Models;
 using CALLAREL.Standard.Services;
 using CALLAREL.DataModel.Definitions.Enums;
 

@@ -11,14 +11,13 @@ using MvvmCross.ViewModels;
 
 using Newtonsoft.Json;
 
-using JALDATIX.Standard.Containers;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Dto;
 using CALLAREL.DataModel.Repositories;
-using CALLAREL.DataModel.Serializables.Skins;
 using CALLAREL.DataModel.Serializables.Product;
 using CALLAREL.DataModel.Serializables.Settings;
 using CALLAREL.Standard.Containers;
+using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels.Container;
@@ -30,13 +29,11 @@ using CALLAREL.Localization;
 
 using JALDATIX.Standard.Helpers;
 using JALDATIX.IP;
-using JALDATIX.IP.Measurements;
-using CALLAREL.DataModel.Serializables.Subjects;
 using JALDATIX.Standard.Services;
-using JALDATIX.Wpf.Documents.Pdf;
 using CALLAREL.DataModel.Services;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel;
+using CALLAREL.DataModel.Factories;
 using static CALLAREL.Standard.ViewModels.Entities.Take.FaceBodyMeasurementViewModel;
 
 namespace CALLAREL.Standard.ViewModels
@@ -108,7 +105,7 @@ namespace CALLAREL.Standard.ViewModels
 
         #region Private Methods
 
-        private void InitializeRepositories(IRepositoryFactory dbRepositoryFactory, IRepositoryFactory productDbRepositoryFactory)
+        private void InitializeRepositories(IMainRepositoryFactory dbRepositoryFactory, IProductRepositoryFactory productDbRepositoryFactory)
         {
             _takeRepository = dbRepositoryFactory.TakeRepository;
 
@@ -135,10 +132,10 @@ namespace CALLAREL.Standard.ViewModels
 
             string reportTitle = Parameters.AnalysisType switch
             {
-                AnalysisType.FacialTour => UIText.Label_FacialSkinTour,
+                AnalysisType.FacialSkinTour => UIText.Label_FacialSkinTour,
                 AnalysisType.FaceBodyMeasurements => UIText.Label_FaceBodyMeasurements,
-                AnalysisType.PorphyrinAnalysis => UIText.Label_PorphyrinAnalysis,
-                AnalysisType.VisiofaceAnalysis => string.Format(UIText.FormatLabel_Analysis, SettingsHelper.LoadApplicationSetting<DeviceSettings>().VisiofaceName),
+                AnalysisType.Porphyrine => UIText.Label_PorphyrinAnalysis,
+                AnalysisType.Visioface => string.Format(UIText.FormatLabel_Analysis, SettingsHelper.LoadApplicationSetting<DeviceSettings>().VisiofaceName),
                 _ => null,
             };
 
@@ -147,10 +144,10 @@ namespace CALLAREL.Standard.ViewModels
             // stays unset.
             Task createReportTask = Parameters.AnalysisType switch
             {
-                AnalysisType.FacialTour => ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(_reportingService, reportTitle, reportData, Takes, InterpretationsCollection.FirstOrDefault(), RecommendedProductGroups),
+                AnalysisType.FacialSkinTour => ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(_reportingService, reportTitle, reportData, Takes, InterpretationsCollection.FirstOrDefault(), RecommendedProductGroups),
                 AnalysisType.FaceBodyMeasurements => ReportHelper.CreateFaceBodyReportAndSaveAsPdfAsync(_reportingService, reportData, CreateFaceBodyReports(CreateFaceBodyMeasurements(Takes)), RecommendedProductGroups),
-                AnalysisType.PorphyrinAnalysis => ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(_reportingService, reportTitle, reportData, Takes, InterpretationsCollection.FirstOrDefault(), RecommendedProductGroups),
-                AnalysisType.VisiofaceAnalysis => ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(_reportingService, reportTitle, reportData, Takes, InterpretationsCollection.FirstOrDefault(), RecommendedProductGroups),
+                AnalysisType.Porphyrine => ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(_reportingService, reportTitle, reportData, Takes, InterpretationsCollection.FirstOrDefault(), RecommendedProductGroups),
+                AnalysisType.Visioface => ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(_reportingService, reportTitle, reportData, Takes, InterpretationsCollection.FirstOrDefault(), RecommendedProductGroups),
                 _ => null,
             };
 
@@ -174,7 +171,7 @@ namespace CALLAREL.Standard.ViewModels
         /// element. With no usable interpretations the container still exists, holding an empty
         /// interpretation list.
         /// </summary>
-        private List<InterpretationsContainer> GenerateAnalysisBodyEvaluations(IEnumerable<SkinAnalysisETakeViewModelBase> skinTakes, IEnumerable<ETakeViewModelBase> visiofaceMagnifyTakes = null, PhysicalMeasurePoint physicalMeasurePoint = PhysicalMeasurePoint.LeftUpperNose)
+        private List<InterpretationsContainer> GenerateAnalysisBodyEvaluations(IEnumerable<SkinAnalysisETakeViewModelBase> skinTakes, IEnumerable<ETakeViewModelBase> visiofaceMagnifyTakes = null, PhysicalMeasurePoint physicalMeasurePoint = PhysicalMeasurePoint.Undefined)
         {
             List<MeasurementInterpretationRangeViewModel> advancedInterpretations = skinTakes.SelectMany(x => x.CurrentInterpretations).ToList();
 
@@ -386,12 +383,10 @@ namespace CALLAREL.Standard.ViewModels
 
             List<SkinAnalysisETakeViewModelBase> skinTakes = Parameters.AnalysisType switch
             {
-                AnalysisType.FacialTour => takes.BuildSkinTakeViewModelsFromTakes(CurrentCustomer.AgeGroup),
-                AnalysisType.FaceBodyMeasurements => takes.BuildSkinTakeViewModelsFromTakesForFaceBodyMeasurements(CurrentCustomer.AgeGroup),
-                AnalysisType.Touchless => throw new NotSupportedException(),
-                AnalysisType.PorphyrinAnalysis => takes.BuildSkinTakeViewModelsFromTakesForFaceBodyMeasurements(CurrentCustomer.AgeGroup),
-                AnalysisType.VisiofaceAnalysis => takes.BuildVisiofaceTakeViewModelsFromTakes(CurrentCustomer.AgeGroup).Cast<SkinAnalysisETakeViewModelBase>().ToList(),
-                AnalysisType.Radar => throw new NotSupportedException(),
+                AnalysisType.FacialSkinTour => takes.ToSkinTypeAnalysisETakeViewModelList(CurrentCustomer.AgeGroup),
+                AnalysisType.FaceBodyMeasurements => takes.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup),
+                AnalysisType.Porphyrine => takes.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup),
+                AnalysisType.Visioface => takes.ToVisiofaceSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup).Cast<SkinAnalysisETakeViewModelBase>().ToList(),
                 _ => throw new NotSupportedException(),
             };
 
@@ -406,19 +401,17 @@ namespace CALLAREL.Standard.ViewModels
             // the type is not Visioface.
             List<VisiofaceMagnifyAnalysisETakeViewModel> visiofaceMagnifyTakes = [];
 
-            if (Parameters.AnalysisType == AnalysisType.VisiofaceAnalysis)
+            if (Parameters.AnalysisType == AnalysisType.Visioface)
             {
-                visiofaceMagnifyTakes = takes.BuildVisiofaceMagnifyTakeViewModelsFromTakes();
+                visiofaceMagnifyTakes = takes.ToVisiofaceMagnifyAnalysisETakeViewModelList();
             }
 
             List<InterpretationsContainer> bodyEvaluationResults = Parameters.AnalysisType switch
             {
-                AnalysisType.FacialTour => GenerateAnalysisBodyEvaluations(skinTakes),
+                AnalysisType.FacialSkinTour => GenerateAnalysisBodyEvaluations(skinTakes),
                 AnalysisType.FaceBodyMeasurements => GenerateAnalysisBodyEvaluations(CreateFaceBodyMeasurements(skinTakes)),
-                AnalysisType.Touchless => throw new NotSupportedException(),
-                AnalysisType.PorphyrinAnalysis => GenerateAnalysisBodyEvaluations(skinTakes),
-                AnalysisType.VisiofaceAnalysis => GenerateAnalysisBodyEvaluations(skinTakes, visiofaceMagnifyTakes),
-                AnalysisType.Radar => throw new NotSupportedException(),
+                AnalysisType.Porphyrine => GenerateAnalysisBodyEvaluations(skinTakes),
+                AnalysisType.Visioface => GenerateAnalysisBodyEvaluations(skinTakes, visiofaceMagnifyTakes),
                 _ => throw new NotSupportedException(),
             };
 
@@ -464,7 +457,7 @@ namespace CALLAREL.Standard.ViewModels
 
             string result = string.Format(UIText.FormatLabel_Save, UIText.Label_Report);
 
-            FileDialogPath selectedFilePath = _fileDialogService.SaveFileDialog(result, dialogFilter: filters, fileName: Dates.GetCustomerTestDateStringWeekDaysName() + DateTime.Now.ToString(Dates.DateFormatFileName));
+            FileDialogPath selectedFilePath = _fileDialogService.SaveFileDialog(result, filters: filters, fileName: Dates.GetCustomerTestDateStringWeekDaysName() + DateTime.Now.ToString(Dates.DateFormatFileName));
 
             if (selectedFilePath != null)
             {
@@ -494,7 +487,7 @@ namespace CALLAREL.Standard.ViewModels
 
             _dialogService.ShowBusyDialog(UIText.Label_Printing);
 
-            PdfCreator pdf = new PdfCreator();
+            IReportingService pdf = _reportingService;
 
             pdf.PrintPdf(_tempPdfFilePath);
 

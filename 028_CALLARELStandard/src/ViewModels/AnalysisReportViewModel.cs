@@ -1,6 +1,5 @@
 using JALDATIX.Standard.Helpers;
 using JALDATIX.Standard.Services;
-using JALDATIX.Wpf.Documents.Pdf;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
@@ -132,7 +131,7 @@ namespace CALLAREL.Standard.ViewModels
         /// </summary>
         private string GetFileName()
         {
-            return this.GetPdfName() + Export.PdfExtensionWithPoint;
+            return this.GetPdfName() + ExtensionHelper.PdfExtension;
         }
 
 
@@ -257,11 +256,11 @@ namespace CALLAREL.Standard.ViewModels
                             await this.NavigationService.Navigate<FaceBodyMeasurementsViewModel>().ConfigureAwait(true);
                             break;
 
-                        case AnalysisType.PorphyrinAnalysis:
+                        case AnalysisType.Porphyrine:
                             await this.NavigationService.Navigate<PorphyrinAnalysisViewModel>().ConfigureAwait(true);
                             break;
 
-                        case AnalysisType.VisioFaceAnalysis:
+                        case AnalysisType.Visioface:
                             await this.NavigationService.Navigate<VisioFaceAnalysisViewModel>().ConfigureAwait(true);
                             break;
 
@@ -338,7 +337,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 return new MvxCommand(async () =>
                 {
-                    var filter = new List<FileDialogFilter>() { new FileDialogFilter(UIText.Label_PdfFile, $"*{Export.PdfExtensionWithPoint}") };
+                    var filter = new List<FileDialogFilter>() { new FileDialogFilter(UIText.Label_PdfFile, $"*{ExtensionHelper.PdfExtension}") };
                     var res = this.fileDialogService.SaveFileDialog(string.Format(UIText.FormatLabel_Save, UIText.Label_Report), default, this.GetPdfName(), filter);
                     if (res != null)
                     {
@@ -391,7 +390,7 @@ namespace CALLAREL.Standard.ViewModels
 
                     try
                     {
-                        var creator = new PdfCreator();
+                        var creator = this.reportingService;
                         creator.PrintPdf(this.lastCreatedPdfPath);
                     }
                     catch
@@ -551,15 +550,15 @@ namespace CALLAREL.Standard.ViewModels
                     this.CurrentSession = this.sessionInventory.CurrentFaceBodyMeasurementsSession;
                     break;
 
-                case AnalysisType.PorphyrinAnalysis:
+                case AnalysisType.Porphyrine:
                     // Porphyrin uses the single PorphyrinAnalysisTake here, while
                     // GetTakesBasedAnalysis uses the PorphyrinAnalysisTakes collection.
                     analysisTakes = new List<SkinAnalysisETakeViewModelBase>() { this.sessionInventory.PorphyrinAnalysisTake };
                     this.CurrentSession = this.sessionInventory.CurrentPorphyrinAnalysisSession;
                     break;
 
-                case AnalysisType.VisioFaceAnalysis:
-                    analysisTakes = this.sessionInventory.VisiofaceAnalysisTakes.ToList();
+                case AnalysisType.Visioface:
+                    analysisTakes = this.sessionInventory.VisiofaceAnalysisTakes.Cast<SkinAnalysisETakeViewModelBase>().ToList();
                     this.CurrentSession = this.sessionInventory.CurrentVisiofaceAnalysisSession;
                     break;
             }
@@ -575,7 +574,7 @@ namespace CALLAREL.Standard.ViewModels
             imageTakes = new List<VisiofaceMagnifyAnalysisETakeViewModel>();
             // Magnify takes are added only for the visioface analysis, and only when magnify data
             // is available. In every other case an empty list is appended.
-            if (this.sessionInventory.CurrentAnalysis == AnalysisType.VisioFaceAnalysis && this.sessionInventory.IsVisiofaceMagnifyDataAvailable)
+            if (this.sessionInventory.CurrentAnalysis == AnalysisType.Visioface && this.sessionInventory.IsVisiofaceMagnifyDataAvailable)
             {
                 imageTakes = this.sessionInventory.VisiofaceMagnifyAnalysisTakes;
             }
@@ -585,7 +584,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 case AnalysisType.FacialSkinTour:
 
-                    this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummaryForOneAnalysis(analysisTakes, null, PhysicalMeasurePoint.AreaBased));
+                    this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummaryForOneAnalysis(analysisTakes, null, PhysicalMeasurePoint.Undefined));
                     break;
 
                 case AnalysisType.FaceBodyMeasurements:
@@ -594,12 +593,12 @@ namespace CALLAREL.Standard.ViewModels
                     this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummary(this.sessionInventory.FaceBodyAnalysisWrappers));
                     break;
 
-                case AnalysisType.PorphyrinAnalysis:
-                    this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummaryForOneAnalysis(analysisTakes, null, PhysicalMeasurePoint.AreaBased));
+                case AnalysisType.Porphyrine:
+                    this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummaryForOneAnalysis(analysisTakes, null, PhysicalMeasurePoint.Undefined));
                     break;
 
-                case AnalysisType.VisioFaceAnalysis:
-                    this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummaryForOneAnalysis(analysisTakes, imageTakes, PhysicalMeasurePoint.AreaBased));
+                case AnalysisType.Visioface:
+                    this.InterpretationsCollection = new ObservableCollection<InterpretationsContainer>(this.BuildInterpretationSummaryForOneAnalysis(analysisTakes, imageTakes, PhysicalMeasurePoint.Undefined));
                     break;
             }
 
@@ -662,10 +661,10 @@ namespace CALLAREL.Standard.ViewModels
                 case AnalysisType.FaceBodyMeasurements:
                     resultFileName = UIText.Label_FaceBodyMeasurements;
                     break;
-                case AnalysisType.PorphyrinAnalysis:
+                case AnalysisType.Porphyrine:
                     resultFileName = UIText.Label_PorphyrinAnalysis;
                     break;
-                case AnalysisType.VisioFaceAnalysis:
+                case AnalysisType.Visioface:
                     // The visioface title is built from the configured device name, using a format
                     // label.
                     resultFileName = string.Format(UIText.FormatLabel_Analysis, SettingsHelper.LoadApplicationSetting<DeviceSettings>().VisiofaceName);
@@ -684,10 +683,10 @@ namespace CALLAREL.Standard.ViewModels
                 case AnalysisType.FaceBodyMeasurements:
                     task = ReportHelper.CreateFaceBodyReportAndSaveAsPdfAsync(this.reportingService, reportData, this.CreateFaceBodyMeasurements(this.sessionInventory.FaceBodyAnalysisWrappers), this.RecommendedProductGroups);
                     break;
-                case AnalysisType.PorphyrinAnalysis:
+                case AnalysisType.Porphyrine:
                     task = ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(this.reportingService, resultFileName, reportData, Takes, this.InterpretationsCollection.FirstOrDefault(), this.RecommendedProductGroups);
                     break;
-                case AnalysisType.VisioFaceAnalysis:
+                case AnalysisType.Visioface:
                     task = ReportHelper.CreateFacialTourReportAndSaveAsPdfAsync(this.reportingService, resultFileName, reportData, Takes, this.InterpretationsCollection.FirstOrDefault(), this.RecommendedProductGroups);
                     break;
             }
@@ -723,9 +722,9 @@ namespace CALLAREL.Standard.ViewModels
                         return sessionInventory.FacialSkinTourTakes;
                     case AnalysisType.FaceBodyMeasurements:
                         return sessionInventory.FaceBodyAnalysisWrappers.SelectMany(x => x.Takes);
-                    case AnalysisType.PorphyrinAnalysis:
+                    case AnalysisType.Porphyrine:
                         return sessionInventory.PorphyrinAnalysisTakes;
-                    case AnalysisType.VisioFaceAnalysis:
+                    case AnalysisType.Visioface:
                         return sessionInventory.VisiofaceAnalysisTakes;
                     default:
                         return null;
@@ -743,13 +742,13 @@ namespace CALLAREL.Standard.ViewModels
         /// the right report order
         /// </summary>
         private List<InterpretationsContainer> BuildInterpretationSummaryForOneAnalysis(IEnumerable<SkinAnalysisETakeViewModelBase> takes, IEnumerable<ETakeViewModelBase> visiofaceMagnifyTakes = null,
-                                                                                        PhysicalMeasurePoint measurePoint = PhysicalMeasurePoint.AreaBased)
+                                                                                        PhysicalMeasurePoint measurePoint = PhysicalMeasurePoint.Undefined)
         {
             // take all interpretations which are ready
             var allInterpretations = takes.SelectMany(x => x.CurrentInterpretations).ToList();
 
             // remove the ones which are not calculated or irrelevant -> no combined part -> no value
-            allInterpretations = allInterpretations.Where(x => !(x.Identifier is SkinTypeInterpretation skinType && skinType == SkinTypeInterpretation.CombinedSkinType) && x.Value.HasValue).ToList();
+            allInterpretations = allInterpretations.Where(x => !(x.Identifier is SkinTypeInterpretation skinType && skinType == SkinTypeInterpretation.Undefined) && x.Value.HasValue).ToList();
 
             // Takes whose CombinedInterpretation is set count as "ready". Their combined result
             // stands in for their single interpretations in the summary.

@@ -86,40 +86,26 @@ namespace CALLAREL.Standard.ViewModels
             _sessionInventory.SetCurrentAnalysis(SelectedAnalysis);
             switch (SelectedAnalysis)
             {
-                case AnalysisType.SkinCondition:
+                case AnalysisType.FacialSkinTour:
                     // The analysis type is passed on so the concerns screen knows which analysis
                     // to continue with.
-                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.SkinCondition));
+                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.FacialSkinTour));
                     else await _navigationService.Navigate<FacialSkinTourAnalysisViewModel>();
                     break;
 
-                case AnalysisType.Measurments:
-                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Measurments));
+                case AnalysisType.FaceBodyMeasurements:
+                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.FaceBodyMeasurements));
                     else await _navigationService.Navigate<FaceBodyMeasurementsViewModel>();
                     break;
 
-                case AnalysisType.Porphyrin:
-                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Porphyrin));
+                case AnalysisType.Porphyrine:
+                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Porphyrine));
                     else await _navigationService.Navigate<PorphyrinAnalysisViewModel>();
                     break;
 
-                case AnalysisType.VisioFace:
-                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.VisioFace));
+                case AnalysisType.Visioface:
+                    if (!_sessionInventory.IsSelectedSkinConcernsFinalized && !conceal) await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Visioface));
                     else await _navigationService.Navigate<VisioFaceCaptureViewModel>();
-                    break;
-
-                // Miscellaneous starts nothing and stays on this screen.
-                case AnalysisType.Miscellaneous:
-                    break;
-
-                // The fully guided variants are listed but cannot be started from here; a
-                // five-second info notice is shown instead.
-                case AnalysisType.FullyGuidedSkinCondition:
-                    Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, "NotSupportedAsAnalysisSelection", 5);
-                    break;
-
-                case AnalysisType.Less15FullyGuidedSkinCondition:
-                    Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, "NotSupportedAsAnalysisSelection", 5);
                     break;
 
                 default:

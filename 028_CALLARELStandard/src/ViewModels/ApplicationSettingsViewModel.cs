@@ -1,5 +1,23 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
+using System.Globalization;
+using MvvmCross.Commands;
+using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
+using JALDATIX.Standard.Mvx.ViewModels;
+using JALDATIX.Standard.Services;
+using CALLAREL.Standard.Services;
 using JALDATIX.Standard.Extensions;
-using CALLAREL.Standard.Factory;
+using JALDATIX.Standard.Helpers;
+using EnumHelper = JALDATIX.Standard.Helpers.EnumHelper;
+using Newtonsoft.Json;
+using CALLAREL.DataModel.Definitions.Enums;
+using CALLAREL.DataModel.Serializables.Settings;
+using CALLAREL.Localization;
+using CALLAREL.Standard.Definitions.Constants;
+using CALLAREL.Standard.Definitions.Enums;
+using CALLAREL.Standard.Helpers;
+using CALLAREL.Standard.ViewModels.Serializables.Settings;
+using MvvmCross;
 
 namespace CALLAREL.Standard.ViewModels;
 
@@ -313,7 +331,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     {
 
         // Build the dialog parameters
-        ApplicationInfoDialogVMParameters applicationInfoParameters = new("", ApplicationConstants.COPYRIGHTYEAR_CURRENT, UIText.Label_Database, UIText.Label_CheckForUpdates, UIText.Label_ServiceInYourCountry, UIText.Label_GetHelpOnline, UIText.Label_SystemInformation, UIText.FormatLabel_DriverNotFound, UIText.FormatLabel_Driver, "", "", true);
+        ApplicationInfoDialogVMParameters applicationInfoParameters = new(ApplicationConstants.APPLICATION_NAME, ApplicationConstants.COPYRIGHTYEAR_CURRENT, UIText.Label_Database, UIText.Label_CheckForUpdates, UIText.Label_ServiceInYourCountry, UIText.Label_GetHelpOnline, UIText.Label_SystemInformation, UIText.FormatLabel_DriverNotFound, UIText.FormatLabel_Driver, ApplicationConstants.APPLICATION_VERSION, ApplicationConstants.DATABASE_VERSION, true);
 
         // Show dialog
         await _navigationService.Navigate<ApplicationInfoDialogViewModel, ApplicationInfoDialogVMParameters>(applicationInfoParameters).ConfigureAwait(false);
@@ -329,7 +347,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
 
         // Resolved from the container on each use rather than injected; passes the current
         // language so the licence check shows in it.
-        Mvx.IoCProvider!.Resolve<ILicensingService<AuthenticatedModules>>().CheckLicense(true, FileStructureHelper.LicenseFolder, ApplicationConstants.LICENSE_PARAMETERS, ApplicationConstants.MUTEX_NAME, "", CurrentLanguage, false);
+        Mvx.IoCProvider!.Resolve<ILicensingService<AuthenticatedModules>>().CheckLicense(true, FileStructureHelper.LicenseFolder, FileStructureHelper.LogFolder, ApplicationConstants.LICENSE_PARAMETERS, ApplicationConstants.MUTEX_NAME, ApplicationConstants.PUBLIC_KEY, CurrentLanguage, false);
 
     });
 
@@ -475,15 +493,15 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
                 {
 
                     case DialogSelection.InputUrl:
-                        // The second argument is passed as 1 here, 2 for the title and 5 for the
-                        // institute info.
-                        var dialogParameters = new TextEditorDialogVMParameters(GeneralSettings.PrivacyPolicyUrl, 1);
+                        // Edited on one line here; the title and the institute info use
+                        // several lines.
+                        var dialogParameters = new TextEditorDialogVMParameters(GeneralSettings.PrivacyPolicyUrl);
                         if(await _navigationService.Navigate<TextEditorDialogViewModel, TextEditorDialogVMParameters>(dialogParameters).ConfigureAwait(false))
                         {
-                            // A null EditedText keeps the previous URL; an empty string is still
+                            // A null ResultText keeps the previous URL; an empty string is still
                             // stored.
-                            if(dialogParameters.EditedText != null)
-                                GeneralSettings.PrivacyPolicyUrl = dialogParameters.EditedText;
+                            if(dialogParameters.ResultText != null)
+                                GeneralSettings.PrivacyPolicyUrl = dialogParameters.ResultText;
                         }
                         break;
 
@@ -496,7 +514,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
                         if(fileDialogPath != null)
                         {
 
-                            FileDialogPath path = fileDialogPath.Value;
+                            FileDialogPath path = fileDialogPath;
                             if(path.FullPath != null)
                                 GeneralSettings.PrivacyPolicyUrl = path.FullPath;
 
@@ -566,13 +584,13 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     {
 
         // Show Dialog
-        var dialogParameters = new TextEditorDialogVMParameters(LayoutSettings.ApplicationTitle, 2);
+        var dialogParameters = new TextEditorDialogVMParameters(LayoutSettings.ApplicationTitle, true);
         // Unlike the other text editors, this await has no ConfigureAwait(false), so the title is
         // set back on the captured context.
         if(await _navigationService.Navigate<TextEditorDialogViewModel, TextEditorDialogVMParameters>(dialogParameters))
         {
-            if(dialogParameters.EditedText != null)
-                LayoutSettings.ApplicationTitle = dialogParameters.EditedText;
+            if(dialogParameters.ResultText != null)
+                LayoutSettings.ApplicationTitle = dialogParameters.ResultText;
         }
 
     });
@@ -586,13 +604,13 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
 
         string videoDescription = string.Format(CALLAREL.Localization.UIText.FormatLabel_File, CALLAREL.Localization.UIText.Label_Video);
         string title = string.Format(CALLAREL.Localization.UIText.FormatLabel_Select, videoDescription);
-        FileDialogFilter filter = new(videoDescription, new List<string>{Constants.FileExtensions.VIDEO_FILE_EXTENSION_MP4});
+        FileDialogFilter filter = new(videoDescription, new List<string>{FileExtensions.VIDEO_FILE_EXTENSION_MP4});
         FileDialogPath? selectedFile = _fileDialogService.OpenFileDialog(title, null, new List<FileDialogFilter> { filter });
 
         if(selectedFile != null)
         {
 
-            FileDialogPath path = selectedFile.Value;
+            FileDialogPath path = selectedFile;
             if(path.FullPath != null)
             {
 
@@ -626,7 +644,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(selectedFile != null)
         {
 
-            FileDialogPath path = selectedFile.Value;
+            FileDialogPath path = selectedFile;
             if(path.FullPath != null)
             {
 
@@ -652,11 +670,11 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     {
 
         // Show Dialog
-        var dialogParameters = new TextEditorDialogVMParameters(LayoutSettings.InstituteInfo, 5);
+        var dialogParameters = new TextEditorDialogVMParameters(LayoutSettings.InstituteInfo, true);
         if(await _navigationService.Navigate<TextEditorDialogViewModel, TextEditorDialogVMParameters>(dialogParameters).ConfigureAwait(false))
         {
-            if(dialogParameters.EditedText != null)
-                LayoutSettings.InstituteInfo = dialogParameters.EditedText;
+            if(dialogParameters.ResultText != null)
+                LayoutSettings.InstituteInfo = dialogParameters.ResultText;
         }
 
     });
@@ -869,7 +887,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(selectedFile != null)
         {
 
-            FileDialogPath path = selectedFile.Value;
+            FileDialogPath path = selectedFile;
             // Works from the current in-memory layout, so unsaved edits are exported too.
             if(ExportLayoutSettings(path.FullPath))
                 _notificationService.ShowNotification(NotificationSeverity.Success, CALLAREL.Localization.StatusMessages.Text_ExportSuccess, 5);
@@ -895,7 +913,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(selectedFile != null)
         {
 
-            FileDialogPath path = selectedFile.Value;
+            FileDialogPath path = selectedFile;
             // Null means the archive could not be read as layout settings; the user gets a warning
             // and nothing changes.
             LayoutSettings? importedLayoutSettings = LayoutSettingsHelper.TryImportFromArchive(path.FullPath);
@@ -923,12 +941,12 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     {
 
         // Show Dialog
-        var dialogParameters = new TextEditorDialogVMParameters(ProductSettings.OnlineUpdateAccessCode, 1);
-        // The access code is stored as entered; a null EditedText keeps the old one.
+        var dialogParameters = new TextEditorDialogVMParameters(ProductSettings.OnlineUpdateAccessCode);
+        // The access code is stored as entered; a null ResultText keeps the old one.
         if(await _navigationService.Navigate<TextEditorDialogViewModel, TextEditorDialogVMParameters>(dialogParameters).ConfigureAwait(false))
         {
-            if(dialogParameters.EditedText != null)
-                ProductSettings.OnlineUpdateAccessCode = dialogParameters.EditedText;
+            if(dialogParameters.ResultText != null)
+                ProductSettings.OnlineUpdateAccessCode = dialogParameters.ResultText;
         }
 
     });
@@ -954,7 +972,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(selectedFile != null)
         {
 
-            FileDialogPath path = selectedFile.Value;
+            FileDialogPath path = selectedFile;
 
             // Serializes only the passed section's Settings; the command parameter must not be
             // null.
@@ -1085,7 +1103,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         switch(args.Error)
         {
 
-            case SettingsErrorType.NoAnalysisExplanationSelected:
+            case SettingsError.CannotDeactivateLastAnalysis:
 
                 // Reads, for example, that at least 1 analysis must be activated.
                 message = string.Format(Localization.StatusMessages.FormatText_AtLeastNumberActivated, 1, Localization.UIText.Label_Analysis);
@@ -1189,12 +1207,12 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     private void LoadBackupFolder()
     {
 
-        string eyecatcherVideoPath = Path.Combine(FileStructureHelper.EyecatcherVideoFolder, "");
+        string eyecatcherVideoPath = FileStructureHelper.EyecatcherVideoFileNamePath;
         if(File.Exists(eyecatcherVideoPath))
         {
 
             // Overwrites an existing backup; only the backup path is kept.
-            FileHelper.TryCopyFile(eyecatcherVideoPath, FileStructureHelper.BackupFolder, out string backupPath, "", true);
+            FileHelper.TryCopyFile(eyecatcherVideoPath, FileStructureHelper.BackupFolder, out string backupPath, null, true);
             _lastBackupFolder = backupPath;
 
         }
@@ -1213,7 +1231,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         LayoutSettings exportSettings = DeepCopyByExpressionTrees.DeepCopy(LayoutSettings.Settings, null);
         // A unique subfolder in the temp folder keeps exports from mixing files.
         string exportFolder = FileStructureHelper.CombineIfNotCreate(FileStructureHelper.TempFolder, FileHelper.GetUniquePathsafeShortName(false, null, null, null));
-        string settingsFilePath = Path.Combine(exportFolder, "");
+        string settingsFilePath = Path.Combine(exportFolder, FileSystemConstants.LAYOUT_SETTINGS_FILENAME);
 
         // Logo
         if(File.Exists(exportSettings.LogoPath))

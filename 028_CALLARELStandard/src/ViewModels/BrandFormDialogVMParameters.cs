@@ -1,7 +1,6 @@
 using JALDATIX.Standard;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.Localization;
-using CALLAREL.Standard.Models;
 using CALLAREL.Standard.Services;
 
 namespace CALLAREL.Standard.ViewModels

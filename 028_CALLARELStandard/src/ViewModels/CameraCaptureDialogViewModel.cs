@@ -1,11 +1,8 @@
 using System;
 using System.Threading.Tasks;
-using System.Security.Cryptography.X509Certificates;
 using JALDATIX.Standard;
-using Emgu.CV;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
-using CALLAREL.DataModel.SchedulingEntities;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -15,7 +12,6 @@ using MvvmCross.Navigation;
 using JALDATIX.IP.ImageAnalyzer;
 using System.Linq;
 using System.Timers;
-using CALLAREL.Service;
 using JALDATIX.IP.FastImage;
 using System.Threading;
 using JALDATIX.Device.Camera;
@@ -381,7 +377,7 @@ namespace CALLAREL.Standard.ViewModels
                 double x = (CapturedImage.Width - w) / 2d;
                 double y = (CapturedImage.Height - h) / 2d;
                 System.Drawing.Rectangle rect = new System.Drawing.Rectangle(new System.Drawing.Point((int)x, (int)y), new System.Drawing.Size((int)w, (int)h));
-                FastXYRGB section = fastImage.getUnscaledSection(rect);
+                FastRGB section = fastImage.getUnscaledSection(rect);
                 image = new Bitmap(section.Image);                  // Generate a new bitmap from the fastimage
             }
             else
@@ -420,7 +416,7 @@ namespace CALLAREL.Standard.ViewModels
         {
             // Anything that is not JPEG goes to the raw path, which accepts only 24-bit data and
             // throws otherwise.
-            if(frame.FrameType == FrameType.JPEG)
+            if(frame.FrameType == FrameType.Jpeg)
             {
                 return UnpackJpegFrame(frame);
             }

@@ -11,6 +11,7 @@ using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Repositories;
 using CALLAREL.DataModel.Services;
 using CALLAREL.Localization;
+using CALLAREL.Standard.Definitions.Constants;
 using CALLAREL.Standard.Definitions.Enums;
 using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.Helpers;
@@ -132,10 +133,13 @@ namespace CALLAREL.Standard.ViewModels
 
         /// <summary>
         /// Takes object because the list binding passes its item. Anything other than an
-        /// ESubjectViewModel is ignored without feedback.
+        /// ESubject or ESubjectViewModel is ignored without feedback.
         /// </summary>
         private async void ShowCustomerDataCommandAction(object parameter)
         {
+            // The list holds the ESubject entities themselves.
+            if (parameter is ESubject subject)
+                parameter = new ESubjectViewModel(subject);
             if (parameter is ESubjectViewModel customer)
             {
                 CustomerDataVMParameters customerParameter = new CustomerDataVMParameters(customer.ESubject, null);

@@ -5,13 +5,11 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MvvmCross.Navigation;
-using JALDATIX.Standard.Messages;
 using JALDATIX.Standard.Services;
 using CALLAREL.Standard.Services;
 using CALLAREL.Localization;
 using CALLAREL.DataModel.Services;
 using CALLAREL.Standard.ViewModels.Entities.Subject;
-using CK.ClientModel;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Repositories;
 
@@ -66,7 +64,7 @@ namespace CALLAREL.Standard.ViewModels
             await _navigationService.Close(this);
         }
                 
-        public IMvxCommand SelectCustomerCommand => new MvxCommand<ESubjectViewModel>(SelectCustomer);
+        public IMvxCommand SelectCustomerCommand => new MvxCommand<ESubject>(c => SelectCustomer(new ESubjectViewModel(c)));
         /// <summary>
         /// Occurs when a customer is selected
         /// </summary> 

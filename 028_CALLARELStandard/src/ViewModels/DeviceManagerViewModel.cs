@@ -7,9 +7,8 @@ using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.Settings;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Definitions.Enums;
-using CALLAREL.Standard.Factory;
 using CALLAREL.Standard.Helpers;
-using CALLAREL.Standard.Json;
+using EnumHelper = CALLAREL.Standard.Helpers.EnumHelper;
 using CALLAREL.Standard.Managers;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels.Serializables.Devices;
@@ -191,8 +190,8 @@ namespace CALLAREL.Standard.ViewModels
         {
             List<SelectionDialogItem> items = new()
             {
-                new SelectionDialogItem(PigmentationScale.SizeRev3),
-                new SelectionDialogItem(PigmentationScale.Size6)
+                new SelectionDialogItem(PigmentationScale.All),
+                new SelectionDialogItem(PigmentationScale.Caucasian)
             };
 
             var parameters = new SelectionDialogVMParameters(items, StatusMessages.Text_SelectPigmentationScale, null, false, false, SelectionStructure.Stack);
@@ -293,7 +292,7 @@ namespace CALLAREL.Standard.ViewModels
                 FileHelper.SaveStringToFile(JsonConvert.SerializeObject(LoadedSettings.Settings, ioptions), foo.FullPath);
 
                 string successMessage = string.Format(StatusMessages.FormatText_ExportSuccess, UIText.Label_Settings);
-                _notificationService.ShowNotification(NotificationSeverity.Information, successMessage + Constants.BLANK + foo.FullPath, 5);
+                _notificationService.ShowNotification(NotificationSeverity.Info, successMessage + Constants.BLANK + foo.FullPath, 5);
             }
         });
 
@@ -326,7 +325,7 @@ namespace CALLAREL.Standard.ViewModels
                         LoadedSettings.ReplaceSettings(loadetSettings);
 
                         string successMessage = string.Format(StatusMessages.FormatText_ImportSuccess, UIText.Label_Settings);
-                        _notificationService.ShowNotification(NotificationSeverity.Information, successMessage, 5);
+                        _notificationService.ShowNotification(NotificationSeverity.Info, successMessage, 5);
                     }
                     else
                     {
@@ -433,7 +432,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 // Only the first connected SwitchableCamera is considered. Other camera types
                 // never select a calibration result.
-                var selectedCamera = CurrentDevices.Where(x => x.DeviceType is CALLARELDeviceType.SwitchableCamera).FirstOrDefault();
+                var selectedCamera = CurrentDevices.Where(x => x.DeviceType is CALLARELDeviceType.PhProbe).FirstOrDefault();
                 if(selectedCamera is not null)
                 {
                     var calibrationResults = _settingsService.GetSetting(Setting.PhCalibrationResults) as List<CalibrationInfo>;
@@ -518,7 +517,7 @@ namespace CALLAREL.Standard.ViewModels
             await SettingsHelper.SaveApplicationSettingAsync(LoadedSettings.Settings);
             _dialogService.CloseBusyDialog();
             string successMessage = string.Format(StatusMessages.FormatText_SaveSuccess, UIText.Label_Settings);
-            _notificationService.ShowNotification(NotificationSeverity.Information, successMessage, 5);
+            _notificationService.ShowNotification(NotificationSeverity.Info, successMessage, 5);
 
             if (reLoadSettings)
             {

@@ -1,5 +1,4 @@
 using JALDATIX.Standard.Extensions;
-using JALDATIX.Standard.Messages;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;

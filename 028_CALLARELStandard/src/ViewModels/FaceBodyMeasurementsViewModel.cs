@@ -14,6 +14,7 @@ using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.Settings;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Device;
+using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Inventories;
 using CALLAREL.Standard.Managers;
@@ -327,8 +328,8 @@ namespace CALLAREL.Standard.ViewModels
                 // takes must be present for the link.
                 if (SettingsHelper.LoadApplicationSetting<DeviceSettings>().SyncPigmentationRedness)
                 {
-                    PigmentationFreeAnalysisETakeViewModel pigmentationFreeAnalysisVM = wrapper.Takes.Where(t => t.SkinAnalysisType == SkinAnalysisType.MX18_Pigmentation).FirstOrDefault() as PigmentationFreeAnalysisETakeViewModel;
-                    RednessFreeAnalysisETakeViewModel rednessFreeAnalysisVM = wrapper.Takes.Where(t => t.SkinAnalysisType == SkinAnalysisType.MX18_Redness).FirstOrDefault() as RednessFreeAnalysisETakeViewModel;
+                    PigmentationFreeAnalysisETakeViewModel pigmentationFreeAnalysisVM = wrapper.Takes.Where(t => t.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault() as PigmentationFreeAnalysisETakeViewModel;
+                    RednessFreeAnalysisETakeViewModel rednessFreeAnalysisVM = wrapper.Takes.Where(t => t.SkinAnalysisType == SkinAnalysisType.Redness).FirstOrDefault() as RednessFreeAnalysisETakeViewModel;
 
                     if (pigmentationFreeAnalysisVM != null && rednessFreeAnalysisVM != null)
                     {
@@ -439,12 +440,12 @@ namespace CALLAREL.Standard.ViewModels
                 }
                 else
                 {
-                    await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Free));
+                    await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.FaceBodyMeasurements));
                 }
             }
             else
             {
-                await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Free));
+                await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.FaceBodyMeasurements));
             }
         }
         /// <summary>
@@ -460,7 +461,7 @@ namespace CALLAREL.Standard.ViewModels
 
             if (mdsProbe != null)
             {
-                takes.AddRange(AnalysisSessionHelper.GenerateTakesFromMeasurementTcpClient(mdsProbe, CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
+                takes.AddRange(mdsProbe.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
             }
             else
             {
@@ -468,7 +469,7 @@ namespace CALLAREL.Standard.ViewModels
 
                 if (mds != null)
                 {
-                    takes.AddRange(AnalysisSessionHelper.GenerateTakesFromMDSDevice(mds, CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
+                    takes.AddRange(mds.ToSkinAnalysisETakeViewModel(CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
                 }
                 else
                 {
@@ -478,7 +479,7 @@ namespace CALLAREL.Standard.ViewModels
                     {
                         _deviceManager.ActivateMpaDevice();
 
-                        takes.AddRange(AnalysisSessionHelper.GenerateTakesFromProbeWrappers(wrappers, CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
+                        takes.AddRange(wrappers.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
                     }
                 }
             }
@@ -501,7 +502,7 @@ namespace CALLAREL.Standard.ViewModels
 
             if (cam != null)
             {
-                takes.AddRange(AnalysisSessionHelper.GenerateTakesFromCamera(cam, CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
+                takes.AddRange(new[] { cam }.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
             }
             else
             {
@@ -509,7 +510,7 @@ namespace CALLAREL.Standard.ViewModels
 
                 if (mds != null)
                 {
-                    takes.AddRange(AnalysisSessionHelper.GenerateTakesFromSpectrometer(mds, CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
+                    takes.AddRange(mds.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint));
                 }
             }
 
@@ -524,7 +525,7 @@ namespace CALLAREL.Standard.ViewModels
 
             if (cam != null)
             {
-                List<SkinAnalysisETakeViewModelBase> takes = AnalysisSessionHelper.GenerateTakesFromCamera(cam, CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint);
+                List<SkinAnalysisETakeViewModelBase> takes = new[] { cam }.ToSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup, wrapper.PhysicalMeasurePoint);
 
                 AddTakes(takes, wrapper);
             }
@@ -594,7 +595,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 if (sender is RednessFreeAnalysisETakeViewModel rednessAnalysisTake)
                 {
-                    var pigmentationWrapper = (Wrappers.Where(f => f.PhysicalMeasurePoint == rednessAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.MX18_Pigmentation).FirstOrDefault();
+                    var pigmentationWrapper = (Wrappers.Where(f => f.PhysicalMeasurePoint == rednessAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault();
 
                     if (pigmentationWrapper is PigmentationFreeAnalysisETakeViewModel pigmentationAnalysisTake)
                     {
@@ -614,7 +615,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 if (sender is PigmentationFreeAnalysisETakeViewModel pigmentationAnalysisTake)
                 {
-                    var rednessWrapper = (Wrappers.Where(f => f.PhysicalMeasurePoint == pigmentationAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.MX18_Redness).FirstOrDefault();
+                    var rednessWrapper = (Wrappers.Where(f => f.PhysicalMeasurePoint == pigmentationAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Redness).FirstOrDefault();
 
                     if (rednessWrapper is RednessFreeAnalysisETakeViewModel rednessAnalysisTake)
                     {

@@ -16,7 +16,6 @@ using CALLAREL.Standard.Inventories;
 using CALLAREL.DataModel;
 using System;
 using CALLAREL.DataModel.Serializables.Settings;
-using CALLAREL.Localization.Resx;
 using CALLAREL.Standard.Extensions;
 
 namespace CALLAREL.Standard.ViewModels
@@ -252,7 +251,7 @@ namespace CALLAREL.Standard.ViewModels
                 // The Pigmentation and Melanin takes are alternatives: once one is complete the
                 // other is disabled, so only one of them is ever measured.
                 this._mDSTekeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault();
-                this._visioTekeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Melanin).FirstOrDefault();
+                this._visioTekeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Complexion).FirstOrDefault();
 
                 if (_mDSTekeViewModel != null && _visioTekeViewModel != null)
                 {
@@ -274,9 +273,9 @@ namespace CALLAREL.Standard.ViewModels
                 // applies when both takes exist.
                 if (settings.SyncPigmentationRedness)
                 {
-                    this._pigmentationViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.PigmentationSkinType).FirstOrDefault()
+                    this._pigmentationViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault()
            as PigmentationSkinTypeAnalysisETakeViewModel;
-                    this._rednessViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.RednessSkinType).FirstOrDefault()
+                    this._rednessViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Redness).FirstOrDefault()
             as RednessSkinTypeAnalysisETakeViewModel;
 
                     if (_pigmentationViewModel != null && _rednessViewModel != null)

@@ -1,4 +1,3 @@
-using JALDATIX.Standard.Messages;
 using JALDATIX.Standard.Services;
 using MvvmCross;
 using MvvmCross.Commands;

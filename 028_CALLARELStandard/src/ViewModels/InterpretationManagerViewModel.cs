@@ -11,7 +11,6 @@ using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.Settings;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Definitions.Enums;
-using CALLAREL.Standard.Factory;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels.Serializables.Settings;
@@ -28,6 +27,8 @@ namespace CALLAREL.Standard.ViewModels
     public partial class InterpretationManagerViewModel : MvxViewModel
     {
         #region Private Fields
+        private const string CachJsonFileExtension = "*.json";
+
         private ISettingsService _settingsService;
         private INotificationService _notificationService;
         private IFileDialogService _fileDialogService;

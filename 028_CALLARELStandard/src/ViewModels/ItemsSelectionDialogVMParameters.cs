@@ -1,5 +1,3 @@
-using CK.Core;
-using CALLAREL.DataModel.Service.Helper;
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;

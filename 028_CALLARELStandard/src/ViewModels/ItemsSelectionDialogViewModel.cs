@@ -1,5 +1,4 @@
 using JALDATIX.Standard.Services;
-using JALDATIX.Standard.Tools;
 using JALDATIX.Standard.Wrapper;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;

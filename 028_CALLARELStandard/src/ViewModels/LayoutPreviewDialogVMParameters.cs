@@ -1,5 +1,3 @@
-using CK.Core;
-using CALLAREL.DataModel.Service.Helper;
 using CALLAREL.Standard.ViewModels.Serializables.Settings;
 using System.Collections.Concurrent;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
-using MPA.Shared.Model;
+using JALDATIX;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
 using MvvmCross.Navigation;
@@ -568,10 +568,10 @@ namespace CALLAREL.Standard.ViewModels
             var offsetRange = new MeasurementInterpretationRange(new List<InterpretationValueRange>()
             {
                 new InterpretationValueRange<CalibrationResult>(-70, -35, CalibrationResult.Failed, PH_MIN_STEP_SIZE),
-                new InterpretationValueRange<CalibrationResult>(-35, 35, CalibrationResult.Passed, PH_MIN_STEP_SIZE),
+                new InterpretationValueRange<CalibrationResult>(-35, 35, CalibrationResult.Success, PH_MIN_STEP_SIZE),
                 new InterpretationValueRange<CalibrationResult>(35, 70, CalibrationResult.Failed, PH_MIN_STEP_SIZE)
             },
-            PhCalibrationResult.Offset, PhysicalMeasurePoint.Primary, CalibrationResult.Passed, IdealInterpretationPosition.Center);
+            PhCalibrationResult.Offset, PhysicalMeasurePoint.Undefined, CalibrationResult.Success, IdealInterpretationPosition.Mid);
 
             OffsetRange = new MeasurementInterpretationRangeViewModel(offsetRange);
             // Each time a value is set on this range, CalibrationResult is recomputed. This keeps
@@ -587,11 +587,11 @@ namespace CALLAREL.Standard.ViewModels
             var gainRange = new MeasurementInterpretationRange(new List<InterpretationValueRange>()
             {
                 new InterpretationValueRange<CalibrationResult>(46, 49, CalibrationResult.Failed, PH_MIN_STEP_SIZE),
-                new InterpretationValueRange<CalibrationResult>(49, 52, CalibrationResult.Halted, PH_MIN_STEP_SIZE),
-                new InterpretationValueRange<CalibrationResult>(52, 64, CalibrationResult.Passed, PH_MIN_STEP_SIZE),
+                new InterpretationValueRange<CalibrationResult>(49, 52, CalibrationResult.Warning, PH_MIN_STEP_SIZE),
+                new InterpretationValueRange<CalibrationResult>(52, 64, CalibrationResult.Success, PH_MIN_STEP_SIZE),
                 new InterpretationValueRange<CalibrationResult>(64, 68, CalibrationResult.Failed, PH_MIN_STEP_SIZE)
             },
-            PhCalibrationResult.Gain, PhysicalMeasurePoint.Primary, CalibrationResult.Passed, IdealInterpretationPosition.Center);
+            PhCalibrationResult.Gain, PhysicalMeasurePoint.Undefined, CalibrationResult.Success, IdealInterpretationPosition.Mid);
 
             GainRange = new MeasurementInterpretationRangeViewModel(gainRange);
             GainRange.CurrentInterpretationChanged += OnValueInterpretationsChanged;
@@ -615,16 +615,16 @@ namespace CALLAREL.Standard.ViewModels
                 return CalibrationResult.Failed;
             }
 
-            if (OffsetRange.CurrentInterpretation is CalibrationResult.Passed)
+            if (OffsetRange.CurrentInterpretation is CalibrationResult.Success)
             {
-                if (GainRange.CurrentInterpretation is CalibrationResult.Halted)
+                if (GainRange.CurrentInterpretation is CalibrationResult.Warning)
                 {
-                    return CalibrationResult.Halted;
+                    return CalibrationResult.Warning;
                 }
 
-                if (GainRange.CurrentInterpretation is CalibrationResult.Passed)
+                if (GainRange.CurrentInterpretation is CalibrationResult.Success)
                 {
-                    return CalibrationResult.Passed;
+                    return CalibrationResult.Success;
                 }
             }
 

@@ -1,4 +1,3 @@
-using CALLAREL.DataModel.Service.Helper;
 using System;
 using System.Collections.Concurrent;
 

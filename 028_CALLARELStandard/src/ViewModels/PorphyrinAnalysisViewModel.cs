@@ -112,7 +112,7 @@ namespace CALLAREL.Standard.ViewModels
             }
             else
             {
-                _ = await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.PorphyrinAnalysis));
+                _ = await _navigationService.Navigate<SelectSkinConcernsViewModel, SelectSkinConcernsVMParameters>(new SelectSkinConcernsVMParameters(AnalysisType.Porphyrine));
             }
         });
         public IMvxCommand NavigateAnalysisSelectCommand => new MvxCommand(async () =>
@@ -153,7 +153,7 @@ namespace CALLAREL.Standard.ViewModels
             if (tmpCurrentTake == null)
             {
                 // A new take is created only when the connected porphyrin camera is a Visiopor.
-                Visiopor porphCam = _deviceManager.GetConnectedPorphyrinCamera() as Visiopor;
+                GenericCamera porphCam = _deviceManager.GetConnectedPorphyrinCamera();
 
                 if (porphCam != null)
                 {
@@ -161,7 +161,7 @@ namespace CALLAREL.Standard.ViewModels
                     var viewModel = new PorphyrinFreeAnalysisETakeViewModel(new PorphyrinAnalysisETake(), CurrentCustomer.AgeGroup, porphCam);
 
                     // A new take starts with a single measure point, the left forehead.
-                    viewModel.AddMeasurePoint(PhysicalMeasurePoint.ForeheadLeft);
+                    viewModel.AddMeasurePoint(PhysicalMeasurePoint.Forehead);
 
                     tmpCurrentTake = viewModel;
                 }

@@ -92,8 +92,8 @@ namespace CALLAREL.Standard.ViewModels
                 CurrentCustomer = new ESubjectViewModel()
                 {
                     FirstName = UIText.Label_Guest,
-                    Gender = Gender.NotSpecified,
-                    AgeGroup = AgeGroup.Adult,
+                    Gender = Gender.Undefined,
+                    AgeGroup = AgeGroup.AgeGroup20to29,
                     IsDataProcessingAccepted = false
 
                 };

@@ -10,7 +10,6 @@ using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Filters;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Filters;
 using System;
 using System.Collections.Generic;
 using System.Linq;

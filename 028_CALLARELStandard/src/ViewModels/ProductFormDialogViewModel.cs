@@ -1,9 +1,8 @@
 using JALDATIX.IP.Extensions;
 using JALDATIX.Standard.Extensions;
 using JALDATIX.Standard.Helpers;
+using EnumHelper = JALDATIX.Standard.Helpers.EnumHelper;
 using JALDATIX.Standard.Mvx.ViewModels;
-using JALDATIX.Standard.Mvx.ViewModels.Entities;
-using JALDATIX.Standard.Mvx.ViewModels.Interfaces;
 using JALDATIX.Standard.Services;
 using MvvmCross.Base;
 using MvvmCross.Commands;
@@ -19,7 +18,6 @@ using CALLAREL.Standard.Definitions.Enums;
 using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Managers;
-using CALLAREL.Standard.NavigationParameters;
 using CALLAREL.Standard.ViewModels.Entities.Product;
 using System;
 using System.Collections.Generic;

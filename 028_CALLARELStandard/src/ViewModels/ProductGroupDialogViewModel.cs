@@ -67,9 +67,9 @@ namespace CALLAREL.Standard.ViewModels
             // fixed to the group's own.
             var parameters = new ProductSelectionDialogVMParameters(
                 ProductGroup.AdditionalProducts,
-                Brand: null,
-                AllowedBrands: ProductGroup.AdditionalProducts.Select(c => c.Brand).Distinct(),
-                Filter: new DataModel.Filters.EProductBaseFilter()
+                defaultProducts: null,
+                brands: ProductGroup.AdditionalProducts.Select(c => c.Brand).Distinct(),
+                filter: new DataModel.Filters.EProductBaseFilter()
                 {
                     IsFavorite = new DataModel.Filters.FilterSetting<bool>(false),
                     IsHidden = new DataModel.Filters.FilterSetting<bool>(false),

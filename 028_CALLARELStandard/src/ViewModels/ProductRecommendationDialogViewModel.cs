@@ -1,4 +1,5 @@
 using JALDATIX.Standard.Helpers;
+using EnumHelper = JALDATIX.Standard.Helpers.EnumHelper;
 using JALDATIX.Standard.Mvx.ViewModels;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -15,7 +16,6 @@ using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.ViewModels.Entities.Take;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurementInterpretation;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
-using CALLAREL.Standard.ViewModels.Serializables.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -162,7 +162,7 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
                 // Every brand, the marker included, gets an inactive manual group for the new
                 // category. The marker's group is deactivated again explicitly so it stays off
                 // whatever the constructor does.
-                var additionalGroup = new ProductGroup(category, item.Brand, activate: false, isManualRecommendation: true);
+                var additionalGroup = new ProductGroup(category, item.Brand, isActive: false, canDelete: true);
                 if (additionalGroup.Brand.Equals(_additionalProductMarker))
                 {
                     additionalGroup.Deactivate();
@@ -353,7 +353,7 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
             // Only interpretations with a value and a range are kept. The Overall skin type is
             // excluded.
             var interpretations = singleTakesInterpretations.Union(combinedTakesInterpretations)
-                .Where(i => !(i.Identifier is SkinTypeInterpretation identifier && identifier == SkinTypeInterpretation.Overall) && i.Value != null)
+                .Where(i => !(i.Identifier is SkinTypeInterpretation identifier && identifier == SkinTypeInterpretation.Undefined) && i.Value != null)
                 .Where(i => i.CurrentInterpretation is SkinTypeInterpretationRange)
                 .Select(i => (SkinTypeInterpretationRange) i.CurrentInterpretation).Distinct();
 
@@ -398,11 +398,11 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
         return analysisType switch
         {
             AnalysisType.FacialSkinTour => ApplicationConstants.FACIALSKINTOUR_PRODUCT_CATEGORIES,
-            AnalysisType.SkinAnalysis => ProductCategoryHelper.GetFaceBodyCategoriesBySkinAreas(Parameters.Takes.SelectMany(i => i.MeasurePoints).Select(i => i.PhysicalMeasurePoint)),
-            AnalysisType.SunProtectionCounselling => ApplicationConstants.SUNPROTECTIONCOUNSELLING_PRODUCT_CATEGORIES,
-            AnalysisType.VisioPor => ApplicationConstants.VISIOPOR_PRODUCT_CATEGORIES,
-            AnalysisType.VisioFace => ApplicationConstants.VISIOFACE_PRODUCT_CATEGORIES,
-            AnalysisType.HairAnalysis => ApplicationConstants.HAIRANALYSIS_PRODUCT_CATEGORIES,
+            AnalysisType.FaceBodyMeasurements => ProductCategoryHelper.GetFaceBodyCategoriesBySkinAreas(Parameters.Takes.SelectMany(i => i.MeasurePoints).Select(i => i.PhysicalMeasurePoint)),
+            AnalysisType.SunProtection => ApplicationConstants.SUNPROTECTIONCOUNSELLING_PRODUCT_CATEGORIES,
+            AnalysisType.Porphyrine => ApplicationConstants.VISIOPOR_PRODUCT_CATEGORIES,
+            AnalysisType.Visioface => ApplicationConstants.VISIOFACE_PRODUCT_CATEGORIES,
+            AnalysisType.Hair => ApplicationConstants.HAIRANALYSIS_PRODUCT_CATEGORIES,
             _ => EnumHelper.GetAllValues<ProductCategory>()
         };
     }
@@ -423,7 +423,7 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
                 if (categoryHasProducts && !productGroupList.Groups.Select(i => i.Category).Contains(category))
                 {
                     var groups = productGroupList.Groups.ToList();
-                    groups.Add(new ProductGroup(category, productGroupList.Brand, activate: false, isManualRecommendation: true));
+                    groups.Add(new ProductGroup(category, productGroupList.Brand, isActive: false, canDelete: true));
                     productGroupList.SetGroups(groups);
                 }
             }
@@ -624,7 +624,7 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
 
     private ProductGroup TransformProductCategoryGroup(ProductCategory category)
     {
-        return new ProductGroup(category, _additionalProductMarker, activate: true);
+        return new ProductGroup(category, _additionalProductMarker, isActive: true);
     }
     #endregion
 }

@@ -13,18 +13,14 @@ using Microsoft.Extensions.Logging;
 using MvvmCross;
 using MvvmCross.Navigation;
 using CALLAREL.Standard.Definitions.Enums;
-using CALLAREL.Standard.Navigation;
 using CALLAREL.DataModel.Filters;
 using CALLAREL.DataModel.Definitions.Enums;
 using System.Collections;
 
 using CALLAREL.Localization;
 using System.Windows;
-using CALLAREL.Standard.Views.Dialogs;
 using CALLAREL.Standard.Definitions;
 using JALDATIX.ProbeFramework;
-using DataMigration.DataModel.Entities;
-using CALLAREL.Standard.Configuration;
 
 
 namespace CALLAREL.Standard.ViewModels

@@ -189,7 +189,7 @@ public class SaveAnalysisViewModel : MvxViewModel
             restContainers.Add(container);
         }
 
-        string m = string.Format(StatusMessages.FormatText_SendingTo, ApiConfiguration?.Url);
+        string m = string.Format(StatusMessages.FormatText_SendingTo, ApiConfiguration?.RequestUrl);
         callarelDialogService.ShowBusyDialog(m, StatusMessages.Text_TakeAWhile, 0d);
 
         int loopCounter = 0;

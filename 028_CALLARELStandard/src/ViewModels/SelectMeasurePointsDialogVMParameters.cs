@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 
 using JALDATIX.Standard.Mvx;
-using JALDATIX.Wpf.Documents;
 using MvvmCross.ViewModels;
 
 using CALLAREL.DataModel.Definitions.Enums;
 using System.ComponentModel.DataAnnotations;
-using CALLAREL.Standard.Mvx;
 
 namespace CALLAREL.Standard.ViewModels
 {

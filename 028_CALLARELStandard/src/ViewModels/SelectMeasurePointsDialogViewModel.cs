@@ -6,7 +6,6 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using CALLAREL.Localization.Localization;
 using JALDATIX.Standard.Wrapper;
 using CALLAREL.DataModel.Definitions.Enums;
 using System.Collections.ObjectModel;

@@ -76,17 +76,17 @@ public class SelectSkinConcernsViewModel : MvxViewModel<SelectSkinConcernsVMPara
         // saved.
         switch (this.Parameters.NavigateContinueDestination)
         {
-            case AnalysisType.FaceSkinAnalysis:
+            case AnalysisType.FacialSkinTour:
                 await _NavigationService.Navigate<FacialSkinTourAnalysisViewModel>();
                 return;
-            case AnalysisType.BodyMeasurements:
+            case AnalysisType.FaceBodyMeasurements:
                 await _NavigationService.Navigate<FaceBodyMeasurementsViewModel>();
                 return;
-            case AnalysisType.PorphyrineAnalysis:
+            case AnalysisType.Porphyrine:
                 await _NavigationService.Navigate<PorphyrinAnalysisViewModel>();
                 return;
 
-            case AnalysisType.VisioFaceAnalysis:
+            case AnalysisType.Visioface:
                 await _NavigationService.Navigate<VisioFaceCaptureViewModel>();
                 return;
         }

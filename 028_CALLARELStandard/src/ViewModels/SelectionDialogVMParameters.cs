@@ -85,8 +85,8 @@ namespace CALLAREL.Standard.ViewModels
         #endregion
 
         #region Structure
-        private JALDATIX.Standard.Mvx.ViewModels.SelectionStructure structure;
-        public JALDATIX.Standard.Mvx.ViewModels.SelectionStructure Structure
+        private SelectionStructure structure;
+        public SelectionStructure Structure
         {
             get
             {
@@ -124,7 +124,7 @@ namespace CALLAREL.Standard.ViewModels
         /// Only the choices are required. Title and text default to null, cancel and search are
         /// off, and the layout defaults to Stack.
         /// </summary>
-        public SelectionDialogVMParameters(IEnumerable<JALDATIX.Standard.Mvx.ViewModels.SelectionDialogItem> selections, string title = null, string text = null, bool useCancel = false, bool useSearch = false, JALDATIX.Standard.Mvx.ViewModels.SelectionStructure structure = JALDATIX.Standard.Mvx.ViewModels.SelectionStructure.Stack)
+        public SelectionDialogVMParameters(IEnumerable<JALDATIX.Standard.Mvx.ViewModels.SelectionDialogItem> selections, string title = null, string text = null, bool useCancel = false, bool useSearch = false, SelectionStructure structure = SelectionStructure.Stack)
         {
             this.Title = title;
             // The sequence is copied into a new list here, so later changes to the caller's

@@ -4,7 +4,6 @@ using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
-using CALLAREL.Localization.Localization;
 
 namespace CALLAREL.Standard.ViewModels;
 

@@ -1,5 +1,4 @@
 using GenericCameraStd;
-using GenericUEyeStd;
 using MvvmCross;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;

@@ -1,12 +1,12 @@
 #region Using Directives
 
-using CK.Application.Extensions;
 using JALDATIX.IP.Extensions;
 using JALDATIX.IP.ImageLib.Base;
 using JALDATIX.IP.ImageLib.Filter.Transform;
 using JALDATIX.IP.Webcam;
 using JALDATIX.Standard.Extensions;
 using JALDATIX.Standard.Helpers;
+using EnumHelper = JALDATIX.Standard.Helpers.EnumHelper;
 using JALDATIX.Standard.Mvx.Helpers;
 using JALDATIX.Standard.Mvx.ViewModels;
 using JALDATIX.Standard.Services;

@@ -6,6 +6,7 @@ using MvvmCross.ViewModels;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.ROI;
 using CALLAREL.Localization;
+using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Inventories;
 using CALLAREL.Standard.Managers;
@@ -197,7 +198,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 List<VisiofaceSkinAnalysisETakeViewModelBase> allTakesOnCapture = new List<VisiofaceSkinAnalysisETakeViewModelBase>();
 
-                List<VisiofaceSkinAnalysisETakeViewModelBase> takeViewModels = captureContainer.SerializableRois.ConvertToVisiofaceCaptureViewModels(CurrentCustomer.AgeGroup, captureContainer.CaptureAngle);
+                List<VisiofaceSkinAnalysisETakeViewModelBase> takeViewModels = captureContainer.SerializableRois.ToVisiofaceSkinAnalysisETakeViewModelList(CurrentCustomer.AgeGroup, captureContainer.CaptureAngle);
                 foreach (VisiofaceSkinAnalysisETakeViewModelBase takeViewModel in takeViewModels)
                 {
                     allTakesOnCapture.Add(takeViewModel);
@@ -248,7 +249,7 @@ namespace CALLAREL.Standard.ViewModels
         void SetTakesOnCurrentAngle()
         {
 
-            SkinAnalysisType analysis = SkinAnalysisType.None;
+            SkinAnalysisType analysis = SkinAnalysisType.Undefined;
             if (CurrentTake != null)
             {
                 analysis = CurrentTake.SkinAnalysisType;
@@ -259,7 +260,7 @@ namespace CALLAREL.Standard.ViewModels
 
             Takes = takesOnAngle;
 
-            // SkinAnalysisType.None is used when nothing was selected yet, so the lookup finds no
+            // SkinAnalysisType.Undefined is used when nothing was selected yet, so the lookup finds no
             // match and the first take is chosen.
             VisiofaceSkinAnalysisETakeViewModelBase analysisForList = Takes.Where(d => d.SkinAnalysisType.Equals(analysis)).FirstOrDefault();
             if (Takes == null || Takes.Count == 0)

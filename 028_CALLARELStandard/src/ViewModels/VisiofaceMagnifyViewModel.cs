@@ -171,7 +171,7 @@ namespace CALLAREL.Standard.ViewModels
             {
                 // A take whose angle is Empty is preferred as the starting image; otherwise the
                 // first take is used. First() throws if Takes is an empty list.
-                var emptyTakes = Takes.Where(e => e.CaptureAngle == VisiofaceAngle.Empty);
+                var emptyTakes = Takes.Where(e => e.CaptureAngle == VisiofaceAngle.Front);
                 if (emptyTakes.FirstOrDefault() != null)
                 {
                     CurrentTake = emptyTakes.FirstOrDefault();

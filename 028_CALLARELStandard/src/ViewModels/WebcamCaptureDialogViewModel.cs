@@ -12,12 +12,10 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Threading.Tasks;
-using Utility_l;
 using System.Drawing.Drawing2D;
 using CALLAREL.Standard.ViewModels.Entities.Subject;
 using JALDATIX.Standard;
 using System.Timers;
-using Clipper2Lib;
 
 namespace CALLAREL.Standard.ViewModels
 {

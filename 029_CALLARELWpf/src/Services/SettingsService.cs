@@ -112,7 +112,7 @@ namespace CALLAREL.Wpf.Services
                     return Settings.Default.OptimalPixelclock;
                 case Setting.IsOptimalPixelclockDetermined:
                     return Settings.Default.IsOptimalPixelclockDetermined;
-                case Setting.PhCalibrations:
+                case Setting.PhCalibrationResults:
                     return JsonConvert.DeserializeObject<List<CalibrationInfo>>(Settings.Default.PhCalibrationsJson);
                 case Setting.IsFirstStart:
                     return Settings.Default.IsFirstStart;
@@ -199,7 +199,7 @@ namespace CALLAREL.Wpf.Services
                     if (param is bool)
                         Settings.Default.IsOptimalPixelclockDetermined = (bool)param;
                     break;
-                case Setting.PhCalibrations:
+                case Setting.PhCalibrationResults:
                     // Any enumerable is accepted and materialised into a list, so the stored array
                     // reads back as the List<CalibrationInfo> that GetSetting expects.
                     if (param is IEnumerable<CalibrationInfo>)

@@ -427,7 +427,8 @@ namespace JALDATIX
                     }
 
                     byte[] buffer = new byte[this.CKSerialPort.BytesToRead];
-                    this.CKSerialPort.Read(buffer, 0, this.CKSerialPort.BytesToRead);
+                    // Mono's SerialPort blocks on a read of zero bytes, where .NET returns at once.
+                    if (buffer.Length > 0) this.CKSerialPort.Read(buffer, 0, buffer.Length);
                     Receivestring = Encoding.ASCII.GetString(buffer);
 
                     if (!Receivestring.Contains("ENTER_QA_MODE"))

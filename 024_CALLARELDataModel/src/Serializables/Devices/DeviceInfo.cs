@@ -16,11 +16,17 @@ namespace CALLAREL.DataModel.Serializables.Devices
 
         public string FirmwareVersion { get; internal set; }
 
-        public DeviceInfo(CALLARELDeviceType deviceType, string serialNumber, string firmwareVersion)
+        /// <summary>
+        /// The name the device reports itself under (the MDS 3000 and its probes).
+        /// </summary>
+        public string Name { get; internal set; }
+
+        public DeviceInfo(CALLARELDeviceType deviceType, string serialNumber = null, string firmwareVersion = null, string name = null)
         {
             this.DeviceType = deviceType;
             this.SerialNumber = serialNumber;
             this.FirmwareVersion = firmwareVersion;
+            this.Name = name;
         }
     }
 }

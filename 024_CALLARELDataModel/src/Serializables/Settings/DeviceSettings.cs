@@ -59,6 +59,11 @@ namespace CALLAREL.DataModel.Serializables.Settings
         [JsonIgnoreSerialization]
         public string VisiofaceName { get; set; }
 
+        /// <summary>
+        ///     The network address of the MDS 3000 measurement device
+        /// </summary>
+        public string Mds3kIPAddress { get; set; } = "10.3.142.1";
+
         #endregion
 
         #region Constructors
@@ -156,7 +161,8 @@ namespace CALLAREL.DataModel.Serializables.Settings
                    this.SyncPigmentationRedness == other.SyncPigmentationRedness &&
                    this.PigmentationScale == other.PigmentationScale && this.SebufixTimer == other.SebufixTimer &&
                    this.VisioporParameter.Equals(other.VisioporParameter) && this.VisioscopeName == other.VisioscopeName &&
-                   this.VisioporName == other.VisioporName && this.VisiofaceName == other.VisiofaceName;
+                   this.VisioporName == other.VisioporName && this.VisiofaceName == other.VisiofaceName &&
+                   this.Mds3kIPAddress == other.Mds3kIPAddress;
         }
 
         #endregion

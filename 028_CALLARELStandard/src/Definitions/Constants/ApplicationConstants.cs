@@ -1,6 +1,7 @@
 namespace CALLAREL.Standard.Definitions.Constants
 {
     using System;
+    using System.Linq;
 
     using MvvmCross;
 
@@ -34,6 +35,10 @@ namespace CALLAREL.Standard.Definitions.Constants
         public const string DATABASE_VERSION = "1.0.3";
         public const string PRODUCT_DATABASE_VERSION = "1.0.0";
         public const string COPYRIGHTYEAR = "2026";
+        /// <summary>
+        /// The accent colour of the layout until the user picks another.
+        /// </summary>
+        public const string DEFAULT_ACCENT_COLOR_CODE = "#B79838";
         public static readonly string COPYRIGHTYEAR_CURRENT;
         #endregion
 
@@ -52,6 +57,21 @@ namespace CALLAREL.Standard.Definitions.Constants
         /// Sets the number of measurements allowed during trial use before a licence is required.
         /// </summary>
         public const int MAX_NUMBER_FREE_MEASUREMENTS = 10;
+        #endregion
+
+        #region Probes
+
+        /// <summary>
+        /// The names probes are reported under by the MDS 3000 (their model codes), which are also
+        /// the keys of its measurement events.
+        /// </summary>
+        public const string CM_825_PROBE_ID = "CM 825";
+        public const string TM_300_PROBE_ID = "TM 300";
+        public const string SM_815_PROBE_ID = "SM 815";
+        public const string MX_18_PROBE_ID = "MX 18";
+        public const string ST_500_PROBE_ID = "ST 500";
+        public const string PH_905_PROBE_ID = "PH 905";
+        public const string CUTOMETER_DUO_PROBE_ID = "CTMini";
         #endregion
 
         #region WebAPI
@@ -75,6 +95,10 @@ namespace CALLAREL.Standard.Definitions.Constants
         /// Readonly, so it is assigned once during type initialisation.
         /// </summary>
         public static readonly string LICENSE_PARAMETERS;
+        /// <summary>
+        /// The password of the trial counter, passed to the licence check with the parameters.
+        /// </summary>
+        public static readonly string PUBLIC_KEY;
         /// <summary>
         /// This is a mutable static field, so every reader shares whatever value was last assigned
         /// to it.
@@ -214,5 +238,91 @@ namespace CALLAREL.Standard.Definitions.Constants
         public static readonly ProductCategory[] VISIOPOR_PRODUCT_CATEGORIES;
         #endregion
         #endregion
+
+        static ApplicationConstants()
+        {
+            MUTEX_NAME = APPLICATION_NAME;
+            COPYRIGHTYEAR_CURRENT = DateTime.Now.Year.ToString();
+            COMPATIBLE_CULTURES = new[] { "en-GB", "de-DE" };
+            // No licence key is built into the program, so only the trial can run.
+            LICENSE_PARAMETERS = string.Empty;
+            PUBLIC_KEY = string.Empty;
+            VISIOFACE_PREVIEW_SIZE = 800;
+            LOADIMAGEPIN = "0000";
+
+            FACEBODYANALYSIS_COMPATIBLE_MEASUREPOINTS = new[]
+            {
+                PhysicalMeasurePoint.Forehead, PhysicalMeasurePoint.EyeRegion, PhysicalMeasurePoint.Temple,
+                PhysicalMeasurePoint.LeftCheek, PhysicalMeasurePoint.RightCheek, PhysicalMeasurePoint.Cheeks,
+                PhysicalMeasurePoint.Chin, PhysicalMeasurePoint.NeckDecollete, PhysicalMeasurePoint.Chest,
+                PhysicalMeasurePoint.Back, PhysicalMeasurePoint.Arms, PhysicalMeasurePoint.Hands,
+                PhysicalMeasurePoint.Legs, PhysicalMeasurePoint.Feet
+            };
+
+            // Every skin analysis leaves out the scalp; those looking at sebum and the pores also
+            // leave out the limbs.
+            var scalp = new[] { PhysicalMeasurePoint.HairScalp };
+            var scalpAndLimbs = new[]
+            {
+                PhysicalMeasurePoint.HairScalp, PhysicalMeasurePoint.Arms, PhysicalMeasurePoint.Hands,
+                PhysicalMeasurePoint.Legs, PhysicalMeasurePoint.Feet
+            };
+            MOISTURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            PIGMENTATION_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            SEBUM_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalpAndLimbs;
+            REDNESS_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            TEMPERATURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            BARRIER_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            ELASTICITY_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            PH_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            SPOTS_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            SEBUFIX_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalpAndLimbs;
+            DESQUAMATION_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            PORPHYRIN_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalpAndLimbs;
+            WRINKLES_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalp;
+            PORES_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS = scalpAndLimbs;
+
+            FACIALSKINTOUR_COMPATIBLE_ANALYSES = new[]
+            {
+                SkinAnalysisType.Moisture, SkinAnalysisType.Barrier, SkinAnalysisType.Sebum, SkinAnalysisType.Elasticity,
+                SkinAnalysisType.Redness, SkinAnalysisType.Pigmentation, SkinAnalysisType.Temperature,
+                SkinAnalysisType.Microcirculation, SkinAnalysisType.PhValue, SkinAnalysisType.Pores, SkinAnalysisType.Spots,
+                SkinAnalysisType.Wrinkles, SkinAnalysisType.CrowsFeet, SkinAnalysisType.Scaliness, SkinAnalysisType.Sebufix
+            };
+            FACEBODYMEASUREMENTS_COMPATIBLE_ANALYSES = FACIALSKINTOUR_COMPATIBLE_ANALYSES
+                .Concat(new[] { SkinAnalysisType.FreeImageCapture, SkinAnalysisType.Porphyrin }).ToArray();
+            VISIOFACE_COMPATIBLE_ANALYSES = new[]
+            {
+                SkinAnalysisType.Pores, SkinAnalysisType.Spots, SkinAnalysisType.Wrinkles, SkinAnalysisType.Complexion
+            };
+
+            // Pairs of values of one analysis, shown next to each other.
+            INTERPRETATION_GROUPS = new[]
+            {
+                new SkinTypeInterpretationGroup(SkinTypeInterpretation.Pigmentation, SkinTypeInterpretation.PigmentationSkinTone),
+                new SkinTypeInterpretationGroup(SkinTypeInterpretation.PoresCoarse, SkinTypeInterpretation.PoresFine),
+                new SkinTypeInterpretationGroup(SkinTypeInterpretation.SpotsDistinct, SkinTypeInterpretation.SpotStructures),
+                new SkinTypeInterpretationGroup(SkinTypeInterpretation.ScalinessAmount, SkinTypeInterpretation.ScalinessEvenness)
+            };
+
+            FACIALSKINTOUR_PRODUCT_CATEGORIES = new[]
+            {
+                ProductCategory.Cleansing, ProductCategory.Daycare, ProductCategory.Nightcare, ProductCategory.RefreshmentToning,
+                ProductCategory.SupplementaryFacialCare, ProductCategory.NutritionalSupplement, ProductCategory.FacialTreatment,
+                ProductCategory.OtherFacialCare, ProductCategory.MakeUpCosmetics
+            };
+            VISIOFACE_PRODUCT_CATEGORIES = FACIALSKINTOUR_PRODUCT_CATEGORIES;
+            VISIOPOR_PRODUCT_CATEGORIES = FACIALSKINTOUR_PRODUCT_CATEGORIES;
+            SUNPROTECTIONCOUNSELLING_PRODUCT_CATEGORIES = new[]
+            {
+                ProductCategory.SunProtection, ProductCategory.AfterSun, ProductCategory.SupplementarySunCare,
+                ProductCategory.NutritionalSupplementSun
+            };
+            HAIRANALYSIS_PRODUCT_CATEGORIES = new[]
+            {
+                ProductCategory.Shampoo, ProductCategory.Conditioner, ProductCategory.IntensiveHairCare, ProductCategory.Styling,
+                ProductCategory.NutritionalSupplementHair, ProductCategory.HairTreatment
+            };
+        }
     }
 }

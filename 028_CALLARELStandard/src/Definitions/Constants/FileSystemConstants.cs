@@ -62,5 +62,24 @@ namespace CALLAREL.Standard.Definitions.Constants
         /// File name the error logger writes to.
         /// </summary>
         public const string ERROR_LOGGER_FILENAME = "errorlog.txt";
+
+        /// <summary>
+        /// Folders of the program's data folder.
+        /// </summary>
+        public const string TEMP_FOLDERNAME = "Temp";
+        public const string LOG_FOLDERNAME = "Log";
+        public const string LICENSE_FOLDERNAME = "License";
+        public const string SETTINGS_FOLDERNAME = "Settings";
+        public const string DATABASE_FOLDERNAME = "Database";
+        public const string BACKUP_FOLDERNAME = "Backup";
+
+        public const string MAIN_DATABASE_FILENAME = "CALLAREL.fdb";
+        public const string MAIN_DATABASE_BACKUP_FILENAME = "CALLAREL_Backup.fdb";
+        public const string PRODUCT_DATABASE_FILENAME = "CALLARELProducts.fdb";
+
+        /// <summary>
+        /// The layout settings inside a layout archive.
+        /// </summary>
+        public const string LAYOUT_SETTINGS_FILENAME = "LayoutSettings.json";
     }
 }

@@ -4,7 +4,6 @@ using System.Linq;
 using JALDATIX.Standard.Classes;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.ROI;
-using CALLAREL.Standard.ViewModels.Container.Runtime;
 using CALLAREL.Standard.ViewModels.Entities.Session;
 using CALLAREL.Standard.ViewModels.Serializables.ROI;
 using System.Drawing;

@@ -1,4 +1,5 @@
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
+using ProbeMeasurementEventArgs = JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Helpers;
 using JALDATIX.Standard.Mvx;
@@ -25,7 +26,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
     {
         #region ViewModelBase
 
-        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.H_BarrierFree;
+        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.Barrier;
 
         public override bool AnalysisComplete => AnyMeasurePointPopulated;
 
@@ -66,7 +67,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
         protected override ContinuousValueMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
-            MeasurementInterpretationRange ir = InterpretationsHelper.GetInterpretation(InterpretationCategory.Measurement, SkinTypeInterpretation.H_BarrierFree, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange ir = InterpretationsHelper.GetInterpretation(InterpretationCategory.Probe, SkinTypeInterpretation.Barrier, ageGroup, physicalMeasurePoint);
 
             // The 5 is passed to the measure point together with the interpretation range.
             return new(SkinAnalysisType, ir, physicalMeasurePoint, 5, visualMeasurePoint);

@@ -82,7 +82,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             if (CurrentMeasurePoint.ImageSets.Count >= 3)
             {
                 var statusMessage = String.Format(StatusMessages.FormatText_ReachedMaxNumber, 3, UIText.Label_Images);
-                Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Information, statusMessage, 5);
+                Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, statusMessage, 5);
                 return;
             }
 

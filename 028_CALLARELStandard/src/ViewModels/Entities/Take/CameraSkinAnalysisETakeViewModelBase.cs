@@ -90,7 +90,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             }
 
             var tmpNavService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
-            await tmpNavService.ChangePresentation(new AnimationTypePresentationHint(PresentationHintAnimationType.OpenDialogLeft));
+            await tmpNavService.ChangePresentation(new AnimationTypePresentationHint(PresentationHintAnimationType.ViewSlideLeft));
             var tmpDialogParams = new Topography3DDialogVMParameters(
                 useAs3dVisualization: true,
                 image: tmpTopoImg,

@@ -1,16 +1,16 @@
 namespace CALLAREL.Standard.ViewModels.Entities.Take;
 
-using Exceptions;
 using Managers;
 using DataModel.Entities;
 using Helpers;
 using DataModel.Definitions.Enums;
 using Containers;
+using Serializables.MeasurePoint;
+using Definitions.Enums;
 
 using JALDATIX.IP.FastImage;
+using System.Drawing;
 using JALDATIX.Device.Camera;
-using JALDATIX.Device.Light;
-using JALDATIX.IP.ImageBase;
 using System.Threading.Tasks;
 
 /// <summary>
@@ -23,7 +23,7 @@ public class DesquamationFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETak
 
 
     public override SkinAnalysisType SkinAnalysisType =>
-        SkinAnalysisType.Desquamation;
+        SkinAnalysisType.Scaliness;
 
     public override HandCameraIlluminationMode IlluminationMode => HandCameraIlluminationMode.Blue;
 
@@ -64,7 +64,7 @@ public class DesquamationFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETak
             {
                 // The call may replace inputFastRgb through the ref argument, so the finally block
                 // disposes whichever instance is current.
-                inputFastRgb.DesquamationEven( ref inputFastRgb, ref scaliness, out evennessCategory, _visualizationColors, false );
+                inputFastRgb.DesquamationEven( out inputFastRgb, out scaliness, out evennessCategory, _visualizationColors, false );
 
                 // get values
                 double desquamationAmountValueInner = scaliness ?? default;
@@ -110,10 +110,10 @@ public class DesquamationFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETak
 
     protected override DataModel.Serializables.MeasurePoint.IImageMeasurePoint CreateMeasurePoint( AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null )
     {
-        var skinAnalysisType = SkinAnalysisType.Desquamation;
+        var skinAnalysisType = SkinAnalysisType.Scaliness;
         // The first value is rated against an age-dependent mean range; the second uses a static
         // interpretation that ignores the age group.
-        var firstInterpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.SkinType, SkinTypeInterpretation.ScalinessEvennessTotalMean, ageGroup, physicalMeasurePoint );
+        var firstInterpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.Camera, SkinTypeInterpretation.ScalinessAmount, ageGroup, physicalMeasurePoint );
         var secondInterpretation = Standard.Helpers.InterpretationsHelper.GetStaticScalinessEvennessInterpretation( physicalMeasurePoint );
 
         return new DataModel.Serializables.MeasurePoint.DualValueImageMeasurePoint( skinAnalysisType, firstInterpretation, secondInterpretation, physicalMeasurePoint, visualMeasurePoint, true );

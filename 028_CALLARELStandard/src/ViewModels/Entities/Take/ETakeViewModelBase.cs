@@ -14,6 +14,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         /// Contructor is protected due to abstract class.
         /// </summary>
         /// <param name="eTake">The e-take.</param>
+        public new TETake ETake => (TETake)base.ETake;
+
         protected ETakeViewModelBase(TETake eTake)
             : base(eTake)
         { }

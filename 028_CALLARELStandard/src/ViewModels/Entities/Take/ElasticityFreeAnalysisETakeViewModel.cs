@@ -1,5 +1,6 @@
 using JALDATIX.Device.Camera;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
+using ProbeMeasurementEventArgs = JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
@@ -35,7 +36,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         private MDSDevice? _device;
         #region ViewModelBase
 
-        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.B_Elasticity;
+        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.Elasticity;
 
         public override bool AnalysisComplete => AnyMeasurePointPopulated;
 
@@ -134,7 +135,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
                         break;
 
-                    case AdvancedProbeMeasurementEventType.MeasurementUpdated:
+                    case AdvancedProbeMeasurementEventType.MeasurementTick:
 
                         // Updates that arrive after the measurement has ended stop the MPA580 and
                         // are ignored.
@@ -153,7 +154,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
                         break;
 
-                    case AdvancedProbeMeasurementEventType.MeasurementFinished:
+                    case AdvancedProbeMeasurementEventType.MeasurementEnded:
 
                         if (IsMeasuring)
                         {
@@ -211,7 +212,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
         protected override ContinuousValueMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
-            var range = InterpretationsHelper.GetInterpretation(InterpretationCategory.Measurement, SkinTypeInterpretation.B_Elasticity, ageGroup, physicalMeasurePoint);
+            var range = InterpretationsHelper.GetInterpretation(InterpretationCategory.Probe, SkinTypeInterpretation.Elasticity, ageGroup, physicalMeasurePoint);
 
             // No count is passed here, unlike the barrier take, which passes 5.
             return new ContinuousValueMeasurePoint(SkinAnalysisType, range, physicalMeasurePoint, null, visualMeasurePoint);;

@@ -1,16 +1,16 @@
 namespace CALLAREL.Standard.ViewModels.Entities.Take;
 
-using Exceptions;
 using Managers;
 using DataModel.Entities;
 using Helpers;
 using DataModel.Definitions.Enums;
 using Containers;
+using Serializables.MeasurePoint;
+using Definitions.Enums;
 
 using JALDATIX.IP.FastImage;
+using System.Drawing;
 using JALDATIX.Device.Camera;
-using JALDATIX.Device.Light;
-using JALDATIX.IP.ImageBase;
 using System.Threading.Tasks;
 
 /// <summary>
@@ -19,7 +19,7 @@ using System.Threading.Tasks;
 public class FreeImageFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeViewModelBase<BasicImageAnalysisValueContainer>
 {
     public override SkinAnalysisType SkinAnalysisType =>
-        SkinAnalysisType.FreeImage;
+        SkinAnalysisType.FreeImageCapture;
 
     public override HandCameraIlluminationMode IlluminationMode => HandCameraIlluminationMode.Undefined;
 

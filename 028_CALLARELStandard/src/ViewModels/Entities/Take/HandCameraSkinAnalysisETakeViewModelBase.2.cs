@@ -1,7 +1,6 @@
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
-using CALLAREL.Standard.Configuration;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Device;
 using System;

@@ -7,7 +7,6 @@ using CALLAREL.DataModel.Entities;
 using CALLAREL.Standard.Definitions.Enums;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.Utilities.ExtensionMethods.Project;
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -105,7 +104,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             }
             catch
             {
-                var tmpDeviceInfo = string.Format(Localization.UIText.FormatLabel_Device, this.GetDescription());
+                var tmpDeviceInfo = string.Format(Localization.UIText.FormatLabel_Device, nameof(Mds));
                 var tmpMessage = string.Format(Localization.StatusMessages.FormatText_PleaseCheck, tmpDeviceInfo);
                 var tmpErrorMessageBase = Localization.StatusMessages.Text_NoImageAvailable;
                 Mvx.IoCProvider.Resolve<JALDATIX.Standard.Services.INotificationService>().ShowNotification(JALDATIX.Standard.Services.NotificationSeverity.Error, tmpErrorMessageBase + Environment.NewLine + tmpMessage, 5);
@@ -122,8 +121,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             // 619 and rows 0 to 479.
             var tmpNewROI205Rect = new Rectangle(new Point(20, 0), new Size(600, 480));
 
-            var tmpChangedToG8ImgBmp = _rawBitmap.ChangePixelFormat(PixelFormat.Format32bppArgb);
-            var tmpCroped205Bitmap = tmpChangedToG8ImgBmp.FastUnscaledBitmapSelection(tmpNewROI205Rect);
+            var tmpChangedToG8ImgBmp = Imaging.ChangePixelFormat(_rawBitmap, PixelFormat.Format32bppArgb);
+            var tmpCroped205Bitmap = Imaging.FastUnscaledBitmapSelection(tmpChangedToG8ImgBmp, tmpNewROI205Rect);
             // The converted intermediate is disposed; only the cropped bitmap is returned to the
             // caller.
             tmpChangedToG8ImgBmp?.Dispose();

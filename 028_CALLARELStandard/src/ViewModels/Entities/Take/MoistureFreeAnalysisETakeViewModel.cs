@@ -12,7 +12,6 @@ using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Abstracts;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {
@@ -86,7 +85,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         {
             // Moisture is judged against the dry-skin range for the given age group and measure
             // point.
-            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.SkinType, SkinTypeInterpretation.DrySkin, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.Probe, SkinTypeInterpretation.Moisture, ageGroup, physicalMeasurePoint);
             return new SingleValueMeasurePoint(SkinAnalysisType, requiredInterpretation, physicalMeasurePoint, visualMeasurePoint);
         }
 

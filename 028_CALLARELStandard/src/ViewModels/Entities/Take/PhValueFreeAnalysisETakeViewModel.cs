@@ -10,7 +10,6 @@ using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Abstracts;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {
@@ -20,7 +19,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
     /// </summary>
     public class PhValueFreeAnalysisETakeViewModel : ProbeSingleSkinAnalysisETakeViewModelBase<PH905Wrapper, BasicAnalysisValueContainer>
     {
-        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.Ph;
+        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.PhValue;
 
         public override bool AnalysisComplete => AnyMeasurePointPopulated;
 
@@ -49,7 +48,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         protected override SingleValueMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
             // The pH level range depends on age group and measure point.
-            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.SkinType, SkinTypeInterpretation.PHLevel, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.Probe, SkinTypeInterpretation.PhValue, ageGroup, physicalMeasurePoint);
             return new SingleValueMeasurePoint(SkinAnalysisType, requiredInterpretation, physicalMeasurePoint, visualMeasurePoint);
         }
 

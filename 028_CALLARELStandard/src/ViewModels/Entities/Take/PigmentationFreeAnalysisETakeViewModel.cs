@@ -12,7 +12,6 @@ using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Abstracts;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {

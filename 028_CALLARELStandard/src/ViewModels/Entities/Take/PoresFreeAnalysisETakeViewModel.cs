@@ -1,16 +1,16 @@
 namespace CALLAREL.Standard.ViewModels.Entities.Take;
 
-using Exceptions;
 using Managers;
 using DataModel.Entities;
 using Helpers;
 using DataModel.Definitions.Enums;
 using Containers;
+using Serializables.MeasurePoint;
+using Definitions.Enums;
 
 using JALDATIX.IP.FastImage;
+using System.Drawing;
 using JALDATIX.Device.Camera;
-using JALDATIX.Device.Light;
-using JALDATIX.IP.ImageBase;
 using System.Threading.Tasks;
 
 public class PoresFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeViewModelBase<PoresAnalysisValueContainer>
@@ -50,7 +50,7 @@ public class PoresFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeViewMo
 
                 // Processing may replace inputFastRgb through the ref argument; only the resulting
                 // image and the small and big values are kept, and the counts are discarded.
-                inputFastRgb.PorenMessung2( ref inputFastRgb, ref p_small, ref p_big, out p_anz_all, out p_anz_small, out p_anz_big, out p_size, 15, 0.02, 0.09, 0.5, FastRGB.CameraType.Camera2, Color.FromArgb( 255, 0, 0 ), Color.FromArgb( 0, 255, 0 ), 1 );
+                inputFastRgb.PorenMessung2( out inputFastRgb, out p_small, out p_big, out p_anz_all, out p_anz_small, out p_anz_big, out p_size, 15, 0.02, 0.09, 0.5, FastRGB.CameraType.VisioScope, Color.FromArgb( 255, 0, 0 ), Color.FromArgb( 0, 255, 0 ), 1 );
 
                 // The bitmaps are copies; inputFastRgb is never disposed in this method.
                 return new PoresAnalysisValueContainer( p_small, p_big, new Bitmap( inputImage ), new Bitmap( inputFastRgb.Image ) );
@@ -80,8 +80,8 @@ public class PoresFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeViewMo
         var skinAnalysisType = SkinAnalysisType.Pores;
         // Both values are rated against age-dependent mean ranges, small first and big second, in
         // the same order as they are appended.
-        var firstInterpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.SkinType, SkinTypeInterpretation.PoresSmallMean, ageGroup, physicalMeasurePoint );
-        var secondInterpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.SkinType, SkinTypeInterpretation.PoresBigMean, ageGroup, physicalMeasurePoint );
+        var firstInterpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.Camera, SkinTypeInterpretation.PoresFine, ageGroup, physicalMeasurePoint );
+        var secondInterpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.Camera, SkinTypeInterpretation.PoresCoarse, ageGroup, physicalMeasurePoint );
 
         return new DataModel.Serializables.MeasurePoint.DualValueImageMeasurePoint( skinAnalysisType, firstInterpretation, secondInterpretation, physicalMeasurePoint, visualMeasurePoint, true );
     }

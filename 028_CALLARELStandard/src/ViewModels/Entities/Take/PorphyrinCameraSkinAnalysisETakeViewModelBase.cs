@@ -1,15 +1,12 @@
 using JALDATIX.Device.Camera;
-using CALLAREL.DataModel.Custom.FilterDataHolders;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.Settings;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Helpers;
-using CALLAREL.Standard.MVCBase;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using System.Drawing;
-using JALDATIX.Standard.Imaging.Helper;
 using CALLAREL.DataModel.Definitions.Enums;
 using System.Threading.Tasks;
 using JALDATIX.Standard.Services;

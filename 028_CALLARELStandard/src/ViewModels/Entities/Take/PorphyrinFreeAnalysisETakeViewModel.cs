@@ -1,16 +1,15 @@
 namespace CALLAREL.Standard.ViewModels.Entities.Take;
 
-using Exceptions;
 using Managers;
 using DataModel.Entities;
 using Helpers;
 using DataModel.Definitions.Enums;
 using Containers;
+using Serializables.MeasurePoint;
 
 using JALDATIX.IP.FastImage;
+using System.Drawing;
 using JALDATIX.Device.Camera;
-using JALDATIX.Device.Light;
-using JALDATIX.IP.ImageBase;
 using System.Threading.Tasks;
 
 public class PorphyrinFreeAnalysisETakeViewModel : PorphyrinCameraSkinAnalysisETakeViewModelBase<BasicImageAnalysisValueContainer>
@@ -43,7 +42,7 @@ public class PorphyrinFreeAnalysisETakeViewModel : PorphyrinCameraSkinAnalysisET
                 var hueMax = _visioporParameter.HueMax;
 
                 // Only the percent output is used; the other outputs are discarded.
-                inputFastRgb.BakterienMessung( ref inputFastRgb, hueMin, hueMax, hueSeperator, out _, out _, out var percent, out _, 25, 0.010, 10, Color.FromArgb( 0, 255, 0 ) );
+                inputFastRgb.BakterienMessung( out inputFastRgb, hueMin, hueMax, hueSeperator, out _, out _, out var percent, out _, 25, 0.010, 10, Color.FromArgb( 0, 255, 0 ) );
 
                 // get values
                 double value = percent;
@@ -79,7 +78,7 @@ public class PorphyrinFreeAnalysisETakeViewModel : PorphyrinCameraSkinAnalysisET
 
     protected override DataModel.Serializables.MeasurePoint.IImageMeasurePoint CreateMeasurePoint( AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null )
     {
-        var interpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.SkinType, SkinTypeInterpretation.PorphyrinMean, ageGroup, physicalMeasurePoint );
+        var interpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.Camera, SkinTypeInterpretation.Porphyrin, ageGroup, physicalMeasurePoint );
         return new DataModel.Serializables.MeasurePoint.SingleValueImageMeasurePoint( SkinAnalysisType, interpretation, physicalMeasurePoint, visualMeasurePoint, true );
     }
 }

@@ -3,7 +3,6 @@ using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Services;
 using MvvmCross;
 using MvvmCross.ViewModels;
-using CALLAREL.DataModel.Custom.FilterDataHolders;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
@@ -11,12 +10,10 @@ using CALLAREL.Localization;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Helpers;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using System.Collections.Generic;
 using System.Linq;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
-using JALDATIX.ProbeFramework.Definitions.Enums.AdvancedModeMessage;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {
@@ -178,8 +175,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             {
                 // The wrapper may refuse the requested mode, so the value is read back and the
                 // constructor fails if Random did not take.
-                ProbeWrapper.CurrentMeasurementMode = MPA.Shared.Model.ProbeMeasurementMode.Random;
-                if (ProbeWrapper.CurrentMeasurementMode != MPA.Shared.Model.ProbeMeasurementMode.Random)
+                ProbeWrapper.CurrentMeasurementMode = JALDATIX.ProbeMeasurementMode.Random;
+                if (ProbeWrapper.CurrentMeasurementMode != JALDATIX.ProbeMeasurementMode.Random)
                 {
                     throw new System.NotSupportedException(StatusMessages.ProbeDoesntSupportContinuousMeasurement);
                 }
@@ -244,7 +241,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                 {
                     simpleProbeWrapper.StopMeasurement();
                     var informationMessage = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, UIText.Label_Measurements);
-                    Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Information, informationMessage, 5);
+                    Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, informationMessage, 5);
                     return;
                 }
             }
@@ -253,7 +250,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             // acquisition after resetting the live list and the countdown.
             switch (eventArgs.MeasurementEventType)
             {
-                case SimpleProbeMeasurementEventType.MeasurementStarted:
+                case SimpleProbeMeasurementEventType.ContinuousMeasurementStarted:
                     IsMeasuring = true;
                     StartCountdown();
 
@@ -270,7 +267,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                         HandleTenMeasurementAcquired();
                     }
                     break;
-                case SimpleProbeMeasurementEventType.MeasurementAcquired:
+                case SimpleProbeMeasurementEventType.Measurement:
 
                     // A reading that arrives outside a run stops the probe instead of being
                     // recorded.
@@ -294,7 +291,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                         HandleTenMeasurementAcquired();
                     }
                     break;
-                case SimpleProbeMeasurementEventType.MeasurementEnded:
+                case SimpleProbeMeasurementEventType.ContinuousMeasurementEnded:
                     // Ignores an end event after a run that was already closed, for example a
                     // second event caused by the stop call.
                     if (!IsMeasuring)

@@ -1,7 +1,6 @@
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Services;
 using MvvmCross;
-using CALLAREL.DataModel.Custom.FilterDataHolders;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
@@ -9,7 +8,6 @@ using CALLAREL.Localization;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Helpers;
-using CALLAREL.Standard.MVCBase;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
@@ -40,8 +38,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             {
                 // The mode is read back after it is set because the wrapper may not support
                 // Single. A probe that does not is rejected at construction.
-                ProbeWrapper.CurrentMeasurementMode = MPA.Shared.Model.ProbeMeasurementMode.Single;
-                if (ProbeWrapper.CurrentMeasurementMode != MPA.Shared.Model.ProbeMeasurementMode.Single)
+                ProbeWrapper.CurrentMeasurementMode = JALDATIX.ProbeMeasurementMode.Single;
+                if (ProbeWrapper.CurrentMeasurementMode != JALDATIX.ProbeMeasurementMode.Single)
                 {
                     throw new System.NotSupportedException(StatusMessages.ProbeDoesntSupportSingleMeasurement);
                 }
@@ -88,7 +86,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             if (CurrentMeasurePoint.NumberOfMeasurements >= 10)
             {
                 var informationMessage = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, UIText.Label_Measurements);
-                Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Information, informationMessage, 5);
+                Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, informationMessage, 5);
                 return;
             }
 
@@ -98,7 +96,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             {
                 // Only acquisitions are recorded; start and end events carry no value for single
                 // takes.
-                case SimpleProbeMeasurementEventType.MeasurementAcquired:
+                case SimpleProbeMeasurementEventType.Measurement:
 
                     var result = ProvideMeasureValueFromProbeMeasurementEventArgs(eventArgs);
 

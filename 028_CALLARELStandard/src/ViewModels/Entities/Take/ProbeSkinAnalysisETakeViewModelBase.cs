@@ -2,7 +2,6 @@ using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using JALDATIX.Standard.Services;
-using Localization;
 using MvvmCross;
 using MvvmCross.Commands;
 using MvvmCross.ViewModels;
@@ -11,7 +10,6 @@ using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Entities.Analysis;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using System;
 using System.Windows.Input;
@@ -24,6 +22,12 @@ public abstract class ProbeSkinAnalysisETakeViewModelBase<TSkinAnalysisETake, TM
     where TMeasurePointViewModel : class, IMeasurePointViewModel
     where TMeasurePoint : class, IMeasurePoint
 {
+    /// <summary>
+    /// The points of the facial skin tour (T-zone and U-zone), measured in this order by every
+    /// skin type take.
+    /// </summary>
+    protected static readonly PhysicalMeasurePoint[] FacialSkinTourMeasurePoints = { PhysicalMeasurePoint.Forehead, PhysicalMeasurePoint.Cheeks };
+
     public event EventHandler<ProbeMeasurementEventArgsBase> ProbeMeasurement;
     public ProbeWrapperBase ProbeWrapper { get; private set; }
     public MeasurementTcpClient MDS3k { get; private set; }
@@ -125,10 +129,10 @@ public abstract class ProbeSkinAnalysisETakeViewModelBase<TSkinAnalysisETake, TM
         // Error codes not listed here give null, so no notification is shown for them.
         var message = e.ErrorCode switch
         {
-            ProbeErrorCode.TapeTimeExceeded => StatusMessages.Text_ProbeErrorTape,
-            ProbeErrorCode.ModeSpot_StaticPressure => StatusMessages.Text_ProbeErrorAmbientLight + StringResources.StringEntry101() + StatusMessages.Text_PleaseTryAgain,
-            ProbeErrorCode.ModeSpot_StableSpot => StatusMessages.Text_ProbeErrorAmbientLight + StringResources.StringEntry101() + StatusMessages.Text_PleaseTryAgain,
-            ProbeErrorCode.ProbeHandling => StatusMessages.Text_ProbeErrorHandling + StringResources.StringEntry101() + StatusMessages.Text_PleaseTryAgain,
+            ProbeErrorCode.SM815_Timeout => StatusMessages.Text_ProbeErrorTape,
+            ProbeErrorCode.MPA580_TooMuchAmbientLight => StatusMessages.Text_ProbeErrorAmbientLight + StringResources.StringEntry101() + StatusMessages.Text_PleaseTryAgain,
+            ProbeErrorCode.CTMini_TooMuchAmbientLight => StatusMessages.Text_ProbeErrorAmbientLight + StringResources.StringEntry101() + StatusMessages.Text_PleaseTryAgain,
+            ProbeErrorCode.CM825_PressedTooQuickly => StatusMessages.Text_ProbeErrorHandling + StringResources.StringEntry101() + StatusMessages.Text_PleaseTryAgain,
             _ => null,
         };
 

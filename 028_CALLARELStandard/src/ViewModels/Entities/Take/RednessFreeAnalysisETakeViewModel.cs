@@ -10,7 +10,6 @@ using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Abstracts;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {
@@ -47,7 +46,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         protected override SingleValueMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
             // Redness is judged against the sensitive-skin range for age group and measure point.
-            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.SkinType, SkinTypeInterpretation.SensitiveSkin, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.Probe, SkinTypeInterpretation.Redness, ageGroup, physicalMeasurePoint);
             return new SingleValueMeasurePoint(SkinAnalysisType, requiredInterpretation, physicalMeasurePoint, visualMeasurePoint);
         }
 

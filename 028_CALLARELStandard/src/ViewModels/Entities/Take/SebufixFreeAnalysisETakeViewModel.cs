@@ -1,15 +1,15 @@
 namespace CALLAREL.Standard.ViewModels.Entities.Take;
 
-using Exceptions;
 using Helpers;
 using DataModel.Entities;
 using DataModel.Definitions.Enums;
 using Containers;
+using Serializables.MeasurePoint;
+using Definitions.Enums;
 
 using JALDATIX.IP.FastImage;
+using System.Drawing;
 using JALDATIX.Device.Camera;
-using JALDATIX.Device.Light;
-using JALDATIX.IP.ImageBase;
 using System.Threading.Tasks;
 
 public class SebufixFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeViewModelBase<BasicImageAnalysisValueContainer>
@@ -52,7 +52,7 @@ public class SebufixFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeView
             {
                 // The pixel count is stored as the value unchanged, so the rating range must use
                 // the same unit.
-                inputFastRgb.FettMessung( ref inputFastRgb, out numberOfPixels, 25 );
+                inputFastRgb.FettMessung( out inputFastRgb, out numberOfPixels, 25 );
 
                 // get values
                 double value = numberOfPixels;
@@ -91,7 +91,7 @@ public class SebufixFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeView
     {
         // The value is rated against the age-dependent sebum mean range for this physical
         // measuring point.
-        var interpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.SkinType, SkinTypeInterpretation.SebufixMean, ageGroup, physicalMeasurePoint );
+        var interpretation = Standard.Helpers.InterpretationsHelper.GetInterpretation( InterpretationCategory.Camera, SkinTypeInterpretation.SebufixSebum, ageGroup, physicalMeasurePoint );
         return new DataModel.Serializables.MeasurePoint.SingleValueImageMeasurePoint( SkinAnalysisType, interpretation, physicalMeasurePoint, visualMeasurePoint, true );
     }
 }

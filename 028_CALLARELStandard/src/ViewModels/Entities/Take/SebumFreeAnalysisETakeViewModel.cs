@@ -14,7 +14,6 @@ using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Abstracts;
 using CALLAREL.Localization;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
@@ -126,7 +125,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                 ISCSDialogService iCALLARELDialogService = Mvx.IoCProvider.Resolve<ISCSDialogService>();
                 switch (sM815MeasurementEventArgs.MeasurementEventType)
                 {
-                case AdvancedProbeMeasurementEventType.Activated:
+                case AdvancedProbeMeasurementEventType.MeasurementStarted:
                 {
                     DeviceSettings deviceSettings = SettingsHelper.LoadApplicationSetting<DeviceSettings>();
                     CurrentCountdown = deviceSettings.SebumTimer;
@@ -139,7 +138,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                     iCALLARELDialogService.ShowBusyDialog(text2, StatusMessages.Text_SebumMeasurementPerform, 0.0);
                     break;
                 }
-                case AdvancedProbeMeasurementEventType.Measurement:
+                case AdvancedProbeMeasurementEventType.MeasurementTick:
                 {
                     // Each measurement event counts as one second. The counters are unsigned, so a
                     // decrement at zero would wrap to the maximum value.
@@ -169,7 +168,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                     }
                     break;
                 }
-                case AdvancedProbeMeasurementEventType.Deactivated:
+                case AdvancedProbeMeasurementEventType.MeasurementEnded:
                 {
                     // Reset here so the next activation starts in the first phase.
                     _isFinalPhase = false;
@@ -207,7 +206,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         protected override SingleValueMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
             // Sebum is judged against the oily-skin range for age group and measure point.
-            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.SkinType, SkinTypeInterpretation.OilySkin, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange requiredInterpretation = InterpretationsHelper.GetInterpretation(InterpretationCategory.Probe, SkinTypeInterpretation.Sebum, ageGroup, physicalMeasurePoint);
             return new SingleValueMeasurePoint(SkinAnalysisType, requiredInterpretation, physicalMeasurePoint, visualMeasurePoint);
         }
 

@@ -1,12 +1,9 @@
-using CK.Core;
 using MvvmCross.Commands;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Extensions;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
-using CALLAREL.Standard.ViewModels.Entities._Base;
-using CALLAREL.Standard.ViewModels.Extensions;
 using CALLAREL.Standard.ViewModels.Serializables;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurementInterpretation;
@@ -570,7 +567,7 @@ public abstract class SkinAnalysisETakeViewModelBase<TSkinAnalysisETake, TMeasur
     }
 
     #region Create MeasurePoints
-    protected override TMeasurePoint CreateMeasurePointGeneric( PhysicalMeasurePoint physicalMeasurePoint,
+    protected override IMeasurePoint CreateMeasurePointGeneric( PhysicalMeasurePoint physicalMeasurePoint,
         PhysicalMeasurePoint? visualMeasurePoint = default )
     {
         // AgeGroup is set in the base constructor before Prepare, so it is available when default

@@ -30,7 +30,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
         #region ViewModelBase
 
-        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.D_SpotsFree;
+        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.Spots;
 
         public override Definitions.Enums.HandCameraIlluminationMode IlluminationMode => Definitions.Enums.HandCameraIlluminationMode.Red;
 
@@ -82,8 +82,6 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
                     // The detectors are released only after both blob sums have been read, because
                     // the sums come from their BlobList.
-                    spotsExact.DisposeIfDisposable();
-                    spotsZusammen.DisposeIfDisposable();
 
                     resultimage1?.Dispose();
                     resultimage2?.Dispose();
@@ -117,8 +115,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
         protected override IImageMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
-            MeasurementInterpretationRange ir1 = InterpretationsHelper.GetInterpretation(InterpretationCategory.VisualDiagnosis, SkinTypeInterpretation.D_SpotsFree_SpotsAmount, ageGroup, physicalMeasurePoint);
-            MeasurementInterpretationRange ir2 = InterpretationsHelper.GetInterpretation(InterpretationCategory.VisualDiagnosis, SkinTypeInterpretation.D_SpotsFree_SpotStructures, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange ir1 = InterpretationsHelper.GetInterpretation(InterpretationCategory.Camera, SkinTypeInterpretation.SpotsDistinct, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange ir2 = InterpretationsHelper.GetInterpretation(InterpretationCategory.Camera, SkinTypeInterpretation.SpotStructures, ageGroup, physicalMeasurePoint);
 
             return new DualValueImageMeasurePoint(SkinAnalysisType, ir1, ir2, physicalMeasurePoint, visualMeasurePoint);
         }

@@ -10,7 +10,6 @@ using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.Services;
-using CALLAREL.Standard.ViewModels.Abstracts;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {

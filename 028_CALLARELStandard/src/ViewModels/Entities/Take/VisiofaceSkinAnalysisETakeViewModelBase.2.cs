@@ -5,10 +5,10 @@ using DataModel.Definitions.Enums;
 using Containers;
 
 using JALDATIX.IP.FastImage;
-using JALDATIX.IP.ImageBase;
 using System.Threading.Tasks;
 
 using Color = System.Drawing.Color;
+using Bitmap = System.Drawing.Bitmap;
 
 /// <summary>
 /// Ties a view model to one result container type; the raw image is processed by the subclass and

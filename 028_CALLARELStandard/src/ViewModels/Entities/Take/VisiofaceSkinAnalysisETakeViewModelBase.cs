@@ -7,7 +7,6 @@ using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.ROI;
-using CALLAREL.Standard.ViewModels.Entities.Dialogs;
 using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using CALLAREL.Standard.ViewModels.Serializables.ROI;
 using System;
@@ -16,8 +15,6 @@ using System.Threading.Tasks;
 using System.Linq;
 using System.Drawing;
 using System.IO;
-using CK.Core;
-using CALLAREL.Standard.ViewModels.Entities.DialogViewModel;
 
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take;
@@ -105,7 +102,7 @@ public abstract class VisiofaceSkinAnalysisETakeViewModelBase : SkinAnalysisETak
         }
 
         var _navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
-        await _navigationService.ChangePresentation( new JALDATIX.Standard.MvX.PresentationHints.AnimationTypePresentationHint( JALDATIX.Standard.MvX.PresentationHints.PresentationHintAnimationType.FadedFullPageAnimation ) );
+        await _navigationService.ChangePresentation( new JALDATIX.Standard.MvX.PresentationHints.AnimationTypePresentationHint( JALDATIX.Standard.MvX.PresentationHints.PresentationHintAnimationType.ViewGrow ) );
         var parameters = new Topography3DDialogVMParameters(
             useInternalAnalyzedBitmap : true,
             bitmap: bitmap,

@@ -27,7 +27,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
     {
         #region ViewModelBase
 
-        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.E_WrinklesFree;
+        public override SkinAnalysisType SkinAnalysisType => SkinAnalysisType.Wrinkles;
 
         public override Definitions.Enums.HandCameraIlluminationMode IlluminationMode => Definitions.Enums.HandCameraIlluminationMode.Blue;
 
@@ -58,7 +58,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                     // Stays 0 if the measurement call does not set it.
                     double barrierWert = 0;
 
-                    fr.FaltenMessung(ref fr, ref barrierWert, 15, 0.1, 20);
+                    fr.FaltenMessung(out fr, out barrierWert, 15, 0.1, 20);
 
 
                     // Both bitmaps are fresh copies, so the container does not share the input or
@@ -92,7 +92,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
         protected override IImageMeasurePoint CreateMeasurePoint(AgeGroup ageGroup, PhysicalMeasurePoint physicalMeasurePoint, PhysicalMeasurePoint? visualMeasurePoint = null)
         {
-            MeasurementInterpretationRange ir = InterpretationsHelper.GetInterpretation(InterpretationCategory.VisualDiagnosis, SkinTypeInterpretation.E_WrinklesFree, ageGroup, physicalMeasurePoint);
+            MeasurementInterpretationRange ir = InterpretationsHelper.GetInterpretation(InterpretationCategory.Camera, SkinTypeInterpretation.Wrinkles, ageGroup, physicalMeasurePoint);
 
             return new SingleValueImageMeasurePoint(SkinAnalysisType, ir, physicalMeasurePoint, visualMeasurePoint);
         }

@@ -8,5 +8,6 @@ namespace CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 public class DualValueMeasurePointViewModel<TMeasurePoint> : DualValueMeasurePointViewModel
     where TMeasurePoint : DualValueMeasurePoint
 {
+    public new TMeasurePoint MeasurePoint => base.MeasurePoint as TMeasurePoint;
     public DualValueMeasurePointViewModel(TMeasurePoint measurePoint) : base(measurePoint) { }
 }

@@ -10,6 +10,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.MeasurePoint
         , IVisiofaceMeasurePointViewModel
     {
         private List<ROIPolygonViewModel> _rois;
+        DataModel.Serializables.MeasurePoint.IVisiofaceMeasurePoint IImageMeasurePointViewModel<DataModel.Serializables.MeasurePoint.IVisiofaceMeasurePoint>.MeasurePoint => MeasurePoint;
         /// <summary>
         /// ROI列表
         /// </summary>

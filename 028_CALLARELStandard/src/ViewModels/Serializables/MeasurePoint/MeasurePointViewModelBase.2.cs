@@ -1,8 +1,6 @@
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.ROI;
 using JALDATIX.IP.FastImage;
-using System.Reflection.Metadata;
-using JALDATIX.Standard.Mvx.Messages;
 
 namespace CALLAREL.Standard.ViewModels.Serializables.MeasurePoint
 {

@@ -1,5 +1,4 @@
 using JALDATIX.Standard.Commands;
-using Localization;
 using CALLAREL.DataModel.Serializables;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using System;

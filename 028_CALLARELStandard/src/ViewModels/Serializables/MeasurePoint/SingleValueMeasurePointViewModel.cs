@@ -1,4 +1,3 @@
-using CK.Core;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 
 namespace CALLAREL.Standard.ViewModels.Serializables.MeasurePoint

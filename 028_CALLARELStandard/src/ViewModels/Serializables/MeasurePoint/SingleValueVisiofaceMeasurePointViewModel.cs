@@ -12,6 +12,7 @@ using CALLAREL.Standard.ViewModels.Serializables.ROI;
 public class SingleValueVisiofaceMeasurePointViewModel : SingleValueImageMeasurePointViewModel<SingleValueVisiofaceMeasurePoint>, IVisiofaceMeasurePointViewModel
 {
     private List<ROIPolygonViewModel> _rois;
+    IVisiofaceMeasurePoint IImageMeasurePointViewModel<IVisiofaceMeasurePoint>.MeasurePoint => MeasurePoint;
 
     /// <summary>
     /// List of rois used for measurements.

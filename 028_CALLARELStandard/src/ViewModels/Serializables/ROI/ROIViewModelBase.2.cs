@@ -9,6 +9,8 @@ namespace CALLAREL.Standard.ViewModels.Serializables.ROI
     public abstract class ROIViewModelBase<TRoi> : ROIViewModelBase
         where TRoi : ROIBase, new()
     {
+        public new TRoi ROI => (TRoi)base.ROI;
+
         public ROIViewModelBase(TRoi roi) : base(roi)
         {
         }

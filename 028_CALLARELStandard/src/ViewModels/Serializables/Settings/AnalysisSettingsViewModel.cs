@@ -1,3 +1,4 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
 using JALDATIX.Standard.Helpers;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.Settings;

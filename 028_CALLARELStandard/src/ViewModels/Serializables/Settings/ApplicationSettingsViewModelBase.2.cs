@@ -1,3 +1,4 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
 using System.Windows.Input;
 using JALDATIX.Standard.Classes;
 using JALDATIX.Standard.Commands;
@@ -152,6 +153,7 @@ where TSettings: ApplicationSettingsBase, IEquatable<TSettings>
     {
     }
     #endregion
+    public new TSettings Settings => (TSettings)base.Settings;
     #region Method Implementations
     protected override ApplicationSettingsBase GetDefaultSettings()
     {

@@ -1,3 +1,4 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
 namespace CALLAREL.Standard.ViewModels.Serializables.Settings
 {
     using JALDATIX.Standard.Helpers;

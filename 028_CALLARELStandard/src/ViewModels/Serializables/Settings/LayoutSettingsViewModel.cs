@@ -1,3 +1,4 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
 using System.Collections.ObjectModel;
 using CALLAREL.DataModel.Serializables.Settings;
 

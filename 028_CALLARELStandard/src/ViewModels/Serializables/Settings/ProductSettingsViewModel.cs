@@ -1,3 +1,4 @@
+using CALLAREL.DataModel.Serializables.Settings.Base;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Serializables.Settings;
 
