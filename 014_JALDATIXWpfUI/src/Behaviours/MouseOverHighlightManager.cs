@@ -171,7 +171,7 @@ public class MouseOverHighlightManager : DependencyObject
         {
             // TryAdd keeps the first stored brush, so a repeated enter without a leave does not
             // overwrite the original with the highlight brush.
-            _previousBackgrounds.TryAdd(d.GetHashCode(), current);
+            if (!_previousBackgrounds.ContainsKey(d.GetHashCode())) _previousBackgrounds.Add(d.GetHashCode(), current);
             return brush;
         }
 
@@ -182,7 +182,7 @@ public class MouseOverHighlightManager : DependencyObject
     {
         if (GetForegroundHighlightBrush(d) is Brush brush)
         {
-            _previousForegrounds.TryAdd(d.GetHashCode(), current);
+            if (!_previousForegrounds.ContainsKey(d.GetHashCode())) _previousForegrounds.Add(d.GetHashCode(), current);
             return brush;
         }
 
@@ -193,7 +193,7 @@ public class MouseOverHighlightManager : DependencyObject
     {
         if (GetBorderHighlightBrush(d) is Brush brush)
         {
-            _previousBorders.TryAdd(d.GetHashCode(), current);
+            if (!_previousBorders.ContainsKey(d.GetHashCode())) _previousBorders.Add(d.GetHashCode(), current);
             return brush;
         }
 
@@ -204,7 +204,7 @@ public class MouseOverHighlightManager : DependencyObject
     {
         // A stored null brush reads the same as no entry, so the current brush is kept and the
         // null entry stays in the dictionary.
-        if (_previousBackgrounds.GetValueOrDefault(d.GetHashCode()) is Brush previous)
+        if (_previousBackgrounds.TryGetValue(d.GetHashCode(), out var stored) && stored is Brush previous)
         {
             _previousBackgrounds.Remove(d.GetHashCode());
             return previous;
@@ -215,7 +215,7 @@ public class MouseOverHighlightManager : DependencyObject
 
     static Brush MouseOutForeground(DependencyObject d, Brush current)
     {
-        if (_previousForegrounds.GetValueOrDefault(d.GetHashCode()) is Brush previous)
+        if (_previousForegrounds.TryGetValue(d.GetHashCode(), out var stored) && stored is Brush previous)
         {
             _previousForegrounds.Remove(d.GetHashCode());
             return previous;
@@ -226,7 +226,7 @@ public class MouseOverHighlightManager : DependencyObject
 
     static Brush MouseOutBorder(DependencyObject d, Brush current)
     {
-        if (_previousBorders.GetValueOrDefault(d.GetHashCode()) is Brush previous)
+        if (_previousBorders.TryGetValue(d.GetHashCode(), out var stored) && stored is Brush previous)
         {
             _previousBorders.Remove(d.GetHashCode());
             return previous;

@@ -11,7 +11,7 @@ public class SizeChangedAnimationManager : DependencyObject
 
     public static SizeChangedAnimationType GetAnimationType( DependencyObject dObj ) => (SizeChangedAnimationType)dObj.GetValue( AnimationTypeProperty );
 
-    public static void SetAnimationType( DependencyObject dObj, SizeChangedAnimationManager value ) => dObj.SetValue( AnimationTypeProperty, value );
+    public static void SetAnimationType( DependencyObject dObj, SizeChangedAnimationType value ) => dObj.SetValue( AnimationTypeProperty, value );
 
 
     static void PropertyChanged( DependencyObject d, DependencyPropertyChangedEventArgs e )

@@ -9,8 +9,8 @@ using System.Windows;
 namespace JALDATIX.Wpf.UI.Mvx.Windows
 {
     /// <summary>
-    /// Marked modal so the MvvmCross presenter shows this window as a dialog, unlike the non-modal
-    /// CKMvxWindow it derives from.
+    /// Marked modal so the MvvmCross presenter shows this window as a dialog, like the
+    /// CKMvxDialogWindow it derives from.
     /// </summary>
     [MvxWindowPresentation( Modal = true )]
     public class CKMvxDialogWindow<TViewModel> : CKMvxDialogWindow, IMvxWpfView<TViewModel>

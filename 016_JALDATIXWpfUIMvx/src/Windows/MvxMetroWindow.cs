@@ -101,7 +101,7 @@ namespace JALDATIX.Wpf.UI.Mvx.Windows
     {
       // Only the main window's initialization signals the MvxApplication.
       if (this == Application.Current.MainWindow)
-        if (Application.Current is MvxApplication app)
+        if (Application.Current is MvvmCross.Platforms.Wpf.Views.MvxApplication app)
             app.ApplicationInitialized();
     }
 

@@ -1,0 +1,9 @@
+namespace JALDATIX.Wpf.UI.Definitions.Enums;
+
+public enum Highlight
+{
+    None,
+    Light,
+    Dark,
+    PrimaryHue
+}
