@@ -28,7 +28,14 @@ namespace ImportData
         public string Password = "masterkey";
         public string ServerType = "1";
         private string ConnectionString => $"User={User};Password={Password};Database={Database};ServerType={ServerType};Charset=UTF8";
+    }
 
+    /// <summary>
+    /// The legacy CLIENTS table: its columns, its reading and the mapping of its rows, apart from
+    /// the window so that they run without WPF.
+    /// </summary>
+    public static partial class ClientTable
+    {
         /// <summary>
         /// Pairs a column name with its expected DbType.
         /// </summary>
@@ -71,7 +78,10 @@ namespace ImportData
             public static ColumnPair SkinType = new ColumnPair("SKINTYPE", DbType.Int32);
             public static ColumnPair InUse = new ColumnPair("INUSE", DbType.Int32);
         }
+    }
 
+    public partial class MainWindow
+    {
         public MainWindow()
         {
             InitializeComponent();
@@ -163,38 +173,10 @@ namespace ImportData
                     return;
                 }
 
-                string tableName = "CLIENTS";
+                // Runs on a worker thread so the window stays responsive.
+                DataTable dt = await Task.Run(() => ClientTable.readClientTable(ConnectionString));
 
-
-                FirebirdSql.Data.FirebirdClient.FirebirdClientFactory dbFactory = FirebirdSql.Data.FirebirdClient.FirebirdClientFactory.Instance;
-
-                DataTable dt = new DataTable(tableName);
-                using (DbConnection cnn = dbFactory.CreateConnection())
-                {
-                    cnn.ConnectionString = ConnectionString;
-
-                    using (DbCommand cmd = dbFactory.CreateCommand())
-                    {
-                        cmd.Connection = cnn;
-                        cmd.CommandText = @"Select * From " + tableName;
-
-                        using (DbDataAdapter da = dbFactory.CreateDataAdapter())
-                        {
-                            da.SelectCommand = cmd;
-                            // Runs on a worker thread so the window stays responsive. Fill opens
-                            // and closes the connection itself. FillSchema goes first so the
-                            // column types come from the table rather than being inferred from the
-                            // data.
-                            await Task.Run(() =>
-                            {
-                                da.FillSchema(dt, System.Data.SchemaType.Source);
-                                da.Fill(dt);
-                            });
-                        }
-                    }
-                }
-
-                List<VanillaClient> customers = clientTableToCustomerList(dt); // converts rows to VanillaClient objects
+                List<VanillaClient> customers = ClientTable.clientTableToCustomerList(dt); // converts rows to VanillaClient objects
                 // Control text is read here on the UI thread, because the worker thread must not
                 // touch WPF controls.
                 string fileNameVanillaClients = textBox_FileNamePath_SerializedFile.Text;
@@ -233,9 +215,41 @@ namespace ImportData
             }
             flagSerializationRunning = false;
         }
+    }
+
+    public static partial class ClientTable
+    {
+        // Reads the whole table. Fill opens and closes the connection itself. FillSchema goes first
+        // so the column types come from the table rather than being inferred from the data.
+        internal static DataTable readClientTable(string connectionString)
+        {
+            string tableName = "CLIENTS";
+
+            FirebirdSql.Data.FirebirdClient.FirebirdClientFactory dbFactory = FirebirdSql.Data.FirebirdClient.FirebirdClientFactory.Instance;
+
+            DataTable dt = new DataTable(tableName);
+            using (DbConnection cnn = dbFactory.CreateConnection())
+            {
+                cnn.ConnectionString = connectionString;
+
+                using (DbCommand cmd = dbFactory.CreateCommand())
+                {
+                    cmd.Connection = cnn;
+                    cmd.CommandText = @"Select * From " + tableName;
+
+                    using (DbDataAdapter da = dbFactory.CreateDataAdapter())
+                    {
+                        da.SelectCommand = cmd;
+                        da.FillSchema(dt, System.Data.SchemaType.Source);
+                        da.Fill(dt);
+                    }
+                }
+            }
+            return dt;
+        }
 
         // Convert old clients' table to list of ready-to-use VanillaClients
-        private List<VanillaClient> clientTableToCustomerList(DataTable dt)
+        internal static List<VanillaClient> clientTableToCustomerList(DataTable dt)
         {
             List<VanillaClient> res = new List<VanillaClient>();
 
@@ -250,7 +264,7 @@ namespace ImportData
             return res;
         }
 
-        private VanillaClient rowToECustomer(DataRow row)
+        private static VanillaClient rowToECustomer(DataRow row)
         {
             string firstName = (string)row[C.FirstName.ColName];
             string lastName = (string)row[C.LastName.ColName];

@@ -26,8 +26,8 @@ public class App : MvvmCross.Platforms.Wpf.Views.MvxApplication
     {
         if (IsAlreadyRunning())
         {
-            if (CultureInfo.CurrentCulture !=
-                CultureInfo.GetCultureInfo(CALLAREL.Wpf.Properties.Resources.MUTEX_CULTURE))
+            if (!CultureInfo.CurrentCulture.Equals(
+                CultureInfo.GetCultureInfo(CALLAREL.Wpf.Properties.Resources.MUTEX_CULTURE)))
             {
                 MessageBox.Show(StatusMessages.Text_ApplicationAlreadyExecuted +
                                 CALLAREL.Wpf.Properties.Resources.MUTEX_INSTRUCTION_SETTINGS_FILES);
@@ -72,16 +72,10 @@ public class App : MvvmCross.Platforms.Wpf.Views.MvxApplication
         LiveCharts.Configure(e0 => e0
             .AddSkiaSharp().AddDefaultMappers()
             .AddLightTheme()
-            .HasMap<ValueTimeStamp<double>>((value, point) =>
-            {
-                point.PrimaryValue = (float)value.Value;
-                point.SecondaryValue = point.Context.Entity.EntityIndex;
-            })
-            .HasMap<ValueTimeStamp<InterpretationRemarkContainer>>((value, point) =>
-            {
-                point.PrimaryValue = (float)value.Value.Interpretation.Value.Value;
-                point.SecondaryValue = point.Context.Entity.EntityIndex;
-            }));
+            .HasMap<ValueTimeStamp<double>>((value, index) =>
+                new LiveChartsCore.Kernel.Coordinate(index, (float)value.Value))
+            .HasMap<ValueTimeStamp<InterpretationRemarkContainer>>((value, index) =>
+                new LiveChartsCore.Kernel.Coordinate(index, (float)value.Value.Interpretation.Value.Value)));
     }
 
     protected override void RegisterSetup()

@@ -19,7 +19,6 @@ using CALLAREL.Standard.Helpers;
 using MvvmCross.Platforms.Wpf.Core;
 using JALDATIX.ProbeFramework;
 using CALLAREL.Wpf.Services;
-using CALLAREL.DB.Loaders;
 using CALLAREL.Standard.Managers;
 using CALLAREL.DataModel.Serializables;
 using CALLAREL.DataModel.Services;
@@ -30,7 +29,6 @@ using JALDATIX.Wpf.UI.Mvx.Services;
 using JALDATIX.IP.Services;
 using JALDATIX.Wpf.UI.Mvx.Setups;
 using CALLAREL.DB.Migrations;
-using JALDATIX.Standard.Enums;
 using JALDATIX.Standard.Helpers;
 using System.IO;
 using CALLAREL.Standard.Definitions.Constants;
@@ -41,8 +39,8 @@ using JALDATIX.Wpf.Documents.Pdf;
 using JALDATIX.Wpf.UI.Mvx.Services.Abstractions;
 using CALLAREL.DataModel;
 using JALDATIX.Standard;
-using JALDATIX.Standard.Definitions;
 using Microsoft.Extensions.Logging;
+using Serilog;
 using System.Windows;
 using System.Globalization;
 
@@ -129,6 +127,7 @@ namespace CALLAREL.Wpf
 
             if (retryTrial is bool && (bool)retryTrial)
             {
+                isRetry = true;
                 settingsService.SetSetting(Setting.ResetLicenseEvaluation, false);
             }
 
@@ -150,6 +149,7 @@ namespace CALLAREL.Wpf
                 logger.LogError($"License error: {licensingService.Output} | Checked Modules:Cm825={cmip}, TM300={tlint}");
                 messageBoxService.ShowOkMessageBox("You don't have a valid license. Please contact support");
                 App.Current.Shutdown();
+                Environment.Exit(0);
             }
             //Reload the license label in the splash screen
             LicenseHelper.InitializeLicense();
@@ -189,6 +189,7 @@ namespace CALLAREL.Wpf
             if (!CheckDBVersion(metadataRepository, Constants.CALLAREL_MAIN_DB_VERSION))
             {
                 App.Current.Shutdown();
+                Environment.Exit(0);
             }
         }
 
@@ -197,6 +198,7 @@ namespace CALLAREL.Wpf
             if(!CheckDBVersion(metadataRepository, Constants.PRODUCT_DATABASE_VERSION))
             {
                 App.Current.Shutdown();
+                Environment.Exit(0);
             }
         }
 
@@ -207,6 +209,7 @@ namespace CALLAREL.Wpf
             iocProvider.RegisterSingleton<ICultureService>(new CultureService());
             iocProvider.RegisterSingleton<JALDATIX.Standard.Services.IDataMigrationService>(new DataMigrationService());
             iocProvider.RegisterSingleton<IEmailService>(new EmailService());
+            iocProvider.RegisterSingleton<ISystemInterfaceService>(new SystemInterfaceService());
 
             iocProvider.RegisterSingleton<IImageAnalyzerService>(new ImageAnalyzerService());
 
@@ -375,7 +378,7 @@ namespace CALLAREL.Wpf
                 return false;
             }
 
-            var result = GetDataVersionComparison(currentDBversion);
+            var result = GetDataVersionComparison(currentDBversion, dbModelVersion);
 
             switch (result)
             {
@@ -398,7 +401,7 @@ namespace CALLAREL.Wpf
             }
         }
 
-        private DataVersionComparison GetDataVersionComparison(string dbVersion)
+        private DataVersionComparison GetDataVersionComparison(string dbVersion, string modelVersion)
         {
             var resultComparison = DataVersionComparison.INVALID_DB_VERSION;
 
@@ -410,9 +413,9 @@ namespace CALLAREL.Wpf
             // Length alone decides here. A longer stored string returns USE_LOWER_VERSION without
             // its numbers being compared. For example, "1.2.10" against "1.2.3" gives
             // USE_LOWER_VERSION.
-            if (dbVersion.Length != Constants.CALLAREL_MAIN_DB_VERSION.Length)
+            if (dbVersion.Length != modelVersion.Length)
             {
-                if (dbVersion.Length > Constants.CALLAREL_MAIN_DB_VERSION.Length)
+                if (dbVersion.Length > modelVersion.Length)
                 {
                     return DataVersionComparison.USE_LOWER_VERSION;
                 }
@@ -423,20 +426,20 @@ namespace CALLAREL.Wpf
                 for (int x = 0; x < 3; x++)
                 {
                     dbVersion += ".0";
-                    if (dbVersion.Length >= Constants.CALLAREL_MAIN_DB_VERSION.Length)
+                    if (dbVersion.Length >= modelVersion.Length)
                     {
                         break;
                     }
                 }
 
-                if (dbVersion.Length < Constants.CALLAREL_MAIN_DB_VERSION.Length)
+                if (dbVersion.Length < modelVersion.Length)
                 {
                     return resultComparison;
                 }
             }
 
             var splittedDbVersion = dbVersion.Split('.');
-            var splittedModelVersion = Constants.CALLAREL_MAIN_DB_VERSION.Split('.');
+            var splittedModelVersion = modelVersion.Split('.');
 
             // The first differing segment decides. Against "1.2.3": "1.1.9" is
             // COMPATIBLE_DB_MIGRATION (index 1), "1.2.1" is INCOMPATIBLE_DB_MIGRATION (index 2),

@@ -41,7 +41,7 @@ namespace CALLAREL.Standard.Tests
         public readonly Dictionary<Setting, object> Settings = new Dictionary<Setting, object>();
         public Func<IMvxViewModel, bool> User { get; set; } = vm => false;
         public event Action<IMvxViewModel> ViewShown;
-        private readonly Dictionary<IMvxViewModel, TaskCompletionSource<bool>> open = new Dictionary<IMvxViewModel, TaskCompletionSource<bool>>();
+        private readonly System.Collections.Concurrent.ConcurrentDictionary<IMvxViewModel, TaskCompletionSource<bool>> open = new System.Collections.Concurrent.ConcurrentDictionary<IMvxViewModel, TaskCompletionSource<bool>>();
 
         public AppHarness()
         {
@@ -107,14 +107,12 @@ namespace CALLAREL.Standard.Tests
             var viewModel = ((MvxViewModelInstanceRequest)request).ViewModelInstance;
             Shown.Add(viewModel);
             ViewShown?.Invoke(viewModel);
-            if (!User(viewModel))
-            {
-                viewModel.ViewAppeared();
-                return Task.FromResult(true);
-            }
             var closed = new TaskCompletionSource<bool>();
             open[viewModel] = closed;
-            return closed.Task;
+            if (User(viewModel)) return closed.Task;
+            open.TryRemove(viewModel, out _);
+            viewModel.ViewAppeared();
+            return Task.FromResult(true);
         }
 
         public Task<bool> Close(IMvxViewModel viewModel)
@@ -174,17 +172,3 @@ namespace CALLAREL.Standard.Tests
     }
 }
 
-namespace CALLAREL.Standard.Tests
-{
-    /// <summary>A product server that has nothing new: the splash's optional update finds nothing.</summary>
-    internal class NoProductUpdates : IProductUpdateService
-    {
-        public Task<string> GetAccessTokenAsync(System.Threading.CancellationToken cancellationToken = default) => Task.FromResult<string>(null);
-        public Task<string> GetAccessTokenAsync(string accessCode, System.Threading.CancellationToken cancellationToken = default) => Task.FromResult<string>(null);
-        public Task<bool> CheckIfUpdatesAvailableAsync(System.Threading.CancellationToken cancellationToken = default) => Task.FromResult(false);
-        public Task<bool> CheckIfUpdatesAvailableAsync(string accessToken, DateTime lastUpdate, System.Threading.CancellationToken cancellationToken = default) => Task.FromResult(false);
-        public Task<IEnumerable<DataModel.Entities.EProduct>> GetProductUpdatesAsync(bool informNoNewUpdates, System.Threading.CancellationToken cancellationToken = default) => Task.FromResult(Enumerable.Empty<DataModel.Entities.EProduct>());
-        public Task<IEnumerable<DataModel.Entities.EProduct>> GetProductUpdatesAsync(string accessToken, System.Threading.CancellationToken cancellationToken = default) => Task.FromResult(Enumerable.Empty<DataModel.Entities.EProduct>());
-        public Task PerformProductUpdatesAsync(bool informNoNewUpdates) => Task.CompletedTask;
-    }
-}

@@ -20,8 +20,8 @@ namespace CALLAREL.Standard.Tests
         {
             using (var app = new AppHarness())
             {
-                app.Ioc.RegisterSingleton<IProductUpdateService>(new NoProductUpdates());
                 app.RegisterDatabases();
+                app.Ioc.RegisterSingleton<IProductUpdateService>(app.Ioc.IoCConstruct<ProductUpdateService>());
                 app.RegisterDomain();
                 app.Settings[Setting.Language] = "de-DE";
                 Directory.CreateDirectory(FileStructureHelper.VariantSettingsFolder);

@@ -77,12 +77,22 @@ namespace JALDATIX.Nhibernate.Configurations
 
         private static string Shorten(string name) => name.Length <= 31 ? name : name.Substring(0, 31);
 
-        /// <summary> Lists of values and points are one JSON column each. </summary>
+        /// <summary>
+        /// Lists of values and points are one JSON column each; lists of interface items (the measure
+        /// points) are stored as NHibernate stores serializable values, so they keep what JSON leaves out.
+        /// </summary>
         private class JsonValueConvention : IUserTypeConvention
         {
             public void Accept(IAcceptanceCriteria<IPropertyInspector> criteria) => criteria.Expect(x => IsJsonValue(x.Type.GetUnderlyingSystemType()));
 
-            public void Apply(IPropertyInstance instance) => instance.CustomType(typeof(JsonType<>).MakeGenericType(instance.Type.GetUnderlyingSystemType()));
+            public void Apply(IPropertyInstance instance)
+            {
+                Type type = instance.Type.GetUnderlyingSystemType();
+                if (type.IsGenericType && type.GetGenericArguments()[0].IsInterface)
+                    instance.CustomType("Serializable");
+                else
+                    instance.CustomType(typeof(JsonType<>).MakeGenericType(type));
+            }
 
             private static bool IsJsonValue(Type type) =>
                 type == typeof(PointF) || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && !IsEntity(type.GetGenericArguments()[0]));

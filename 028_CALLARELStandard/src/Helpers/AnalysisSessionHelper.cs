@@ -864,7 +864,7 @@ namespace CALLAREL.Standard.Helpers
         {
             // This requires the porphyrin camera to be a Visiopor and Porphyrine to be enabled in
             // either list.
-            if (deviceManager.GetConnectedPorphyrinCamera() is Visiopor)
+            if (deviceManager.GetConnectedPorphyrinCamera() is Visiopor or Device.ImagingTcpCamera { CameraType: Device.ImgCamType.Visiopor })
             {
                 if (IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Porphyrin))
                 {
@@ -877,7 +877,7 @@ namespace CALLAREL.Standard.Helpers
 
         private static bool HasVisioporConnected(DeviceManager deviceManager, AnalysisSettings analysisSettings)
         {
-            if (deviceManager.GetConnectedPorphyrinCamera() is Visiopor)
+            if (deviceManager.GetConnectedPorphyrinCamera() is Visiopor or Device.ImagingTcpCamera { CameraType: Device.ImgCamType.Visiopor })
             {
                 return true;
             }

@@ -170,7 +170,7 @@ namespace CALLAREL.Standard.ViewModels
             StringBuilder msg = new StringBuilder();
             // A name made only of whitespace counts as missing.
             if (String.IsNullOrWhiteSpace(this.Brand.Name))
-                msg.Append($"{UIText.Label_Name} ");
+                msg.Append($"{UIText.Label_Name}, ");
 
             // An empty builder means every required field is filled.
             if (msg.Length > 2)

@@ -67,7 +67,7 @@ namespace CALLAREL.Standard.ViewModels
             // fixed to the group's own.
             var parameters = new ProductSelectionDialogVMParameters(
                 ProductGroup.AdditionalProducts,
-                defaultProducts: null,
+                defaultProducts: new System.Collections.Generic.List<DataModel.Entities.EProductBase>(),
                 brands: ProductGroup.AdditionalProducts.Select(c => c.Brand).Distinct(),
                 filter: new DataModel.Filters.EProductBaseFilter()
                 {

@@ -120,7 +120,7 @@ namespace CALLAREL.Wpf.Controls
         /// every evaluation.
         /// </summary>
         public bool IsProductRecommendationEditable =>
-            CurrentSelection == AnalysisReportSelection.Product && !IsReadOnly &&
+            CurrentSelection == AnalysisReportSelection.ProductRecommendation && !IsReadOnly &&
             RecommendedProductGroups != null && RecommendedProductGroups.Any();
 
         public InterpretationsContainer CurrentInterpretations
@@ -235,7 +235,7 @@ namespace CALLAREL.Wpf.Controls
             // Determine which child control is to be shown and update visibility accordingly...
             SummaryVisibility = CurrentSelection == AnalysisReportSelection.Summary ? Visibility.Visible : Visibility.Collapsed;
             DetailsVisibility = CurrentSelection == AnalysisReportSelection.Details ? Visibility.Visible : Visibility.Collapsed;
-            ProductRecommendationVisibility = CurrentSelection == AnalysisReportSelection.Product ? Visibility.Visible : Visibility.Collapsed;
+            ProductRecommendationVisibility = CurrentSelection == AnalysisReportSelection.ProductRecommendation ? Visibility.Visible : Visibility.Collapsed;
             // Must stay in this method because the edit and delete actions are also hidden
             // whenever the product view is not selected.
             ProductRecommendationActionsVisibility = IsProductRecommendationEditable ? Visibility.Visible : Visibility.Collapsed;

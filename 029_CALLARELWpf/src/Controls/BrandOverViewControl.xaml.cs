@@ -140,7 +140,7 @@ namespace CALLAREL.Wpf.Controls
             // CurrentSortOrder here runs Filter, which returns early because BrandList is still
             // null.
             SortOrders = System.Enum.GetValues(typeof(SortOrder)).Cast<SortOrder>();
-            CurrentSortOrder = SortOrder.CreatedDesc;
+            CurrentSortOrder = SortOrder.ByDateTimeDescending;
             InitializeComponent();
         }
         /// <summary>
@@ -227,10 +227,10 @@ namespace CALLAREL.Wpf.Controls
             // SortOrder value leaves the filtered order unchanged.
             IEnumerable<EBrandViewModel> result = CurrentSortOrder switch
             {
-                SortOrder.CreatedAsc => brands.OrderBy(x => x.Created),
-                SortOrder.CreatedDesc => brands.OrderByDescending(x => x.Created),
-                SortOrder.NameAsc => brands.OrderBy(x => x.Name),
-                SortOrder.NameDesc => brands.OrderByDescending(x => x.Name),
+                SortOrder.ByDateTimeAscending => brands.OrderBy(x => x.Created),
+                SortOrder.ByDateTimeDescending => brands.OrderByDescending(x => x.Created),
+                SortOrder.ByAlphabetAscending => brands.OrderBy(x => x.Name),
+                SortOrder.ByAlphabetDescending => brands.OrderByDescending(x => x.Name),
                 _ => brands.ToList()
             };
 

@@ -102,7 +102,7 @@ namespace CALLAREL.Wpf.Controls
         /// Read only when each chart item loads. A later change is not passed to charts that have
         /// already loaded.
         /// </summary>
-        public static readonly DependencyProperty SkinAnalysisTypeProperty = DependencyProperty.Register("SkinAnalysisType", typeof(SkinAnalysisType), typeof(MeasurePointSelectionControl), new FrameworkPropertyMetadata(SkinAnalysisType.Capacitance));
+        public static readonly DependencyProperty SkinAnalysisTypeProperty = DependencyProperty.Register("SkinAnalysisType", typeof(SkinAnalysisType), typeof(MeasurePointSelectionControl), new FrameworkPropertyMetadata(SkinAnalysisType.Moisture));
         public SkinAnalysisType SkinAnalysisType
         {
             get { return (SkinAnalysisType)GetValue(SkinAnalysisTypeProperty); }

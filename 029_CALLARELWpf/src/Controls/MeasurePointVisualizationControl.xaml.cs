@@ -83,7 +83,7 @@ namespace CALLAREL.Wpf.Controls
         /// The default AuthenticTranswomen uses the same drawings and marker offsets as Female. The
         /// constructor replaces it with the current customer's gender when one is set.
         /// </summary>
-        public static readonly DependencyProperty GenderProperty = DependencyProperty.Register("Gender", typeof(Gender), typeof(MeasurePointVisualizationControl), new FrameworkPropertyMetadata(Gender.AuthenticTranswomen, new PropertyChangedCallback(GenderPropertyChangedCallback)));
+        public static readonly DependencyProperty GenderProperty = DependencyProperty.Register("Gender", typeof(Gender), typeof(MeasurePointVisualizationControl), new FrameworkPropertyMetadata(Gender.Undefined, new PropertyChangedCallback(GenderPropertyChangedCallback)));
         public Gender Gender{
             get { return (Gender)GetValue(GenderProperty); }
             set { SetValue(GenderProperty, value); }
@@ -95,7 +95,7 @@ namespace CALLAREL.Wpf.Controls
         /// </summary>
         public MeasurePointVisualizationControl()
         {
-            var analysisSessionInventory = Mvx.IoCProvider.Resolve<AnalysisSessionInventory>();
+            var analysisSessionInventory = MvvmCross.Mvx.IoCProvider.Resolve<AnalysisSessionInventory>();
             if (analysisSessionInventory.CurrentCustomer != null)
             {
                 Gender = analysisSessionInventory.CurrentCustomer.Gender;
@@ -193,7 +193,7 @@ namespace CALLAREL.Wpf.Controls
             string armsPath = null;
             string legsPath = null;
 
-            if (gender == Gender.Female || gender == Gender.AuthenticTranswomen)
+            if (gender == Gender.Female || gender == Gender.Undefined)
             {
                 facePath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/female_face_front_vector.png";
                 backPath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/female_back_vector.png";
@@ -202,14 +202,14 @@ namespace CALLAREL.Wpf.Controls
                 legsPath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/female_legs_vector.png";
 
                 // These face sites are drawn on the left profile.
-                if(measurePoint == PhysicalMeasurePoint.Cheek || measurePoint == PhysicalMeasurePoint.ChinLip || measurePoint == PhysicalMeasurePoint.Neck)
+                if(measurePoint == PhysicalMeasurePoint.LeftCheek || measurePoint == PhysicalMeasurePoint.Chin || measurePoint == PhysicalMeasurePoint.NeckDecollete)
                 {
                     facePath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/female_face_left_vector.png";
                 }
 
                 // This site is drawn on the right profile. Every other face site uses the front
                 // view.
-                if(measurePoint == PhysicalMeasurePoint.CheekRightFront)
+                if(measurePoint == PhysicalMeasurePoint.RightCheek)
                 {
                     facePath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/female_face_right_vector.png";
                 }
@@ -222,52 +222,46 @@ namespace CALLAREL.Wpf.Controls
                 armsPath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/male_arms_vector.png";
                 legsPath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/male_legs_vector.png";
 
-                if (measurePoint == PhysicalMeasurePoint.Cheek || measurePoint == PhysicalMeasurePoint.ChinLip || measurePoint == PhysicalMeasurePoint.Neck)
+                if (measurePoint == PhysicalMeasurePoint.LeftCheek || measurePoint == PhysicalMeasurePoint.Chin || measurePoint == PhysicalMeasurePoint.NeckDecollete)
                 {
                     facePath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/male_face_left_vector.png";
                 }
 
-                if (measurePoint == PhysicalMeasurePoint.CheekRightFront)
+                if (measurePoint == PhysicalMeasurePoint.RightCheek)
                 {
                     facePath = "pack://application:,,,/CALLAREL.Wpf;component/Resources/Images/male_face_right_vector.png";
                 }
             }
 
-            // Several sites share one drawing: all face sites use facePath, and Chest and
-            // Decollete both use chestPath.
+            // Several sites share one drawing: all face sites use facePath, and Chest
+            // uses chestPath.
             switch (measurePoint)
             {
-                case PhysicalMeasurePoint.ForeheadTemple:
+                case PhysicalMeasurePoint.Temple:
                     return facePath;
                 case PhysicalMeasurePoint.Forehead:
                     return facePath;
-                case PhysicalMeasurePoint.NoseFlank:
+                case PhysicalMeasurePoint.Face:
                     return facePath;
-                case PhysicalMeasurePoint.Cheek:
+                case PhysicalMeasurePoint.LeftCheek:
                     return facePath;
-                case PhysicalMeasurePoint.ChinLip:
+                case PhysicalMeasurePoint.Chin:
                     return facePath;
-                case PhysicalMeasurePoint.Neck:
+                case PhysicalMeasurePoint.NeckDecollete:
                     return facePath;
-                case PhysicalMeasurePoint.CheekRightFront:
-                    return facePath;
-                case PhysicalMeasurePoint.SensorA:
-                    return facePath;
-                case PhysicalMeasurePoint.SensorB:
+                case PhysicalMeasurePoint.RightCheek:
                     return facePath;
                 case PhysicalMeasurePoint.Chest:
                     return chestPath;
-                case PhysicalMeasurePoint.Decollete:
-                    return chestPath;
                 case PhysicalMeasurePoint.Back:
                     return backPath;
-                case PhysicalMeasurePoint.ForearmLeft:
+                case PhysicalMeasurePoint.Arms:
                     return armsPath;
-                case PhysicalMeasurePoint.ForearmRight:
+                case PhysicalMeasurePoint.Hands:
                     return armsPath;
-                case PhysicalMeasurePoint.KneeFront:
+                case PhysicalMeasurePoint.Legs:
                     return legsPath;
-                case PhysicalMeasurePoint.KneeBack:
+                case PhysicalMeasurePoint.Feet:
                     return legsPath;
                 default:
                     return "";
@@ -278,42 +272,38 @@ namespace CALLAREL.Wpf.Controls
         /// Offsets the marker onto the site in the drawing chosen by GetImageSourcePath. The
         /// numbers only fit that exact image, including the left or right profile, so replacing a
         /// drawing means retuning its entries. A negative side pulls the marker toward that side.
-        /// For example, Male Neck (-20, 0, 0, -20) moves it left and down. NoseFlank, SensorA and
+        /// For example, Male NeckDecollete (-20, 0, 0, -20) moves it left and down. Face and
         /// unlisted genders get a zero margin.
         /// </summary>
         private Thickness GetIndicatorMargin(PhysicalMeasurePoint measurePoint, Gender gender)
         {
-            if (gender == Gender.Female || gender == Gender.AuthenticTranswomen)
+            if (gender == Gender.Female || gender == Gender.Undefined)
             {
                 switch (measurePoint)
                 {
-                    case PhysicalMeasurePoint.ForeheadTemple:
+                    case PhysicalMeasurePoint.Temple:
                         return new Thickness(0, -107, 0, 0);
                     case PhysicalMeasurePoint.Forehead:
                         return new Thickness(0, -50, 0, 0);
-                    case PhysicalMeasurePoint.ChinLip:
+                    case PhysicalMeasurePoint.Chin:
                         return new Thickness(0, -20, -25, 0);
-                    case PhysicalMeasurePoint.Cheek:
+                    case PhysicalMeasurePoint.LeftCheek:
                         return new Thickness(0, -2, -17, 0);
-                    case PhysicalMeasurePoint.Neck:
+                    case PhysicalMeasurePoint.NeckDecollete:
                         return new Thickness(0, 0, 0, -40);
-                    case PhysicalMeasurePoint.CheekRightFront:
+                    case PhysicalMeasurePoint.RightCheek:
                         return new Thickness(0, 0, 0, -40);
-                    case PhysicalMeasurePoint.SensorB:
-                        return new Thickness(0, 0, 0, -95);
                     case PhysicalMeasurePoint.Chest:
                         return new Thickness(-25, -100, 0, 0);
-                    case PhysicalMeasurePoint.Decollete:
-                        return new Thickness(-25, -60, 0, 0);
                     case PhysicalMeasurePoint.Back:
                         return new Thickness(-30, -30, 0, 0);
-                    case PhysicalMeasurePoint.ForearmLeft:
+                    case PhysicalMeasurePoint.Arms:
                         return new Thickness(0, -40, -37, 0);
-                    case PhysicalMeasurePoint.ForearmRight:
+                    case PhysicalMeasurePoint.Hands:
                         return new Thickness(0, 0, -60, -55);
-                    case PhysicalMeasurePoint.KneeFront:
+                    case PhysicalMeasurePoint.Legs:
                         return new Thickness(-10, -30, 0, 0);
-                    case PhysicalMeasurePoint.KneeBack:
+                    case PhysicalMeasurePoint.Feet:
                         return new Thickness(-30, 0, 0, -110);
                 }
             }
@@ -321,33 +311,29 @@ namespace CALLAREL.Wpf.Controls
             {
                 switch (measurePoint)
                 {
-                    case PhysicalMeasurePoint.ForeheadTemple:
+                    case PhysicalMeasurePoint.Temple:
                         return new Thickness(0, -110, 0, 0);
                     case PhysicalMeasurePoint.Forehead:
                         return new Thickness(0, -50, 0, 0);
-                    case PhysicalMeasurePoint.ChinLip:
+                    case PhysicalMeasurePoint.Chin:
                         return new Thickness(0, -22, -12, 0);
-                    case PhysicalMeasurePoint.Cheek:
+                    case PhysicalMeasurePoint.LeftCheek:
                         return new Thickness(0, -8, 0, 0);
-                    case PhysicalMeasurePoint.Neck:
+                    case PhysicalMeasurePoint.NeckDecollete:
                         return new Thickness(-20, 0, 0, -20);
-                    case PhysicalMeasurePoint.CheekRightFront:
+                    case PhysicalMeasurePoint.RightCheek:
                         return new Thickness(0, 0, -20, -20);
-                    case PhysicalMeasurePoint.SensorB:
-                        return new Thickness(0, 0, 0, -95);
                     case PhysicalMeasurePoint.Chest:
                         return new Thickness(-35, -100, 0, 0);
-                    case PhysicalMeasurePoint.Decollete:
-                        return new Thickness(-35, -50, 0, 0);
                     case PhysicalMeasurePoint.Back:
                         return new Thickness(-35, -50, 0, 0);
-                    case PhysicalMeasurePoint.ForearmLeft:
+                    case PhysicalMeasurePoint.Arms:
                         return new Thickness(0, -70, -65, 0);
-                    case PhysicalMeasurePoint.ForearmRight:
+                    case PhysicalMeasurePoint.Hands:
                         return new Thickness(0, 0, -70, -50);
-                    case PhysicalMeasurePoint.KneeFront:
+                    case PhysicalMeasurePoint.Legs:
                         return new Thickness(-18, -30, 0, 0);
-                    case PhysicalMeasurePoint.KneeBack:
+                    case PhysicalMeasurePoint.Feet:
                         return new Thickness(0, 0, 0, -100);
                 }
             }
@@ -355,16 +341,14 @@ namespace CALLAREL.Wpf.Controls
         }
 
         /// <summary>
-        /// NoseFlank and SensorA get no marker. Hidden keeps the marker's layout space, unlike
+        /// Face gets no marker. Hidden keeps the marker's layout space, unlike
         /// Collapsed, so the drawing does not shift.
         /// </summary>
         private Visibility GetIndicatorVisibility(PhysicalMeasurePoint measurePoint)
         {
             switch (measurePoint)
             {
-                case PhysicalMeasurePoint.NoseFlank:
-                    return Visibility.Hidden;
-                case PhysicalMeasurePoint.SensorA:
+                case PhysicalMeasurePoint.Face:
                     return Visibility.Hidden;
             }
             return Visibility.Visible;

@@ -6,7 +6,6 @@ using CALLAREL.DataModel;
 using CALLAREL.DataModel.Entities;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Definitions.Enums;
-using CALLAREL.Standard.Enums;
 using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.ViewModels.Entities.Product;
 using CALLAREL.Wpf.Controls.Dialogs.Base;
@@ -292,7 +291,7 @@ namespace CALLAREL.Wpf.Controls
             SortOrders = Enum.GetValues(typeof(SortOrder)).Cast<SortOrder>();
             // Newest first is the default order. The Filter this triggers returns early because no
             // products are loaded yet.
-            CurrentSortOrder = SortOrder.Created_DatsetTime_desc;
+            CurrentSortOrder = SortOrder.ByDateTimeDescending;
             InitializeComponent();
         }
 
@@ -439,10 +438,10 @@ namespace CALLAREL.Wpf.Controls
             {
                 return CurrentSortOrder switch
                 {
-                    SortOrder.Created_DatsetTime_asc => products.OrderByDescending(x => x.IsSelected).ThenBy(x => x.WrappedValue.Created),
-                    SortOrder.Created_DatsetTime_desc => products.OrderByDescending(x => x.IsSelected).ThenByDescending(x => x.WrappedValue.Created),
-                    SortOrder.Name_asc => products.OrderByDescending(x => x.IsSelected).ThenBy(x => x.WrappedValue.Name),
-                    SortOrder.Name_desc => products.OrderByDescending(x => x.IsSelected).ThenByDescending(x => x.WrappedValue.Name),
+                    SortOrder.ByDateTimeAscending => products.OrderByDescending(x => x.IsSelected).ThenBy(x => x.WrappedValue.Created),
+                    SortOrder.ByDateTimeDescending => products.OrderByDescending(x => x.IsSelected).ThenByDescending(x => x.WrappedValue.Created),
+                    SortOrder.ByAlphabetAscending => products.OrderByDescending(x => x.IsSelected).ThenBy(x => x.WrappedValue.Name),
+                    SortOrder.ByAlphabetDescending => products.OrderByDescending(x => x.IsSelected).ThenByDescending(x => x.WrappedValue.Name),
                     _ => products.ToList(),
                 };
             }
@@ -450,10 +449,10 @@ namespace CALLAREL.Wpf.Controls
             {
                 return CurrentSortOrder switch
                 {
-                    SortOrder.Created_DatsetTime_asc => products.OrderBy(x => x.WrappedValue.Created),
-                    SortOrder.Created_DatsetTime_desc => products.OrderByDescending(x => x.WrappedValue.Created),
-                    SortOrder.Name_asc => products.OrderBy(x => x.WrappedValue.Name),
-                    SortOrder.Name_desc => products.OrderByDescending(x => x.WrappedValue.Name),
+                    SortOrder.ByDateTimeAscending => products.OrderBy(x => x.WrappedValue.Created),
+                    SortOrder.ByDateTimeDescending => products.OrderByDescending(x => x.WrappedValue.Created),
+                    SortOrder.ByAlphabetAscending => products.OrderBy(x => x.WrappedValue.Name),
+                    SortOrder.ByAlphabetDescending => products.OrderByDescending(x => x.WrappedValue.Name),
                     _ => products.ToList(),
                 };
             }

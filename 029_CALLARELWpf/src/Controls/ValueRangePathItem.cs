@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Media;
 using JALDATIX.Standard.Classes;
 using Newtonsoft.Json;
-using static CALLAREL.DataModel.Serializables.MeasurementInterpretation;
+using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
 
 namespace CALLAREL.Wpf.Controls
 {

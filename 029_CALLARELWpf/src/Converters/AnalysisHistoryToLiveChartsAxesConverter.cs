@@ -113,28 +113,28 @@ public sealed class AnalysisHistoryToLiveChartsAxesConverter : IValueConverter
         string name = analysisContainer.InterpretationType switch
         {
             SkinTypeInterpretation.Moisture => UIText.Label_MoistureValue,
-            SkinTypeInterpretation.Hydration => UIText.Label_TEWLIndex,
+            SkinTypeInterpretation.Barrier => UIText.Label_TEWLIndex,
             SkinTypeInterpretation.Pigmentation => UIText.Label_PigmentationValue,
-            SkinTypeInterpretation.SkinTone => UIText.Label_SkinToneValue,
+            SkinTypeInterpretation.PigmentationSkinTone => UIText.Label_SkinToneValue,
             SkinTypeInterpretation.Redness => UIText.Label_RednessValue,
             SkinTypeInterpretation.Sebum => UIText.Label_SebumValue,
-            SkinTypeInterpretation.SebumType => UIText.Label_Sebum,
+            SkinTypeInterpretation.SebumCombined => UIText.Label_Sebum,
             SkinTypeInterpretation.Elasticity => UIText.Label_Elasticity + " [%]",
             SkinTypeInterpretation.Temperature => UIText.Label_Temperature + " [°F]",
-            SkinTypeInterpretation.TemperatureDifference => UIText.Label_TemperatureDifference + " [°F]",
-            SkinTypeInterpretation.PHValue => UIText.Label_PhValue,
-            SkinTypeInterpretation.CoarsePores => UIText.Label_CoarsePores + " [%]",
-            SkinTypeInterpretation.FinePores => UIText.Label_FinePores + " [%]",
-            SkinTypeInterpretation.Pores => UIText.Label_Pores ?? string.Empty,
-            SkinTypeInterpretation.ComplexionEvenness => UIText.Label_ComplexionEvenness + " [%]",
-            SkinTypeInterpretation.DistinctSpots => UIText.Label_DistinctSpots + " [%]",
+            SkinTypeInterpretation.Microcirculation => UIText.Label_TemperatureDifference + " [°F]",
+            SkinTypeInterpretation.PhValue => UIText.Label_PhValue,
+            SkinTypeInterpretation.PoresCoarse => UIText.Label_CoarsePores + " [%]",
+            SkinTypeInterpretation.PoresFine => UIText.Label_FinePores + " [%]",
+            SkinTypeInterpretation.PoresCombined => UIText.Label_Pores ?? string.Empty,
+            SkinTypeInterpretation.Complexion => UIText.Label_ComplexionEvenness + " [%]",
+            SkinTypeInterpretation.SpotsDistinct => UIText.Label_DistinctSpots + " [%]",
             SkinTypeInterpretation.SpotStructures => UIText.Label_SpotStructures + " [%]",
             SkinTypeInterpretation.Wrinkles => UIText.Label_Wrinkles + " [%]",
             SkinTypeInterpretation.CrowsFeet => UIText.Label_CrowsFeet + " [%]",
-            SkinTypeInterpretation.Scaliness => UIText.Label_Scaliness ?? string.Empty,
+            SkinTypeInterpretation.ScalinessAmount => UIText.Label_Scaliness ?? string.Empty,
             SkinTypeInterpretation.ScalinessEvenness => UIText.Label_ScalinessEvenness ?? string.Empty,
-            SkinTypeInterpretation.SebumArea => UIText.Label_SebumArea + " [%]",
-            SkinTypeInterpretation.Fluorescence => UIText.Label_Fluorescence + " [%]",
+            SkinTypeInterpretation.SebufixSebum => UIText.Label_SebumArea + " [%]",
+            SkinTypeInterpretation.Porphyrin => UIText.Label_Fluorescence + " [%]",
             _ => string.Empty
         };
 
@@ -143,49 +143,49 @@ public sealed class AnalysisHistoryToLiveChartsAxesConverter : IValueConverter
 
         axis.MinLimit = analysisContainer.InterpretationType switch
         {
-            SkinTypeInterpretation.SebumType => 1,
+            SkinTypeInterpretation.SebumCombined => 1,
             SkinTypeInterpretation.Temperature => 29,
             _ => 0
         };
 
-        // Severity readings use their own, mostly smaller scale. Types not listed in that scale
+        // Visioface (severity) readings use their own, mostly smaller scale. Types not listed in that scale
         // fall back to 100.
-        axis.MaxLimit = analysisContainer.InterpretationCategory == InterpretationCategory.Severity
+        axis.MaxLimit = analysisContainer.InterpretationCategory == InterpretationCategory.Visioface
                 ? analysisContainer.InterpretationType switch
                 {
-                    SkinTypeInterpretation.CoarsePores => 3.2,
-                    SkinTypeInterpretation.FinePores => 3.2,
-                    SkinTypeInterpretation.Pores => 12,
-                    SkinTypeInterpretation.DistinctSpots => 6,
+                    SkinTypeInterpretation.PoresCoarse => 3.2,
+                    SkinTypeInterpretation.PoresFine => 3.2,
+                    SkinTypeInterpretation.PoresCombined => 12,
+                    SkinTypeInterpretation.SpotsDistinct => 6,
                     SkinTypeInterpretation.Wrinkles => 8,
-                    SkinTypeInterpretation.ComplexionEvenness => 8,
+                    SkinTypeInterpretation.Complexion => 8,
                     _ => 100
                 }
                 : analysisContainer.InterpretationType switch
                 {
                     SkinTypeInterpretation.Moisture => 99,
-                    SkinTypeInterpretation.Hydration => 22,
+                    SkinTypeInterpretation.Barrier => 22,
                     SkinTypeInterpretation.Pigmentation => 99,
-                    SkinTypeInterpretation.SkinTone => 15,
+                    SkinTypeInterpretation.PigmentationSkinTone => 15,
                     SkinTypeInterpretation.Redness => 99,
                     SkinTypeInterpretation.Sebum => 99,
-                    SkinTypeInterpretation.SebumType => 11,
+                    SkinTypeInterpretation.SebumCombined => 11,
                     SkinTypeInterpretation.Elasticity => 99,
                     SkinTypeInterpretation.Temperature => 36,
-                    SkinTypeInterpretation.TemperatureDifference => 2,
-                    SkinTypeInterpretation.PHValue => 14,
-                    SkinTypeInterpretation.CoarsePores => 13,
-                    SkinTypeInterpretation.FinePores => 9,
-                    SkinTypeInterpretation.Pores => 12,
-                    SkinTypeInterpretation.ComplexionEvenness => 48,
-                    SkinTypeInterpretation.DistinctSpots => 12,
+                    SkinTypeInterpretation.Microcirculation => 2,
+                    SkinTypeInterpretation.PhValue => 14,
+                    SkinTypeInterpretation.PoresCoarse => 13,
+                    SkinTypeInterpretation.PoresFine => 9,
+                    SkinTypeInterpretation.PoresCombined => 12,
+                    SkinTypeInterpretation.Complexion => 48,
+                    SkinTypeInterpretation.SpotsDistinct => 12,
                     SkinTypeInterpretation.SpotStructures => 50,
                     SkinTypeInterpretation.Wrinkles => 28,
                     SkinTypeInterpretation.CrowsFeet => 28,
-                    SkinTypeInterpretation.Scaliness => 39,
+                    SkinTypeInterpretation.ScalinessAmount => 39,
                     SkinTypeInterpretation.ScalinessEvenness => 100,
-                    SkinTypeInterpretation.SebumArea => 15,
-                    SkinTypeInterpretation.Fluorescence => 9,
+                    SkinTypeInterpretation.SebufixSebum => 15,
+                    SkinTypeInterpretation.Porphyrin => 9,
                     _ => 100
                 };
 
@@ -193,9 +193,9 @@ public sealed class AnalysisHistoryToLiveChartsAxesConverter : IValueConverter
         // NameTextSize.
         axis.TextSize = analysisContainer.InterpretationType switch
         {
-            SkinTypeInterpretation.SebumType => 0,
+            SkinTypeInterpretation.SebumCombined => 0,
             SkinTypeInterpretation.ScalinessEvenness => 0,
-            SkinTypeInterpretation.Pores => 0,
+            SkinTypeInterpretation.PoresCombined => 0,
             _ => 28
         };
 

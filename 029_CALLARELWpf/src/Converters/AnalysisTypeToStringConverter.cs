@@ -17,10 +17,10 @@ namespace CALLAREL.Wpf.Converters {
                 string inputText = analysisType switch {
                     AnalysisType.FacialSkinTour => UIText.Label_FacialSkinTour,
                     AnalysisType.FaceBodyMeasurements => UIText.Label_FaceBodyMeasurements,
-                    AnalysisType.SunProtectionCounselling => UIText.Label_SunProtectionCounselling,
-                    AnalysisType.PorphyrinAnalysis => UIText.Label_PorphyrinAnalysis,
-                    AnalysisType.Analysis => string.Format(UIText.FormatLabel_Analysis, SettingsHelper.LoadApplicationSetting<DataModel.Serializables.Settings.DeviceSettings>().VisiofaceName),
-                    AnalysisType.HairAnalysis => UIText.Label_HairAnalysis,
+                    AnalysisType.SunProtection => UIText.Label_SunProtectionCounselling,
+                    AnalysisType.Porphyrine => UIText.Label_PorphyrinAnalysis,
+                    AnalysisType.Visioface => string.Format(UIText.FormatLabel_Analysis, SettingsHelper.LoadApplicationSetting<DataModel.Serializables.Settings.DeviceSettings>().VisiofaceName),
+                    AnalysisType.Hair => UIText.Label_HairAnalysis,
                     _ => String.Empty
                 };
                 // Both markers are matched anywhere in the parameter, ignoring case. Upper case is

@@ -30,25 +30,10 @@ namespace CALLAREL.Wpf.Converters
                 // to get a picture.
                 var uri = type switch
                 {
-                    CALLARELDeviceType.VisiofaceT => GlobalConstant.URI_Image_VisioFaceT
-                    ,
-                    CALLARELDeviceType.VisiofaceOne => GlobalConstant.URI_Image_VisioFaceOne
-                    ,
-                    CALLARELDeviceType.VisiofaceOneNew => GlobalConstant.URI_Image_VisioFaceOneNew
-                    ,
                     CALLARELDeviceType.Visioscope => GlobalConstant.URI_Image_Visioscope_New
                     ,
-                    CALLARELDeviceType.VisioscopeS => GlobalConstant.URI_Image_VisioscopeS
-                    ,
-                    CALLARELDeviceType.VisioscopeU => GlobalConstant.URI_Image_VisioscopeU
-                    ,
-                    CALLARELDeviceType.VisioscopeM => GlobalConstant.URI_Image_VisioscopeM
-                    ,
                     CALLARELDeviceType.Visiopor => GlobalConstant.URI_Image_Visiopor,
-                    CALLARELDeviceType.VisioporNew => GlobalConstant.URI_Image_VisioporNew,
-                    CALLARELDeviceType.VisioporS => GlobalConstant.URI_Image_VisioporS,
-                    CALLARELDeviceType.VisiofaceNew => GlobalConstant.URI_Image_VisioFaceNew_New,
-                    CALLARELDeviceType.VisioscopeNew => GlobalConstant.URI_Image_VisioscopeNew,
+                    CALLARELDeviceType.Visioface => GlobalConstant.URI_Image_VisioFaceNew_New,
                     _ => null
                 };
                 return uri;

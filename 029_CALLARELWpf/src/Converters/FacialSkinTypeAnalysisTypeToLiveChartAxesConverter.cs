@@ -95,7 +95,7 @@ namespace CALLAREL.Wpf.Converters
                         xAxis.Labeler = value => (value / 100).ToString("0");
                         break;
                     }
-                case SkinAnalysisType.TEWL:
+                case SkinAnalysisType.Barrier:
                     {
                         xAxis.Name = UIText.Label_Seconds.ToUpper();
                         // The axis stops at index 19, which the +1 labeler shows as 20.
@@ -107,18 +107,17 @@ namespace CALLAREL.Wpf.Converters
                 case SkinAnalysisType.Moisture:
                 case SkinAnalysisType.Redness:
                 case SkinAnalysisType.Pigmentation:
-                case SkinAnalysisType.Temp:
-                case SkinAnalysisType.Temp_Winkie:
-                case SkinAnalysisType.PH:
-                case SkinAnalysisType.FinePores:
-                case SkinAnalysisType.ComplexionEvenness:
-                case SkinAnalysisType.DistinctSpots:
+                case SkinAnalysisType.Temperature:
+                case SkinAnalysisType.Microcirculation:
+                case SkinAnalysisType.PhValue:
+                case SkinAnalysisType.Pores:
+                case SkinAnalysisType.Complexion:
+                case SkinAnalysisType.Spots:
                 case SkinAnalysisType.Wrinkles:
                 case SkinAnalysisType.CrowsFeet:
                 case SkinAnalysisType.Scaliness:
-                case SkinAnalysisType.SebumiAreaDist:
-                case SkinAnalysisType.SensitiveArea:
-                case SkinAnalysisType.FluorescenceArea:
+                case SkinAnalysisType.Sebufix:
+                case SkinAnalysisType.Porphyrin:
                 default:
                     break;
             }
@@ -131,8 +130,8 @@ namespace CALLAREL.Wpf.Converters
             var yAxes = new List<Axis>();
             var yAxesMain = CreateMainYAxis();
             var yAxesExt = CreateExtYAxis();
-            // The secondary axis sits on the opposite side. It is only added for DistinctSpots and
-            // FinePores, so for other types the list holds just the main axis.
+            // The secondary axis sits on the opposite side. It is only added for Spots and
+            // Pores, so for other types the list holds just the main axis.
             yAxesExt.Position = AxisPosition.End;
             yAxes.Add(yAxesMain);
 
@@ -142,7 +141,7 @@ namespace CALLAREL.Wpf.Converters
             {
                 SkinAnalysisType.Moisture => UIText.Label_MoistureValue
                 ,
-                SkinAnalysisType.TEWL => UIText.Label_TEWLIndex
+                SkinAnalysisType.Barrier => UIText.Label_TEWLIndex
                 ,
                 SkinAnalysisType.Sebum => UIText.Label_SebumValue
                 ,
@@ -152,17 +151,17 @@ namespace CALLAREL.Wpf.Converters
                 ,
                 SkinAnalysisType.Pigmentation => UIText.Label_PigmentationValue
                 ,
-                SkinAnalysisType.Temp => UIText.Label_Temperature + UIText.Unit_Degree
+                SkinAnalysisType.Temperature => UIText.Label_Temperature + UIText.Unit_Degree
                 ,
-                SkinAnalysisType.Temp_Winkie => UIText.Label_TemperatureDifference + UIText.Unit_Degree
+                SkinAnalysisType.Microcirculation => UIText.Label_TemperatureDifference + UIText.Unit_Degree
                 ,
-                SkinAnalysisType.PH => UIText.Label_PhValue
+                SkinAnalysisType.PhValue => UIText.Label_PhValue
                 ,
-                SkinAnalysisType.FinePores => UIText.Label_FinePores + UIText.Unit_Percent
+                SkinAnalysisType.Pores => UIText.Label_FinePores + UIText.Unit_Percent
                 ,
-                SkinAnalysisType.ComplexionEvenness => UIText.Label_ComplexionEvenness + UIText.Unit_Point
+                SkinAnalysisType.Complexion => UIText.Label_ComplexionEvenness + UIText.Unit_Point
                 ,
-                SkinAnalysisType.DistinctSpots => UIText.Label_DistinctSpots + UIText.Unit_Percent
+                SkinAnalysisType.Spots => UIText.Label_DistinctSpots + UIText.Unit_Percent
                 ,
                 SkinAnalysisType.Wrinkles => UIText.Label_Wrinkles + UIText.Unit_Percent
                 ,
@@ -170,9 +169,9 @@ namespace CALLAREL.Wpf.Converters
                 ,
                 SkinAnalysisType.Scaliness => UIText.Label_AmountScaliness + UIText.Unit_Percent
                 ,
-                SkinAnalysisType.SebumiAreaDist => UIText.Label_SebumArea + UIText.Unit_Percent
+                SkinAnalysisType.Sebufix => UIText.Label_SebumArea + UIText.Unit_Percent
                 ,
-                SkinAnalysisType.FluorescenceArea => UIText.Label_Fluorescence + UIText.Unit_Percent
+                SkinAnalysisType.Porphyrin => UIText.Label_Fluorescence + UIText.Unit_Percent
                 ,
                 _ => string.Empty
             };
@@ -180,7 +179,7 @@ namespace CALLAREL.Wpf.Converters
             // 0.
             yAxesMain.MinLimit = type switch
             {
-                SkinAnalysisType.Temp => 29
+                SkinAnalysisType.Temperature => 29
                 ,
                 _ => 0
             };
@@ -191,7 +190,7 @@ namespace CALLAREL.Wpf.Converters
             {
                 SkinAnalysisType.Moisture => 99
                 ,
-                SkinAnalysisType.TEWL => 22
+                SkinAnalysisType.Barrier => 22
                 ,
                 SkinAnalysisType.Sebum => 99
                 ,
@@ -201,17 +200,17 @@ namespace CALLAREL.Wpf.Converters
                 ,
                 SkinAnalysisType.Pigmentation => 99
                 ,
-                SkinAnalysisType.Temp => 36
+                SkinAnalysisType.Temperature => 36
                 ,
-                SkinAnalysisType.Temp_Winkie => 2
+                SkinAnalysisType.Microcirculation => 2
                 ,
-                SkinAnalysisType.PH => 14
+                SkinAnalysisType.PhValue => 14
                 ,
-                SkinAnalysisType.FinePores => 9
+                SkinAnalysisType.Pores => 9
                 ,
-                SkinAnalysisType.ComplexionEvenness => 48
+                SkinAnalysisType.Complexion => 48
                 ,
-                SkinAnalysisType.DistinctSpots => 12
+                SkinAnalysisType.Spots => 12
                 ,
                 SkinAnalysisType.Wrinkles => 28
                 ,
@@ -219,16 +218,16 @@ namespace CALLAREL.Wpf.Converters
                 ,
                 SkinAnalysisType.Scaliness => 39
                 ,
-                SkinAnalysisType.SebumiAreaDist => 15
+                SkinAnalysisType.Sebufix => 15
                 ,
-                SkinAnalysisType.FluorescenceArea => 9
+                SkinAnalysisType.Porphyrin => 9
                 ,
                 _ => 100
             };
 
             switch (type)
             {
-                case SkinAnalysisType.DistinctSpots:
+                case SkinAnalysisType.Spots:
                     {
                         yAxesExt.Name = UIText.Label_SpotStructures + UIText.Unit_Percent;
                         yAxesExt.MinLimit = 0;
@@ -236,7 +235,7 @@ namespace CALLAREL.Wpf.Converters
                         yAxes.Add(yAxesExt);
                         break;
                     }
-                case SkinAnalysisType.FinePores:
+                case SkinAnalysisType.Pores:
                     {
                         yAxesExt.Name = UIText.Label_CoarsePores + UIText.Unit_Percent;
                         yAxesExt.MinLimit = 0;

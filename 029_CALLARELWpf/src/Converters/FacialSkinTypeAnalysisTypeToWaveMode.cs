@@ -23,13 +23,13 @@ namespace CALLAREL.Wpf.Converters
         {
             if (value is SkinAnalysisType type)
             {
-                // Moisture and TEWL run right to left and Elasticity top to bottom. Sebum is
+                // Moisture and Barrier (TEWL) run right to left and Elasticity top to bottom. Sebum is
                 // listed but matches the default arm, so it and every other type run left to
                 // right.
                 var mode = type switch
                 {
                     SkinAnalysisType.Moisture => WaveProgressBarMode.RightToLeft,
-                    SkinAnalysisType.TEWL => WaveProgressBarMode.RightToLeft,
+                    SkinAnalysisType.Barrier => WaveProgressBarMode.RightToLeft,
                     SkinAnalysisType.Elasticity => WaveProgressBarMode.TopToBottom,
                     SkinAnalysisType.Sebum => WaveProgressBarMode.LeftToRight,
                     _ => WaveProgressBarMode.LeftToRight

@@ -34,7 +34,7 @@ namespace CALLAREL.Wpf.Converters
                 string s = gender switch {
                     Gender.Male => UIText.Label_ProductHim,
                     Gender.Female => UIText.Label_ProductHer,
-                    Gender.Unset => UIText.Label_ProductHerHim,
+                    Gender.Undefined => UIText.Label_ProductHerHim,
                     _ => UIText.Label_ProductHerHim
                 };
                 if (!IsShort)

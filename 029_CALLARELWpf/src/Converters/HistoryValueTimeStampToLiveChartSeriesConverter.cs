@@ -4,7 +4,6 @@ using LiveChartsCore.SkiaSharpView.Painting;
 using CALLAREL.Standard.Containers;
 using CALLAREL.Standard.Helpers;
 using CALLAREL.Standard.ViewModels.Container;
-using CALLAREL.Standard.ViewModels.DataFormViewModels;
 using SkiaSharp;
 using System;
 using System.Collections.Generic;
@@ -56,7 +55,7 @@ namespace CALLAREL.Wpf.Converters
                 }
                 else
                 {
-                    series.DataLabelsFormatter = point => point.PrimaryValue.ToString(valStringFormat);
+                    series.DataLabelsFormatter = point => point.Coordinate.PrimaryValue.ToString(valStringFormat);
                     series.DataLabelsSize = 30;
                     series.DataLabelsPaint = new SolidColorPaint(new SKColor(255, 255, 255));
                     series.DataLabelsPosition = LiveChartsCore.Measure.DataLabelsPosition.Left;
@@ -67,7 +66,7 @@ namespace CALLAREL.Wpf.Converters
 
                 // This tooltip shows only the measurement date. The value is shown by the data
                 // label, unless values are hidden.
-                series.TooltipLabelFormatter =
+                series.YToolTipLabelFormatter =
                     point => $"{LocalizationStrings.measurementDate}: {point.Model?.TimeStamp.ToString(LocalizationStrings.dateTimeStringFormat)}";
 
                 series.Stroke = new SolidColorPaint(new SKColor(255, 255, 255), 5);
@@ -147,7 +146,7 @@ namespace CALLAREL.Wpf.Converters
                     series.GeometryStroke = new SolidColorPaint(new SKColor(255, 255, 255), 5);
                     series.GeometryFill = new SolidColorPaint(new SKColor(255, 255, 255, 100));
 
-                    series.TooltipLabelFormatter =
+                    series.YToolTipLabelFormatter =
                         point =>
                         {
                             StringBuilder sb = new StringBuilder();
@@ -166,7 +165,7 @@ namespace CALLAREL.Wpf.Converters
                     }
                     else
                     {
-                        series.DataLabelsFormatter = point => point.PrimaryValue.ToString(LocalizationStrings.doubleStringFormat4);
+                        series.DataLabelsFormatter = point => point.Coordinate.PrimaryValue.ToString(LocalizationStrings.doubleStringFormat4);
                         series.DataLabelsSize = 0;
                         series.DataLabelsPaint = new SolidColorPaint(new SKColor(255, 255, 255));
                         series.DataLabelsPosition = LiveChartsCore.Measure.DataLabelsPosition.End;

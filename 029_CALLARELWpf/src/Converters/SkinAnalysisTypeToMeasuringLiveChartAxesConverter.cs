@@ -20,7 +20,7 @@ namespace CALLAREL.Wpf.Converters;
 
 /// <summary>
 /// Builds LiveCharts axes for a skin analysis type. An X request yields one axis. A Y request
-/// yields a measurement axis, plus a second axis for FinePores and DistinctSpots.
+/// yields a measurement axis, plus a second axis for Pores and Spots.
 /// </summary>
 public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueConverter
 {
@@ -94,7 +94,7 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
 
         switch (skinAnalysisType)
         {
-            case SkinAnalysisType.PenetrationDepth:
+            case SkinAnalysisType.Elasticity:
                 xAxis.Name = UIText.Label_Seconds.ToUpper();
                 // A step of 100 combined with the division below labels every 100 x units as one
                 // unit. For example, 300 shows "3" and 250 shows "2.5".
@@ -103,7 +103,7 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
                 xAxis.Labeler = milliseconds => (milliseconds / 100).ToString(LocalizationHelper.BackendLanguageCultureInfo);
                 break;
 
-            case SkinAnalysisType.TEWL:
+            case SkinAnalysisType.Barrier:
                 xAxis.Name = UIText.Label_Seconds.ToUpper();
                 // 21 - 2 = 19. With the +1 labeler, the last position is labelled "20".
                 xAxis.MaxLimit = 21 - 2;
@@ -113,20 +113,18 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
             // changes nothing.
             case SkinAnalysisType.Moisture:
             case SkinAnalysisType.Pigmentation:
-            case SkinAnalysisType.Complexion:
+            case SkinAnalysisType.Redness:
             case SkinAnalysisType.Temperature:
-            case SkinAnalysisType.TemperatureDifference:
-            case SkinAnalysisType.Ph:
-            case SkinAnalysisType.FinePores:
-            case SkinAnalysisType.CoarsePores:
-            case SkinAnalysisType.ComplexionEvenness:
-            case SkinAnalysisType.DistinctSpots:
-            case SkinAnalysisType.SpotStructures:
+            case SkinAnalysisType.Microcirculation:
+            case SkinAnalysisType.PhValue:
+            case SkinAnalysisType.Pores:
+            case SkinAnalysisType.Complexion:
+            case SkinAnalysisType.Spots:
             case SkinAnalysisType.Wrinkles:
             case SkinAnalysisType.CrowsFeet:
-            case SkinAnalysisType.AmountScaliness:
-            case SkinAnalysisType.SebumArea:
-            case SkinAnalysisType.Fluorescence:
+            case SkinAnalysisType.Scaliness:
+            case SkinAnalysisType.Sebufix:
+            case SkinAnalysisType.Porphyrin:
             default:
                 break;
         }
@@ -169,22 +167,22 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
         string title = skinAnalysisType switch
                        {
                            SkinAnalysisType.Moisture         => UIText.Label_MoistureValue,
-                           SkinAnalysisType.TEWL             => UIText.Label_TEWLIndex,
+                           SkinAnalysisType.Barrier             => UIText.Label_TEWLIndex,
                            SkinAnalysisType.Sebum            => UIText.Label_SebumValue,
-                           SkinAnalysisType.PenetrationDepth => UIText.Label_PenetrationDepth + LocalizationHelper.UnitsPercent,
-                           SkinAnalysisType.Complexion       => UIText.Label_RednessValue,
+                           SkinAnalysisType.Elasticity => UIText.Label_PenetrationDepth + LocalizationHelper.UnitsPercent,
+                           SkinAnalysisType.Redness       => UIText.Label_RednessValue,
                            SkinAnalysisType.Pigmentation     => UIText.Label_PigmentationValue,
                            SkinAnalysisType.Temperature      => UIText.Label_Temperature + LocalizationHelper.UnitsDegreeCelsius,
-                           SkinAnalysisType.TemperatureDifference => UIText.Label_TemperatureDifference + LocalizationHelper.UnitsDegreeCelsius,
-                           SkinAnalysisType.Ph              => UIText.Label_PhValue,
-                           SkinAnalysisType.FinePores       => UIText.Label_FinePores + LocalizationHelper.UnitsSquareMillimeters,
-                           SkinAnalysisType.ComplexionEvenness => UIText.Label_ComplexionEvenness + LocalizationHelper.UnitsCubicMillimeters,
-                           SkinAnalysisType.DistinctSpots      => UIText.Label_DistinctSpots + LocalizationHelper.UnitsSquareMillimeters,
+                           SkinAnalysisType.Microcirculation => UIText.Label_TemperatureDifference + LocalizationHelper.UnitsDegreeCelsius,
+                           SkinAnalysisType.PhValue              => UIText.Label_PhValue,
+                           SkinAnalysisType.Pores       => UIText.Label_FinePores + LocalizationHelper.UnitsSquareMillimeters,
+                           SkinAnalysisType.Complexion => UIText.Label_ComplexionEvenness + LocalizationHelper.UnitsCubicMillimeters,
+                           SkinAnalysisType.Spots      => UIText.Label_DistinctSpots + LocalizationHelper.UnitsSquareMillimeters,
                            SkinAnalysisType.Wrinkles           => UIText.Label_Wrinkles + LocalizationHelper.UnitsSquareMillimeters,
                            SkinAnalysisType.CrowsFeet          => UIText.Label_CrowsFeet + LocalizationHelper.UnitsSquareMillimeters,
-                           SkinAnalysisType.AmountScaliness    => UIText.Label_AmountScaliness + LocalizationHelper.UnitsSquareMillimeters,
-                           SkinAnalysisType.SebumArea          => UIText.Label_SebumArea + LocalizationHelper.UnitsSquareMillimeters,
-                           SkinAnalysisType.Fluorescence       => UIText.Label_Fluorescence + LocalizationHelper.UnitsSquareMillimeters,
+                           SkinAnalysisType.Scaliness    => UIText.Label_AmountScaliness + LocalizationHelper.UnitsSquareMillimeters,
+                           SkinAnalysisType.Sebufix          => UIText.Label_SebumArea + LocalizationHelper.UnitsSquareMillimeters,
+                           SkinAnalysisType.Porphyrin       => UIText.Label_Fluorescence + LocalizationHelper.UnitsSquareMillimeters,
                            _ => string.Empty
                        };
 
@@ -199,7 +197,7 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
                 axis.MaxLimit = 99;
                 break;
 
-            case SkinAnalysisType.TEWL:
+            case SkinAnalysisType.Barrier:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 22;
                 break;
@@ -209,13 +207,13 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
                 axis.MaxLimit = 99;
                 break;
             
-            case SkinAnalysisType.PenetrationDepth:
+            case SkinAnalysisType.Elasticity:
                 // Null limits let the chart scale to the data.
                 axis.MinLimit = null;
                 axis.MaxLimit = null;
                 break;
             
-            case SkinAnalysisType.Complexion:
+            case SkinAnalysisType.Redness:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 99;
                 break;
@@ -231,27 +229,27 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
                 axis.MaxLimit = 36;
                 break;
 
-            case SkinAnalysisType.TemperatureDifference:
+            case SkinAnalysisType.Microcirculation:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 2;
                 break;
 
-            case SkinAnalysisType.Ph:
+            case SkinAnalysisType.PhValue:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 14;
                 break;
 
-            case SkinAnalysisType.FinePores:
+            case SkinAnalysisType.Pores:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 9;
                 break;
 
-            case SkinAnalysisType.ComplexionEvenness:
+            case SkinAnalysisType.Complexion:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 48;
                 break;
             
-            case SkinAnalysisType.DistinctSpots:
+            case SkinAnalysisType.Spots:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 12;
                 break;
@@ -266,17 +264,17 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
                 axis.MaxLimit = 28;
                 break;
             
-            case SkinAnalysisType.AmountScaliness:
+            case SkinAnalysisType.Scaliness:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 39;
                 break;
             
-            case SkinAnalysisType.SebumArea:
+            case SkinAnalysisType.Sebufix:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 15;
                 break;
             
-            case SkinAnalysisType.Fluorescence:
+            case SkinAnalysisType.Porphyrin:
                 axis.MinLimit = 0;
                 axis.MaxLimit = 9;
                 break;
@@ -290,7 +288,7 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
         
         switch (skinAnalysisType)
         {
-            case SkinAnalysisType.FinePores: // First axis = fine pores, second axis = coarse pores
+            case SkinAnalysisType.Pores: // First axis = fine pores, second axis = coarse pores
             {
                 complexionAxis.Name = UIText.Label_CoarsePores + LocalizationHelper.UnitsSquareMillimeters;
                 complexionAxis.MinLimit = 0;
@@ -299,7 +297,7 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
                 break;
             }
             
-            case SkinAnalysisType.DistinctSpots: // First axis = distinct spots, second axis = spot structures
+            case SkinAnalysisType.Spots: // First axis = distinct spots, second axis = spot structures
             {
                 complexionAxis.Name = UIText.Label_SpotStructures + LocalizationHelper.UnitsSquareMillimeters;
                 complexionAxis.MinLimit = 0;

@@ -10,8 +10,8 @@ using CALLAREL.Wpf.Controls;
 namespace CALLAREL.Wpf.Factories;
 
 /// <summary>
-/// Builds the WPF element for one report section. Only the summary control is handed its container
-/// here; the other controls receive no data from this factory.
+/// Builds the WPF element for one report section, with the section's container as its data
+/// context; the summary control is also handed its container.
 /// </summary>
 public static class ReportControlFactory
 {
@@ -20,7 +20,7 @@ public static class ReportControlFactory
         // Matches the exact runtime type, so a subclass of any of these containers does not match
         // and falls through to the not-supported placeholder.
         Type myType = container.GetType();
-        return
+        var control =
             myType switch
             {
                 { } when myType == typeof(ReportConcernsContainer) =>
@@ -37,6 +37,9 @@ public static class ReportControlFactory
                        new ReportTitleControl(),
                 _ => NotSupportedControl()
             };
+        // The section's container is the data its control shows.
+        control.DataContext = container;
+        return control;
     }
 
     /// <summary>

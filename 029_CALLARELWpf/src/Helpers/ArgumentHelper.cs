@@ -38,7 +38,7 @@ public static class ArgumentHelper
 
             RestApiConfiguration config = new RestApiConfiguration(
                 endpointName,
-                endpointDescription,
+                standardUriBase,
                 standardUriBase,
                 standardAccessToken,
                 statisticsUriBase,

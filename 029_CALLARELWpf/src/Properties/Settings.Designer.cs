@@ -252,5 +252,17 @@ namespace CALLAREL.Wpf.Properties {
                 this["ResetLicenseEvaluation"] = value;
             }
         }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute(global::CALLAREL.Standard.Definitions.Constants.ApplicationConstants.PRODUCT_WEBAPI_URL)]
+        public string ProductWebApiUrl {
+            get {
+                return ((string)(this["ProductWebApiUrl"]));
+            }
+            set {
+                this["ProductWebApiUrl"] = value;
+            }
+        }
     }
 }

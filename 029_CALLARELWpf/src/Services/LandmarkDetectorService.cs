@@ -9,6 +9,7 @@ using CALLAREL.Standard.Definitions.Constants;
 using CALLAREL.Standard.Services;
 using System.Drawing;
 using Timer = System.Timers.Timer;
+using MathF = System.Math;
 
 namespace CALLAREL.Wpf.Services;
 
@@ -162,14 +163,14 @@ public class LandmarkDetectorService : ILandmarkDetectorService, IDisposable
 
             // Nose is tried first, or chin for the Left angle; the fallback below swaps them.
             imageCorrPoint = landmarksPoint[nosePointIndex];
-            if (_captureAngle == VisiofaceAngle.Left)
+            if (_captureAngle == VisiofaceAngle.Left45)
             {
                 imageCorrPoint = landmarksPoint[chinPointIndex];
             }
             if (!CheckReferencePoint(_inputImage, imageCorrPoint, checkWidth, checkWidth))
             {
                 imageCorrPoint = landmarksPoint[chinPointIndex];
-                if (_captureAngle == VisiofaceAngle.Left)
+                if (_captureAngle == VisiofaceAngle.Left45)
                 {
                     imageCorrPoint = landmarksPoint[nosePointIndex];
                 }
@@ -240,16 +241,16 @@ public class LandmarkDetectorService : ILandmarkDetectorService, IDisposable
         // Any other angle yields an empty list.
         switch (_captureAngle)
         {
-            case VisiofaceAngle.Center:
+            case VisiofaceAngle.Front:
                 landmarkROIs.Add(BuildMiddlePointsPolygon(landmarksPoint, _centerAngleLC_PT));
 
                 landmarkROIs.Add(BuildPolygon(landmarksPoint, _centerCheek_DE1));
                 landmarkROIs.Add(BuildPolygon(landmarksPoint, _centerCheek_DE2));
                 break;
-            case VisiofaceAngle.Right:
+            case VisiofaceAngle.Right45:
                 landmarkROIs.Add(BuildMiddlePointsPolygon(landmarksPoint, _right_LC));
                 break;
-            case VisiofaceAngle.Left:
+            case VisiofaceAngle.Left45:
                 landmarkROIs.Add(BuildMiddlePointsPolygon(landmarksPoint, _left_LC));
                 break;
         }

@@ -120,10 +120,12 @@ namespace CALLAREL.Wpf.Services
                     return Settings.Default.ResetAnalysisSettings;
                 case Setting.ResetLicenseEvaluation:
                     return Settings.Default.ResetLicenseEvaluation;
+                case Setting.ProductWebApiUrl:
+                    return Settings.Default.ProductWebApiUrl;
                 default:
                     // Callers must expect null for a setting without a case here. The failure is
                     // only reported through a notification.
-                    Mvx.IoCProvider!.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Error, $"Setting {setting} does not exist.", 5);
+                    MvvmCross.Mvx.IoCProvider!.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Error, $"Setting {setting} does not exist.", 5);
                     return null!;
             }
         }
@@ -220,8 +222,12 @@ namespace CALLAREL.Wpf.Services
                     if (param is bool)
                         Settings.Default.ResetLicenseEvaluation = (bool)param;
                     break;
+                case Setting.ProductWebApiUrl:
+                    if (param is string)
+                        Settings.Default.ProductWebApiUrl = (string)param;
+                    break;
                 default:
-                    Mvx.IoCProvider!.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Error, $"Setting {setting} does not exist.", 5);
+                    MvvmCross.Mvx.IoCProvider!.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Error, $"Setting {setting} does not exist.", 5);
                     // Returning skips the save below, so an unknown setting leaves the store
                     // untouched.
                     return;

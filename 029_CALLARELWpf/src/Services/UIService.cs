@@ -1,11 +1,9 @@
 using JALDATIX.Wpf.UI.Extensions;
 using JALDATIX.Standard.Extensions;
 using JALDATIX.Standard.Services;
-using JALDATIX.Standard.Services.Base;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Media;
-using JALDATIX.Standard.Definitions.Enums;
 using Color = System.Drawing.Color;
 
 namespace CALLAREL.Wpf.Services

@@ -4,7 +4,6 @@ using MvvmCross.Core;
 using MvvmCross.Platforms.Wpf.Views;
 using MvvmCross.ViewModels;
 using CALLAREL.DataModel;
-using CALLAREL.Standard.Interfaces;
 using CALLAREL.Standard.ViewModels;
 using CALLAREL.Wpf.Controls;
 

@@ -2,7 +2,6 @@ using System.Windows;
 using MvvmCross.Platforms.Wpf.Presenters.Attributes;
 using MvvmCross.Platforms.Wpf.Views;
 using CALLAREL.DataModel;
-using CALLAREL.Standard.Interfaces;
 using CALLAREL.Standard.ViewModels;
 using CALLAREL.Wpf.Controls;
 

@@ -4,7 +4,6 @@ using System.Windows.Input;
 using MvvmCross.Platforms.Wpf.Presenters.Attributes;
 using MvvmCross.Platforms.Wpf.Views;
 using CALLAREL.DataModel;
-using CALLAREL.Standard.Interfaces;
 using CALLAREL.Standard.ViewModels;
 using CALLAREL.Wpf.Controls;
 

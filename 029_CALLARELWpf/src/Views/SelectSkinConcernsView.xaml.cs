@@ -176,7 +176,7 @@ namespace CALLAREL.Wpf.Views
                     viewmodel.SelectedSkinConcerns = new ObservableCollection<SkinConcern>();
 
                     // set the pre selected skin concerns
-                    AnalysisSessionInventory analysisSessionInventory = Mvx.IoCProvider.Resolve<AnalysisSessionInventory>();
+                    AnalysisSessionInventory analysisSessionInventory = MvvmCross.Mvx.IoCProvider.Resolve<AnalysisSessionInventory>();
                     // Each SelectedItems.Add raises SelectionChanged, which rebuilds the view
                     // model's selection and the count, so the session's concerns reach the view
                     // model without copying them here. This runs again on every load.

@@ -85,6 +85,16 @@ namespace Hardware
                 JALDATIX.ProbeState state = simpleProbe.SelectProbe();
                 if (state.isError)
                     OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
+                else if (simpleProbe is JALDATIX.Phmeter phmeter && phmeter.WriteCalibrationDataPending)
+                {
+                    // The buffer pH the wizard handed over is written; the reply is the calibration result.
+                    phmeter.WriteCalibrationDataPending = false;
+                    JALDATIX.ProbeMeasureValue calVal = phmeter.WriteCalibration();
+                    if (calVal.State.isError)
+                        OnCriticalError(phmeter, phmeter.ReadError());
+                    else
+                        _broadCast.OnCriticalError(new JALDATIX.CalibrationResultEventArgs(phmeter, calVal));
+                }
                 else if (state.isPosChangeReedswitch || (simpleProbe.IsContinuousMeasurement == true && simpleProbe.MeasurementStarted))
                 {
                     JALDATIX.ProbeMeasureValue measVal = simpleProbe.ReadMeasureValue();

@@ -19,4 +19,11 @@ public class ST500Sample : ProbeSampleBase
     {
         Temperature = Temperature.FromCelsius(temperatureCelsius);
     }
+
+    /// <summary>
+    /// For JSON (the MDS 3000's measurement events): the constructor parameter above names no property.
+    /// </summary>
+    public ST500Sample()
+    {
+    }
 }

@@ -24,6 +24,10 @@ namespace CALLAREL.Standard.Definitions.Enums
         PhCalibrationResults,
         IsFirstStart,
         ResetAnalysisSettings,
-        ResetLicenseEvaluation
+        ResetLicenseEvaluation,
+        /// <summary>
+        /// The base address of the product web API.
+        /// </summary>
+        ProductWebApiUrl
     }
 }

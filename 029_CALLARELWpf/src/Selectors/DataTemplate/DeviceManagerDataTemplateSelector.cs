@@ -5,8 +5,7 @@ using CALLAREL.DataModel.Definitions.Enums;
 namespace CALLAREL.Wpf.Selectors.DataTemplate;
 
 /// <summary>
-/// Maps a device type to its template. Some types share one: Scale uses ElasticityTemplate and
-/// Brightening uses PigmentationTemplate. Types without their own view get EmptyTemplate.
+/// Maps a device type to its template. Types without their own view get EmptyTemplate.
 /// </summary>
 public class DeviceManagerDataTemplateSelector : System.Windows.Controls.DataTemplateSelector
 {
@@ -42,19 +41,14 @@ public class DeviceManagerDataTemplateSelector : System.Windows.Controls.DataTem
             // is added.
             System.Windows.DataTemplate result = type switch
             {
-                CALLARELDeviceType.Unknown => EmptyTemplate,
-                CALLARELDeviceType.Elasticity => ElasticityTemplate,
-                CALLARELDeviceType.Scale => ElasticityTemplate,
-                CALLARELDeviceType.Elevation => EmptyTemplate,
-                CALLARELDeviceType.Sebum => SebumTemplate,
-                CALLARELDeviceType.Pigmentation => PigmentationTemplate,
-                CALLARELDeviceType.Viscosity => EmptyTemplate,
-                CALLARELDeviceType.Ph => PhTemplate,
+                CALLARELDeviceType.Undefined => EmptyTemplate,
+                CALLARELDeviceType.ElasticityProbe => ElasticityTemplate,
+                CALLARELDeviceType.SebumProbe => SebumTemplate,
+                CALLARELDeviceType.PigmentationProbe => PigmentationTemplate,
+                CALLARELDeviceType.PhProbe => PhTemplate,
                 CALLARELDeviceType.Visioscope => VisioscopeTemplate,
                 CALLARELDeviceType.Visiopor => VisioporTemplate,
-                CALLARELDeviceType.Depth => EmptyTemplate,
-                CALLARELDeviceType.Mds3k => Mds3kTemplate,
-                CALLARELDeviceType.Brightening => PigmentationTemplate,
+                CALLARELDeviceType.MDS3k => Mds3kTemplate,
                 _ => EmptyTemplate
             };
             return result;

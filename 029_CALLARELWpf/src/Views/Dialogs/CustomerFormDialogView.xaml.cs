@@ -1,4 +1,4 @@
-using JALDATIX.Standard.Definitions;
+using JALDATIX.Standard;
 using JALDATIX.Wpf.UI.Handy.Mvx.Windows;
 
 using CALLAREL.Localization;

@@ -78,14 +78,8 @@ public partial class ImageCompareDialogView : HandyMvxDialogWindow, INotifyPrope
 	{
 		if(this.ViewModel is ImageCompareDialogViewModel vm)
 		{
-            // Pressure-map analyses get 810. Marker, posture and any other type get 1350.
-            this.ImageWidth = vm.Parameters.AnalysisType switch
-            {
-                AnalysisType.MarkerAnalysis => 1350,
-                AnalysisType.PostureAnalysis => 1350,
-                AnalysisType.PressureMapAnalysis => 810,
-                _ => 1350
-            };
+            // The marker, posture and pressure-map types (810 for pressure maps) are no AnalysisType members here: every type gets 1350.
+            this.ImageWidth = 1350;
         }
 	}
 }

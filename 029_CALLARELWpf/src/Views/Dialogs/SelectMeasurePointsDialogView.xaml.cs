@@ -10,7 +10,7 @@ using Mvx.Wpf.Attributes;
 using CALLAREL.DataModel.Definitions;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.Standard.ViewModels;
-using CALLAREL.Standard.ViewModels.Parameters;
+using CALLAREL.Localization;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -30,7 +30,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
     /// </summary>
     [DialogWindow(Title = nameof(UILabel.SelectMeasurePointsDialogView_Title),
                   ViewModel = typeof(SelectMeasurePointsDialogViewModel),
-                  Parameter = typeof(SelectMeasurePointsParameters),
+                  Parameter = typeof(SelectMeasurePointsDialogVMParameters),
                   SizeToContent = SizeToContent.WidthAndHeight,
                   ResizeMode = ResizeMode.NoResize,
                   Height = 350,
@@ -263,7 +263,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
                         break;
                     // An unspecified gender falls back to the female mannequin. Any other value
                     // loads no model.
-                    case Gender.NotSpecified:
+                    case Gender.Undefined:
                         LoadModel("CALLAREL.Wpf.Resources.Models.mannequin_female.obj");
                         break;
                     default:
@@ -477,7 +477,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
         /// </summary>
         private PhysicalMeasurePoint NameToPhysicalMeasurePoint(string name)
         {
-            if (name.Contains("hair")) return PhysicalMeasurePoint.Hair;
+            if (name.Contains("hair")) return PhysicalMeasurePoint.HairScalp;
             if (name.Contains("forehead")) return PhysicalMeasurePoint.Forehead;
             if (name.Contains("face")) return PhysicalMeasurePoint.Face;
             if (name.Contains("neckdecollete")) return PhysicalMeasurePoint.NeckDecollete;
@@ -487,7 +487,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             if (name.Contains("hands")) return PhysicalMeasurePoint.Hands;
             if (name.Contains("legs")) return PhysicalMeasurePoint.Legs;
             if (name.Contains("feet")) return PhysicalMeasurePoint.Feet;
-            return PhysicalMeasurePoint.None;
+            return PhysicalMeasurePoint.Undefined;
         }
 
 

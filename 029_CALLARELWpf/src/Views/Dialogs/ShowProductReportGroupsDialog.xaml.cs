@@ -11,7 +11,7 @@ using Mvx.Wpf.Attributes;
 using Newtonsoft.Json;
 using CALLAREL.DataModel.Definitions;
 using CALLAREL.Standard.ViewModels;
-using CALLAREL.Standard.ViewModels.Parameters;
+using CALLAREL.Localization;
 using SkiaSharp;
 using System.Windows;
 using System.Windows.Controls;
@@ -26,7 +26,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
                       ResizeMode = ResizeMode.NoResize,
                       Height = 800,
                       Width = 1024,
-                      Parameter = typeof(ShowProductReportGroupsDialogParameters),
+                      Parameter = typeof(ShowProductReportGroupsDialogVMParameters),
                       ViewModel = typeof(ShowProductReportGroupsDialogViewModel))]
     public partial class ShowProductReportGroupsDialog : HandyMvxDialogWindow
     {

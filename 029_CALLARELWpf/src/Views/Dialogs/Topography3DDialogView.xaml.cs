@@ -1,5 +1,4 @@
 using JALDATIX.Wpf.UI.Extensions;
-using CALLAREL.DataModel.Stores;
 using CALLAREL.Standard.ViewModels;
 using CALLAREL.Wpf.Classes;
 using System;
@@ -15,8 +14,6 @@ using System.Windows.Media.Media3D;
 using System.Windows.Input;
 using System.ComponentModel;
 using JALDATIX.Wpf.UI.Handy.Mvx.Windows;
-using CALLAREL.Wpf.PageViews;
-using CALLAREL.Wpf.Tools;
 
 namespace CALLAREL.Wpf.Views.Dialogs
 {

@@ -272,7 +272,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
                 this._imageForMap = cropFilter.Apply(VisualizationImage);
                 // Converting to 32bpp ARGB makes sure ToGrayscale gets one of the formats it
                 // accepts.
-                this._imageForMap = _imageForMap.ChangePixelFormat(
+                this._imageForMap = ChangePixelFormat(_imageForMap,
                     System.Drawing.Imaging.PixelFormat.Format32bppArgb
                 );
 
