@@ -5,14 +5,12 @@ using JALDATIX.Standard.Reporting;
 using JALDATIX.Standard.Services;
 
 using JALDATIX.Wpf.UI;
-using JALDATIX.Wpf.UI.Handy.Mvx.Commands;
 
 using MvvmCross.IoC;
 
 using CALLAREL.Standard.Definitions.Enums;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels;
-using CALLAREL.Wpf.Base;
 using JALDATIX.Wpf.UI.Handy;
 using CALLAREL.Wpf.Factories;
 using CALLAREL.Standard.Helpers;
@@ -36,7 +34,6 @@ using JALDATIX.Wpf.Documents.Helpers;
 using CALLAREL.Standard;
 using Unosquare.FFME;
 using JALDATIX.Wpf.Documents.Pdf;
-using JALDATIX.Wpf.UI.Mvx.Services.Abstractions;
 using CALLAREL.DataModel;
 using JALDATIX.Standard;
 using Microsoft.Extensions.Logging;

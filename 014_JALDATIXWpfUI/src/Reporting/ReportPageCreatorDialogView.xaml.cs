@@ -1,4 +1,3 @@
-using JALDATIX.Wpf.UI.Classes;
 using Microsoft.IO;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using JALDATIX.Wpf.UI.Mvx.Behaviors;
 using MvvmCross.Base;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Wpf.Presenters.Attributes;

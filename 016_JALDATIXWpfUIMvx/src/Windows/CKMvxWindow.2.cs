@@ -1,5 +1,4 @@
 using JALDATIX.Wpf.UI.Controls.MetroWindow;
-using JALDATIX.Wpf.UI.Mvx.Behaviors;
 using MvvmCross.Base;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Wpf.Presenters.Attributes;

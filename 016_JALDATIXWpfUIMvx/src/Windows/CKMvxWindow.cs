@@ -1,5 +1,4 @@
 using JALDATIX.Wpf.UI.Controls.MetroWindow;
-using JALDATIX.Wpf.UI.Mvx.Behaviors;
 using MvvmCross.Platforms.Wpf.Presenters.Attributes;
 using MvvmCross.Platforms.Wpf.Views;
 using MvvmCross.ViewModels;

@@ -1,5 +1,4 @@
 using JALDATIX.Wpf.UI.Controls;
-using JALDATIX.Wpf.UI.Mvx.Behaviors;
 using MvvmCross.Binding.BindingContext;
 using MvvmCross.Platforms.Wpf.Binding.BindingContext;
 using MvvmCross.Platforms.Wpf.Views;

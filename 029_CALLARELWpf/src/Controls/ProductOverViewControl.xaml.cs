@@ -1,6 +1,5 @@
 using JALDATIX.Standard.Classes;
 using JALDATIX.Standard.Wrapper;
-using JALDATIX.Wpf.UI.Picker.Helpers;
 using Microsoft.Win32;
 using CALLAREL.DataModel;
 using CALLAREL.DataModel.Entities;
@@ -8,14 +7,11 @@ using CALLAREL.Localization;
 using CALLAREL.Standard.Definitions.Enums;
 using CALLAREL.Standard.Extensions;
 using CALLAREL.Standard.ViewModels.Entities.Product;
-using CALLAREL.Wpf.Controls.Dialogs.Base;
-using CALLAREL.Wpf.Controls.Dialogs.ContentControls;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Threading;
-using UIConverters = CALLAREL.Wpf.Converter.UIConverter;
 
 namespace CALLAREL.Wpf.Controls
 {

@@ -4,7 +4,6 @@ using JALDATIX.IP.Controls.Wpf.Markers3D;
 using JALDATIX.Standard.Extensions;
 using JALDATIX.Standard.Wrapper;
 using JALDATIX.Wpf.UI.Handy.Mvx.Windows;
-using JALDATIX.Wpf.UI.Primitives;
 using LoadObj;
 using Mvx.Wpf.Attributes;
 using CALLAREL.DataModel.Definitions;

@@ -2,7 +2,6 @@ using JALDATIX.Wpf.UI;
 using JALDATIX.Wpf.UI.Handy;
 using JALDATIX.Wpf.UI.Handy.Mvx;
 using JALDATIX.Wpf.UI.Handy.Mvx.Windows;
-using JALDATIX.Wpf.UI.Handy.Mvx.UI;
 using JALDATIX.Wpf.UI.Mvx.Windows;
 using CALLAREL.Standard;
 using CALLAREL.Standard.ViewModels;

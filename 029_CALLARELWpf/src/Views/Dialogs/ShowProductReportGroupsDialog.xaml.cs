@@ -1,6 +1,5 @@
 using JALDATIX.Standard.Extensions;
 using JALDATIX.Wpf.UI.Handy.Mvx.Windows;
-using JALDATIX.Wpf.UI.Primitives;
 using LiveChartsCore;
 using LiveChartsCore.Defaults;
 using LiveChartsCore.Kernel;
