@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using JALDATIX.Standard.Mvx.ViewModels;
-using Microsoft.Extensions.Logging;
-using Microsoft.Extensions.Logging.Abstractions;
 using MvvmCross.Base;
 using MvvmCross.IoC;
 using MvvmCross.Navigation;
@@ -26,13 +23,10 @@ namespace JALDATIX.Standard.Mvx.Tests
 
         public Action<IMvxViewModel> User { get; set; } = vm => { };
 
-        public IMvxViewModel Shown { get; private set; }
-
         public Task<bool> Show(MvxViewModelRequest request)
         {
-            Shown = ((MvxViewModelInstanceRequest)request).ViewModelInstance;
             closed = new TaskCompletionSource<bool>();
-            User(Shown);
+            User(((MvxViewModelInstanceRequest)request).ViewModelInstance);
             return closed.Task;
         }
 
@@ -45,22 +39,6 @@ namespace JALDATIX.Standard.Mvx.Tests
         public Task<bool> ChangePresentation(MvxPresentationHint hint) => Task.FromResult(true);
 
         public void AddPresentationHintHandler<THint>(Func<THint, Task<bool>> action) where THint : MvxPresentationHint { }
-    }
-
-    public interface IGreeting { }
-
-    public class Greeting : IGreeting { }
-
-    public class GreetingViewModel : MvxViewModel
-    {
-        public GreetingViewModel(IGreeting greeting, ILogger<GreetingViewModel> logger)
-        {
-            Greeting = greeting;
-            Logger = logger;
-        }
-
-        public IGreeting Greeting { get; }
-        public ILogger<GreetingViewModel> Logger { get; }
     }
 
     public class DialogTests
@@ -103,10 +81,13 @@ namespace JALDATIX.Standard.Mvx.Tests
             presenter.User = vm => dialog = (FilteredSelectionDialogViewModel)vm;
             var shown = navigation.Navigate<FilteredSelectionDialogViewModel, FilteredSelectionDialogVMParameters>(parameters);
 
+            var counted = new TaskCompletionSource<bool>();
+            dialog.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName == nameof(dialog.FilteredItemsCount) && dialog.FilteredItemsCount == 2) counted.TrySetResult(true);
+            };
             dialog.TextFilter = "ap";
-            for (int i = 0; i < 100 && dialog.FilteredItemsCount != 2; i++)
-                Thread.Sleep(10);
-            Assert.Equal(2, dialog.FilteredItemsCount);
+            Assert.Same(counted.Task, await Task.WhenAny(counted.Task, Task.Delay(10000)));
             dialog.Select("apricot");
             await shown;
 
@@ -166,22 +147,6 @@ namespace JALDATIX.Standard.Mvx.Tests
                 CultureInfo.DefaultThreadCurrentCulture = null;
                 CultureInfo.DefaultThreadCurrentUICulture = null;
             }
-        }
-
-        [Fact]
-        public async Task Navigation_InjectsServicesAndLoggers_AndReportsAMissingRegistration()
-        {
-            var missing = await Record.ExceptionAsync(() => navigation.Navigate<GreetingViewModel>());
-            Assert.Contains(nameof(IGreeting), missing.Message);
-
-            ioc.RegisterSingleton<ILoggerFactory>(NullLoggerFactory.Instance);
-            ioc.RegisterType<IGreeting, Greeting>();
-            presenter.User = vm => navigation.Close(vm);
-            await navigation.Navigate<GreetingViewModel>();
-
-            var shown = Assert.IsType<GreetingViewModel>(presenter.Shown);
-            Assert.IsType<Greeting>(shown.Greeting);
-            Assert.NotNull(shown.Logger);
         }
     }
 }

@@ -1,7 +1,5 @@
 using MvvmCross.Base;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Controls;
-using MvvmCross.Platforms.Wpf.Binding.BindingContext;
 using MvvmCross.Platforms.Wpf.Views;
 using MvvmCross.ViewModels;
 using JALDATIX.Standard.Extensions;

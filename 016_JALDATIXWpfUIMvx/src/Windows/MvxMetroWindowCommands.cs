@@ -1,6 +1,5 @@
 using JALDATIX.Wpf.UI.Controls;
 using MvvmCross.Binding.BindingContext;
-using MvvmCross.Platforms.Wpf.Binding.BindingContext;
 using MvvmCross.Platforms.Wpf.Views;
 using System.Windows.Controls;
 using MvvmCross.ViewModels;

@@ -1,5 +1,4 @@
 using JALDATIX.Standard.Services;
-using MvvmCross.Binding.Attributes;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;

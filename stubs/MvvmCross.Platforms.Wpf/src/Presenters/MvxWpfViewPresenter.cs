@@ -14,13 +14,8 @@ using MvvmCross.Views;
 
 namespace MvvmCross.Platforms.Wpf.Presenters
 {
-    public interface IMvxWpfViewLoader
-    {
-        FrameworkElement CreateView(MvxViewModelRequest request);
-    }
-
     /// <summary>Creates the view of the request's view model and gives it the view model.</summary>
-    public class MvxWpfViewLoader : IMvxWpfViewLoader
+    public class MvxWpfViewLoader
     {
         public FrameworkElement CreateView(MvxViewModelRequest request)
         {
@@ -51,7 +46,7 @@ namespace MvvmCross.Platforms.Wpf.Presenters
 
         public Dictionary<ContentControl, Stack<FrameworkElement>> FrameworkElementsDictionary { get; } = new Dictionary<ContentControl, Stack<FrameworkElement>>();
 
-        public IMvxWpfViewLoader WpfViewLoader { get; set; } = new MvxWpfViewLoader();
+        public MvxWpfViewLoader WpfViewLoader { get; } = new MvxWpfViewLoader();
 
         public override MvxBasePresentationAttribute CreatePresentationAttribute(Type viewModelType, Type viewType)
             => typeof(Window).IsAssignableFrom(viewType) ? new MvxWindowPresentationAttribute() : (MvxBasePresentationAttribute)new MvxContentPresentationAttribute();

@@ -19,9 +19,3 @@ namespace MvvmCross.Platforms.Wpf.Views
         string Identifier { get; set; }
     }
 }
-
-namespace MvvmCross.Platforms.Wpf.Binding.BindingContext
-{
-    // Imported by CK.Wpf.UI.Mvx's windows; nothing in it is used.
-    internal static class NamespaceMarker { }
-}

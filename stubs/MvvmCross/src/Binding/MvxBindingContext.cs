@@ -6,7 +6,6 @@ namespace MvvmCross.Binding.BindingContext
 {
     public interface IMvxBindingContext : IMvxDataConsumer
     {
-        event EventHandler DataContextChanged;
     }
 
     public interface IMvxBindingContextOwner
@@ -16,25 +15,7 @@ namespace MvvmCross.Binding.BindingContext
 
     public class MvxBindingContext : IMvxBindingContext
     {
-        private object _dataContext;
-
-        public MvxBindingContext(object dataContext = null)
-        {
-            _dataContext = dataContext;
-        }
-
-        public event EventHandler DataContextChanged;
-
-        public object DataContext
-        {
-            get => _dataContext;
-            set
-            {
-                if (ReferenceEquals(_dataContext, value)) return;
-                _dataContext = value;
-                DataContextChanged?.Invoke(this, EventArgs.Empty);
-            }
-        }
+        public object DataContext { get; set; }
     }
 
     /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for MvvmCross (core): IMvxCommand and IMvxCommand<T>.
+// Stand-in for MvvmCross (core): IMvxCommand.
 using System.Windows.Input;
 
 namespace MvvmCross.Commands
@@ -7,13 +7,5 @@ namespace MvvmCross.Commands
     {
         void Execute();
         bool CanExecute();
-        /// <summary>Raises CanExecuteChanged (on the main thread) so bound controls ask CanExecute again.</summary>
-        void RaiseCanExecuteChanged();
-    }
-
-    public interface IMvxCommand<in T> : IMvxCommand
-    {
-        void Execute(T parameter);
-        bool CanExecute(T parameter);
     }
 }

@@ -1,23 +1,11 @@
 // Stand-in for MvvmCross (core): MvxCommand and MvxCommand<T>, commands over delegates.
 using System;
-using MvvmCross.Base;
 
 namespace MvvmCross.Commands
 {
     public abstract class MvxCommandBase
     {
         public event EventHandler CanExecuteChanged;
-
-        public void RaiseCanExecuteChanged()
-        {
-            void Raise() => CanExecuteChanged?.Invoke(this, EventArgs.Empty);
-
-            IMvxMainThreadAsyncDispatcher dispatcher = null;
-            if (Mvx.IoCProvider?.TryResolve(out dispatcher) != true || dispatcher.IsOnMainThread)
-                Raise();
-            else
-                _ = dispatcher.ExecuteOnMainThreadAsync(Raise);
-        }
     }
 
     /// <summary>Runs the action when it can execute (no canExecute means always).</summary>
@@ -47,7 +35,7 @@ namespace MvvmCross.Commands
     /// A command whose action takes the command parameter: null becomes default(T); a value of
     /// another type is converted when it can be (e.g. the string "3" for an int).
     /// </summary>
-    public class MvxCommand<T> : MvxCommandBase, IMvxCommand<T>
+    public class MvxCommand<T> : MvxCommandBase, IMvxCommand
     {
         private readonly Action<T> _execute;
         private readonly Func<T, bool> _canExecute;

@@ -31,7 +31,7 @@ namespace MvvmCross.Core
     /// IMvxMainThreadAsyncDispatcher, IMvxViewsContainer, IMvxNavigationService (constructed at
     /// first use), then InitializeFirstChance. InitializeSecondary: the app (IMvxApplication), the
     /// presenter (IMvxViewPresenter), app.Initialize() (where the app registers its
-    /// IMvxAppStart), then InitializeLastChance. StartAppAsync then runs the registered app start.
+    /// IMvxAppStart). StartAppAsync then runs the registered app start.
     /// </summary>
     public abstract class MvxSetup
     {
@@ -109,7 +109,6 @@ namespace MvvmCross.Core
             var presenter = CreateViewPresenter() ?? throw new MvxException("CreateViewPresenter returned no presenter");
             iocProvider.RegisterSingleton<IMvxViewPresenter>(presenter);
             app.Initialize();
-            InitializeLastChance(iocProvider);
 
             State = MvxSetupState.Initialized;
         }
@@ -155,9 +154,6 @@ namespace MvvmCross.Core
 
         /// <summary>Register the application's services here: the container, logging and navigation are ready.</summary>
         protected virtual void InitializeFirstChance(IMvxIoCProvider iocProvider) { }
-
-        /// <summary>Runs after the app has been created and initialised.</summary>
-        protected virtual void InitializeLastChance(IMvxIoCProvider iocProvider) { }
         #endregion
 
         private void InitializeLoggingServices(IMvxIoCProvider iocProvider)

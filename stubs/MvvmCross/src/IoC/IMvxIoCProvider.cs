@@ -5,25 +5,18 @@ namespace MvvmCross.IoC
 {
     public interface IMvxIoCProvider
     {
-        bool CanResolve<T>() where T : class;
-        bool CanResolve(Type type);
-
         /// <summary>Returns the registered service; throws MvxIoCResolveException naming the type when there is none.</summary>
         T Resolve<T>() where T : class;
-        object Resolve(Type type);
 
         bool TryResolve<T>(out T resolved) where T : class;
-        bool TryResolve(Type type, out object resolved);
 
         /// <summary>Registers an existing instance, returned by every Resolve.</summary>
         void RegisterSingleton<TInterface>(TInterface theObject) where TInterface : class;
         /// <summary>Registers a factory that runs once, at the first Resolve.</summary>
         void RegisterSingleton<TInterface>(Func<TInterface> theConstructor) where TInterface : class;
-        void RegisterSingleton(Type interfaceType, object theObject);
 
         /// <summary>Every Resolve constructs a new TType with constructor injection.</summary>
         void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom;
-        void RegisterType(Type fromType, Type toType);
 
         /// <summary>TType is constructed (with constructor injection) at the first Resolve, then kept.</summary>
         void LazyConstructAndRegisterSingleton<TInterface, TType>() where TInterface : class where TType : class, TInterface;

@@ -47,7 +47,7 @@ namespace MvvmCross.IoC
             Add(typeof(TInterface), new Registration { Factory = () => theConstructor(), IsSingleton = true });
         }
 
-        public void RegisterSingleton(Type interfaceType, object theObject)
+        private void RegisterSingleton(Type interfaceType, object theObject)
         {
             if (interfaceType == null) throw new ArgumentNullException(nameof(interfaceType));
             if (theObject == null) throw new ArgumentNullException(nameof(theObject));
@@ -59,7 +59,7 @@ namespace MvvmCross.IoC
         public void RegisterType<TFrom, TTo>() where TFrom : class where TTo : class, TFrom
             => RegisterType(typeof(TFrom), typeof(TTo));
 
-        public void RegisterType(Type fromType, Type toType)
+        private void RegisterType(Type fromType, Type toType)
         {
             CheckConstructible(fromType, toType);
             Add(fromType, new Registration { Factory = () => IoCConstruct(toType) });
@@ -86,18 +86,9 @@ namespace MvvmCross.IoC
         #endregion
 
         #region Resolution
-        public bool CanResolve<T>() where T : class => CanResolve(typeof(T));
-
-        public bool CanResolve(Type type)
-        {
-            lock (_registrations)
-                if (_registrations.ContainsKey(type)) return true;
-            return IsLoggerType(type) && CanResolve(typeof(ILoggerFactory));
-        }
-
         public T Resolve<T>() where T : class => (T)Resolve(typeof(T));
 
-        public object Resolve(Type type)
+        private object Resolve(Type type)
         {
             if (type == null) throw new ArgumentNullException(nameof(type));
             if (TryResolve(type, out var resolved)) return resolved;

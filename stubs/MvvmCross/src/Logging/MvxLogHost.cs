@@ -7,13 +7,7 @@ namespace MvvmCross.Logging
     /// <summary>Loggers created from the ILoggerFactory in Mvx.IoCProvider; loggers that discard when there is none.</summary>
     public static class MvxLogHost
     {
-        public static ILogger Default => GetLog("Default");
-
-        public static ILogger GetLog(string categoryName)
-            => Factory?.CreateLogger(categoryName) ?? NullLogger.Instance;
-
-        public static ILogger<T> GetLog<T>()
-            => Factory is ILoggerFactory factory ? new Logger<T>(factory) : (ILogger<T>)NullLogger<T>.Instance;
+        public static ILogger Default => Factory?.CreateLogger("Default") ?? NullLogger.Instance;
 
         private static ILoggerFactory Factory
             => Mvx.IoCProvider != null && Mvx.IoCProvider.TryResolve(out ILoggerFactory factory) ? factory : null;

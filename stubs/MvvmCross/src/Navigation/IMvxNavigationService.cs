@@ -1,5 +1,4 @@
 // Stand-in for MvvmCross (core): IMvxNavigationService.
-using System;
 using System.Threading.Tasks;
 using MvvmCross.ViewModels;
 
@@ -15,9 +14,6 @@ namespace MvvmCross.Navigation
     {
         Task<bool> Navigate<TViewModel>() where TViewModel : IMvxViewModel;
         Task<bool> Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>;
-        Task<bool> Navigate(Type viewModelType);
-        Task<bool> Navigate(IMvxViewModel viewModel);
-        Task<bool> Navigate<TParameter>(IMvxViewModel<TParameter> viewModel, TParameter param);
 
         /// <summary>Asks the presenter to close the view of the view model.</summary>
         Task<bool> Close(IMvxViewModel viewModel);

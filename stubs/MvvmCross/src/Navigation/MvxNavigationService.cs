@@ -2,7 +2,6 @@
 using System;
 using System.Threading.Tasks;
 using MvvmCross.Base;
-using MvvmCross.Exceptions;
 using MvvmCross.IoC;
 using MvvmCross.Presenters;
 using MvvmCross.ViewModels;
@@ -25,26 +24,17 @@ namespace MvvmCross.Navigation
 
         protected IMvxViewPresenter ViewPresenter => _iocProvider.Resolve<IMvxViewPresenter>();
 
-        public Task<bool> Navigate<TViewModel>() where TViewModel : IMvxViewModel
-            => Navigate(typeof(TViewModel));
-
-        public Task<bool> Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>
-            => Navigate<TParameter>((TViewModel)LoadViewModel(typeof(TViewModel)), param);
-
-        public Task<bool> Navigate(Type viewModelType)
-            => Navigate(LoadViewModel(viewModelType));
-
-        public async Task<bool> Navigate(IMvxViewModel viewModel)
+        public async Task<bool> Navigate<TViewModel>() where TViewModel : IMvxViewModel
         {
-            if (viewModel == null) throw new ArgumentNullException(nameof(viewModel));
+            var viewModel = (IMvxViewModel)_iocProvider.IoCConstruct(typeof(TViewModel));
             viewModel.Prepare();
             await viewModel.Initialize();
             return await Show(viewModel);
         }
 
-        public async Task<bool> Navigate<TParameter>(IMvxViewModel<TParameter> viewModel, TParameter param)
+        public async Task<bool> Navigate<TViewModel, TParameter>(TParameter param) where TViewModel : IMvxViewModel<TParameter>
         {
-            if (viewModel == null) throw new ArgumentNullException(nameof(viewModel));
+            var viewModel = (TViewModel)_iocProvider.IoCConstruct(typeof(TViewModel));
             viewModel.Prepare();
             viewModel.Prepare(param);
             await viewModel.Initialize();
@@ -61,14 +51,6 @@ namespace MvvmCross.Navigation
         {
             if (hint == null) throw new ArgumentNullException(nameof(hint));
             return OnMainThread(() => ViewPresenter.ChangePresentation(hint));
-        }
-
-        protected virtual IMvxViewModel LoadViewModel(Type viewModelType)
-        {
-            if (viewModelType == null) throw new ArgumentNullException(nameof(viewModelType));
-            if (!typeof(IMvxViewModel).IsAssignableFrom(viewModelType))
-                throw new MvxException($"{viewModelType.FullName} is not a view model (IMvxViewModel)");
-            return (IMvxViewModel)_iocProvider.IoCConstruct(viewModelType);
         }
 
         private Task<bool> Show(IMvxViewModel viewModel)

@@ -8,11 +8,8 @@ namespace MvvmCross.ViewModels
 {
     public interface IMvxAppStart
     {
-        /// <summary>Starts without waiting; an exception is rethrown on the caller's synchronization context.</summary>
-        void Start(object hint = null);
         Task StartAsync(object hint = null);
         bool IsStarted { get; }
-        void ResetStart();
     }
 
     /// <summary>
@@ -34,8 +31,6 @@ namespace MvvmCross.ViewModels
 
         public bool IsStarted => Volatile.Read(ref _isStarted) == 1;
 
-        public async void Start(object hint = null) => await StartAsync(hint);
-
         public async Task StartAsync(object hint = null)
         {
             if (Interlocked.Exchange(ref _isStarted, 1) == 1) return;
@@ -46,12 +41,10 @@ namespace MvvmCross.ViewModels
             }
             catch
             {
-                ResetStart();
+                Volatile.Write(ref _isStarted, 0);
                 throw;
             }
         }
-
-        public void ResetStart() => Volatile.Write(ref _isStarted, 0);
 
         protected virtual async Task<object> ApplicationStartup(object hint = null)
         {

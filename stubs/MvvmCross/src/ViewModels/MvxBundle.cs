@@ -1,20 +1,7 @@
-// Stand-in for MvvmCross (core): MvxBundle, string key/value data passed with requests and hints.
-using System.Collections.Generic;
-
+// Stand-in for MvvmCross (core): MvxBundle, the data a presentation hint may carry (the callers pass none).
 namespace MvvmCross.ViewModels
 {
-    public interface IMvxBundle
+    public class MvxBundle
     {
-        IDictionary<string, string> Data { get; }
-    }
-
-    public class MvxBundle : IMvxBundle
-    {
-        public MvxBundle(IDictionary<string, string> data = null)
-        {
-            Data = data ?? new Dictionary<string, string>();
-        }
-
-        public IDictionary<string, string> Data { get; }
     }
 }
