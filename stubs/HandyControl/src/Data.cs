@@ -5,10 +5,7 @@ namespace HandyControl.Data
 {
     public enum InfoType
     {
-        Info,
-        Success,
-        Warning,
-        Error
+        Info
     }
 
     public enum HatchStyle

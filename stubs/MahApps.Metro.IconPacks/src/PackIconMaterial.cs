@@ -16,10 +16,7 @@ namespace MahApps.Metro.IconPacks
 
     public enum PackIconFlipOrientation
     {
-        Normal,
-        Horizontal,
-        Vertical,
-        Both
+        Normal
     }
 
     /// <summary>A plain control that holds the icon kind; it draws no glyph.</summary>
