@@ -178,12 +178,6 @@ namespace MvvmCross.Core
         }
     }
 
-    /// <summary>A setup whose app is TApplication (constructed with injection).</summary>
-    public abstract class MvxSetup<TApplication> : MvxSetup where TApplication : class, IMvxApplication, new()
-    {
-        protected override IMvxApplication CreateApp(IMvxIoCProvider iocProvider) => iocProvider.IoCConstruct<TApplication>();
-    }
-
     public static class MvxSetupExtensions
     {
         /// <summary>Called by the platform application object (e.g. `this.RegisterSetupType&lt;Setup&gt;()`).</summary>
