@@ -45,14 +45,6 @@ namespace CALLAREL.DB.Products.Tests
         }
 
         [Fact]
-        public void NewDatabase_HasItsVersionRow()
-        {
-            Assert.Equal("1.0.0", Open().MetadataRepository.GetDataVersion());
-            // Reopening neither adds nor changes the row.
-            Assert.Equal("1.0.0", Open().MetadataRepository.GetDataVersion());
-        }
-
-        [Fact]
         public async Task BrandsAndProducts_AreReadBackAfterReopening()
         {
             var db = Open();

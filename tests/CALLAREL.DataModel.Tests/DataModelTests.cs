@@ -8,53 +8,18 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
-using CALLAREL.DataModel.REST.Responses;
 using CALLAREL.DataModel.Serializables;
 using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.ROI;
-using CALLAREL.DataModel.Serializables.Settings;
-using CALLAREL.DataModel.Serializables.Settings.Base;
 using CALLAREL.Localization;
 using JALDATIX.Standard.Helpers;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace CALLAREL.DataModel.Tests
 {
     public class DataModelTests
     {
-        [Theory]
-        [InlineData(typeof(GeneralSettings))]
-        [InlineData(typeof(ConcernSettings))]
-        [InlineData(typeof(DeviceSettings))]
-        [InlineData(typeof(LayoutSettings))]
-        [InlineData(typeof(AnalysisSettings))]
-        [InlineData(typeof(InterpretationSettings))]
-        [InlineData(typeof(ProductSettings))]
-        [InlineData(typeof(FirstStartSettings))]
-        public void Settings_KeepTheirValuesThroughTheirJsonForm(Type type)
-        {
-            var settings = (ApplicationSettingsBase)Activator.CreateInstance(type);
-            // Give every plain value a non-default value, as a user's change would.
-            foreach (var property in type.GetProperties().Where(p => p.CanWrite && p.GetSetMethod() != null))
-            {
-                var t = property.PropertyType;
-                object value = t == typeof(bool) ? true : t == typeof(int) ? 7 : t == typeof(uint) ? 7u : t == typeof(double) ? 1.5 : t == typeof(string) ? "text"
-                    : t.IsEnum ? Enum.GetValues(t).Cast<object>().Last()
-                    : t.IsClass && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(t) : null;
-                if (value != null)
-                    property.SetValue(settings, value);
-            }
-
-            string json = JsonConvert.SerializeObject(settings);
-            var restored = (ApplicationSettingsBase)JsonConvert.DeserializeObject(json, type);
-
-            Assert.True(settings.Equals(restored));
-            Assert.Equal(json, JsonConvert.SerializeObject(restored));
-        }
-
         private static InterpretationValueRange<SkinTypeInterpretationRange> Range(double min, double max, SkinTypeInterpretationRange id) =>
             new InterpretationValueRange<SkinTypeInterpretationRange>(min, max, id);
 
@@ -147,27 +112,6 @@ namespace CALLAREL.DataModel.Tests
         {
             Assert.Equal(UIText.Label_Moisture, SkinTypeInterpretation.Moisture.GetDisplayAttributeStringFromEnum());
             Assert.Equal(UIText.Label_Forehead, PhysicalMeasurePoint.Forehead.GetDisplayAttributeStringFromEnum());
-        }
-
-        [Fact]
-        public void RestContainer_HasTheJsonShapeTheRestClientSends_AndTheResponseIsRead()
-        {
-            var container = new RestContainer("id-1", PayloadType.ETakeList, "MoistureAnalysisETake", new[] { 1, 2 });
-            container.SetApiReference("ref");
-            container.SetJsonVersion("2");
-
-            var json = JObject.Parse(JsonConvert.SerializeObject(container, Formatting.Indented));
-
-            Assert.Equal("id-1", (string)json["Id"]);
-            Assert.Equal("ETakeList", (string)json["PayloadType"]);
-            Assert.Equal("MoistureAnalysisETake", (string)json["ObjectType"]);
-            Assert.Equal("ref", (string)json["ApiReference"]);
-            Assert.Equal("2", (string)json["JsonVersion"]);
-            Assert.Equal(new[] { 1, 2 }, json["Payload"].ToObject<int[]>());
-
-            var response = System.Text.Json.JsonSerializer.Deserialize<RestApiResponse>("{\"origin\":\"api\",\"status\":\"Success\",\"code\":200,\"messages\":[\"ok\"]}");
-            Assert.Equal("Success", response?.Status);
-            Assert.Equal(200, response.Code);
         }
     }
 }

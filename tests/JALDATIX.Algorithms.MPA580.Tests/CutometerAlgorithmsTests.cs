@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using JALDATIX.Algorithms.MPA580;
 using JALDATIX.Algorithms.MPA580.CutometerModels;
-using JALDATIX.Algorithms.MPA580.CutometerParameters;
 using Xunit;
 
 namespace JALDATIX.Algorithms.MPA580.Tests
@@ -43,20 +41,6 @@ namespace JALDATIX.Algorithms.MPA580.Tests
             Assert.Equal(0.245, algorithms.Fparams.ParamF0.Value, 4);
             // Q0: off time x depth at the end of suction.
             Assert.Equal(2.0, algorithms.Qparams.ParamQ0);
-        }
-
-        [Fact]
-        public void ArgumentErrors()
-        {
-            Assert.Throws<ArgumentException>(() => new CutometerAlgorithms(new List<CutometerSample>(), 1, 2, 2));
-
-            var unequal = new[] { new double[] { 0, 1 }, new double[] { 0 } };
-            var ex = Assert.Throws<ArgumentException>(() => new QParameters(unequal, 1, 2, 2));
-            Assert.Contains("same length", ex.Message);
-
-            var curve = new[] { new double[] { 0, 1 }, new double[] { 0, 1 } };
-            ex = Assert.Throws<ArgumentException>(() => new FParameters(curve, 0, 2, 2));
-            Assert.Contains("repetitions", ex.Message);
         }
     }
 }

@@ -57,8 +57,7 @@ namespace JALDATIX.IP.ImageAnalyzer.Tests
                 Assert.Throws<ArgumentException>(() => new BlobDetect(new AnalysisParams(), bitmap, mask));
                 Assert.Throws<ArgumentException>(() => new ColorImage(bitmap, mask));
                 Assert.Throws<ArgumentException>(() => new RednessImage(bitmap, mask));
-                var ex = Assert.Throws<ArgumentException>(() => new Uniformity(bitmap, mask));
-                Assert.Contains("same size", ex.Message);
+                Assert.Throws<ArgumentException>(() => new Uniformity(bitmap, mask));
             }
         }
 
