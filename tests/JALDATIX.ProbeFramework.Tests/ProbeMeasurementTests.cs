@@ -1,10 +1,10 @@
 using System.Linq;
-using System.Threading;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using Hardware;
 using JALDATIX.Tests;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
+using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using Xunit;
 
@@ -44,7 +44,7 @@ namespace JALDATIX.ProbeFramework.Tests
             var configuration = wrapper.CurrentConfiguration;
             configuration.CurrentMeasurementMode = ProbeMeasurementMode.Continuous;
             configuration.StopEvent = StopEventType.TimeThreshold;
-            configuration.ContinuousTimeThresholdSeconds = 1;
+            configuration.ContinuousTimeThresholdSeconds = 60;
             var measurement = Assert.IsType<CM825ContinuousMeasurement>(wrapper.CreateMeasurement());
             var scanner = new ProbeScanner(bus, broadcast, new[] { corneometer }, null);
 
@@ -56,7 +56,10 @@ namespace JALDATIX.ProbeFramework.Tests
                 scanner.Do();
             }
             Assert.True(wrapper.IsMeasuring);
-            Thread.Sleep(1100);
+            // The threshold counts from the start of the take: that start is set a minute back
+            // instead of waiting a minute.
+            var running = measurement.CurrentTake;
+            typeof(ProbeTakeBase).GetProperty(nameof(ProbeTakeBase.TimeOfMeasurement)).SetValue(running, running.TimeOfMeasurement.AddSeconds(-60));
             simulated.Raw = 500;
             scanner.Do();
             scanner.Do();

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Threading;
+using System.Reflection;
+using CKTMHex_Lib.PredictionTemperature;
 using JALDATIX.Tests;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
@@ -21,15 +21,19 @@ namespace JALDATIX.ProbeFramework.Tests
             var samples = new List<TMHexSample>();
             wrapper.MeasurementEvent += (s, e) => samples.Add(e.MeasuredSample);
 
+            // The predictor counts the seconds of a value from its time zero; setting that zero
+            // back places each value at its second of the warming without waiting for it.
+            var predictor = typeof(TMHexWrapper).GetField("_predictSkinTemperature", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wrapper);
+            var timeZero = typeof(PredictSkinTemperature).GetField("t_start_", BindingFlags.NonPublic | BindingFlags.Instance);
+
             // The skin under the probe warms from 30 °C towards 34 °C with the inverse time
-            // constant of the predictor's second model.
-            var clock = Stopwatch.StartNew();
+            // constant of the predictor's second model, a value every 10 s.
             for (int i = 0; i < 12; i++)
             {
-                double t = clock.Elapsed.TotalSeconds;
+                double t = 10 * i;
+                timeZero.SetValue(predictor, DateTime.Now.AddSeconds(-t));
                 var value = new ProbeMeasureValueTMHex { TEWL = 10, TSkin = 30 + 4 * (1 - Math.Exp(-0.0165371258475277 * t)), TAmbient = 22, rHSkin = 60, rHAmbient = 45, cH2OSkin = 18 };
                 broadcast.OnCriticalError(probe, value);
-                Thread.Sleep(40);
             }
 
             Assert.Equal(12, samples.Count);
