@@ -13,20 +13,19 @@ namespace JALDATIX.Standard.Helpers
     private const int Iterations = 20000;
     private const int KeySize = 32;
     private const int BlockSize = 16;
-    private const int TagSize = 32;
 
-    // Derived once: 32 bytes AES-256 key followed by 32 bytes HMAC-SHA256 key.
-    private static readonly Lazy<byte[]> Keys = new Lazy<byte[]>(() =>
+    // Derived once: the 32 bytes AES-256 key.
+    private static readonly Lazy<byte[]> Key = new Lazy<byte[]>(() =>
     {
       using (var derive = new Rfc2898DeriveBytes(Passphrase, Salt, Iterations, HashAlgorithmName.SHA256))
       {
-        return derive.GetBytes(2 * KeySize);
+        return derive.GetBytes(KeySize);
       }
     });
 
     /// <summary>
     /// Encrypts the text with AES-256 (CBC, PKCS7) under the application key and returns Base64 of
-    /// random IV + cipher text + HMAC-SHA256 tag. The IV is new on every call, so the same text
+    /// random IV + cipher text. The IV is new on every call, so the same text
     /// gives a different result each time; only <see cref="DecryptString"/> reads it back. Null
     /// gives null.
     /// </summary>
@@ -47,18 +46,17 @@ namespace JALDATIX.Standard.Helpers
           cipher = encryptor.TransformFinalBlock(plain, 0, plain.Length);
         }
 
-        byte[] result = new byte[BlockSize + cipher.Length + TagSize];
+        byte[] result = new byte[BlockSize + cipher.Length];
         Buffer.BlockCopy(aes.IV, 0, result, 0, BlockSize);
         Buffer.BlockCopy(cipher, 0, result, BlockSize, cipher.Length);
-        Buffer.BlockCopy(ComputeTag(result, BlockSize + cipher.Length), 0, result, BlockSize + cipher.Length, TagSize);
         return Convert.ToBase64String(result);
       }
     }
 
     /// <summary>
     /// Reverses <see cref="EncryptString"/>. Null gives null; text that is not Base64 throws a
-    /// FormatException, and text that was not made by EncryptString (or was altered) throws a
-    /// CryptographicException.
+    /// FormatException, and text that was not made by EncryptString mostly throws a
+    /// CryptographicException (nothing checks for altered text).
     /// </summary>
     public static string DecryptString(string encryptedText)
     {
@@ -68,23 +66,10 @@ namespace JALDATIX.Standard.Helpers
       }
 
       byte[] data = Convert.FromBase64String(encryptedText);
-      int cipherLength = data.Length - BlockSize - TagSize;
+      int cipherLength = data.Length - BlockSize;
       if (cipherLength <= 0 || cipherLength % BlockSize != 0)
       {
         throw new CryptographicException("The text is no value made by EncryptString.");
-      }
-
-      // The tag is checked before decrypting, comparing every byte so the time taken tells nothing.
-      byte[] expected = ComputeTag(data, BlockSize + cipherLength);
-      int difference = 0;
-      for (int i = 0; i < TagSize; i++)
-      {
-        difference |= expected[i] ^ data[BlockSize + cipherLength + i];
-      }
-
-      if (difference != 0)
-      {
-        throw new CryptographicException("The text is no value made by EncryptString, or it was altered.");
       }
 
       using (Aes aes = CreateAes())
@@ -104,21 +89,8 @@ namespace JALDATIX.Standard.Helpers
       Aes aes = Aes.Create();
       aes.Mode = CipherMode.CBC;
       aes.Padding = PaddingMode.PKCS7;
-      byte[] key = new byte[KeySize];
-      Buffer.BlockCopy(Keys.Value, 0, key, 0, KeySize);
-      aes.Key = key;
+      aes.Key = Key.Value;
       return aes;
-    }
-
-    // HMAC-SHA256 over IV + cipher text (the first `length` bytes of data).
-    private static byte[] ComputeTag(byte[] data, int length)
-    {
-      byte[] macKey = new byte[KeySize];
-      Buffer.BlockCopy(Keys.Value, KeySize, macKey, 0, KeySize);
-      using (var hmac = new HMACSHA256(macKey))
-      {
-        return hmac.ComputeHash(data, 0, length);
-      }
     }
   }
 }
