@@ -3,7 +3,6 @@ using System.Linq;
 using App.Resources;
 using JALDATIX.Algorithms.TMHex;
 using JALDATIX.HMath.RobustEstimator;
-using MathNet.Numerics.Statistics;
 
 namespace JALDATIX
 {
@@ -37,8 +36,8 @@ namespace JALDATIX
             }
         }
 
-        // Memory blocks of the probe (chosen numbering), read and written through the 0xB3
-        // calibration command that the other Tewameters use.
+        // Memory blocks of the probe (chosen numbering), read through the 0xB3 calibration
+        // command that the other Tewameters use.
         const byte CalibrationBlock = 0;
         const byte ZeroOffsetBlock = 1;
 
@@ -126,37 +125,9 @@ namespace JALDATIX
                 tSkin, tAmbient);
         }
 
-        /// <summary>
-        /// Zeroes the sensors with the probe closed, when every sensor should read the same: each
-        /// sensor's deviation from the matrix mean is written to the probe as its offset.
-        /// </summary>
         public ProbeState WriteCalibrationOffset()
         {
-            LoadCalibration();
-            ProbeState state = ReadSensors(out double[,] T, out double[,] rH);
-            if (state.isError)
-                return state;
-
-            var zero = new ProbeZeroTM300(_calibration.nRows, _calibration.nCols) { LastZeroOffsetDate = DateTime.UtcNow };
-            double tMean = T.Cast<double>().Average();
-            double rHMean = rH.Cast<double>().Average();
-            for (int row = 0; row < zero.nRows; row++)
-            {
-                for (int col = 0; col < zero.nCols; col++)
-                {
-                    zero.Toffs[row, col] = T[row, col] - tMean;
-                    zero.rHoffs[row, col] = rH[row, col] - rHMean;
-                }
-            }
-            zero.T_std = zero.Toffs.Cast<double>().StandardDeviation();
-            zero.rH_std = zero.rHoffs.Cast<double>().StandardDeviation();
-
-            // Reply: the echoed command and data, then the state.
-            byte[] cmd = new byte[] { 0xB3, 0x04, ZeroOffsetBlock }.Concat(zero.Serialize()).ToArray();
-            state = new ProbeState(GetPort().DoCommand(cmd.Length + 1, cmd).Last());
-            if (!state.isError)
-                _zero = zero;
-            return state;
+            throw new NotSupportedException();
         }
 
         protected override string ErrorMessage(int code)
