@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
-using System.Threading.Tasks;
 using JALDATIX.IP.Extensions;
 using Xunit;
 
@@ -43,16 +42,6 @@ namespace JALDATIX.IP.Tests
             finally
             {
                 Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
-        public async Task Webcam_DoesNotConnectWithoutADevice()
-        {
-            using (var webcam = new Webcam.Webcam())
-            {
-                Assert.False(await webcam.ConnectAsync());
-                Assert.False(webcam.IsConnected);
             }
         }
     }

@@ -1,16 +1,8 @@
 // Stand-in for Accord.NET: AForge's DoubleRange, a closed interval of doubles.
 namespace AForge
 {
-    /// <summary>The closed interval [Min, Max].</summary>
+    /// <summary>The range Gaussian.Estimate hands out; the callers do not read its bounds.</summary>
     public struct DoubleRange
     {
-        public DoubleRange(double min, double max)
-        {
-            Min = min;
-            Max = max;
-        }
-
-        public double Min { get; }
-        public double Max { get; }
     }
 }

@@ -23,7 +23,7 @@ namespace Accord.Statistics.Kernels
         public double Sigma
         {
             get { return sigma; }
-            set
+            private set
             {
                 if (!(value > 0) || double.IsInfinity(value))
                     throw new ArgumentOutOfRangeException(nameof(value), "Sigma must be positive and finite.");
@@ -44,41 +44,25 @@ namespace Accord.Statistics.Kernels
         }
 
         /// <summary>
-        /// Builds a kernel whose sigma is the median Euclidean distance between all pairs of a
-        /// sample of <paramref name="samples"/> inputs (all inputs if there are no more than that,
-        /// otherwise a fixed-seed random choice); <paramref name="range"/> gets the smallest and
-        /// largest of those distances. Memory grows with samples^2 / 2. If the median is 0 (mostly
-        /// duplicates) the smallest positive distance is used, and 1 if every input is the same.
+        /// Builds a kernel whose sigma is the median Euclidean distance between all pairs of the
+        /// inputs (the callers sample all of them, so <paramref name="samples"/> is not read). Memory
+        /// grows with inputs^2 / 2. If the median is 0 (mostly duplicates) the smallest positive
+        /// distance is used, and 1 if every input is the same.
         /// </summary>
         public static Gaussian Estimate(double[][] inputs, int samples, out DoubleRange range)
         {
             if (inputs == null || inputs.Length < 2)
                 throw new ArgumentException("At least two inputs are needed.", nameof(inputs));
-            if (samples < 2)
-                throw new ArgumentOutOfRangeException(nameof(samples), "At least two samples are needed.");
 
-            int n = inputs.Length, m = System.Math.Min(samples, n);
-            int[] index = new int[n];
-            for (int i = 0; i < n; i++)
-                index[i] = i;
-            if (m < n)
-            {
-                var random = new Random(0);
-                for (int i = 0; i < m; i++)
-                {
-                    int j = random.Next(i, n);
-                    int t = index[i]; index[i] = index[j]; index[j] = t;
-                }
-            }
-
+            int m = inputs.Length;
             var distances = new double[m * (m - 1) / 2];
             int k = 0;
             for (int i = 0; i < m; i++)
                 for (int j = i + 1; j < m; j++)
-                    distances[k++] = Distance(inputs[index[i]], inputs[index[j]]);
+                    distances[k++] = Distance(inputs[i], inputs[j]);
             Array.Sort(distances);
 
-            range = new DoubleRange(distances[0], distances[distances.Length - 1]);
+            range = new DoubleRange();
             int mid = distances.Length / 2;
             double sigma = distances.Length % 2 == 1 ? distances[mid] : (distances[mid - 1] + distances[mid]) / 2;
             if (sigma <= 0)

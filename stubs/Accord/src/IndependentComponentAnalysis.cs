@@ -27,14 +27,14 @@ namespace Accord.Statistics.Analysis
         }
 
         /// <summary>
-        /// When true, <see cref="Compute"/> centres and whitens the given matrix in place instead of
-        /// working on a copy, which saves memory but destroys the caller's data.
+        /// <see cref="Compute"/> centres and whitens the given matrix in place, destroying the
+        /// caller's data; the callers set this to true and no copy is made.
         /// </summary>
         public bool Overwrite { get; set; }
 
         public void Compute()
         {
-            double[,] x = Overwrite ? source : (double[,])source.Clone();
+            double[,] x = source;
             int n = x.GetLength(0), m = x.GetLength(1);
 
             // Centre each column and take the covariance of the signals.

@@ -18,11 +18,11 @@ namespace Accord.MachineLearning.VectorMachines
             Inputs = inputs;
         }
 
-        public IKernel Kernel { get; }
-        public int Inputs { get; }
-        public double[][] SupportVectors { get; set; } = new double[0][];
-        public double[] Weights { get; set; } = new double[0];
-        public double Threshold { get; set; }
+        internal IKernel Kernel { get; }
+        internal int Inputs { get; }
+        internal double[][] SupportVectors { get; set; } = new double[0][];
+        internal double[] Weights { get; set; } = new double[0];
+        internal double Threshold { get; set; }
 
         /// <summary>Returns the decision value f(input).</summary>
         public double Compute(double[] input)

@@ -4,25 +4,21 @@ namespace Accord.Math
     public static class MatrixExtensions
     {
         /// <summary>
-        /// Copies a jagged array into a rectangular one; with <paramref name="transpose"/> row i of
-        /// the input becomes column i of the result. All rows must have the length of the first.
+        /// Copies a jagged array into a rectangular one, transposed (the callers always ask for
+        /// <paramref name="transpose"/>): row i of the input becomes column i of the result. All rows
+        /// must have the length of the first.
         /// </summary>
-        public static T[,] ToMatrix<T>(this T[][] array, bool transpose = false)
+        public static T[,] ToMatrix<T>(this T[][] array, bool transpose)
         {
             int rows = array.Length;
             int cols = rows == 0 ? 0 : array[0].Length;
-            T[,] result = transpose ? new T[cols, rows] : new T[rows, cols];
+            T[,] result = new T[cols, rows];
             for (int i = 0; i < rows; i++)
             {
                 if (array[i].Length != cols)
                     throw new System.ArgumentException("All rows must have the same length.", nameof(array));
                 for (int j = 0; j < cols; j++)
-                {
-                    if (transpose)
-                        result[j, i] = array[i][j];
-                    else
-                        result[i, j] = array[i][j];
-                }
+                    result[j, i] = array[i][j];
             }
             return result;
         }

@@ -1,7 +1,7 @@
 // Stand-in for EDSDK (the Canon camera SDK): the SDK starts, lists no camera, and every call on a camera finds no device.
 using System;
 
-public enum EdsDataType : uint { Unknown }
+public enum EdsDataType : uint { }
 
 public static class EDSDK
 {

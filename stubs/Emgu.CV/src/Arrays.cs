@@ -32,7 +32,6 @@ namespace Emgu.CV
             switch (d)
             {
                 case DepthType.Cv8U: return new byte[rows, cols, channels];
-                case DepthType.Cv16S: return new short[rows, cols, channels];
                 case DepthType.Cv64F: return new double[rows, cols, channels];
                 default: throw new NotSupportedException("Depth " + d);
             }
@@ -41,10 +40,9 @@ namespace Emgu.CV
         public static ICvArray Of(object a) =>
             a as ICvArray ?? throw new NotSupportedException("Expected an Image or a Mat, got " + a?.GetType().Name);
 
-        // Round to nearest (half to even, like cvRound) and clamp to the range of the depth.
+        // Round to nearest (half to even, like cvRound) and clamp to the range of the (byte or short) depth.
         public static double Saturate(double v, DepthType d)
         {
-            if (d == DepthType.Cv64F) return v;
             if (double.IsNaN(v)) return 0;
             double lo = d == DepthType.Cv8U ? 0 : short.MinValue, hi = d == DepthType.Cv8U ? 255 : short.MaxValue;
             v = Math.Round(v);
@@ -95,8 +93,6 @@ namespace Emgu.CV
             switch (a)
             {
                 case byte[,,] b: b[r, c, ch] = (byte)Saturate(v, DepthType.Cv8U); break;
-                case short[,,] s: s[r, c, ch] = (short)Saturate(v, DepthType.Cv16S); break;
-                case double[,,] d: d[r, c, ch] = v; break;
                 default: throw new NotSupportedException("Depth " + a.GetType().Name);
             }
         }

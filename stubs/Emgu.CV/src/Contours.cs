@@ -13,8 +13,8 @@ namespace Emgu.CV
 
         // Borders of the non-zero regions of the plane. Outer borders run through the region's edge pixels,
         // hole borders through the region pixels around the hole. externalOnly keeps the outer borders
-        // that lie in no hole; simple keeps only the end points of straight (incl. diagonal) runs.
-        public static List<Point[]> Find(double[] plane, int rows, int cols, bool externalOnly, bool simple)
+        // that lie in no hole; only the end points of straight (incl. diagonal) runs are kept.
+        public static List<Point[]> Find(double[] plane, int rows, int cols, bool externalOnly)
         {
             int w = cols + 2;
             var f = new int[w * (rows + 2)]; // zero frame around the image
@@ -46,7 +46,7 @@ namespace Emgu.CV
                         parent.Add(outer != isHole[lnbd] ? parent[lnbd] : lnbd);
                         List<Point> pts = Follow(f, p, outer ? 4 : 0, nbd, off, w);
                         if (!externalOnly || (outer && parent[nbd] == 1))
-                            result.Add(simple ? Compress(pts) : pts.ToArray());
+                            result.Add(Compress(pts));
                     }
                     if (f[p] != 1) lnbd = Math.Abs(f[p]);
                 }

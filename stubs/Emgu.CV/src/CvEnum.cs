@@ -10,7 +10,7 @@ namespace Emgu.CV.CvEnum
 
     public enum ChainApproxMethod { ChainApproxSimple = 2 }
 
-    public enum AdaptiveThresholdType { MeanC = 0, GaussianC = 1 }
+    public enum AdaptiveThresholdType { MeanC = 0 }
 
     public enum ThresholdType { Binary = 0, BinaryInv = 1 }
 

@@ -66,8 +66,7 @@ namespace Emgu.CV
             Array a = Arr.Of(image).Raw;
             var list = (VectorOfVectorOfPoint)contours;
             list.Items.Clear();
-            foreach (Point[] pts in Contours.Find(Arr.Read(a, 0), a.GetLength(0), a.GetLength(1),
-                         mode == RetrType.External, method == ChainApproxMethod.ChainApproxSimple))
+            foreach (Point[] pts in Contours.Find(Arr.Read(a, 0), a.GetLength(0), a.GetLength(1), mode == RetrType.External))
                 list.Items.Add(new VectorOfPoint(pts));
         }
 
@@ -78,7 +77,7 @@ namespace Emgu.CV
         {
             Array a = Arr.Of(image).Raw;
             var list = (VectorOfVectorOfPoint)contours;
-            double[] col = { color.V0, color.V1, color.V2, color.V3 };
+            double[] col = { color.V0, color.V1, color.V2 };
             for (int k = 0; k < list.Size; k++)
             {
                 if (contourIdx >= 0 && k != contourIdx) continue;
@@ -88,7 +87,7 @@ namespace Emgu.CV
             }
         }
 
-        // Shoelace formula; oriented keeps the sign of the orientation.
+        // Shoelace formula, unsigned (the callers ask for no orientation).
         public static double ContourArea(IInputArray contour, bool oriented = false)
         {
             Point[] p = PointsOf(contour);
@@ -98,7 +97,7 @@ namespace Emgu.CV
                 Point a = p[i], b = p[(i + 1) % p.Length];
                 s += (double)a.X * b.Y - (double)b.X * a.Y;
             }
-            return oriented ? s / 2 : Math.Abs(s / 2);
+            return Math.Abs(s / 2);
         }
 
         public static double ArcLength(IInputArray curve, bool isClosed)
@@ -122,12 +121,12 @@ namespace Emgu.CV
             return new Rectangle(x0, y0, x1 - x0 + 1, y1 - y0 + 1);
         }
 
-        // A VectorOfPoint gives the moments of the polygon it outlines; an image those of its pixels (channel 0).
+        // A VectorOfPoint gives the moments of the polygon it outlines; an image those of its pixels (channel 0, not binarised).
         public static Moments Moments(IInputArray arr, bool binaryImage = false)
         {
             if (arr is VectorOfPoint v) return Emgu.CV.Moments.OfPolygon(v.ToArray());
             Array a = Arr.Of(arr).Raw;
-            return Emgu.CV.Moments.OfPlane(Arr.Read(a, 0), a.GetLength(0), a.GetLength(1), binaryImage);
+            return Emgu.CV.Moments.OfPlane(Arr.Read(a, 0), a.GetLength(0), a.GetLength(1));
         }
 
         public static void HuMoments(Moments m, IOutputArray hu)

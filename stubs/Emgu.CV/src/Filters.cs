@@ -19,13 +19,13 @@ namespace Emgu.CV
         }
 
         // Separable correlation with kernel kx along rows and ky along columns, anchors at the centres.
-        public static double[] SepFilter(double[] p, int rows, int cols, double[] kx, double[] ky, bool replicate)
+        public static double[] SepFilter(double[] p, int rows, int cols, double[] kx, double[] ky)
         {
             var tmp = new double[p.Length];
             var line = new double[cols + kx.Length - 1];
             for (int r = 0; r < rows; r++)
             {
-                for (int i = 0; i < line.Length; i++) line[i] = p[r * cols + Border(i - kx.Length / 2, cols, replicate)];
+                for (int i = 0; i < line.Length; i++) line[i] = p[r * cols + Border(i - kx.Length / 2, cols, false)];
                 for (int c = 0; c < cols; c++)
                 {
                     double s = 0;
@@ -37,7 +37,7 @@ namespace Emgu.CV
             var col = new double[rows + ky.Length - 1];
             for (int c = 0; c < cols; c++)
             {
-                for (int i = 0; i < col.Length; i++) col[i] = tmp[Border(i - ky.Length / 2, rows, replicate) * cols + c];
+                for (int i = 0; i < col.Length; i++) col[i] = tmp[Border(i - ky.Length / 2, rows, false) * cols + c];
                 for (int r = 0; r < rows; r++)
                 {
                     double s = 0;
@@ -48,8 +48,8 @@ namespace Emgu.CV
             return res;
         }
 
-        // Box sum (or mean) over kw x kh with anchor at (kw/2, kh/2), by running sums, so large kernels stay cheap.
-        public static double[] Box(double[] p, int rows, int cols, int kw, int kh, bool normalize, bool replicate)
+        // Box mean over kw x kh with anchor at (kw/2, kh/2), by running sums, so large kernels stay cheap.
+        public static double[] Box(double[] p, int rows, int cols, int kw, int kh, bool replicate)
         {
             var tmp = new double[p.Length];
             var line = new double[cols + kw - 1];
@@ -66,7 +66,7 @@ namespace Emgu.CV
             }
             var res = new double[p.Length];
             var col = new double[rows + kh - 1];
-            double scale = normalize ? 1.0 / (kw * kh) : 1.0;
+            double scale = 1.0 / (kw * kh);
             for (int c = 0; c < cols; c++)
             {
                 for (int i = 0; i < col.Length; i++) col[i] = tmp[Border(i - kh / 2, rows, replicate) * cols + c];
@@ -97,10 +97,10 @@ namespace Emgu.CV
             return k;
         }
 
-        public static double[] Gaussian(double[] p, int rows, int cols, int kw, int kh, double sigmaX, double sigmaY, bool replicate = false)
+        public static double[] Gaussian(double[] p, int rows, int cols, int kw, int kh, double sigmaX, double sigmaY)
         {
             if (sigmaY <= 0) sigmaY = sigmaX;
-            return SepFilter(p, rows, cols, GaussianKernel(kw, sigmaX), GaussianKernel(kh, sigmaY), replicate);
+            return SepFilter(p, rows, cols, GaussianKernel(kw, sigmaX), GaussianKernel(kh, sigmaY));
         }
 
         // Laplacian with aperture 1: kernel [0 1 0; 1 -4 1; 0 1 0], reflect-101 border.
@@ -147,15 +147,13 @@ namespace Emgu.CV
             return p;
         }
 
-        // T = (mean or Gaussian-weighted mean of the block, stored at the image depth) - C;
+        // T = (mean of the block, stored at the image depth) - C;
         // Binary: src > T ? max : 0, BinaryInv: src > T ? 0 : max. Border replicated, as OpenCV does here.
-        public static double[] AdaptiveThreshold(double[] p, int rows, int cols, double maxValue, AdaptiveThresholdType type,
+        public static double[] AdaptiveThreshold(double[] p, int rows, int cols, double maxValue,
             ThresholdType thresholdType, int blockSize, double c, DepthType depth)
         {
             if (blockSize < 3 || blockSize % 2 == 0) throw new ArgumentException("blockSize must be odd and > 1: " + blockSize);
-            double[] mean = type == AdaptiveThresholdType.MeanC
-                ? Box(p, rows, cols, blockSize, blockSize, true, true)
-                : Gaussian(p, rows, cols, blockSize, blockSize, 0, 0, true);
+            double[] mean = Box(p, rows, cols, blockSize, blockSize, true);
             var res = new double[p.Length];
             for (int i = 0; i < p.Length; i++)
             {
@@ -234,14 +232,12 @@ namespace Emgu.CV
             }
         }
 
-        // Colour conversion through B, G, R on the 8-bit scale (Hsv: H 0..180, S and V 0..255).
+        // Colour conversion from Bgr or Hsv through B, G, R on the 8-bit scale (Hsv: H 0..180, S and V 0..255).
         public static double[][] ConvertColor(Type from, Type to, double[][] p)
         {
             if (from == to) return p;
             double[][] bgr =
                 from == typeof(Bgr) ? p :
-                from == typeof(Rgb) ? new[] { p[2], p[1], p[0] } :
-                from == typeof(Gray) ? new[] { p[0], p[0], p[0] } :
                 from == typeof(Hsv) ? HsvToBgr(p) :
                 throw new NotSupportedException("Colour " + from.Name);
             if (to == typeof(Bgr)) return bgr;

@@ -77,12 +77,8 @@ namespace Emgu.CV
 
         private Image<TColor, TDepth> Blank() => new Image<TColor, TDepth>(Width, Height);
 
-        public Bitmap ToBitmap()
-        {
-            if (typeof(TDepth) == typeof(byte) && (typeof(TColor) == typeof(Bgr) || typeof(TColor) == typeof(Gray)))
-                return BitmapIO.ToBitmap((byte[,,])(object)data);
-            return Channels == 1 ? Convert<Gray, byte>().ToBitmap() : Convert<Bgr, byte>().ToBitmap();
-        }
+        // The callers turn byte Bgr and Gray images into bitmaps.
+        public Bitmap ToBitmap() => BitmapIO.ToBitmap((byte[,,])(object)data);
 
         public Image<Gray, TDepth>[] Split()
         {
@@ -104,7 +100,7 @@ namespace Emgu.CV
             PerChannel((p, c) => Filters.Gaussian(p, Rows, Cols, kernelSize, kernelSize, 0, 0), Blank());
 
         public Image<TColor, TDepth> SmoothBlur(int width, int height, bool scale = true) =>
-            PerChannel((p, c) => Filters.Box(p, Rows, Cols, width, height, scale, false), Blank());
+            PerChannel((p, c) => Filters.Box(p, Rows, Cols, width, height, false), Blank());
 
         public Image<TColor, TDepth> Resize(int width, int height, Inter interpolationType) =>
             PerChannel((p, c) => Filters.ResizeCubic(p, Rows, Cols, height, width), new Image<TColor, TDepth>(width, height));
@@ -117,26 +113,22 @@ namespace Emgu.CV
                 return p;
             }, Blank());
 
+        // The callers threshold grey images.
         public Image<TColor, TDepth> ThresholdAdaptive(TColor maxValue, AdaptiveThresholdType adaptiveType,
             ThresholdType thresholdType, int blockSize, TColor param1) =>
-            PerChannel((p, c) => Filters.AdaptiveThreshold(p, Rows, Cols, maxValue.MCvScalar[c], adaptiveType,
-                thresholdType, blockSize, param1.MCvScalar[c], Depth), Blank());
+            PerChannel((p, c) => Filters.AdaptiveThreshold(p, Rows, Cols, ((Gray)(object)maxValue).Intensity,
+                thresholdType, blockSize, ((Gray)(object)param1).Intensity, Depth), Blank());
 
         public void _Erode(int iterations) => PerChannel((p, c) => Filters.Morph(p, Rows, Cols, true, iterations), this);
 
         public void _Dilate(int iterations) => PerChannel((p, c) => Filters.Morph(p, Rows, Cols, false, iterations), this);
 
-        // Grey: plain equalisation; colour: the luma (Y of YCrCb) is equalised.
+        // The luma (Y of YCrCb) of the colour image is equalised.
         public void _EqualizeHist()
         {
-            if (Channels == 1)
-                PerChannel((p, c) => Filters.EqualizeHist(p), this);
-            else
-            {
-                double[][] bgr = Filters.ConvertColor(typeof(TColor), typeof(Bgr), Arr.ReadAll(data));
-                bgr = Filters.EqualizeBgr(bgr);
-                Arr.WriteAll(data, Filters.ConvertColor(typeof(Bgr), typeof(TColor), bgr));
-            }
+            double[][] bgr = Filters.ConvertColor(typeof(TColor), typeof(Bgr), Arr.ReadAll(data));
+            bgr = Filters.EqualizeBgr(bgr);
+            Arr.WriteAll(data, Filters.ConvertColor(typeof(Bgr), typeof(TColor), bgr));
         }
 
         public void _And(Image<TColor, TDepth> img2) =>
@@ -150,9 +142,9 @@ namespace Emgu.CV
         public Image<TColor, TDepth> Mul(double scale) =>
             PerChannel((p, c) => { for (int i = 0; i < p.Length; i++) p[i] *= scale; return p; }, Blank());
 
-        // Bitwise not: 255 - v for bytes, ~v (= -v - 1) for shorts.
+        // Bitwise not of bytes: 255 - v.
         public Image<TColor, TDepth> Not() =>
-            PerChannel((p, c) => { for (int i = 0; i < p.Length; i++) p[i] = Depth == DepthType.Cv8U ? 255 - p[i] : -p[i] - 1; return p; }, Blank());
+            PerChannel((p, c) => { for (int i = 0; i < p.Length; i++) p[i] = 255 - p[i]; return p; }, Blank());
 
         public static Image<TColor, TDepth> operator *(Image<TColor, TDepth> image, double scale) => image.Mul(scale);
 

@@ -5,7 +5,7 @@ using Emgu.CV.Structure;
 
 namespace Emgu.CV
 {
-    // Data is byte, short or double [rows, cols, channels] depending on the depth; 3 channels are read as B,G,R.
+    // Data is byte or double [rows, cols, channels] depending on the depth; 3 channels are read as B,G,R.
     public class Mat : IInputOutputArray, ICvArray, IDisposable
     {
         private Array data = new byte[0, 0, 1];
@@ -26,8 +26,7 @@ namespace Emgu.CV
             where TColor : struct, IColor
             where TDepth : new()
         {
-            Type from = data.GetLength(2) == 1 ? typeof(Gray) : typeof(Bgr);
-            double[][] planes = Filters.ConvertColor(from, typeof(TColor), Arr.ReadAll(data));
+            double[][] planes = Filters.ConvertColor(typeof(Bgr), typeof(TColor), Arr.ReadAll(data));
             return Image<TColor, TDepth>.FromPlanes(planes, data.GetLength(0), data.GetLength(1));
         }
 

@@ -23,7 +23,7 @@ namespace Emgu.CV
         public double Mu30 { get; private set; }
         public double Mu21 { get; private set; }
         public double Mu12 { get; private set; }
-        public double Mu03 { get; private set; }
+        private double Mu03 { get; set; }
         public double Nu20 { get; private set; }
         public double Nu11 { get; private set; }
         public double Nu02 { get; private set; }
@@ -58,15 +58,14 @@ namespace Emgu.CV
             return From(m);
         }
 
-        // Moments of a single-channel plane, x = column, y = row; binary counts every non-zero pixel as 1.
-        internal static Moments OfPlane(double[] p, int rows, int cols, bool binary)
+        // Moments of a single-channel plane, x = column, y = row.
+        internal static Moments OfPlane(double[] p, int rows, int cols)
         {
             double[] m = new double[10];
             for (int y = 0; y < rows; y++)
                 for (int x = 0; x < cols; x++)
                 {
                     double v = p[y * cols + x];
-                    if (binary && v != 0) v = 1;
                     if (v == 0) continue;
                     double vx = v * x, vxx = vx * x, vy = v * y, vyy = vy * y;
                     m[0] += v; m[1] += vx; m[2] += vy;

@@ -46,16 +46,12 @@ namespace FlashCap
 
     public class PixelBuffer
     {
-        private readonly byte[] image;
-
-        internal PixelBuffer(byte[] image) => this.image = image;
-
-        /// <summary> The frame as an image file (e.g. JPEG or BMP) in memory. </summary>
-        public byte[] ExtractImage() => image;
+        /// <summary> The frame as an image file (e.g. JPEG or BMP) in memory; no device sends one here. </summary>
+        public byte[] ExtractImage() => throw new InvalidOperationException("No capture device is attached.");
     }
 
     public class PixelBufferScope
     {
-        public PixelBuffer Buffer { get; internal set; }
+        public PixelBuffer Buffer { get; }
     }
 }

@@ -11,8 +11,8 @@ namespace Mediapipe.Net.Framework.Protobuf
     // X and Y are 0..1 of the image width and height.
     public class NormalizedLandmark
     {
-        public float X { get; set; }
-        public float Y { get; set; }
+        public float X { get; }
+        public float Y { get; }
     }
 
     public static class ImageFormat

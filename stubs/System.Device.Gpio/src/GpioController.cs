@@ -3,7 +3,7 @@ using System;
 
 namespace System.Device.Gpio
 {
-    public enum PinMode { Input, Output }
+    public enum PinMode { Output }
 
     public struct PinValue
     {

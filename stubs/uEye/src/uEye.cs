@@ -10,7 +10,6 @@ namespace uEye.Defines
         NoSuccess = -1,
         Success = 0,
         SUCCESS = Success,
-        CantOpenDevice = 3,
     }
 
     [Flags]
@@ -70,7 +69,7 @@ namespace uEye
 
         public bool IsOpened => false;
 
-        public Status Init(int id) => Status.CantOpenDevice;
+        public Status Init(int id) => Status.NoSuccess;
         public Status Exit() => Status.NoSuccess;
 
         public RopEffect RopEffect { get; } = new RopEffect();
