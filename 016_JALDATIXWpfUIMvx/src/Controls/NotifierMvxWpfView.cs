@@ -1,9 +1,5 @@
-using JALDATIX.Standard.Extensions;
 using MvvmCross.Platforms.Wpf.Views;
-using System;
-using System.Collections.Generic;
 using System.ComponentModel;
-using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 
 namespace JALDATIX.Wpf.UI.Mvx.Controls
@@ -24,20 +20,6 @@ namespace JALDATIX.Wpf.UI.Mvx.Controls
             storage = value;
             RaisePropertyChanged(propertyName);
         }
-
-        /// <summary>
-        /// Returns true only when the value changed and the event was raised.
-        /// </summary>
-        public bool SetPropertyWhenChanged<T>(ref T storage, T value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<T>.Default.Equals(storage, value))
-                return false;
-            SetProperty(ref storage, value, propertyName);
-            return true;
-        }
-
-        public void RaisePropertyChanged<T>(Expression<Func<T>> propertyExpression)
-            => RaisePropertyChanged(this.GetPropertyNameFromExpression(propertyExpression));
 
         public void RaisePropertyChanged([CallerMemberName] string whichProperty = "")
             => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(whichProperty));
