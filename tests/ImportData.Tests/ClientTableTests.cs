@@ -15,7 +15,9 @@ namespace ImportData.Tests
         public ClientTableTests()
         {
             Directory.CreateDirectory(folder);
-            connectionString = "User=SYSDBA;Password=masterkey;ServerType=1;Charset=UTF8;ClientLibrary=libfbclient.so.2;Database=" + Path.Combine(folder, "legacy.fdb");
+            // Unpooled, so each connection detaches when it closes: clearing the pools afterwards can
+            // leave the embedded engine spinning in the detach.
+            connectionString = "User=SYSDBA;Password=masterkey;ServerType=1;Charset=UTF8;ClientLibrary=libfbclient.so.2;Pooling=false;Database=" + Path.Combine(folder, "legacy.fdb");
             FbConnection.CreateDatabase(connectionString);
             Execute("create table CLIENTS (ID integer, USERDEFID integer, SALUTAT integer, FIRSTNAME varchar(40), LASTNAME varchar(40), "
                 + "STREET varchar(40), CITY varchar(40), ZIPCODE varchar(10), LAND varchar(40), PHONE varchar(20), MOBILE varchar(20), "
@@ -24,7 +26,6 @@ namespace ImportData.Tests
 
         public void Dispose()
         {
-            FbConnection.ClearAllPools();
             Directory.Delete(folder, true);
         }
 
