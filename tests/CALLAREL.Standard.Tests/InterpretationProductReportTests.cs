@@ -25,6 +25,7 @@ using JALDATIX.Standard.Reporting;
 using JALDATIX.Standard.Services;
 using MvvmCross.Navigation;
 using MvvmCross.ViewModels;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace CALLAREL.Standard.Tests
@@ -113,12 +114,15 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
-        public async Task Report_OfAFinishedSkinTour_HandsTheReportingServiceItsSectionsInOrder_AndMailsIt()
+        public async Task Report_OfAFinishedSkinTour_HandsTheReportingServiceItsSectionsInOrder_MailsIt_AndIsSavedWithTheRecommendationAndALongRemark()
         {
             using (var app = Start(out var recorder))
             {
                 var (_, matching, _) = await SeedProductsAsync(app);
                 var report = await ReportOfAFinishedSkinTourAsync(app);
+                var inventory = app.Ioc.Resolve<AnalysisSessionInventory>();
+                var remark = new string('r', 300);
+                inventory.FacialSkinTourTakes.First().Remark = remark;
                 var dialog = await Recommend(app, recorder, report);
                 dialog.CategoryProductGroups.SelectMany(c => c.Groups).First(g => g.Products.Contains(matching)).SelectProducts(new[] { matching });
                 var taken = Changed(report, nameof(AnalysisReportViewModel.HasRecommendedProducts));
@@ -140,6 +144,14 @@ namespace CALLAREL.Standard.Tests
                     "Take Redness 80 RednessIncreased",
                     "Product " + ProductCategory.Daycare.GetDisplayAttributeStringFromEnum() + " Hydra Day",
                 }, recorder.Containers.Select(Describe));
+
+                var repositories = app.Ioc.Resolve<IMainDatabaseService>().RepositoryFactory;
+                repositories.SubjectRepository.SaveOrUpdate(inventory.CurrentCustomer.ESubject);
+                inventory.FinalizeAllCurrentSessions();
+                Assert.True(await inventory.SaveAllFinalizedSessionsAsync());
+                var session = Assert.Single(repositories.SessionRepository.GetSessionsFromSubject(inventory.CurrentCustomer.ESubject));
+                Assert.Equal("Hydra Day", (string)JArray.Parse(((ESession)session).ProductReportGroupsAsDtoJson).SelectTokens("$..Products[*].Name").Single());
+                Assert.Contains(repositories.TakeRepository.GetTakesFromSessions(new[] { session }), t => ((ETakeBase)t).Remark == remark);
             }
         }
 

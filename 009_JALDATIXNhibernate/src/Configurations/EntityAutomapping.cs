@@ -21,8 +21,8 @@ namespace JALDATIX.Nhibernate.Configurations
     /// <summary>
     /// Maps the entities of one namespace by convention onto a Firebird database, and creates or
     /// updates its schema when the session factory is built. Only properties with a setter are
-    /// mapped; lists of values and points are stored as JSON text; Firebird identifiers are kept
-    /// within 31 characters.
+    /// mapped; lists of values and points are stored as JSON text; free text and JSON strings are
+    /// text blobs; Firebird identifiers are kept within 31 characters.
     /// </summary>
     public class EntityAutomapping : DefaultAutomappingConfiguration
     {
@@ -61,7 +61,7 @@ namespace JALDATIX.Nhibernate.Configurations
         public FluentConfiguration Configure(string connectionString, Type entityAssemblyType, Action<AutoPersistenceModel> alter, IInterceptor interceptor)
         {
             var model = AutoMap.Assembly(entityAssemblyType.Assembly, this)
-                .Conventions.Add(new JsonValueConvention(), new IdConvention(), ForeignKey.EndsWith("Id"),
+                .Conventions.Add(new JsonValueConvention(), new TextConvention(), new IdConvention(), ForeignKey.EndsWith("Id"),
                     DefaultLazy.Never(), Table.Is(x => Shorten(x.EntityType.Name)));
             alter?.Invoke(model);
             return Fluently.Configure()
@@ -96,6 +96,20 @@ namespace JALDATIX.Nhibernate.Configurations
 
             private static bool IsJsonValue(Type type) =>
                 type == typeof(PointF) || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) && !IsEntity(type.GetGenericArguments()[0]));
+        }
+
+        /// <summary>
+        /// Free text and JSON strings (remarks, comments, descriptions, ...Json) have no bound, so
+        /// they are text blobs rather than the default 255 characters.
+        /// </summary>
+        private class TextConvention : IPropertyConvention, IPropertyConventionAcceptance
+        {
+            private static readonly string[] Unbounded = { "Remark", "Comment", "Description", "Json" };
+
+            public void Accept(IAcceptanceCriteria<IPropertyInspector> criteria) =>
+                criteria.Expect(x => x.Type.GetUnderlyingSystemType() == typeof(string) && Unbounded.Any(x.Name.EndsWith));
+
+            public void Apply(IPropertyInstance instance) => instance.CustomType("StringClob");
         }
 
         /// <summary>
