@@ -50,12 +50,12 @@ namespace CALLAREL.Standard.Tests
                 Assert.Null(manager.GetConnectedDeviceInfo());
                 Assert.Contains(NotificationSeverity.Warning + ": " + StatusMessages.Text_NoDeviceFound, app.Notes);
 
-                using (Device("--probe", "CM 825=42.1", "--probe", "TM 300=12", "--camera", "Visioscope=" + TestImage(), "--serial", "3K-0042", "--firmware", "2.1"))
+                using (Device("--probe", "CM 825=42.1", "--probe", "TM 300=12", "--probe", "PH 905=5.6", "--camera", "Visioscope=" + TestImage(), "--serial", "3K-0042", "--firmware", "2.1"))
                 {
                     await manager.ConnectDevicesAsync();
 
                     var devices = manager.GetConnectedDeviceInfo();
-                    Assert.Equal(new[] { CALLARELDeviceType.MDS3k, CALLARELDeviceType.MoistureProbe, CALLARELDeviceType.TEWLProbe, CALLARELDeviceType.Visioscope }, devices.Select(d => d.DeviceType).ToArray());
+                    Assert.Equal(new[] { CALLARELDeviceType.MDS3k, CALLARELDeviceType.MoistureProbe, CALLARELDeviceType.TEWLProbe, CALLARELDeviceType.PhProbe, CALLARELDeviceType.Visioscope }, devices.Select(d => d.DeviceType).ToArray());
                     Assert.Equal(("3K-0042", "2.1"), (devices[0].SerialNumber, devices[0].FirmwareVersion));
                     Assert.True(manager.IsProbeDeviceConnected);
                     Assert.True(app.Ioc.Resolve<ImagingTcpClient>().IsConnected);
@@ -86,6 +86,36 @@ namespace CALLAREL.Standard.Tests
                 Assert.Equal(new double?[] { 42.1, 43.0 }, take.MeasurePoints.Select(p => p.DefiningValue));
                 Assert.All(take.MeasurePoints, p => Assert.NotNull(p.InterpretationRange.CurrentInterpretation));
                 await client.DisconnectAsync();
+            }
+        }
+
+        [Fact]
+        public async Task SkinTour_AfterTheFirstTake_MeasuresTheTakeSelectedNext()
+        {
+            using (var app = new AppHarness())
+            using (var device = Device("--probe", "CM 825=38.5,61.2", "--probe", "ST 500=32.6,33.9"))
+            {
+                app.RegisterDatabases();
+                app.RegisterDomain();
+                await app.Ioc.Resolve<DeviceManager>().ConnectDevicesAsync();
+                app.Ioc.Resolve<AnalysisSessionInventory>().SetCustomer(new ESubject { FirstName = "Ada", BirthDate = new DateTime(1990, 5, 1) });
+                var shown = app.Showing<FacialSkinTourAnalysisViewModel>();
+                await app.Ioc.Resolve<IMvxNavigationService>().Navigate<FacialSkinTourAnalysisViewModel>();
+                var tour = await Within(shown);
+
+                var moisture = tour.CurrentTake;
+                Assert.Equal(SkinAnalysisType.Moisture, moisture.SkinAnalysisType);
+                var measured = Completed(moisture);
+                await device.MeasureAsync(ApplicationConstants.CM_825_PROBE_ID);
+                await Within(measured);
+                var microcirculation = tour.CurrentTake = tour.Takes.Single(t => t.SkinAnalysisType == SkinAnalysisType.Microcirculation);
+                measured = Completed(microcirculation);
+                await device.MeasureAsync(ApplicationConstants.ST_500_PROBE_ID);
+                await Within(measured);
+
+                Assert.Equal(new double?[] { 32.6, 33.9 }, microcirculation.MeasurePoints.Select(p => p.DefiningValue));
+                Assert.Equal(new double?[] { 38.5, 61.2 }, moisture.MeasurePoints.Select(p => p.DefiningValue));
+                Assert.False(moisture.IsActive);
             }
         }
 
@@ -221,6 +251,14 @@ namespace CALLAREL.Standard.Tests
                 image.Save(file, ImageFormat.Png);
             }
             return file;
+        }
+
+        /// <summary>Completes once every measure point of the take holds a value.</summary>
+        private static Task<bool> Completed(SkinAnalysisETakeViewModelBase take)
+        {
+            var complete = new TaskCompletionSource<bool>();
+            take.CurrentMeasurePointChanged += (s, e) => { if (take.AnalysisComplete) complete.TrySetResult(true); };
+            return complete.Task;
         }
 
         private static Task<bool> Dropped(MeasurementTcpClient client)

@@ -1108,6 +1108,8 @@ namespace CALLAREL.Standard.Managers
                     return DataModel.Definitions.Enums.CALLARELDeviceType.PigmentationProbe;
                 case Reviscometer:
                     return DataModel.Definitions.Enums.CALLARELDeviceType.ElasticityProbeMini;
+                case ApplicationConstants.PH_905_PROBE_ID:
+                    return DataModel.Definitions.Enums.CALLARELDeviceType.PhProbe;
                 default:
                     return DataModel.Definitions.Enums.CALLARELDeviceType.Undefined;
             }

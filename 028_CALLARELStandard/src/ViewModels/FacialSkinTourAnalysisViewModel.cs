@@ -56,7 +56,14 @@ namespace CALLAREL.Standard.ViewModels
         public SkinAnalysisETakeViewModelBase CurrentTake
         {
             get { return _currentTake; }
-            set { SetProperty(ref _currentTake, value); }
+            set
+            {
+                // The selected take becomes the active one, which takes the device's values.
+                if (_currentTake != null && _currentTake != value)
+                    _currentTake.IsActive = false;
+                if (SetProperty(ref _currentTake, value) && value != null)
+                    value.IsActive = true;
+            }
         }
 
         public ESubjectViewModel? CurrentCustomer
