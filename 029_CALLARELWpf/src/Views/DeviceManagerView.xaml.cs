@@ -1,3 +1,5 @@
+using System.Windows;
+using CALLAREL.Standard.ViewModels;
 using MvvmCross.Platforms.Wpf.Views;
 
 namespace CALLAREL.Wpf.Views
@@ -8,5 +10,11 @@ namespace CALLAREL.Wpf.Views
         {
             InitializeComponent();
         }
+
+        /// <summary>
+        /// The view model has no command for the load-image feature, which offers the face
+        /// analyses with images from files instead of a face camera.
+        /// </summary>
+        private void LoadImage_Click(object sender, RoutedEventArgs e) => (ViewModel as DeviceManagerViewModel)?.ActivateLoadImage();
     }
 }
