@@ -347,10 +347,10 @@ namespace CALLAREL.Standard.ViewModels
                         // made afterwards do not appear in it.
                         if (File.Exists(this.lastCreatedPdfPath))
                         {
-                            // The copy uses res.Path, while the success message and CreateReport
-                            // use res.FullPath. The result of the copy is ignored, so the success
+                            // The copy goes to the chosen name, replacing a file the save dialog
+                            // has asked about. The result of the copy is ignored, so the success
                             // notification is shown either way.
-                            FileHelper.TryCopyFile(this.lastCreatedPdfPath, res.Path, out _);
+                            FileHelper.TryCopyFile(this.lastCreatedPdfPath, res.Path, out _, res.FileName, true);
                         }
                         else
                         {

@@ -865,9 +865,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     public IMvxCommand GeneralSettingsToDefaultCommand => new MvxCommand(() =>
     {
 
-        // The returned defaults are not assigned anywhere, so the loaded settings keep their
-        // values.
-        SettingsHelper.GetDefaultGeneralSettings();
+        GeneralSettings.ResetToDefault();
 
     });
 
