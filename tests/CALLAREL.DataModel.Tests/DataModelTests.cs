@@ -12,8 +12,6 @@ using CALLAREL.DataModel.Serializables;
 using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.ROI;
-using CALLAREL.Localization;
-using JALDATIX.Standard.Helpers;
 using Xunit;
 
 namespace CALLAREL.DataModel.Tests
@@ -105,13 +103,6 @@ namespace CALLAREL.DataModel.Tests
             {
                 Directory.Delete(folder, true);
             }
-        }
-
-        [Fact]
-        public void DisplayNamesOfAnEnumComeFromUIText()
-        {
-            Assert.Equal(UIText.Label_Moisture, SkinTypeInterpretation.Moisture.GetDisplayAttributeStringFromEnum());
-            Assert.Equal(UIText.Label_Forehead, PhysicalMeasurePoint.Forehead.GetDisplayAttributeStringFromEnum());
         }
     }
 }

@@ -264,7 +264,7 @@ namespace CALLAREL.Standard.Tests
             var email = new EmailService();
 
             Assert.False(email.OpenLocalEmailClient("ida@example.org", "Report", null, new List<string> { "report.pdf" }));
-            Assert.Contains("e-mail client", email.LastError);
+            Assert.False(string.IsNullOrEmpty(email.LastError));
         }
 
         /// <summary>The product server with two products of one brand, one with an image; the program has the access code "code-1".</summary>

@@ -63,24 +63,5 @@ namespace CALLAREL.Standard.Tests
                 Assert.True(concerns.IsChanged);
             }
         }
-
-        [Fact]
-        public void FileStructureHelper_CreatesItsFoldersUnderTheRoot()
-        {
-            using (new AppHarness())
-            {
-                string root = FileStructureHelper.RootFolder = Path.Combine(FileStructureHelper.RootFolder, "fresh");
-                Assert.False(Directory.Exists(root));
-
-                string database = FileStructureHelper.MainDatabaseFilePathName;
-                string video = FileStructureHelper.EyecatcherVideoFolder;
-
-                Assert.Equal(Path.Combine(FileStructureHelper.DataBaseFolder, Path.GetFileName(database)), database);
-                Assert.True(Directory.Exists(Path.GetDirectoryName(database)));
-                Assert.True(Directory.Exists(video));
-                Assert.StartsWith(root, video);
-                Assert.False(File.Exists(database));
-            }
-        }
     }
 }

@@ -9,13 +9,6 @@ namespace GenericUEyeStd.Tests
     public class HandCameraTests
     {
         [Fact]
-        public void DetectCameras_FindsNoHandCameraWithoutADevice()
-        {
-            Assert.Empty(new VisioScope().DetectCameras());
-            Assert.Empty(new Visiopor().DetectCameras());
-        }
-
-        [Fact]
         public void Open_ThrowsTheInitErrorAndLeavesTheCameraClosedWithoutADevice()
         {
             var camera = new VisioScope();

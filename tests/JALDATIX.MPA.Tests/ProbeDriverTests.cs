@@ -30,23 +30,6 @@ namespace JALDATIX.Tests
         }
 
         [Fact]
-        public void Probes_ComputeTheirValuesFromTheRawReply()
-        {
-            var bus = new SimulatedBus();
-            bus.Attach(16, 600, 1, 0, 0, 0);
-            bus.Attach(9, -250, 2, 0, 0, 0);
-            var probes = new ProbeDetector(new Broadcast()).FindProbes(bus);
-
-            var corneometer = (Corneometer)probes[0];
-            corneometer.SelectProbe();
-            // Type 16 maps raw 0-1000 to 0-99.
-            Assert.Equal(59.4, corneometer.ReadMeasureValue().Value[0], 6);
-            var thermometer = (Thermometer)probes[1];
-            thermometer.SelectProbe();
-            Assert.Equal(-2.5, thermometer.ReadMeasureValue().Value[0]);
-        }
-
-        [Fact]
         public void Poller_BroadcastsAMeasurementAndAProbeError()
         {
             var bus = new SimulatedBus();

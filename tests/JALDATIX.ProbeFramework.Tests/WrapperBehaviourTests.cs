@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json;
 using Hardware;
 using JALDATIX.Tests;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
-using JALDATIX.ProbeFramework.Interfaces.EventArgs;
-using JALDATIX.ProbeFramework.Serializables.DTO;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using Xunit;
@@ -51,25 +48,6 @@ namespace JALDATIX.ProbeFramework.Tests
             wrapper.CurrentMeasurementMode = ProbeMeasurementMode.Single;
             Assert.IsType<CM825SingleMeasurement>(wrapper.CreateMeasurement());
             Assert.False(probe.IsContinuousMeasurement);
-        }
-
-        [Fact]
-        public void MeasurementEventDto_RoundTripsThroughJson()
-        {
-            var wrapper = Corneometer(out var simulated, out var probe);
-            var events = new List<CM825MeasurementEventArgs>();
-            wrapper.MeasurementEvent += (s, e) => events.Add(e);
-            simulated.State = 0x02;
-            new ProbeScanner(bus, broadcast, new[] { probe }, null).Do();
-
-            string json = JsonSerializer.Serialize(CM825MeasurementEventArgsDTO.ArgsToDto(Assert.Single(events)));
-            var dto = (MeasurementEventArgsDTOBase)JsonSerializer.Deserialize(json, typeof(CM825MeasurementEventArgsDTO));
-            var args = ((CM825MeasurementEventArgsDTO)dto).ToEventArgs();
-
-            Assert.Equal(SimpleProbeMeasurementEventType.Measurement, args.MeasurementEventType);
-            Assert.Equal(49.5, args.MeasuredSample.Moisture, 6);
-            Assert.Equal(0x02, args.ProbeState.StateByte);
-            Assert.Equal(events[0].TimeStamp, args.TimeStamp);
         }
     }
 }

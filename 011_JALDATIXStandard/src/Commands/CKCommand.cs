@@ -12,7 +12,7 @@ namespace JALDATIX.Standard.Commands
 
     public CKCommand(Action execute)
     {
-      this.execute = execute ?? throw new ArgumentNullException(nameof(execute));
+      this.execute = execute;
     }
 
     public event EventHandler CanExecuteChanged
