@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -114,7 +115,7 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
-        public async Task Report_OfAFinishedSkinTour_HandsTheReportingServiceItsSectionsInOrder_MailsIt_AndIsSavedWithTheRecommendationAndALongRemark()
+        public async Task Report_OfAFinishedSkinTour_HandsTheReportingServiceItsSectionsInOrder_MailsAndSavesIt_AndTheSessionKeepsTheRecommendationAndALongRemark()
         {
             using (var app = Start(out var recorder))
             {
@@ -144,6 +145,9 @@ namespace CALLAREL.Standard.Tests
                     "Take Redness 80 RednessIncreased",
                     "Product " + ProductCategory.Daycare.GetDisplayAttributeStringFromEnum() + " Hydra Day",
                 }, recorder.Containers.Select(Describe));
+                recorder.SavePath = Path.Combine(FileStructureHelper.TempFolder, "Jane Doe 2nd copy.pdf");
+                report.SaveReportCommand.Execute();
+                Assert.True(File.Exists(recorder.SavePath));
 
                 var repositories = app.Ioc.Resolve<IMainDatabaseService>().RepositoryFactory;
                 repositories.SubjectRepository.SaveOrUpdate(inventory.CurrentCustomer.ESubject);
@@ -315,7 +319,7 @@ namespace CALLAREL.Standard.Tests
         {
             public readonly List<ReportContainerBase> Containers = new List<ReportContainerBase>();
             public readonly TaskCompletionSource<List<string>> Mailed = new TaskCompletionSource<List<string>>(TaskCreationOptions.RunContinuationsAsynchronously);
-            public string PdfPath, MailedTo;
+            public string PdfPath, MailedTo, SavePath;
             private TaskCompletionSource<bool> busyClosed;
 
             public Task BusyClosed() => (busyClosed = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously)).Task;
@@ -324,6 +328,7 @@ namespace CALLAREL.Standard.Tests
             {
                 Containers.AddRange(containers);
                 PdfPath = filePath;
+                File.WriteAllText(filePath, "%PDF");
                 return Task.CompletedTask;
             }
 
@@ -340,7 +345,7 @@ namespace CALLAREL.Standard.Tests
 
             public FileDialogPath OpenFileDialog(string title, string initialDirectory = null, List<FileDialogFilter> filters = null) => null;
             public List<FileDialogPath> OpenMultiFileDialog(string title, string initialDirectory = null, List<FileDialogFilter> filters = null) => null;
-            public FileDialogPath SaveFileDialog(string title, string initialDirectory = null, string fileName = null, List<FileDialogFilter> filters = null) => null;
+            public FileDialogPath SaveFileDialog(string title, string initialDirectory = null, string fileName = null, List<FileDialogFilter> filters = null) => SavePath == null ? null : new FileDialogPath(SavePath);
 
             public void ShowBusyDialog(string title = null, string subtext = null, double? progressPercentage = null, System.Windows.Input.ICommand cancelCommand = null, CancellationTokenSource cancellationTokenSource = null) { }
             public void CloseBusyDialog() => busyClosed?.TrySetResult(true);
