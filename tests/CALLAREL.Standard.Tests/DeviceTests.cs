@@ -25,6 +25,7 @@ using JALDATIX.ProbeFramework.Serializables.DTO;
 using JALDATIX.Standard.Services;
 using MdsDevice;
 using MvvmCross.Navigation;
+using MvvmCross.ViewModels;
 using Xunit;
 
 namespace CALLAREL.Standard.Tests
@@ -95,13 +96,7 @@ namespace CALLAREL.Standard.Tests
             using (var app = new AppHarness())
             using (var device = Device("--probe", "CM 825=38.5,61.2", "--probe", "ST 500=32.6,33.9"))
             {
-                app.RegisterDatabases();
-                app.RegisterDomain();
-                await app.Ioc.Resolve<DeviceManager>().ConnectDevicesAsync();
-                app.Ioc.Resolve<AnalysisSessionInventory>().SetCustomer(new ESubject { FirstName = "Ada", BirthDate = new DateTime(1990, 5, 1) });
-                var shown = app.Showing<FacialSkinTourAnalysisViewModel>();
-                await app.Ioc.Resolve<IMvxNavigationService>().Navigate<FacialSkinTourAnalysisViewModel>();
-                var tour = await Within(shown);
+                var tour = await ConnectedScreen<FacialSkinTourAnalysisViewModel>(app);
 
                 var moisture = tour.CurrentTake;
                 Assert.Equal(SkinAnalysisType.Moisture, moisture.SkinAnalysisType);
@@ -125,14 +120,8 @@ namespace CALLAREL.Standard.Tests
             using (var app = new AppHarness { User = vm => vm is SelectMeasurePointsDialogViewModel })
             using (var device = Device("--probe", "CM 825=42.1", "--probe", "ST 500=33.2"))
             {
-                app.RegisterDatabases();
-                app.RegisterDomain();
-                await app.Ioc.Resolve<DeviceManager>().ConnectDevicesAsync();
-                app.Ioc.Resolve<AnalysisSessionInventory>().SetCustomer(new ESubject { FirstName = "Ada", BirthDate = new DateTime(1990, 5, 1) });
                 var dialog = app.Showing<SelectMeasurePointsDialogViewModel>();
-                var shown = app.Showing<FaceBodyMeasurementsViewModel>();
-                await app.Ioc.Resolve<IMvxNavigationService>().Navigate<FaceBodyMeasurementsViewModel>();
-                var screen = await Within(shown);
+                var screen = await ConnectedScreen<FaceBodyMeasurementsViewModel>(app);
                 var ready = new TaskCompletionSource<bool>();
                 screen.PropertyChanged += (s, e) => { if (e.PropertyName == nameof(screen.IsReportAvailable) && screen.CurrentTake != null) ready.TrySetResult(true); };
 
@@ -229,6 +218,21 @@ namespace CALLAREL.Standard.Tests
                 }
                 camera.Close();
             }
+        }
+
+        /// <summary>
+        /// Connects the program to the device, gives the session a customer and opens the analysis
+        /// screen, which has read the device's takes once it has appeared.
+        /// </summary>
+        private static async Task<T> ConnectedScreen<T>(AppHarness app) where T : IMvxViewModel
+        {
+            app.RegisterDatabases();
+            app.RegisterDomain();
+            await app.Ioc.Resolve<DeviceManager>().ConnectDevicesAsync();
+            app.Ioc.Resolve<AnalysisSessionInventory>().SetCustomer(new ESubject { FirstName = "Ada", BirthDate = new DateTime(1990, 5, 1) });
+            var shown = app.Showing<T>();
+            await app.Ioc.Resolve<IMvxNavigationService>().Navigate<T>();
+            return await Within(shown);
         }
 
         private static MdsDeviceServer Device(params string[] args) => new MdsDeviceServer(MdsDeviceOptions.Parse(args));
