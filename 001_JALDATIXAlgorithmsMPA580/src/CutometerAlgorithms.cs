@@ -45,7 +45,7 @@ namespace JALDATIX.Algorithms.MPA580
 		#region Computation Modes Classes
 
 		/// <summary>
-		/// This overload does not fill FullData, which GetPressureAt reads. A List argument binds
+		/// This overload fills FullData, which GetPressureAt reads, from the same list as Samples. A List argument binds
 		/// to the IList overload instead, because that overload is the more specific match.
 		/// </summary>
 		public CutometerAlgorithms(IEnumerable<CutometerSample> samples, Int32 repetition, Int32 aTime, Int32 bTime)
@@ -55,6 +55,7 @@ namespace JALDATIX.Algorithms.MPA580
 
 			Samples = samples.ToList();
 			PressureSamples = samples.ToList();
+			FullData = Samples.ToList();
 			this.aTime = aTime;
 			this.bTime = bTime;
 			this.repetition = repetition;
