@@ -261,7 +261,7 @@ namespace JALDATIX.HMath.RobustEstimator
                 // Rescale the polynomial coefficients
                 p = new double[degree + 1];
                 // Expands p_old((x-xOffset)/xScale) back into coefficients of x, in ascending
-                // order. Only degrees 1 and 2 are rescaled; other degrees leave p all zero.
+                // order. Degrees 1 and 2 use closed forms; other degrees use a binomial expansion.
                 if( degree == 2 )
                 {
                     p[2] = p_old[2] * yScale / xScale / xScale;
@@ -275,6 +275,20 @@ namespace JALDATIX.HMath.RobustEstimator
                     {
                         p[1] = ( p_old[1] * yScale ) / xScale;
                         p[0] = ( ( p_old[0] * xScale - p_old[1] * xOffset ) * yScale + xScale * yOffset ) / xScale;
+                    }
+                    else
+                    {
+                        for( int n = 0; n <= degree; n++ )
+                        {
+                            double scaled = p_old[n] * yScale / Pow( xScale, n );
+                            double binom = 1.0;
+                            for( int m = 0; m <= n; m++ )
+                            {
+                                p[m] += scaled * binom * Pow( -xOffset, n - m );
+                                binom = binom * ( n - m ) / ( m + 1 );
+                            }
+                        }
+                        p[0] += yOffset;
                     }
                 }
                 for( int j = 0; j < x.Length; j++ )
