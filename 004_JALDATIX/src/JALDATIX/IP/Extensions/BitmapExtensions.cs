@@ -81,7 +81,11 @@ namespace JALDATIX.IP.Extensions
 
             // imageData must hold at least width * height * bytesPerPixel bytes. For example,
             // 640x480 at 24bpp needs 921600 bytes; a shorter array makes Marshal.Copy throw.
-            Marshal.Copy(imageData, 0, scan0, width * height * bytesPerPixel);
+            int rowBytes = width * bytesPerPixel;
+            for (int y = 0; y < height; y++)
+            {
+                Marshal.Copy(imageData, y * rowBytes, IntPtr.Add(scan0, y * bitmapData.Stride), rowBytes);
+            }
             bitmap.UnlockBits(bitmapData);
 
             return bitmap;
@@ -132,6 +136,9 @@ namespace JALDATIX.IP.Extensions
 
             if (filePath != null)
             {
+                // Any extension is replaced by the lowercased format name. For example,
+                // ImageFormat.Jpeg gives "jpeg".
+                filePath = Path.ChangeExtension(filePath, format.ToString().ToLower());
                 // An existing file is deleted first. A delete failure is ignored, and Save then
                 // succeeds or throws on its own.
                 if (File.Exists(filePath))
@@ -142,9 +149,6 @@ namespace JALDATIX.IP.Extensions
                     }
                     catch (Exception) { }
                 }
-                // Any extension is replaced by the lowercased format name. For example,
-                // ImageFormat.Jpeg gives "jpeg".
-                filePath = Path.ChangeExtension(filePath, format.ToString().ToLower());
             }
             else
             {
