@@ -36,6 +36,7 @@ namespace JALDATIX.IP.Webcam
                     if (firstAvailableCharacteristics == null)
                         continue;
                     device = await desc.OpenAsync(firstAvailableCharacteristics, HandlePixelBuffer, cts.Token).ConfigureAwait(false);
+                    break;
                 }
                 catch (Exception ex)
                 {
@@ -72,7 +73,9 @@ namespace JALDATIX.IP.Webcam
 
         public void Disconnect()
         {
-            Stop();
+            var current = device;
+            if (current != null)
+                Task.Run(() => current.StopAsync()).GetAwaiter().GetResult();
             device?.Dispose();
         }
 
