@@ -110,7 +110,8 @@ namespace JALDATIX.IP.FastImage
 
             int bp;
 
-            BitmapData bd = iIn.LockBits(new Rectangle(0, 0, W1, H1), ImageLockMode.ReadOnly, iIn.PixelFormat);
+            BitmapData bd = iIn.LockBits(new Rectangle(0, 0, W1, H1), ImageLockMode.ReadOnly,
+                iIn.PixelFormat == PixelFormat.Format24bppRgb || iIn.PixelFormat == PixelFormat.Format32bppRgb ? iIn.PixelFormat : PixelFormat.Format32bppArgb);
             switch (iIn.PixelFormat)
             {
                 case PixelFormat.Format32bppArgb:
@@ -123,7 +124,7 @@ namespace JALDATIX.IP.FastImage
                     bp = 3;
                     break;
                 default:
-                    bp = 1;
+                    bp = 4;
                     break;
             }
 
