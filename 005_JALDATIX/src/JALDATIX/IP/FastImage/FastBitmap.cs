@@ -206,8 +206,9 @@ namespace JALDATIX.IP.FastImage
         }
 
         /// <summary>
-        /// bmpTwo must be at least as large as bmpOne. Pixels are stepped 3 bytes apart, and alpha
-        /// is neither read nor written. Both inputs stay locked until all three are unlocked at the
+        /// bmpTwo must be at least as large as bmpOne. Pixels are stepped 4 bytes apart for 32-bit
+        /// formats and 3 otherwise; alpha is not read, and for 32-bit results it is written from the
+        /// merged colour. Both inputs stay locked until all three are unlocked at the
         /// end.
         /// </summary>
         public static unsafe bool Merge(Bitmap bmpOne, Bitmap bmpTwo, out Bitmap bmpRes, Func<Color, Color, Color> mergeOp)
@@ -220,7 +221,7 @@ namespace JALDATIX.IP.FastImage
             int h = bmpOne.Height;
 
             bmpRes = new Bitmap(w, h, bmpOne.PixelFormat);
-            int p = 3;
+            int p = (bmpOne.PixelFormat == PixelFormat.Format32bppRgb || bmpOne.PixelFormat == PixelFormat.Format32bppArgb) ? 4 : 3;
 
             bdOriginal = bmpOne.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadWrite, bmpOne.PixelFormat);
             bdOverlay = bmpTwo.LockBits(new Rectangle(0, 0, w, h), ImageLockMode.ReadWrite, bmpTwo.PixelFormat);
@@ -243,6 +244,7 @@ namespace JALDATIX.IP.FastImage
                     bsMerge[oMe + 2] = c.R;
                     bsMerge[oMe + 1] = c.G;
                     bsMerge[oMe] = c.B;
+                    if (p == 4) { bsMerge[oMe + 3] = c.A; }
                 }
             }
 
