@@ -82,17 +82,17 @@ namespace JALDATIX.IP.FastImage {
             pixels = new byte[width, height];
             int pix;
             double o;
-            // The lock uses the bitmap's own pixel format, so the bytes are read without
-            // conversion. The switch below only chooses the byte step per pixel.
-            BitmapData bmd = iIn.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, iIn.PixelFormat);
+            // The four listed formats are locked in their own pixel format, so their bytes are
+            // read without conversion; any other format is converted to 32 bpp ARGB by the lock.
+            PixelFormat lockFormat = iIn.PixelFormat;
             switch (iIn.PixelFormat) {
                 case PixelFormat.Format32bppRgb: pix = 4; break;
                 case PixelFormat.Format24bppRgb: pix = 3; break;
                 case PixelFormat.Format32bppArgb: pix = 4; break;
-                // Any format other than the three listed uses a one-byte step, but three bytes are
-                // still read at each position.
-                default: pix = 1; break;
+                case PixelFormat.Format32bppPArgb: pix = 4; break;
+                default: pix = 4; lockFormat = PixelFormat.Format32bppArgb; break;
             }
+            BitmapData bmd = iIn.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, lockFormat);
 
             byte* s = (byte*)bmd.Scan0;
             for (int y = 0; y < height; y++) {
@@ -190,13 +190,15 @@ namespace JALDATIX.IP.FastImage {
             height = iIn.Height;
             pixels = new byte[width, height];
             int pix;
-            BitmapData bmd = iIn.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, iIn.PixelFormat);
+            PixelFormat lockFormat = iIn.PixelFormat;
             switch (iIn.PixelFormat) {
                 case PixelFormat.Format32bppRgb: pix = 4; break;
                 case PixelFormat.Format24bppRgb: pix = 3; break;
                 case PixelFormat.Format32bppArgb: pix = 4; break;
-                default: pix = 1; break;
+                case PixelFormat.Format32bppPArgb: pix = 4; break;
+                default: pix = 4; lockFormat = PixelFormat.Format32bppArgb; break;
             }
+            BitmapData bmd = iIn.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly, lockFormat);
 
             // Chooses the channel once, so the pixel loop makes a single delegate call per pixel.
             PixelSelector sgc;
@@ -665,11 +667,11 @@ namespace JALDATIX.IP.FastImage {
             for (int i = 0; i < 2 * sigma + 1; i++) {
                 G[i] = Math.Exp(-1.0 * (i * i) / (sigma * sigma));
             }
-            for (int i = 0; i < 250; i++) {
+            for (int i = 0; i < 256; i++) {
                 sumG = 0d;
                 sumI = 0.0;
                 for (int h = -sigma; h <= sigma; h++) {
-                    if (i + h >= 0 & i + h < 250) {
+                    if (i + h >= 0 & i + h < 256) {
                         g = G[Math.Abs(h)];
                         sumG = sumG + g;
                         sumI = sumI + g * unsmooth[i + h];
@@ -1514,7 +1516,7 @@ namespace JALDATIX.IP.FastImage {
                     mean += pixels[x, y];
                 }
             }
-            return Math.Sqrt(mean / (width * height));
+            return mean / (width * height);
         }
 
         /// <summary>
@@ -1713,19 +1715,19 @@ namespace JALDATIX.IP.FastImage {
                                 }
                             }
 
-                            if (x > 1 && oOut.GetPixel(x - 1, y - 1) == 0) {
+                            if (x > 1 && y > 1 && oOut.GetPixel(x - 1, y - 1) == 0) {
                                 length = length + sqrt2;
                                 stack.Add(new Point(x - 1, y - 1));
                                 oOut.SetPixel(x - 1, y - 1, (byte)(50 + (length % 150)));
                             }
 
-                            if (x < width - 1 && oOut.GetPixel(x + 1, y - 1) == 0) {
+                            if (x < width - 1 && y > 1 && oOut.GetPixel(x + 1, y - 1) == 0) {
                                 length = length + sqrt2;
                                 stack.Add(new Point(x + 1, y - 1));
                                 oOut.SetPixel(x + 1, y - 1, (byte)(50 + (length % 150)));
                             }
 
-                            if (y < height - 1 && oOut.GetPixel(x - 1, y + 1) == 0) {
+                            if (x > 1 && y < height - 1 && oOut.GetPixel(x - 1, y + 1) == 0) {
                                 length = length + sqrt2;
                                 stack.Add(new Point(x - 1, y + 1));
                                 oOut.SetPixel(x - 1, y + 1, (byte)(50 + (length % 150)));
