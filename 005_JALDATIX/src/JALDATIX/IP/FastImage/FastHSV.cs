@@ -64,17 +64,18 @@ namespace JALDATIX.IP.FastImage
             // The number of bytes per pixel sets the step from one pixel to the next in the locked
             // buffer.
             int bytesPerPixel;
+            var lockFormat = iIn.PixelFormat;
             switch (iIn.PixelFormat)
             {
                 case PixelFormat.Format32bppRgb: bytesPerPixel = 4; break;
                 case PixelFormat.Format24bppRgb: bytesPerPixel = 3; break;
                 case PixelFormat.Format32bppArgb: bytesPerPixel = 4; break;
-                default: bytesPerPixel = 1; break;
+                default: bytesPerPixel = 4; lockFormat = PixelFormat.Format32bppArgb; break;
             }
 
-            // The bitmap is locked in its own pixel format, so the buffer layout follows the
-            // switch above and no format conversion takes place.
-            var bmpData = iIn.LockBits(new Rectangle(0, 0, this.w, this.h), ImageLockMode.ReadWrite, iIn.PixelFormat);
+            // The bitmap is locked in its own pixel format if listed above, otherwise it is
+            // converted to 32 bpp ARGB, so the buffer layout follows the switch above.
+            var bmpData = iIn.LockBits(new Rectangle(0, 0, this.w, this.h), ImageLockMode.ReadWrite, lockFormat);
             var scan0 = (byte*)(void*)bmpData.Scan0;
             byte r, g, b;
             for (var y = 0; y < this.h; y++)
@@ -416,7 +417,8 @@ namespace JALDATIX.IP.FastImage
         /// <returns>Color</returns>
         public static Color getRGB(byte h, byte s, byte v)
         {
-            // H is the colour sector from 0 to 5, found by truncating h * 6 / 255. f is the
+            // H is the colour sector from 0 to 5, found by truncating h * 6 / 255; h = 255 gives 6,
+            // which is sector 0 again. f is the
             // position inside that sector, from 0 to 1. Example: h = 100 gives 2.35, so H = 2 and
             // f = 0.35.
             var H = (byte)(h / 255.0 * 6);
@@ -430,6 +432,7 @@ namespace JALDATIX.IP.FastImage
             // getRGB overload and getR, getG and getB.
             switch (H)
             {
+                case 6:
                 case 0:
                     return Color.FromArgb(
                         v,
@@ -485,6 +488,7 @@ namespace JALDATIX.IP.FastImage
             var t = (v * 1.0 / 255) * (1 - (s * 1.0 / 255) * (1 - f));
             switch (H)
             {
+                case 6:
                 case 0:
                     r = v;
                     g = (byte)Math.Round(t * 255);
@@ -538,6 +542,7 @@ namespace JALDATIX.IP.FastImage
             var t = (v * 1.0 / 255) * (1 - (s * 1.0 / 255) * (1 - f));
             switch (H)
             {
+                case 6:
                 case 0:
                     return v;
                 case 1:
@@ -572,6 +577,7 @@ namespace JALDATIX.IP.FastImage
             var t = (v * 1.0 / 255) * (1 - (s * 1.0 / 255) * (1 - f));
             switch (H)
             {
+                case 6:
                 case 0:
                     return (byte)Math.Round(t * 255);
                 case 1:
@@ -606,6 +612,7 @@ namespace JALDATIX.IP.FastImage
             var t = (v * 1.0 / 255) * (1 - (s * 1.0 / 255) * (1 - f));
             switch (H)
             {
+                case 6:
                 case 0:
                     return (byte)Math.Round(p * 255);
                 case 1:
