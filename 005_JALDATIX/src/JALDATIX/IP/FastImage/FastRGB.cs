@@ -82,10 +82,11 @@ namespace JALDATIX.IP.FastImage
                     n = 4;
                     break;
                 default:
-                    // Formats other than 32bppArgb, 24bppRgb and 32bppRgb are read with a one-byte
-                    // step, yet three bytes (B, G, R) are still taken from each step, so such
-                    // input is read as overlapping byte triples rather than as real pixels.
-                    n = 1;
+                    // Formats other than 32bppArgb, 24bppRgb and 32bppRgb are locked again as
+                    // 24bppRgb, so GDI+ converts them and each step reads one real B, G, R pixel.
+                    iIn.UnlockBits(bmpDataIn);
+                    bmpDataIn = iIn.LockBits(new Rectangle(0, 0, _W, _H), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
+                    n = 3;
                     break;
             }
             byte* bmpInPtr = (byte*)bmpDataIn.Scan0;
@@ -134,12 +135,13 @@ namespace JALDATIX.IP.FastImage
                     n = 4;
                     break;
                 default:
-                    n = 1;
+                    n = 3;
                     break;
             }
             // LockBits on a sub-rectangle gives a Scan0 that already points at rec's top-left
             // pixel. The offsets below are therefore relative to rec, not to the whole bitmap.
-            bmpDataIn = iIn.LockBits(rec, ImageLockMode.ReadOnly, iIn.PixelFormat);
+            // Formats other than the three listed are locked as 24bppRgb, so GDI+ converts them.
+            bmpDataIn = iIn.LockBits(rec, ImageLockMode.ReadOnly, n == 3 ? PixelFormat.Format24bppRgb : iIn.PixelFormat);
             byte* bmpInPtr = (byte*)bmpDataIn.Scan0;
             for (int r = 0; r < _H; r++)
             {
@@ -1628,8 +1630,11 @@ namespace JALDATIX.IP.FastImage
             if (stackBin != null)
             {
                 iOut = (FastRGB)Clone();
-                // If Pop has emptied the stack, Peek throws InvalidOperationException.
-                iOut.markMarginIp(stackBin.Peek(), margin, 0, 255, 0);
+                // If Pop has emptied the stack, the unmarked copy is returned.
+                if (stackBin.Count > 0)
+                {
+                    iOut.markMarginIp(stackBin.Peek(), margin, 0, 255, 0);
+                }
             } else
             {
                 iOut = null;
@@ -1855,7 +1860,7 @@ namespace JALDATIX.IP.FastImage
                     }
                     else
                     {
-                        if (noback) { iOut.SetPixel(i, j, 0, 0, 0); }
+                        if (noback) { iOut.SetPixel(i, j, 0, 0, 0); } else { iOut.SetPixel(i, j, ROrig, GOrig, BOrig); }
                     }
                     // The grey option converts the enhanced colour using luma weights
                     // 0.299/0.587/0.114.
@@ -2282,6 +2287,7 @@ namespace JALDATIX.IP.FastImage
                                 // degrees, so a range such as -20..30 covers 340° to 30°.
                                 if ((dummyHue -360) >= hMin && (dummyHue - 360) <= hMax || dummyHue >= 0 && dummyHue <= hMax)
                                 {
+                                    if ((dummyHue - 360) >= hMin) { dummyHue -= 360; }
                                     iAmPorphy = 255;
                                     if (dummyHue >= hSeperator)
                                     {
