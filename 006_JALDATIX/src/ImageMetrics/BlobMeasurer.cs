@@ -92,14 +92,14 @@ namespace ImageMetrics
             target.m21 = moment.M21;
             target.m12 = moment.M12;
             target.m03 = moment.M03;
-            // mu30 is set twice here and mu03 is never set, so mu03 keeps its default.
+            // Central moments of the outline polygon.
             target.mu20 = moment.Mu20;
             target.mu11 = moment.Mu11;
             target.mu02 = moment.Mu02;
             target.mu30 = moment.Mu30;
             target.mu21 = moment.Mu21;
             target.mu12 = moment.Mu12;
-            target.mu30 = moment.Mu30;
+            target.mu03 = moment.Mu03;
             target.nu20 = moment.Nu20;
             target.nu11 = moment.Nu11;
             target.nu02 = moment.Nu02;
@@ -139,8 +139,8 @@ namespace ImageMetrics
             target.Xmu30 = moment.Mu30;
             target.Xmu21 = moment.Mu21;
             target.Xmu12 = moment.Mu12;
-            // Xmu30 is set twice and Xmu03 never, so Xmu03 keeps its default.
-            target.Xmu30 = moment.Mu30;
+            // Third-order central moment of the mask along y.
+            target.Xmu03 = moment.Mu03;
             target.Xnu20 = moment.Nu20;
             target.Xnu11 = moment.Nu11;
             target.Xnu02 = moment.Nu02;

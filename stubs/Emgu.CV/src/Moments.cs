@@ -23,7 +23,7 @@ namespace Emgu.CV
         public double Mu30 { get; private set; }
         public double Mu21 { get; private set; }
         public double Mu12 { get; private set; }
-        private double Mu03 { get; set; }
+        public double Mu03 { get; private set; }
         public double Nu20 { get; private set; }
         public double Nu11 { get; private set; }
         public double Nu02 { get; private set; }
