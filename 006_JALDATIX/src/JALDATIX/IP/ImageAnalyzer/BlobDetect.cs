@@ -80,8 +80,9 @@ namespace JALDATIX.IP.ImageAnalyzer
                 bgrInputImage = orig.ToImage<Bgr, byte>();
                 Image<Gray, byte> ciImageGrey = input.ToImage<Gray, byte>();
                 // Only its shadeCorrectedImage output is used, and the next call overwrites it, so
-                // that earlier image is never disposed.
-                _ = ShadeCorrection(parameter, bgrInputImage, out shadeCorrectedImage);
+                // that earlier image is disposed first.
+                ShadeCorrection(parameter, bgrInputImage, out shadeCorrectedImage).Dispose();
+                shadeCorrectedImage.Dispose();
                 dilated = ShadeCorrection(parameter, ciImageGrey, out shadeCorrectedImage);
                 // Three erosions and then two dilations drop small specks and separate touching
                 // spots.
