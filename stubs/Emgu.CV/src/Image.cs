@@ -19,6 +19,13 @@ namespace Emgu.CV
 
         public Image(Size size) : this(size.Width, size.Height) { }
 
+        // Every pixel set to the given Gray value (the callers pass Gray).
+        public Image(int width, int height, TColor value) : this(width, height)
+        {
+            for (int r = 0; r < height; r++)
+                for (int c = 0; c < width; c++) Arr.Set(data, r, c, 0, ((Gray)(object)value).Intensity);
+        }
+
         // Uses the given array itself (no copy), as Emgu does.
         public Image(TDepth[,,] data) { this.data = data; }
 

@@ -59,6 +59,14 @@ namespace JALDATIX.IP.ImageAnalyzer
                     SetMask(bgrInputImage, cImageMask);
                 }
             }
+            else
+            {
+                // without a mask every pixel counts
+                using (Image<Gray, byte> cImageMask = new Image<Gray, byte>(bgrInputImage.Width, bgrInputImage.Height, new Gray(255)))
+                {
+                    SetMask(bgrInputImage, cImageMask);
+                }
+            }
 
             // calcuate Lab formula
             LabColor vb = new LabColor(Color.FromArgb(Statistik[2], Statistik[1], Statistik[0]));
