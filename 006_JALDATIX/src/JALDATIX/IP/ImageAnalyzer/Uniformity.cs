@@ -141,13 +141,13 @@ namespace JALDATIX.IP.ImageAnalyzer
             Emgu.CV.Image<Bgr, byte> imageInput = bmpInput.ToImage<Bgr, byte>();
 
             // マスク画像をイメージ型へ変換
-            Emgu.CV.Image<Bgr, byte> imageMask = bmpMask.ToImage<Bgr, byte>();
-            this.width = imageMask.Width;
-            this.height = imageMask.Height;
+            Emgu.CV.Image<Bgr, byte> imageMask = bmpMask?.ToImage<Bgr, byte>();
+            this.width = imageInput.Width;
+            this.height = imageInput.Height;
 
             // 読み取り専用
             var inputData = imageInput.Data;
-            var maskData = imageMask.Data;
+            var maskData = imageMask?.Data;
 
             // R,G,Bそれぞれの色のヒストグラム(0～255の256個のdouble)を作る
             var data = new double[256, 3];
@@ -159,7 +159,7 @@ namespace JALDATIX.IP.ImageAnalyzer
                 {
                     // Only the mask's blue channel is tested, so any nonzero value in it counts as
                     // inside the mask.
-                    if (maskData[y, x, 0] == 0)
+                    if (maskData != null && maskData[y, x, 0] == 0)
                     {
                         // The counts are only added to, so repeated calls on one instance
                         // accumulate them.
@@ -184,6 +184,7 @@ namespace JALDATIX.IP.ImageAnalyzer
 
                 // 戻り値、マスク内測定結果の色の平均値を代入
                 this.histogramAverage = Util.ColorToDoubleGray(ave[2], ave[1], ave[0]);
+                this.meanMaskColor = Color.FromArgb((int)ave[2], (int)ave[1], (int)ave[0]);
 
                 // 戻り値、マスク内測定結果の色の標準偏差値を代入
                 this.histogramSD = Util.ColorToDoubleGray(sd[2], sd[1], sd[0]);
