@@ -161,11 +161,12 @@ namespace JALDATIX.IP.ImageLib.Blobs
       h1 = eta20 + eta02;
       h2 = (eta20 - eta02) * (eta20 - eta02) + 4 * eta11 * eta11;
 
-      // Equal m20 and m02 would divide by zero; the angle is then taken as 0.
+      // Equal m20 and m02 would divide by zero; the angle is then the limit of the half-angle,
+      // plus or minus 45 degrees by the sign of m11, or 0 when m11 is also 0.
       if (m20 != m02)
         math_angle = 0.5 * Math.Atan(2.0 * m11 / (m20 - m02));
       else
-        math_angle = 0.0;
+        math_angle = 0.25 * Math.PI * Math.Sign(m11);
 
       // Atan only yields half-angles in -45 to 45 degrees; these branches map them onto a natural
       // angle from 0 to 180 degrees. Example: math_angle 0.3 with m20 >= m02 gives PI - 0.3, about
