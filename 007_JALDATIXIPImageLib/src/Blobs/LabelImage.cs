@@ -346,9 +346,9 @@ namespace JALDATIX.IP.ImageLib.Blobs
       if (this.width != bmp.Width || this.height != bmp.Height)
         throw new ArgumentException("Width/Height doesn't match");
 
-      // Locked ReadOnly although pixels are written through iP; the pixel format must have at
+      // Locked ReadWrite because pixels are written through iP; the pixel format must have at
       // least 3 bytes per pixel when the brute-force boundary is drawn.
-      BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, bmp.PixelFormat);
+      BitmapData bmpData = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadWrite, bmp.PixelFormat);
       int stride = bmpData.Stride;
       int step = ImageScheme.PixelformatToStep(bmp.PixelFormat);
       byte* iP = (byte*)(void*)bmpData.Scan0;
