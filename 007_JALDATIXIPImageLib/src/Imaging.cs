@@ -447,7 +447,7 @@ namespace JALDATIX.IP.ImageLib
             List<int[]> Histo = Histogram(bitmap, r);
             double Sum = 0;
             for (int g = 0; g < Histo[channel].Length; g++)
-                Sum += (Histo[channel][g] * (g - mean) * (g - mean));
+                Sum += ((double)Histo[channel][g] * (g - mean) * (g - mean));
             return Math.Sqrt(Sum / (bitmap.Width * bitmap.Height));
         }
         /// <summary>
