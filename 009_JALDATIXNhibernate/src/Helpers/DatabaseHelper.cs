@@ -68,13 +68,12 @@ namespace JALDATIX.Nhibernate.Helpers
                 return result;
             }
 
-            // Lengths are compared as strings, so "1.10" against "1.2" counts as a longer database
-            // version even though 10 > 2 is never compared.
-            if (databaseVersion.Length != myVersion.Length)
+            // The number of dot-separated parts is compared, not the string lengths.
+            if (databaseVersion.Split('.').Length != myVersion.Split('.').Length)
             {
-                if (databaseVersion.Length > myVersion.Length)
+                if (databaseVersion.Split('.').Length > myVersion.Split('.').Length)
                 {
-                    // A longer database string is treated as newer than the software.
+                    // A database version with more parts is treated as newer than the software.
                     return DatabaseVersionResult.SoftwareVersionOld;
                 }
                 int i = 0;
@@ -88,13 +87,12 @@ namespace JALDATIX.Nhibernate.Helpers
                     }
                     databaseVersion += ".0";
                     i++;
-                } while (databaseVersion.Length < myVersion.Length);
+                } while (databaseVersion.Split('.').Length < myVersion.Split('.').Length);
             }
 
             string[] numVers = databaseVersion.Split('.');
             string[] myNumVers = myVersion.Split('.');
-            // Loops over the software's parts; if the database string has fewer parts after
-            // padding, numVers[i] throws IndexOutOfRange.
+            // Loops over the software's parts; after padding the database string has as many.
             for (int i = 0; i < myNumVers.Length; i++)
             {
                 int num;
