@@ -97,9 +97,9 @@ namespace JALDATIX.Nhibernate.Repositories
             // initialized need no work, so both are skipped.
             if (!entity.IsTransient() && !NHibernateUtil.IsInitialized(proxy))
             {
-                // The using block disposes the unit of work's own session when it ends, so later
-                // calls find it closed.
-                using (ISession session = _unitOfWork.Session)
+                // The unit of work's own session is used and left open, so later calls can still
+                // use it.
+                ISession session = _unitOfWork.Session;
                 {
                     //attach the entity to the session
                     session.Lock(entity, LockMode.None);
