@@ -146,7 +146,13 @@ namespace JALDATIX.Nhibernate.UnitOfWork
             }
             catch (HibernateException exception)
             {
+                Rollback();
                 throw exception;
+            }
+            catch
+            {
+                Rollback();
+                throw;
             }
 
             // Under an outer transaction the flushed changes are left for that scope to complete,
@@ -199,7 +205,13 @@ namespace JALDATIX.Nhibernate.UnitOfWork
             }
             catch (HibernateException exception)
             {
+                await RollbackAsync();
                 throw exception;
+            }
+            catch
+            {
+                await RollbackAsync();
+                throw;
             }
 
             if (_isExternalTransactionActive)
