@@ -36,8 +36,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 
 			set
 			{
-				// Passed through the Clamp extension with bounds 5 and 30.
-				this._MeasurementDelaySeconds = value.Clamp(5, 30);
+				// Zero or less disables the delay; other values pass through the Clamp extension with bounds 5 and 30.
+				this._MeasurementDelaySeconds = value <= 0 ? 0 : value.Clamp(5, 30);
 				OnProbeConfigurationChanged(MeasurementConfigurationPropertyType.FR700MeasurementDelay);
 			}
 		}
