@@ -81,12 +81,13 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
 
             XYZLast = Takes?.LastOrDefault()?.XYZ?.Value;
 
-            // Averages are only computed when the newest take has all three colour values; if any
-            // is missing, all three averages are cleared even when takes are counted.
-            if (TakesForAverage.Any() && LABLast != null && RGBLast != null && XYZLast != null)
+            // Averages are only computed when the newest take and every counted take have all three
+            // colour values; if any is missing, all three averages are cleared even when takes are counted.
+            if (TakesForAverage.Any() && LABLast != null && RGBLast != null && XYZLast != null
+                && TakesForAverage.All(x => x?.LAB?.Value != null && x.RGB?.Value != null && x.XYZ?.Value != null))
             {
                 // Every counted take is read here without a null check, so each one must carry
-                // LAB, RGB and XYZ; only the newest take was checked above.
+                // LAB, RGB and XYZ; the guard above checked every counted take.
                 IEnumerable<LABValues> labTakes = TakesForAverage.Select(x => x.LAB.Value);
                 // The sum is passed with the same sequence to the LABValues division operator; the
                 // guard above keeps the seedless Aggregate off an empty sequence.
