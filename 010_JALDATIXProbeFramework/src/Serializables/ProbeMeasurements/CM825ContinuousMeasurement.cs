@@ -41,7 +41,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
             {
                 var takeCount = 1;
                 var parameterBuilder = new StringBuilder();
-                parameterBuilder.Append($"Moisture => Last: {MoistureLast.Value:N2}, Avg: {MoistureAverage.Value:N2}");
+                parameterBuilder.Append($"Moisture => Last: {MoistureLast:N2}, Avg: {MoistureAverage:N2}");
                 foreach (var take in Takes)
                 {
                     var takeValueCount = take.Samples.Count;
@@ -109,7 +109,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 // are skipped. A take averaging 40.0 over 10 samples and one averaging 50.0 over
                 // 30 samples give 45.0, not 47.5.
                 MoistureAverage = TakesForAverage.Where(x => x.MoistureValueContainer.AverageValue.HasValue)
-                    .Average(x => x.MoistureValueContainer.AverageValue.Value);
+                    .Average(x => x.MoistureValueContainer.AverageValue);
             }
             else
             {
