@@ -35,7 +35,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 var parameterBuilder = new StringBuilder();
                 if (ElasticityIndexAverage.HasValue)
                 {
-                    parameterBuilder.Append($"Elasticity Index => Last: {ElasticityIndexLast.Value:N2}, Avg: {ElasticityIndexAverage.Value:N2}");
+                    parameterBuilder.Append($"Elasticity Index => Last: {ElasticityIndexLast:N2}, Avg: {ElasticityIndexAverage.Value:N2}");
                 }
 
                 return parameterBuilder.ToString();
