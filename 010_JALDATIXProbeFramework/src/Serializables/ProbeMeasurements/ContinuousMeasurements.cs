@@ -39,11 +39,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 int takeCounter = 1;
 
                 var stringBuilder = new StringBuilder();
-                // This reads .Value on both nullables, so the property throws
-                // InvalidOperationException unless PHValueLast and PHValueAverage are already set.
+                // A value that is not set yet is shown as empty text.
                 stringBuilder.Append
                     (
-                    "Moisture => Last: " + PHValueLast.Value.ToString("N2") + ", Avg: " + PHValueAverage.Value.ToString("N2")
+                    "Moisture => Last: " + PHValueLast?.ToString("N2") + ", Avg: " + PHValueAverage?.ToString("N2")
                     );
 
                 foreach (var take in Takes)
@@ -110,7 +109,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
             if (TakesForAverage.Any())
                 PHValueAverage = TakesForAverage
                     .Where(x => x.PHValueContainer.AverageValue.HasValue)
-                    .Average(x => x.PHValueContainer.AverageValue.Value);
+                    .Average(x => x.PHValueContainer.AverageValue);
             else
                 PHValueAverage = null;
         }
@@ -139,7 +138,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 var stringBuilder = new StringBuilder();
                 stringBuilder.Append
                     (
-                    $"Temperature => Last: {TemperatureLast.Value}, Avg: {TemperatureAverage.Value}"
+                    $"Temperature => Last: {TemperatureLast}, Avg: {TemperatureAverage}"
                     );
 
                 foreach (var take in Takes)
@@ -197,7 +196,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
             TemperatureLast = Takes?.LastOrDefault()?.TemperatureValueContainer.Values.LastOrDefault();
 
             // Continue averaging
-            if (TakesForAverage.Any())
+            if (TakesForAverage.Any(x => x.TemperatureValueContainer.AverageValue.HasValue))
             {
                 // Enumerable.Average has overloads only for numeric element types, so the
                 // Temperature sequence is averaged by TemperatureAverageCalculator instead.
@@ -252,7 +251,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
     {
         /// <summary>
         /// These hide the inherited TEWLAverage and TEWLLast. A reference typed as the base class
-        /// reads the inherited properties, while the overrides in this class write only these.
+        /// reads the inherited properties, which the recalculation in this class keeps equal to these.
         /// </summary>
         public new double? TEWLAverage { get; internal set; }
 
@@ -265,10 +264,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 int takeCounter = 1;
 
                 var stringBuilder = new StringBuilder();
-                // Requires both TEWLLast and TEWLAverage set, because .Value throws on null.
+                // A value that is not set yet is shown as empty text.
                 stringBuilder.Append
                     (
-                    "Moisture => Last: " + TEWLLast.Value.ToString("N2") + ", Avg: " + TEWLAverage.Value.ToString("N2")
+                    "Moisture => Last: " + TEWLLast?.ToString("N2") + ", Avg: " + TEWLAverage?.ToString("N2")
                     );
 
                 foreach (var take in Takes)
@@ -328,9 +327,12 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
             if (TakesForAverage.Any())
                 TEWLAverage = TakesForAverage
                     .Where(x => x.TEWLCurve.AverageValue.HasValue)
-                    .Average(x => x.TEWLCurve.AverageValue.Value);
+                    .Average(x => x.TEWLCurve.AverageValue);
             else
                 TEWLAverage = null;
+
+            base.TEWLLast = TEWLLast;
+            base.TEWLAverage = TEWLAverage;
         }
     }
 
@@ -380,10 +382,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 int takeCounter = 1;
 
                 var stringBuilder = new StringBuilder();
-                // Requires both TEWLLast and TEWLAverage set, because .Value throws on null.
+                // A value that is not set yet is shown as empty text.
                 stringBuilder.Append
                     (
-                    "TEWL => Last: " + TEWLLast.Value.ToString("N2") + ", Avg: " + TEWLAverage.Value.ToString("N2")
+                    "TEWL => Last: " + TEWLLast?.ToString("N2") + ", Avg: " + TEWLAverage?.ToString("N2")
                     );
 
                 foreach (var take in Takes)
