@@ -34,7 +34,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
             {
                 var takeCount = 1;
                 var parameterBuilder = new StringBuilder();
-                parameterBuilder.Append($"Frictiometer Value => Last: {FrictioValueLast.Value:N2}, Avg: {FrictioValueAverage.Value:N2}");
+                parameterBuilder.Append($"Frictiometer Value => Last: {FrictioValueLast:N2}, Avg: {FrictioValueAverage:N2}");
                 foreach (var take in Takes)
                 {
                     var takeValueCount = take.Samples.Count;
@@ -101,7 +101,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 // without an average. A take of 1.2 over 5 samples and one of 1.6 over 15 give
                 // 1.4, not 1.5.
                 FrictioValueAverage = TakesForAverage.Where(x => x.FrictioValueContainer.AverageValue.HasValue)
-                    .Average(x => x.FrictioValueContainer.AverageValue.Value);
+                    .Average(x => x.FrictioValueContainer.AverageValue);
             }
             else
             {
