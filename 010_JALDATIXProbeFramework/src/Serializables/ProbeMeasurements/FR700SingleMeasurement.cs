@@ -26,10 +26,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public double? FrictioValueLast { get; internal set; }
 
         /// <summary>
-        /// Only valid once both values are set, because reading Value on a null double? throws.
+        /// A value that is not set yet is shown as empty text.
         /// "N2" prints 0.4567 as "0.46".
         /// </summary>
-        public override string ParameterString => $"Frictiometer Value => Last: {FrictioValueLast.Value.ToString("N2")} - Average: {FrictioValueAverage.Value.ToString("N2")}";
+        public override string ParameterString => $"Frictiometer Value => Last: {FrictioValueLast?.ToString("N2")} - Average: {FrictioValueAverage?.ToString("N2")}";
 
         public FR700SingleMeasurement() : base() { }
 
