@@ -24,11 +24,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public double? IdmValueLast { get; internal set; }
 
         /// <summary>
-        /// Throws if read before a recalculation has seen at least one take, because Value on a
-        /// null double? throws.
+        /// Shows an empty value for any parameter that has not been calculated from a take yet.
         /// </summary>
         public override string ParameterString =>
-            $"Moisture => Last: {IdmValueLast!.Value.ToString("N2")} - Average: {IdmValueAverage!.Value.ToString("N2")}";
+            $"Moisture => Last: {IdmValueLast?.ToString("N2")} - Average: {IdmValueAverage?.ToString("N2")}";
 
         public IDM800SingleMeasurement()
         {
