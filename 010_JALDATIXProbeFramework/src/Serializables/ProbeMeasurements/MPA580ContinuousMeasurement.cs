@@ -47,7 +47,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
                 }
                 else if (ElasticityIndexAverage.HasValue)
                 {
-                    parameterBuilder.Append($"Elasticity Index => Last: {ElasticityIndexLast.Value:N2}, Avg: {ElasticityIndexAverage.Value:N2}");
+                    parameterBuilder.Append($"Elasticity Index => Last: {ElasticityIndexLast:N2}, Avg: {ElasticityIndexAverage.Value:N2}");
                 }
 
                 return parameterBuilder.ToString();
