@@ -17,10 +17,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public double? SebumLast { get; internal set; }
 
         /// <summary>
-        /// Needs a prior recalculation with at least one take, or Value throws.
+        /// Values not yet calculated from at least one take are shown as empty.
         /// </summary>
         public override string ParameterString =>
-            $"Sebum => Last: {SebumLast!.Value.ToString("N2")} - Average: {SebumAverage!.Value.ToString("N2")}";
+            $"Sebum => Last: {SebumLast?.ToString("N2")} - Average: {SebumAverage?.ToString("N2")}";
 
         public SM815SingleMeasurement() : base()
         {
