@@ -17,7 +17,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeSamples
         public DateTime TimeOfMeasurement { get; set; }
 
         public TimeSpan ElapsedTime { get; set; }
-        public double ElapsedTime_s { get; }
+        public double ElapsedTime_s => ElapsedTime.TotalSeconds;
 
         /// <summary>
         /// Stamps local time at construction. Callers can overwrite it through the public setter.
