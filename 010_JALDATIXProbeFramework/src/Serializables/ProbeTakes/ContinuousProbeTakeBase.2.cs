@@ -111,10 +111,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
             // Samples builds a new list on every access, so each use here walks all samples.
             if( Samples.Count == 1 )
             {
-                // The start is the wall-clock time when the first sample is appended, not that
-                // sample's TimeOfMeasurement. For example, a first append at 10:00:00.3 and a last
-                // sample stamped 10:00:05.0 give a duration of 4.7 s.
-                _startTime = System.DateTime.Now;
+                // The start is the TimeOfMeasurement of the first sample, so the duration is
+                // measured on the same clock as the sample timestamps.
+                _startTime = Samples.First().TimeOfMeasurement;
             }
 
             // The duration is updated first, so statistics recalculated next see the current
@@ -148,7 +147,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
             if( Samples.Any() )
             {
                 // Last sample time minus _startTime; this can be negative if that sample is
-                // stamped before the first append.
+                // stamped before the first sample.
                 MeasurementDuration = Samples.Last().TimeOfMeasurement - _startTime;
             }
             else

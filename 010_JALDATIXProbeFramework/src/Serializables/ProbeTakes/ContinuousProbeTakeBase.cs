@@ -13,8 +13,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
     public abstract class ContinuousProbeTakeBase : ProbeTakeBase
     {
         /// <summary>
-        /// Set by the generic subclass when the first sample is appended. MeasurementDuration is
-        /// measured from this moment.
+        /// Set by the generic subclass to the first sample's TimeOfMeasurement when that sample is
+        /// appended. MeasurementDuration is measured from it.
         /// </summary>
         protected DateTime _startTime;
 
