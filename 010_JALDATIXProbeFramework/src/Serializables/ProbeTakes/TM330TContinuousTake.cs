@@ -83,7 +83,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
 
 
         /// <summary>
-        /// Replaces the base update rather than calling it; only TEWLCurve is filled here.
+        /// Replaces the base update rather than calling it; TEWLCurve and the side B and C containers are filled here.
         /// </summary>
         protected override void UpdateContinuousMeasurements()
         {
@@ -100,6 +100,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
                 {
                     //Left front Side
                     TEWLCurve.AppendValue(Samples[samplesCount - index].TewameterValues.TEWL);
+                    //Left behind Side
+                    TEWLContainerB?.AppendValue(Samples[samplesCount - index].TewameterValues_B.TEWL);
+                    //Right behind Side
+                    TEWLContainerC?.AppendValue(Samples[samplesCount - index].TewameterValues_C.TEWL);
                 }
             }
         }
@@ -133,7 +137,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
         private void CalculateSSWL()
         {
             SSWL_B = Tewameter.GetSSWLPerSec(Samples.Select(x => x.TewameterValues_B.TEWL).ToArray());
-            SSWL_C = Tewameter.GetSSWLPerSec(Samples.Select(x => x.TewameterValues_B.TEWL).ToArray());
+            SSWL_C = Tewameter.GetSSWLPerSec(Samples.Select(x => x.TewameterValues_C.TEWL).ToArray());
         }
     }
 }
