@@ -97,5 +97,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
             base.OnMeasurement( args );
             MeasurementEvent?.Invoke( this, args );
         }
+
+        protected virtual void OnCalibration( TProbeCalibrationEventArgs args )
+        {
+            CalibrationEvent?.Invoke( this, args );
+        }
     }
 }
