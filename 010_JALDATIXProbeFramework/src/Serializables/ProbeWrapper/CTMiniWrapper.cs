@@ -94,6 +94,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 					break;
 				case CutometerMeasurementEventArgs.StepType.MeasureValues:
 
+					CurrentPressureMbar = (int)e.pressure;
 					var handleAntwortMessungValue = new CTMiniSample(e.value, e.pressure, e.counter);
 
 					newMeasurementEventArgs = new CTMiniMeasurementEventArgs(AdvancedProbeMeasurementEventType.MeasurementTick, handleAntwortMessungValue)
