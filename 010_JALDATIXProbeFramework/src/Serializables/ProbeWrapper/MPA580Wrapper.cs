@@ -142,11 +142,11 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
         /// <summary>
         /// Requests the start once the starting pressure is ready and autostart is on. It runs on
-        /// every pressure update, whether or not StartMeasurement asked for pressure.
+        /// every pressure update, but acts only while StartMeasurement is waiting for pressure.
         /// </summary>
         private void HandlePressureChange()
         {
-            if ( IsStartingPressureReady && CurrentConfiguration.AutostartMeasurement )
+            if ( IsBuildingPressure && IsStartingPressureReady && CurrentConfiguration.AutostartMeasurement )
             {
                 _ = Task.Delay( 100 );
                 IsBuildingPressure = false;
@@ -268,9 +268,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
                 IsBuildingPressure = false;
                 WrappedProbe.RequestStartMeasurement = true;
             }
-            else //Otherwise start the measurement right away
+            else if ( !IsBuildingPressure ) //Otherwise start the measurement right away
             {
-                // This branch also runs while pressure is still building but not yet ready.
+                // While pressure is still building but not yet ready, nothing is requested here.
                 // IsBuildingPressure then stays set.
                 WrappedProbe.RequestStartMeasurement = true;
             }
