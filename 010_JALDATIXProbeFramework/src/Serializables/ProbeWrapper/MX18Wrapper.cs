@@ -35,7 +35,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
             return e.Error.ErrorCode switch {
                 10 => ProbeErrorCode.MX18_DarkValueTooHigh,
                 11 => ProbeErrorCode.MX18_DarkValueOverMeasurementValue,
-                _ => default
+                _ => (ProbeErrorCode?) null
             };
         }
 
