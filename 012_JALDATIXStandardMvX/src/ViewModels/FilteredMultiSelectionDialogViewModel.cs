@@ -23,6 +23,7 @@ public sealed class FilteredMultiSelectionDialogViewModel : MvxViewModel<Filtere
     private string _textFilter;
     private int _filteredItemsCount;
     private int _showItemsCount;
+    private int _filterVersion;
 
     public FilteredMultiSelectionDialogVMParameters Parameters
     {
@@ -197,22 +198,32 @@ public sealed class FilteredMultiSelectionDialogViewModel : MvxViewModel<Filtere
             return;
         }
 
+        var filter = TextFilter;
+        var version = ++_filterVersion;
+
         // Second Thread for fast UI-Changes
-        await Task.Run(() =>
+        var result = await Task.Run(() =>
         {
             // A null filter shows every entry.
-            if (TextFilter != null)
+            if (filter != null)
             {
                 // Matches the text anywhere in each value's ToString() output and ignores case.
-                ItemList = _initialSelectionList.Where(d => d.WrappedValue.ToString().Contains(TextFilter, StringComparison.OrdinalIgnoreCase))
+                return _initialSelectionList.Where(d => d.WrappedValue.ToString().Contains(filter, StringComparison.OrdinalIgnoreCase))
                                    .ToList();
             }
             else
             {
-                ItemList = _initialSelectionList.ToList();
+                return _initialSelectionList.ToList();
             }
-            FilteredItemsCount = ItemList.Count();
         });
+
+        if (version != _filterVersion)
+        {
+            return;
+        }
+
+        ItemList = result;
+        FilteredItemsCount = ItemList.Count();
     }
 
 }
