@@ -101,9 +101,11 @@ public class FilteredSelectionDialogViewModel : MvxViewModel<FilteredSelectionDi
         await _navigationService.Close( this );
     }
 
+    private readonly object _filterLock = new object();
+
     private async void Filter()
     {
-        await Task.Run( ApplyFilter );
+        await Task.Run( () => { lock( _filterLock ) ApplyFilter(); } );
     }
 
     private void ApplyFilter()
