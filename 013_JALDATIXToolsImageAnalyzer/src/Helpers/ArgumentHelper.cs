@@ -20,7 +20,7 @@ namespace JALDATIX.Tools.ImageAnalyzer.Helpers
             if (args.Length > 1)
             {
                 // Read values from arguments
-                string colorChannelArg = GetArgument(args, "/colorchannel");
+                string colorChannelArg = GetArgument(args, "/colorchannel") ?? string.Empty;
                 string thresholdArg = GetArgument(args, "/threshold");
                 string contrastArg = GetArgument(args, "/contrast");
                 
@@ -57,11 +57,11 @@ namespace JALDATIX.Tools.ImageAnalyzer.Helpers
             if (args.Length > 1)
             {
                 // Read values from arguments
-                string analysisArg = GetArgument(args, "/analysis");
+                string analysisArg = GetArgument(args, "/analysis") ?? string.Empty;
                 string sourceFilepathArg = GetArgument(args, "/sourceFilepath");
 
                 Analysis analysis = Analysis.Undefined;
-                // A missing "/analysis" value is null, and calling ToLower on it throws.
+                // A missing "/analysis" value is read as empty and leaves analysis Undefined.
                 if (analysisArg.ToLower().Contains("uvimage"))
                     analysis = Analysis.UVImage;
 
