@@ -107,7 +107,7 @@ namespace JALDATIX.Wpf.UI.Behaviours
         {
             // The returned task completes when PerformAnimation returns, which is at its first
             // unfinished await, not when the animation ends.
-            return Task.Run(() => PerformAnimation(element, animationType, durationMilliseconds, delayMilliseconds, relativeScale, absoluteScale, repeatForever, repeatDurationMilliseconds));
+            return element.Dispatcher.InvokeAsync(() => PerformAnimation(element, animationType, durationMilliseconds, delayMilliseconds, relativeScale, absoluteScale, repeatForever, repeatDurationMilliseconds)).Task;
         }
     }
 }
