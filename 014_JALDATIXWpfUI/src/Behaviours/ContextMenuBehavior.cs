@@ -59,7 +59,7 @@ public static class ContextMenuBehavior
             if (frameworkElement.ContextMenu.DataContext == null)
             {
                 //ContextMenu is in a different visual tree, so we need to forward the binding
-                frameworkElement.ContextMenu.SetBinding(FrameworkElement.DataContextProperty, new Binding { Source = frameworkElement.DataContext });
+                frameworkElement.ContextMenu.SetBinding(FrameworkElement.DataContextProperty, new Binding(nameof(FrameworkElement.DataContext)) { Source = frameworkElement });
             }
             // The element must have a ContextMenu set, since it is dereferenced without a null
             // check.
