@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Media;
 using System.Resources;
 using static JALDATIX.Wpf.UI.Behaviours.MouseOverZIndexManager;
 
@@ -42,10 +43,21 @@ public class MouseOverZIndexManager : DependencyObject
     {
         if (d is UIElement uiElement)
         {
-            // The ZIndex stays at int.MaxValue after the mouse leaves, and several hovered
-            // siblings all end up with the same value.
+            // The ZIndex stays at int.MaxValue after the mouse leaves; a sibling brought to front
+            // earlier is reset when another sibling is hovered.
             if (GetBringToFront(uiElement))
+            {
+                if (VisualTreeHelper.GetParent(uiElement) is Panel panel)
+                {
+                    foreach (UIElement sibling in panel.Children)
+                    {
+                        if (sibling != null && sibling != uiElement && GetBringToFront(sibling)
+                            && Panel.GetZIndex(sibling) == int.MaxValue)
+                            sibling.ClearValue(Panel.ZIndexProperty);
+                    }
+                }
                 Panel.SetZIndex(uiElement, int.MaxValue);
+            }
         }
     }
 }
