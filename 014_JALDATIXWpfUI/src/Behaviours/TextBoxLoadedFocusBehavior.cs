@@ -29,7 +29,11 @@ public class TextBoxLoadedFocusBehavior : Behavior<TextBox>
         {
             // Loaded fires only when the box enters a loaded tree. On a box that is already
             // loaded, nothing is focused until it loads again.
-            textBox.Loaded += OnTextBoxLoaded;
+            textBox.Loaded -= OnTextBoxLoaded;
+            if( (bool)e.NewValue )
+            {
+                textBox.Loaded += OnTextBoxLoaded;
+            }
         }
     }
 
