@@ -118,7 +118,7 @@ public class TriggerAnimationManager : DependencyObject
 
     /// <summary>
     /// For example, the element fades in over 0–100 ms and slides X from -15 to 0 over 0–500 ms
-    /// with three elastic overshoots. It then fades out starting at HideDelay, so with the default
+    /// with three elastic overshoots. If HideAfterAnimation is set, it then fades out starting at HideDelay, so with the default
     /// the fade runs from 2000 to 2100 ms.
     /// </summary>
     private static void AnimateSlideElasticRight(DependencyObject dObj, FrameworkElement element)
@@ -149,7 +149,10 @@ public class TriggerAnimationManager : DependencyObject
         Storyboard.SetTargetProperty(slideAnimate, new PropertyPath(TranslateTransform.XProperty));
 
         sb.Children.Add(opacityAnimate);
-        sb.Children.Add(hideAnimate);
+        if (GetHideAfterAnimation(dObj))
+        {
+            sb.Children.Add(hideAnimate);
+        }
         sb.Children.Add(slideAnimate);
 
         // Passing the element lets the storyboard resolve "translateTransform" through the
