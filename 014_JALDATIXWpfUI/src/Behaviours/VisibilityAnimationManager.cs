@@ -344,7 +344,11 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
         }
 
         // Ensure final visibility after animation
-        storyboard.Completed += (sender, args) => FinalizeVisibility(fe, visibility);
+        storyboard.Completed += (sender, args) =>
+        {
+            if (visibility != Visibility.Visible && fe.ReadLocalValue(UIElement.VisibilityProperty) is Visibility current && current == Visibility.Visible) return;
+            FinalizeVisibility(fe, visibility);
+        };
 
         // Only the most recently started storyboard is stored here.
         _storyboard = storyboard;
