@@ -85,7 +85,7 @@ public sealed class DecimalValueToVisibilityConverter : IValueConverter
             return SmallerThanMinValueReturnValue;
         }
 
-        // Only boxed int and double are tested; long, decimal, float or strings collapse through
+        // Boxed int, long, float, double and decimal are tested; strings or other types collapse through
         // the last return.
         if( value is int )
         {
@@ -96,6 +96,21 @@ public sealed class DecimalValueToVisibilityConverter : IValueConverter
         {
             // NaN compares false with MinValue, so NaN gives the visible result.
             return ( double )value < MinValue ? SmallerThanMinValueReturnValue : EqualHigherThanMinValueReturnValue;
+        }
+
+        if( value is long )
+        {
+            return ( long )value < MinValue ? SmallerThanMinValueReturnValue : EqualHigherThanMinValueReturnValue;
+        }
+
+        if( value is float )
+        {
+            return ( float )value < MinValue ? SmallerThanMinValueReturnValue : EqualHigherThanMinValueReturnValue;
+        }
+
+        if( value is decimal )
+        {
+            return ( double )( decimal )value < MinValue ? SmallerThanMinValueReturnValue : EqualHigherThanMinValueReturnValue;
         }
 
         // Any unhandled type is treated as below the minimum.
