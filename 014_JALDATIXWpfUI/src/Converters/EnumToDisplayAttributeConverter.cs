@@ -54,24 +54,7 @@ public sealed class EnumToDisplayAttributeConverter : IValueConverter
                 splitEnum = true;
             }
 
-            var valueAsString = string.Empty;
-            // Casing runs before splitting, so Upper makes every letter a split point: "AB"
-            // becomes "A B".
-            switch( Casing )
-            {
-                case StringCasing.Upper:
-                    valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum().ToUpper();
-                    break;
-
-                case StringCasing.Lower:
-                    valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum().ToLower();
-                    break;
-
-                default:
-                    valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum();
-                    break;
-            }
-
+            var valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum();
             if( splitEnum )
             {
                 // Splits before each capital except the first character; "DailyCheck" becomes
@@ -79,6 +62,21 @@ public sealed class EnumToDisplayAttributeConverter : IValueConverter
                 var splitPattern = @"(?<!^)(?=[A-Z])";
                 var splitValues = Regex.Split( valueAsString, splitPattern );
                 valueAsString = string.Join( " ", splitValues );
+            }
+
+            // Casing runs after splitting, so the original capitals decide the split points.
+            switch( Casing )
+            {
+                case StringCasing.Upper:
+                    valueAsString = valueAsString.ToUpper();
+                    break;
+
+                case StringCasing.Lower:
+                    valueAsString = valueAsString.ToLower();
+                    break;
+
+                default:
+                    break;
             }
 
             return valueAsString;
