@@ -132,8 +132,8 @@ public sealed class EnumerableToStringConverter : IValueConverter
         var valueStrings = new List<string>();
         foreach( var i in valueAsEnumerable )
         {
-            // Enum items show their display attribute text; other items use ToString, which fails
-            // on a null item.
+            // Enum items show their display attribute text; other items use ToString, and a null
+            // item shows as empty text.
             var displayAttribute = i as Enum;
             if( displayAttribute != null )
             {
@@ -141,7 +141,7 @@ public sealed class EnumerableToStringConverter : IValueConverter
             }
             else
             {
-                valueStrings.Add( i.ToString() );
+                valueStrings.Add( i?.ToString() ?? string.Empty );
             }
         }
         if( valueStrings.Count == 0 )
