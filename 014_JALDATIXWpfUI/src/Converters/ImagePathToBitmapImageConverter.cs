@@ -67,9 +67,8 @@ public sealed class ImagePathToBitmapImageConverter : IValueConverter
                 decodeWidth = parameterAsInt;
             }
 
-            // The path must be absolute; a relative path that File.Exists accepts makes this Uri
-            // constructor throw.
-            return BitmapImageHelper.BitmapImageFromUri( new Uri( valueAsString, UriKind.Absolute ),
+            // The path is made absolute so a relative path that File.Exists accepts also loads.
+            return BitmapImageHelper.BitmapImageFromUri( new Uri( Path.GetFullPath( valueAsString ), UriKind.Absolute ),
                                                          decodeWidth,
                                                          IgnoreImageCache );
         }
