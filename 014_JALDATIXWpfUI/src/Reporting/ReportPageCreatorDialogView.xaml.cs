@@ -143,7 +143,11 @@ namespace JALDATIX.Wpf.UI.Reporting
                 encoder.Frames.Add(BitmapFrame.Create(rtb));
                 encoder.Save(stream);
 
-                ResultImage = new System.Drawing.Bitmap(stream);
+                stream.Position = 0;
+                using (var decoded = new System.Drawing.Bitmap(stream))
+                {
+                    ResultImage = new System.Drawing.Bitmap(decoded);
+                }
             }
 
             // Setting DialogResult is only valid when the window was opened with ShowDialog.
