@@ -736,10 +736,14 @@ namespace JALDATIX.Wpf.UI.Mvx.ViewPresenter
             MvxContentPresentationAttribute attribute,
             MvxViewModelRequest request)
         {
-            // This reads only the first host in FrameworkElementsDictionary, whichever it is. If
-            // that host has no stack entries, or there are no hosts, frameworkElementsStack is
-            // null or empty and the exit animation is skipped.
-            var frameWorkElement = FrameworkElementsDictionary.FirstOrDefault();
+            // This reads the host matched by window identifier, else the last host, as ShowContent
+            // does. If that host has no stack entries, or there are no hosts,
+            // frameworkElementsStack is null or empty and the exit animation is skipped.
+            var frameWorkElement = FrameworkElementsDictionary.FirstOrDefault(x => (x.Key as MvxWindow)?.Identifier == attribute.WindowIdentifier);
+            if (frameWorkElement.Key is null)
+            {
+                frameWorkElement = FrameworkElementsDictionary.LastOrDefault();
+            }
             Stack<FrameworkElement>? frameworkElementsStack = frameWorkElement.Value;
             if (frameworkElementsStack is { Count: > 0 })
             {
