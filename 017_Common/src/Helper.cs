@@ -29,7 +29,7 @@ namespace Common
                     // in unmanaged memory
                     formatter.Serialize(ms, data);
 
-                    return ms.GetBuffer();
+                    return ms.ToArray();
                 }
             }
 
