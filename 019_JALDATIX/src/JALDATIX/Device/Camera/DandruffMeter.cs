@@ -446,7 +446,8 @@ namespace JALDATIX.Device.Camera
 						uEye.Camera _uEyeCamera = new uEye.Camera();
 						// Each listed camera is opened and closed once. Cameras that cannot be
 						// opened throw here and are left out of the list.
-						_uEyeCamera.Init((int)(camInfo.DeviceID | 0x8000L));
+						if (_uEyeCamera.Init((int)(camInfo.DeviceID | 0x8000L)) != uEye.Defines.Status.SUCCESS)
+							throw new System.Exception(Resources.Strings.InitializingFailedBecause);
 
 						retVal.Add(new UEye.CameraInfoUEye(camInfo) { CameraType = CKCameraType.Unknown, SerialNumber = camInfo.SerialNumber });
 
