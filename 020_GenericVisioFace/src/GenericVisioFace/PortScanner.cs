@@ -83,8 +83,14 @@ namespace GenericVisioFace
                     {
                         // Takes the text between the first '(' and the next ')'. For example, "USB
                         // Serial Port (COM3)" gives "COM3".
-                        string value_via_Description = device["Description"].ToString().Split('(')[1].Split(')')[0];
-                        CKports.Add(value_via_Description);
+                        string description = device["Description"].ToString();
+                        if (description.Contains("("))
+                        {
+                            string value_via_Description = description.Split('(')[1].Split(')')[0];
+                            CKports.Add(value_via_Description);
+                        }
+                        else if (device["DeviceID"] != null)
+                            CKports.Add(device["DeviceID"].ToString());
                     }
                 }
         }
