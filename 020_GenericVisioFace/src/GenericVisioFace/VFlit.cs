@@ -50,7 +50,8 @@ namespace GenericVisioFace
                     // lights are switched on.
                     if (ftdiDeviceList[i].SerialNumber.StartsWith("VS"))
                     {
-                        ftdiDevice.OpenByDescription(ftdiDeviceList[i].Description);
+                        if (ftdiDevice.OpenByDescription(ftdiDeviceList[i].Description) != FTDI.FT_STATUS.FT_OK)
+                            continue;
                         SetBoth(true);
                         exists_ftdi_vf = true;
                         return;
