@@ -83,9 +83,9 @@ namespace GenericVisioFace
 		{
 			Logger.Inst.Logline(StringTable.CachedString154(), inEvent, inParameter);
 
-			// The SDK is asked to extend the shutdown timer every time the camera signals
-			// shutdown.
-			if (inEvent == EDSDK.StateEvent_Shutdown)
+			// The SDK is asked to extend the shutdown timer every time the camera warns that it
+			// will soon shut down.
+			if (inEvent == EDSDK.StateEvent_WillSoonShutDown)
 			{
 				// keep the camera from shutting down
 				CheckError(EDSDK.EdsSendCommand(this.camera, EDSDK.CameraCommand_ExtendShutDownTimer, 0), StringTable.CachedString155());
@@ -168,10 +168,21 @@ namespace GenericVisioFace
 
 			// create file stream for transfer destination
 			IntPtr stream;
-			EDSDK.EdsCreateMemoryStream(dirItemInfo.Size, out stream);
+			if (EDSDK.EdsCreateMemoryStream(dirItemInfo.Size, out stream) != EDSDK.EDS_ERR_OK)
+			{
+				if (waslive)
+					StartLive();
+				return false;
+			}
 
 			// download
-			EDSDK.EdsDownload(dirItem, dirItemInfo.Size, stream);
+			if (EDSDK.EdsDownload(dirItem, dirItemInfo.Size, stream) != EDSDK.EDS_ERR_OK)
+			{
+				EDSDK.EdsRelease(stream);
+				if (waslive)
+					StartLive();
+				return false;
+			}
 			// The SDK is told the download is finished before the data is copied out of the memory
 			// stream.
 			EDSDK.EdsDownloadComplete(dirItem);
@@ -189,13 +200,20 @@ namespace GenericVisioFace
 
 			EDSDK.EdsRelease(stream);
 
-			using (MemoryStream ms = new MemoryStream(buffer))
+			try
 			{
-				Bitmap objBitmap = new Bitmap(ms);
-				// The event gets a separate copy, so the source bitmap and its stream can be
-				// disposed here.
-				OnImageTaken(new ImageEventArgs { bitmap = new Bitmap(objBitmap) });
-				objBitmap.Dispose();
+				using (MemoryStream ms = new MemoryStream(buffer))
+				{
+					Bitmap objBitmap = new Bitmap(ms);
+					// The event gets a separate copy, so the source bitmap and its stream can be
+					// disposed here.
+					OnImageTaken(new ImageEventArgs { bitmap = new Bitmap(objBitmap) });
+					objBitmap.Dispose();
+				}
+			}
+			catch (ArgumentException)
+			{
+				// A format that Bitmap cannot decode, such as RAW, raises no image event.
 			}
 
 			// This restarts live view if Shot stopped it for the capture.
@@ -313,9 +331,9 @@ namespace GenericVisioFace
 				IntPtr stream = IntPtr.Zero;
 				EDSDK.EdsCreateEvfImageRef(LVStream, out stream);
 
-				// If no frame is ready yet, the reference is released and the loop tries again at
-				// once.
-				if (EDSDK.EdsDownloadEvfImage(camera, stream) == EDSDK.EDS_ERR_OBJECT_NOTREADY)
+				// If the frame could not be downloaded, the reference is released and the loop
+				// tries again at once.
+				if (EDSDK.EdsDownloadEvfImage(camera, stream) != EDSDK.EDS_ERR_OK)
 				{
 					EDSDK.EdsRelease(stream);
 					continue;

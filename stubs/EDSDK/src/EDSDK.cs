@@ -17,6 +17,7 @@ public static class EDSDK
 
     public const uint StateEvent_All = 0;
     public const uint StateEvent_Shutdown = 1;
+    public const uint StateEvent_WillSoonShutDown = 3;
     public const uint PropertyEvent_All = 0;
     public const uint PropertyEvent_PropertyChanged = 1;
     public const uint ObjectEvent_All = 0;
