@@ -39,12 +39,12 @@ namespace ImageAnalyzer
         public void Calculate()
         {
             Image<Bgr, byte> src = new Image<Bgr, byte>(bmpInput);
-            Image<Bgr, byte> mask = new Image<Bgr, byte>(bmpMask);
-            width = mask.Width;
-            height = mask.Height;
+            Image<Bgr, byte> mask = bmpMask != null ? new Image<Bgr, byte>(bmpMask) : null;
+            width = src.Width;
+            height = src.Height;
 
             byte[,,] srcData = src.Data;
-            byte[,,] maskData = mask.Data;
+            byte[,,] maskData = mask?.Data;
             // Column 0 is blue and column 2 is red, following Bgr data order.
             double[,] histogramList = new double[256, 3];
             double[,] DataList_debug = new double[256, 3];
@@ -53,7 +53,7 @@ namespace ImageAnalyzer
             {
                 for (int x = 0; x < width; x++)
                 {
-                    if (maskData[y, x, 0] != 0)
+                    if (maskData == null || maskData[y, x, 0] != 0)
                     {
                         // The counters are never reset, so repeated calls add to the previous
                         // totals.
@@ -83,6 +83,8 @@ namespace ImageAnalyzer
                     averageList[(int)ColorChannel.G], averageList[(int)ColorChannel.B]);
                 this.HistogramSD = Util.ColorToDoubleGray(deviationList[(int)ColorChannel.R],
                     deviationList[(int)ColorChannel.G], deviationList[(int)ColorChannel.B]);
+                this.MeanMaskColor = Color.FromArgb((int)averageList[(int)ColorChannel.R],
+                    (int)averageList[(int)ColorChannel.G], (int)averageList[(int)ColorChannel.B]);
                 // Each per-channel deviation is truncated to int for the colour. Color.FromArgb
                 // throws on values above 255.
                 this.StdDeviationMaskColor = Color.FromArgb((int)deviationList[(int)ColorChannel.R],
