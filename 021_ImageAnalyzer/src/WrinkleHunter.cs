@@ -162,7 +162,7 @@ namespace ImageAnalyzer
                 }
             }
 
-            Image<Bgr, byte> mat = new Image<Bgr, byte>(this.src.Data);
+            Image<Bgr, byte> mat = this.src.Copy();
 
             VectorOfVectorOfPoint contours = new VectorOfVectorOfPoint();
             // Only outer contours are kept, so holes inside a region are not reported separately.

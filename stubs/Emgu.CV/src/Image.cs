@@ -42,6 +42,8 @@ namespace Emgu.CV
         }
 
         public TDepth[,,] Data => data;
+
+        public Image<TColor, TDepth> Copy() => new Image<TColor, TDepth>((TDepth[,,])data.Clone());
         public int Width => data.GetLength(1);
         public int Height => data.GetLength(0);
         public int Rows => Height;
