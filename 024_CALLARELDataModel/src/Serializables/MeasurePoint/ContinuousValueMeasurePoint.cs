@@ -54,7 +54,7 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
                     // Only the last N values of each list are averaged. Example: 10 values with N
                     // 3 skips 7; with 2 values it skips 0. With no N, nothing is skipped and the
                     // whole list is used.
-                    var leftOutLastValues = values.Count() - (_numberLastValuesForAverage.HasValue ? _numberLastValuesForAverage.Value : 0);
+                    var leftOutLastValues = _numberLastValuesForAverage.HasValue ? values.Count() - _numberLastValuesForAverage.Value : 0;
                     leftOutLastValues = leftOutLastValues < 0 ? 0 : leftOutLastValues;
 
                     var robustEstimate = MathHelper.CalculateRobustAverage(values.Skip(leftOutLastValues).ToArray());
