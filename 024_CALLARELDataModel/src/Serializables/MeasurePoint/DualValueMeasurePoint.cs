@@ -16,6 +16,9 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         [field: NonSerialized]
         public event EventHandler SecondDefiningValueChanged;
 
+        [NonSerialized]
+        private Boolean _isSecondDefiningValueChanged;
+
         #region PROPERTIES
 
         /// <summary>
@@ -85,15 +88,15 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         {
             if (DualValues.Count > 0)
             {
-                // The second average is set here as a side effect. No code shown calls the
-                // second-value change handler, so its event and range value are not updated by
-                // averaging.
-                SecondDefiningValue = DualValues.Select(x => x.SecondValue).Average();
+                // The second average is set here as a side effect; when it differs from the
+                // previous one, the second-value change handler is called once the first average
+                // is set too.
+                SetSecondDefiningValue(DualValues.Select(x => x.SecondValue).Average());
                 return DualValues.Select(x => x.FirstValue).Average();
             }
             else
             {
-                SecondDefiningValue = null;
+                SetSecondDefiningValue(null);
                 return null;
             }
         }
@@ -132,7 +135,7 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         {
             DualValues.Clear();
 
-            SecondDefiningValue = null;
+            SetSecondDefiningValue(null);
             CalculateDefiningValue();
         }
 
@@ -155,11 +158,31 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         /// </summary>
         protected virtual void OnSecondDefiningValueChanged()
         {
-            // This assumes a second range is set; with a null range it throws.
-            SecondInterpretationRange.Value = SecondDefiningValue;
+            // The range value is only updated when a second range is set.
+            if (SecondInterpretationRange != null)
+            {
+                SecondInterpretationRange.Value = SecondDefiningValue;
+            }
 
             SecondDefiningValueChanged?.Invoke(this, EventArgs.Empty);
             OnDefiningValuesChanged();
+        }
+
+        private void SetSecondDefiningValue(Double? value)
+        {
+            _isSecondDefiningValueChanged |= SecondDefiningValue != value;
+            SecondDefiningValue = value;
+        }
+
+        protected override void OnDefiningValueCalculated()
+        {
+            base.OnDefiningValueCalculated();
+
+            if (_isSecondDefiningValueChanged)
+            {
+                _isSecondDefiningValueChanged = false;
+                OnSecondDefiningValueChanged();
+            }
         }
 
         /// <summary>
