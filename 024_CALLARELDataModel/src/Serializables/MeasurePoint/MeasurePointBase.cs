@@ -146,9 +146,11 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         /// </summary>
         protected virtual void OnDefiningValueChanged()
         {
-            // This assumes a range is set. A measure point built with a null range throws here
-            // once the value changes.
-            InterpretationRange.Value = DefiningValue;
+            // A null range is allowed here; the value is then only passed on through the events.
+            if (InterpretationRange != null)
+            {
+                InterpretationRange.Value = DefiningValue;
+            }
             DefiningValueChanged?.Invoke(this, EventArgs.Empty);
 
             OnDefiningValuesChanged();
