@@ -263,6 +263,11 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
                     relativePositionInRange = (1.00 / (range.Maximum - range.Minimum) * (currentValueObject - range.Minimum));
                     break;
                 }
+                else if (currentValueObject < range.Minimum)
+                {
+                    // Below this range, so the value is placed at the start of its share.
+                    break;
+                }
             }
 
             // Every range gets an equal share of 0..1, whatever its width. Example: with 4 ranges
