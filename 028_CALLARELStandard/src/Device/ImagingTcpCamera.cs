@@ -102,14 +102,18 @@ namespace CALLAREL.Standard.Device
         }
 
         /// <summary>
-        /// Only a loss of connection is forwarded; a reconnect raises nothing, so
-        /// EventDeviceReconnect subscribers are never called from this class.
+        /// A loss of connection raises EventDeviceRemove; a reconnect raises
+        /// EventDeviceReconnect.
         /// </summary>
         private void OnConnectionStateChanged(bool connected)
         {
             if (!connected)
             {
                 mEventDeviceRemove?.Invoke(this, EventArgs.Empty);
+            }
+            else
+            {
+                mEventDeviceReconnect?.Invoke(this, EventArgs.Empty);
             }
         }
 
@@ -126,36 +130,42 @@ namespace CALLAREL.Standard.Device
         public override void StartLive()
         {
             // The returned task is not awaited, so this returns before live view has started and
-            // any exception from the client stays in the task instead of reaching the caller; the
+            // any exception from the client is reported through UnhandledExceptionEvent; the
             // same holds for the other wrappers below.
-            StartLiveAsync();
+            Observe(StartLiveAsync());
         }
 
         public override void StartStandby()
         {
-            StopLiveAsync();
+            Observe(StopLiveAsync());
         }
 
         public override void StartSnapImage()
         {
-            CaptureRawAsync();
+            Observe(CaptureRawAsync());
         }
 
         public override void Close()
         {
             // Disconnects the shared client itself, which affects any other camera wrapping the
             // same client. Client subscriptions made here are not removed.
-            DisconnectAsync();
+            Observe(DisconnectAsync());
         }
 
         public void SetBlueMode()
         {
-            SetBlueModeAsync();
+            Observe(SetBlueModeAsync());
         }
 
         public void SetRedMode()
         {
-            SetRedModeAsync();
+            Observe(SetRedModeAsync());
+        }
+
+        private void Observe(Task task)
+        {
+            task.ContinueWith(t => mUnhandledExceptionEvent?.Invoke(this, new UnhandledExceptionEventArgs(t.Exception, false)),
+                TaskContinuationOptions.OnlyOnFaulted);
         }
 
         private async Task StartLiveAsync()
