@@ -12,11 +12,11 @@ namespace CALLAREL.Standard.Device
         //
         // Summary:
         //     Sets the parity bit so that the count of bits set is an even number.
-        Even = 1,
+        Even = 2,
         //
         // Summary:
         //     Sets the parity bit so that the count of bits set is an odd number.
-        Odd = 2,
+        Odd = 1,
         //
         // Summary:
         //     Leaves the parity bit set to 1.
