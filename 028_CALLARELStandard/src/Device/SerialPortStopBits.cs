@@ -18,10 +18,10 @@ namespace CALLAREL.Standard.Device
         //
         // Summary:
         //     1.5 stop bits are used.
-        OnePointFive = 2,
+        OnePointFive = 3,
         //
         // Summary:
         //     Two stop bits are used.
-        Two = 3
+        Two = 2
     }
 }
