@@ -763,16 +763,22 @@ namespace CALLAREL.Standard.Managers
         /// <returns></returns>
         public Task OptimizePixelclockAsync()
         {
-            // This is an async void method, so the returned Task completes when OptimizePixelclock
-            // reaches its first await, not when the search and the saved settings are done.
-            // Exceptions in it are not seen by the caller.
-            return Task.Run(this.OptimizePixelclock);
+            // The returned Task completes when the search and the saved settings are done, and
+            // carries any exception of the search to the caller.
+            return Task.Run(this.FindAndStorePixelclockAsync);
         }
         /// <summary>
         /// Attempts to optimize the pixelclock on a hand camera
         /// </summary>
         /// <returns></returns>
         public async void OptimizePixelclock()
+        {
+            await this.FindAndStorePixelclockAsync();
+        }
+        /// <summary>
+        /// Searches the optimal pixelclock on the hand camera and stores the result
+        /// </summary>
+        private async Task FindAndStorePixelclockAsync()
         {
             if (this.handCamera != null)
             {
