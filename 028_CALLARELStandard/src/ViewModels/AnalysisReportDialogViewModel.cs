@@ -465,7 +465,7 @@ namespace CALLAREL.Standard.ViewModels
                 // created straight at the chosen location, which then becomes the reused report
                 // path.
                 if (File.Exists(_tempPdfFilePath))
-                    FileHelper.TryCopyFile(_tempPdfFilePath, selectedFilePath.Path, out _);
+                    FileHelper.TryCopyFile(_tempPdfFilePath, selectedFilePath.Path, out _, selectedFilePath.FileName);
                 else
                     await CreateTempAnalysisReport(selectedFilePath.FullPath);
 
