@@ -343,8 +343,8 @@ namespace CALLAREL.Standard.ViewModels
                     {
                         // An existing PDF from an earlier print, e-mail or save is reused and
                         // copied to the new location rather than rebuilt. The report therefore
-                        // reflects the state at the time it was first created. Any product edits
-                        // made afterwards do not appear in it.
+                        // reflects the state at the time it was last created. Editing or discarding
+                        // product recommendations clears the stored path, so a new report is built.
                         if (File.Exists(this.lastCreatedPdfPath))
                         {
                             // The copy goes to the chosen name, replacing a file the save dialog
@@ -454,6 +454,7 @@ namespace CALLAREL.Standard.ViewModels
                             // The two computed properties read from the session inventory, so they
                             // are raised by hand after it changes.
                             this.sessionInventory.SetCategorizedProductGroups(this.CurrentAnalysis, parameters.ResultAllCategorizedProductGroups, parameters.ResultCategorizedProductGroups, parameters.RemainingProducts);
+                            this.lastCreatedPdfPath = null;
                             await this.RaisePropertyChanged(() => this.RecommendedProductGroups).ConfigureAwait(true);
                             await this.RaisePropertyChanged(() => this.HasRecommendedProducts).ConfigureAwait(true);
                         }
@@ -489,6 +490,7 @@ namespace CALLAREL.Standard.ViewModels
                         // HasRecommendedProducts is then false, so staying on the product tab
                         // would reopen the edit dialog.
                         this.sessionInventory.DeleteProductRecommendations(this.CurrentAnalysis);
+                        this.lastCreatedPdfPath = null;
                         await this.RaisePropertyChanged(() => this.RecommendedProductGroups).ConfigureAwait(true);
                         await this.RaisePropertyChanged(() => this.HasRecommendedProducts).ConfigureAwait(true);
                         this.CurrentReportSelection = AnalysisReportSelection.Summary;
@@ -697,12 +699,17 @@ namespace CALLAREL.Standard.ViewModels
             {
                 this.dialogService.ShowBusyDialog(UIText.Label_PleaseWait);
 
-                await task.ConfigureAwait(true);
-
-                this.dialogService.CloseBusyDialog();
+                try
+                {
+                    await task.ConfigureAwait(true);
+                }
+                finally
+                {
+                    this.dialogService.CloseBusyDialog();
+                }
 
                 // The path is recorded only after the PDF task has completed. If the task throws,
-                // the path is not recorded and the busy dialog stays open.
+                // the path is not recorded and the busy dialog is closed.
                 this.lastCreatedPdfPath = path;
             }
         }
