@@ -75,11 +75,11 @@ namespace CALLAREL.Standard.ViewModels
             get { return _liveImage; }
             set
             {
-                // The old bitmap is disposed only after SetProperty has published the new value,
-                // so bound views have already switched away from it.
+                // The old bitmap is disposed on the UI thread after SetProperty has queued the new
+                // value, so bound views have already switched away from it.
                 Bitmap old = _liveImage;
                 SetProperty(ref _liveImage, value);
-                old?.Dispose();
+                InvokeOnMainThread(() => old?.Dispose());
             }
         }
         public Bitmap CapturedImage
@@ -365,6 +365,8 @@ namespace CALLAREL.Standard.ViewModels
         public async void Accept()
         {
             // The captured image can become a ROI of the full captured image
+            if (CapturedImage == null)
+                return;
             Bitmap image;
             if (Parameters.IsRoiVisible)
             {
@@ -485,8 +487,9 @@ namespace CALLAREL.Standard.ViewModels
         private Bitmap UnpackJpegFrame(Frame frame)
         {
             using (var ms = new System.IO.MemoryStream(frame.PixelData))
+            using (var decoded = new Bitmap(ms))
             {
-                return new Bitmap(ms);
+                return new Bitmap(decoded);
             }
         }
     }

@@ -38,16 +38,19 @@ namespace MvvmCross.ViewModels
             => RaisePropertyChanged(new PropertyChangedEventArgs(string.Empty));
 
         public virtual Task RaisePropertyChanged(PropertyChangedEventArgs changedArgs)
-        {
-            void Raise() => PropertyChanged?.Invoke(this, changedArgs);
+            => OnMainThread(() => PropertyChanged?.Invoke(this, changedArgs));
 
+        protected void InvokeOnMainThread(Action action) => OnMainThread(action);
+
+        private static Task OnMainThread(Action action)
+        {
             IMvxMainThreadAsyncDispatcher dispatcher = null;
             if (Mvx.IoCProvider?.TryResolve(out dispatcher) != true || dispatcher.IsOnMainThread)
             {
-                Raise();
+                action();
                 return Task.CompletedTask;
             }
-            return dispatcher.ExecuteOnMainThreadAsync(Raise);
+            return dispatcher.ExecuteOnMainThreadAsync(action);
         }
 
         private static string GetPropertyName<T>(Expression<Func<T>> property)
