@@ -219,6 +219,7 @@ namespace CALLAREL.Standard.ViewModels.Container
             // makes bindings re-read them after a selection toggles.
             RaisePropertyChanged(() => SelectedRois);
             RaisePropertyChanged(() => SelectedRoisCount);
+            RaisePropertyChanged(() => IsAnyRoiSelected);
         }
         #endregion
 
