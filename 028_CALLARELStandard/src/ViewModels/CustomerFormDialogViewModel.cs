@@ -235,7 +235,15 @@ namespace CALLAREL.Standard.ViewModels
                 if (filePath != null)
                 {
                     // Bitmap keeps the source file locked until it is disposed.
-                    Bitmap bmp = new Bitmap(filePath);
+                    Bitmap bmp;
+                    try
+                    {
+                        bmp = new Bitmap(filePath);
+                    }
+                    catch (ArgumentException)
+                    {
+                        return;
+                    }
                     SetProfileImage(bmp);
 
                     //otherwise the File will not be releasable
