@@ -182,11 +182,22 @@ namespace CALLAREL.Standard.ViewModels
                 {
                     if(parameters.SelectedItem is LegacySoftware selectedSoftware)
                     {
-                        // The busy dialog is closed only when the import call returns normally. An
-                        // exception from the import leaves it open.
+                        // The busy dialog is closed when the import call returns. An exception from
+                        // the import closes it, shows the message and ends the command.
                         _dialogService.ShowBusyDialog(UIText.Label_PleaseWait);
 
-                        var fetchedVClients = await service.ImportClientsFromLegacySoftwareAsync(selectedSoftware, FileStructureHelper.TempFolder);
+                        var importTask = service.ImportClientsFromLegacySoftwareAsync(selectedSoftware, FileStructureHelper.TempFolder);
+                        try
+                        {
+                            await importTask;
+                        }
+                        catch (Exception ex)
+                        {
+                            _dialogService.CloseBusyDialog();
+                            await DialogHelper.PerformOkDialogAsync(ex.Message);
+                            return;
+                        }
+                        var fetchedVClients = await importTask;
 
                         _dialogService.CloseBusyDialog();
 
