@@ -327,10 +327,9 @@ namespace CALLAREL.Standard.ViewModels.Entities.Product
         #region convenient properties
 
         /// <summary>
-        /// True when every AgeGroups entry is a defined AgeGroup value. Intersect removes
-        /// duplicates, so a repeated group makes the counts differ and gives false.
+        /// True when AgeGroups contains every defined AgeGroup value.
         /// </summary>
-        public bool IsAllAgeGroups => Enum.GetValues(typeof(AgeGroup)).Cast<AgeGroup>().Intersect(AgeGroups).Count() == AgeGroups.Count();
+        public bool IsAllAgeGroups => !Enum.GetValues(typeof(AgeGroup)).Cast<AgeGroup>().Except(AgeGroups).Any();
 
         /// <summary>
         /// Gender first, then each age group; the list is built again on every read, so consumers
