@@ -97,7 +97,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
                 if (image != null)
                 {
-                    HandleNewCapturedImage(image);
+                    await HandleNewCapturedImageAsync(image);
                     OnImageCaptured();
                 }
                 _isCapturing = false;
@@ -109,6 +109,11 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         /// analysis result, so callers must not use either afterwards.
         /// </summary>
         protected async void HandleNewCapturedImage(Bitmap image)
+        {
+            await HandleNewCapturedImageAsync(image);
+        }
+
+        protected async Task HandleNewCapturedImageAsync(Bitmap image)
         {
             Mvx.IoCProvider.Resolve<ISCSDialogService>().ShowBusyDialog(
                 UIText.Label_PleaseWait);
