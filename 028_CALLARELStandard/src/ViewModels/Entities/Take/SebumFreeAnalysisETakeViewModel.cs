@@ -182,12 +182,13 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                     }
                     else
                     {
-                        // At 10 readings the sample is not stored and the busy dialog is left open
-                        // by the break.
+                        // At 10 readings the sample is not stored and the busy dialog is closed
+                        // before the break.
                         if (CurrentMeasurePoint.NumberOfMeasurements >= 10)
                         {
                             string message2 = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, UIText.Label_Measurements);
                             Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, message2);
+                            iCALLARELDialogService.CloseBusyDialog();
                             break;
                         }
                         SM815Sample? measuredSample = sM815MeasurementEventArgs.MeasuredSample;
