@@ -294,6 +294,7 @@ public abstract class SkinAnalysisETakeViewModelBase : ETakeViewModelBase<SkinAn
             foreach( var mpV in MeasurePointViewModelFactory.GetGenericMeasurePointViewModels( ETake.MeasurePoints ) )
             {
                 newMPvs.Add( mpV );
+                SubscribeMeasurePoint( mpV );
             }
             MeasurePoints = newMPvs;
             CurrentMeasurePoint = MeasurePoints.FirstOrDefault();
