@@ -118,9 +118,12 @@ namespace CALLAREL.Standard.ViewModels
 
                 CurrentTakes = CurrentWrapper?.Takes;
                 CurrentTake = CurrentWrapper?.CurrentTake;
-                // CurrentTake is dereferenced without a null check, so the selected wrapper must
-                // have a current take at this point.
-                CurrentTake.IsActive = true;
+                // The selected wrapper may have no current take, for example when no takes
+                // were generated.
+                if (CurrentTake != null)
+                {
+                    CurrentTake.IsActive = true;
+                }
 
                 if (CurrentWrapper != null)
                 {
