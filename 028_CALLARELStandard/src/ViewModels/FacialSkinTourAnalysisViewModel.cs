@@ -239,6 +239,8 @@ namespace CALLAREL.Standard.ViewModels
                 takes.AddRange(existingTakes);
             }
 
+            this.Takes.Clear();
+
             if (takes.Count > 0)
             {
 
@@ -427,8 +429,8 @@ namespace CALLAREL.Standard.ViewModels
         {
             base.ViewDisappearing();
 
-            // The pigmentation and redness handlers are not removed here; on the next ViewAppeared
-            // they are attached again and Takes grows with the new set.
+            // The pigmentation and redness handlers are removed here too; on the next ViewAppeared
+            // they are attached again and Takes is refilled with the new set.
             foreach (var take in Takes)
             {
                 take.AnalysisProgressChanged -= AnalysisProgressChanged;
@@ -439,6 +441,18 @@ namespace CALLAREL.Standard.ViewModels
 
             if(this._visioTekeViewModel != null)
                 this._visioTekeViewModel.AnalysisProgressChanged -= _visioTekeViewModel_AnalysisProgressChanged;
+
+            if (this._pigmentationViewModel != null)
+            {
+                this._pigmentationViewModel.ProbeMeasurement -= _pigmentationViewModel_ProbeMeasurement;
+                this._pigmentationViewModel.AnalysisProgressChanged -= _pigmentationViewModel_AnalysisProgressChanged;
+            }
+
+            if (this._rednessViewModel != null)
+            {
+                this._rednessViewModel.ProbeMeasurement -= _rednessViewModel_ProbeMeasurement;
+                this._rednessViewModel.AnalysisProgressChanged -= _rednessViewModel_AnalysisProgressChanged;
+            }
 
 
 
