@@ -239,8 +239,10 @@ namespace CALLAREL.Standard.ViewModels
             // The selectables are filled only after the busy dialog closes. Setting
             // SelectedCategory starts the cascade that fills parameters, measure points and the
             // visible configurations. If the list is empty, the first element is null, the value
-            // does not change, and nothing is loaded.
+            // does not change, and nothing is loaded. The backing field is cleared first so the
+            // cascade also runs when the same category is selected again after reloading.
             SelectableCategories = AllRangeConfigurations.Select(x => x.Category).Distinct().ToList();
+            _selectedCategory = null;
             SelectedCategory = SelectableCategories.FirstOrDefault();
         }
 
@@ -300,7 +302,7 @@ namespace CALLAREL.Standard.ViewModels
             // The query is lazy and is re-evaluated for each age group below. It keeps only
             // configurations of the selected parameter whose measure point is among
             // SelectableMeasurePoints, which holds every measure point of that parameter, so the
-            // current point is included and is overwritten with its own ranges.
+            // current point is included and is skipped below, keeping its own ranges.
             var configurationsSameParameter = AllRangeConfigurations.Where(FilterConfigsByParameterAndMeasurePoint);
             foreach (var newConfiguration in CurrentConfigurations)
             {
@@ -309,13 +311,15 @@ namespace CALLAREL.Standard.ViewModels
                 var sameAgeGroupConfigurations = configurationsSameParameter.Where(item => item.AgeGroup.Equals(newConfiguration.AgeGroup));
                 foreach (var oldConfiguration in sameAgeGroupConfigurations)
                 {
-                    // Assigns the same Ranges instance instead of copying it, so afterwards every
-                    // matching measure point of that age group shares one Ranges object with the
-                    // currently shown configuration, and a later edit to any of them shows up in
-                    // all of them.
-                    oldConfiguration.Ranges = newConfiguration.Ranges;
+                    // Each matching measure point of that age group receives its own copy of the
+                    // Ranges, so a later edit to one of them does not show up in the others.
+                    if (!ReferenceEquals(oldConfiguration, newConfiguration))
+                    {
+                        oldConfiguration.Ranges = CloneViaJson(newConfiguration.Ranges);
+                    }
                 }
             }
+            UpdateCanSave();
         }
 
         private void LoadBackupAndLoadedSettings()
@@ -409,10 +413,9 @@ namespace CALLAREL.Standard.ViewModels
                     viewModel.CopyValuesRequest -= OnCopyConfigurationRange;
                 }
             }
-            // When the filter matches nothing, the previous view models are not replaced and stay
-            // bound. Their copy handlers were already removed above, but their RangeChanged
-            // handlers are still attached.
-            if (CurrentConfigurations != null && CurrentConfigurations.Count > 0)
+            // When the filter matches nothing, the previous view models are replaced by an empty
+            // collection.
+            if (CurrentConfigurations != null)
             {
                 var configurationViewModels = CurrentConfigurations.Select(x => new InterpretationRangeConfigurationViewModel(x));
                 CurrentConfigurationViewModels = new ObservableCollection<InterpretationRangeConfigurationViewModel>(configurationViewModels);
@@ -603,6 +606,11 @@ namespace CALLAREL.Standard.ViewModels
                 var exportMessage = string.Format(StatusMessages.FormatText_ExportSuccess, UIText.Label_Settings);
                 _notificationService.ShowNotification(NotificationSeverity.Success, exportMessage + ": " + path.FullPath);
             }
+        }
+
+        private static T CloneViaJson<T>(T source)
+        {
+            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
         }
 
         private bool FilterConfigsByParameterAndMeasurePoint(InterpretationRangeConfiguration item)
