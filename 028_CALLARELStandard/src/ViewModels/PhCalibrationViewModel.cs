@@ -858,9 +858,12 @@ namespace CALLAREL.Standard.ViewModels
                 }
             }
 
-            // This keeps the latest raw reading. ViewDisappearing writes it to the probe if the
+            // This keeps the latest raw first-buffer reading. ViewDisappearing writes it to the probe if the
             // user leaves after the first buffer but before the second.
-            _originalFirstPhReferenceValue = eventArgs.MeasuredSample.PHValue;
+            if (measurements == _firstMeasurements)
+            {
+                _originalFirstPhReferenceValue = eventArgs.MeasuredSample.PHValue;
+            }
             measurements.Add(eventArgs.MeasuredSample.PHValue);
         }
 
