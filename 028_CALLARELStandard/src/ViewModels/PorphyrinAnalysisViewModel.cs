@@ -169,12 +169,15 @@ namespace CALLAREL.Standard.ViewModels
             }
             // When no take is stored and no Visiopor is connected, tmpCurrentTake is still null at
             // this point.
-            tmpCurrentTake.ResetToFirstMeasurePoint();
+            tmpCurrentTake?.ResetToFirstMeasurePoint();
 
             CurrentTake = tmpCurrentTake;
             // The take is marked active only while the view is shown; ViewDisappearing clears the
             // flag.
-            CurrentTake.IsActive = true;
+            if (CurrentTake != null)
+            {
+                CurrentTake.IsActive = true;
+            }
         }
 
         public override void ViewDisappearing()
@@ -198,7 +201,10 @@ namespace CALLAREL.Standard.ViewModels
 
         private void UnregisterPorphyryCam()
         {
-            CurrentTake.IsActive = false;
+            if (CurrentTake != null)
+            {
+                CurrentTake.IsActive = false;
+            }
         }
 
         private void CurrenTake_AnalysisProgressChanged(object sender, EventArgs e)
