@@ -299,13 +299,15 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
 
     /// <summary>
     /// This is async void, so exceptions are not observed by a caller. The busy dialog is shown
-    /// first and closed only at the end; if a step throws, it is not closed.
+    /// first and closed at the end, also when a step throws; such exceptions are shown as an error.
     /// </summary>
     public override async void ViewAppeared()
     {
         base.ViewAppeared();
         IoCProvider.Resolve<CALLAREL.Standard.Services.ISCSDialogService>()
             .ShowBusyDialog(UIText.Label_PleaseWait);
+        try
+        {
         _productRepository = IoCProvider.Resolve<CALLAREL.DataModel.Services.IProductDatabaseService>()
                                         .RepositoryFactory
                                         .ProductRepository;
@@ -332,9 +334,17 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
             var productCategories = GetProductCategories(Parameters.AnalysisType);
             await CalculateProductGroups(allProducts, takes, productCategories);
         }
-
+        }
+        catch (Exception ex)
+        {
+            IoCProvider.Resolve<JALDATIX.Standard.Services.INotificationService>()
+                .ShowNotification(JALDATIX.Standard.Services.NotificationSeverity.Error, StatusMessages.Text_Error + " | " + ex.Message, 5);
+        }
+        finally
+        {
         IoCProvider.Resolve<CALLAREL.Standard.Services.ISCSDialogService>()
             .CloseBusyDialog();
+        }
     }
 
     private async Task CalculateProductGroups(IEnumerable<EProductBase> allAvailableProducts, IEnumerable<SkinAnalysisETakeViewModelBase> takes, IEnumerable<ProductCategory> productCategories)
