@@ -164,7 +164,7 @@ namespace CALLAREL.Standard.ViewModels
                 // the local list, so the caller receives it through the shared parameters object.
                 Parameters.AddedProducts.Add(addedProduct);
 
-                var defProducts = Parameters.DefaultProducts.ToList();
+                var defProducts = Parameters.DefaultProducts?.ToList() ?? new List<EProductBase>();
                 defProducts.Add(addedProduct);
                 Parameters.DefaultProducts = defProducts;
 
