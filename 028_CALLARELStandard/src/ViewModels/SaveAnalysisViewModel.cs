@@ -179,13 +179,13 @@ public class SaveAnalysisViewModel : MvxViewModel
         List<RestContainer> restContainers = new List<RestContainer>();
         List<ETakeBase> eTakes = _analysisSessionInventory.GetAllPreparedAnalysis();
 
-        string containerGuid = Guid.NewGuid().ToString();
-
         foreach (var eTake in eTakes)
         {
-            // One container is built per prepared analysis, but each carries the whole eTakes list
-            // and the same containerGuid, so the loop only varies the type name passed in.
-            var container = new RestContainer(containerGuid, PayloadType.ETakeList, eTake.GetType().Name, eTakes, null, null, deviceManager.GetConnectedDeviceInfo());
+            string containerGuid = Guid.NewGuid().ToString();
+
+            // One container is built per prepared analysis, each carrying only that analysis
+            // under its own containerGuid.
+            var container = new RestContainer(containerGuid, PayloadType.ETakeList, eTake.GetType().Name, new List<ETakeBase> { eTake }, null, null, deviceManager.GetConnectedDeviceInfo());
             restContainers.Add(container);
         }
 
@@ -196,6 +196,8 @@ public class SaveAnalysisViewModel : MvxViewModel
         // When no analyses are prepared this is zero, the post loop never runs, and the division
         // by it is never reached; the busy dialog is shown and closed at once.
         int loopMax = restContainers.Count;
+        try
+        {
         foreach (RestContainer restContainer in restContainers)
         {
             await restClient.PostRestContainerAsync(restContainer);
@@ -204,8 +206,15 @@ public class SaveAnalysisViewModel : MvxViewModel
             // step.
             callarelDialogService.UpdateBusyDialogProgress((1d / loopMax) * ++loopCounter);
         }
-
-        callarelDialogService.CloseBusyDialog();
+        }
+        catch (Exception ex)
+        {
+            notificationService.ShowNotification(NotificationSeverity.Error, StatusMessages.Text_Error + " | " + ex.Message, 5);
+        }
+        finally
+        {
+            callarelDialogService.CloseBusyDialog();
+        }
     }
     #endregion
 
