@@ -317,7 +317,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
         /// <returns>True if at least two analyses are enabled, else false.</returns>
         private bool VerifyTwoAnalyses()
         {
-            // Counts the six Use flags checked below. The check runs before the new value is
+            // Counts the seven Use flags checked below. The check runs before the new value is
             // stored, so the module being turned off is still counted. With two modules on, the
             // count is 2 and turning one off is allowed. With one on, the count is 1 and it is
             // refused.
@@ -328,6 +328,8 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
             if (UseFaceBodyMeasurements)
                 count++;
             if (UseVisioface)
+                count++;
+            if (UseVisiofaceMagnify)
                 count++;
             if (UsePorphyrine)
                 count++;
@@ -350,10 +352,16 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
         /// <param name="other">Other settings.</param>
         public override void ReplaceSettings(AnalysisSettings other)
         {
-            // Every value goes through the guarded setters in this order, so a replacement can be
-            // partly refused. Example: FacialSkinTour and FaceBody are on, and other has only
-            // Visioface on. FacialSkinTour is turned off at a count of 2. FaceBody is refused at a
-            // count of 1 and stays on. Visioface is then turned on.
+            // Modules that other has on are turned on first, so the guarded setters below only
+            // refuse turning a module off when other has no module on at all.
+            if (other.UseFacialSkinTour) UseFacialSkinTour = true;
+            if (other.UseFaceBodyMeasurements) UseFaceBodyMeasurements = true;
+            if (other.UseVisioface) UseVisioface = true;
+            if (other.UseVisiofaceMagnify) UseVisiofaceMagnify = true;
+            if (other.UsePorphyrine) UsePorphyrine = true;
+            if (other.UseSunProtection) UseSunProtection = true;
+            if (other.UseHairAnalysis) UseHairAnalysis = true;
+
             UseFacialSkinTour = other.UseFacialSkinTour;
             // Each property that actually changes raises its own PropertyChanged and
             // OnSettingsValueChanged, so a replacement can report many changes one after another.
@@ -363,6 +371,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
             UsedFaceBodyMeasurementMeasurements = other.UsedFaceBodyMeasurementMeasurements;
 
             UseVisioface = other.UseVisioface;
+            UseVisiofaceMagnify = other.UseVisiofaceMagnify;
             UsedVisiofaceMeasurements = other.UsedVisiofaceMeasurements;
 
             UsePorphyrine = other.UsePorphyrine;
