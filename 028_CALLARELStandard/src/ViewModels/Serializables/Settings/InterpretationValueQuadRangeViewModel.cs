@@ -182,15 +182,16 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
     }
 
     /// <summary>
-    /// Only a triple range editor is accepted; any other source changes nothing. The first
+    /// Only a four-range editor is accepted; any other source changes nothing. The first
     /// separator is set first so the second setter's checks run against the new first value.
     /// </summary>
     public override void CopyValuesFrom(InterpretationValueRangeViewModelBase other)
     {
-        if (other is InterpretationValueTripleRangeViewModel otherCast)
+        if (other is InterpretationValueQuadRangeViewModel otherCast)
         {
             FirstSeparatorValue = otherCast.FirstSeparatorValue;
             SecondSeparatorValue = otherCast.SecondSeparatorValue;
+            ThirdSeparatorValue = otherCast.ThirdSeparatorValue;
         }
     }
 
