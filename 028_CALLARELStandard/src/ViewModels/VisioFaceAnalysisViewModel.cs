@@ -188,7 +188,7 @@ namespace CALLAREL.Standard.ViewModels
                 return;
             }
 
-            IEnumerable<VisiofaceCaptureContainer> captures = null;
+            IEnumerable<VisiofaceCaptureContainer> captures = Enumerable.Empty<VisiofaceCaptureContainer>();
             if (AnalysisSessionInventory.VisiofaceCaptures != null)
             {
                 captures = AnalysisSessionInventory.VisiofaceCaptures;
@@ -227,7 +227,10 @@ namespace CALLAREL.Standard.ViewModels
             AllTakes = takes;
 
             Angles = captures.Select(d => d.CaptureAngle).ToList<VisiofaceAngle>();
-            CurrentAngle = Angles.First();
+            if (Angles.Count > 0)
+            {
+                CurrentAngle = Angles.First();
+            }
         }
 
         /// <summary>
