@@ -167,10 +167,10 @@ namespace CALLAREL.Standard.ViewModels
                 NavigateBack();
             }
 
-            if (Takes != null)
+            if (Takes != null && Takes.Count > 0)
             {
                 // A take whose angle is Empty is preferred as the starting image; otherwise the
-                // first take is used. First() throws if Takes is an empty list.
+                // first take is used. An empty list goes back like a missing one.
                 var emptyTakes = Takes.Where(e => e.CaptureAngle == VisiofaceAngle.Front);
                 if (emptyTakes.FirstOrDefault() != null)
                 {
