@@ -295,6 +295,11 @@ namespace CALLAREL.Standard.ViewModels
         {       
             // A copy is returned because CapturedImage is disposed in ViewDisappeared once the
             // dialog closes.
+            if (CapturedImage == null)
+            {
+                return;
+            }
+
             Bitmap image = new Bitmap(CapturedImage);
             
             Parameters.CapturedImage = image;
