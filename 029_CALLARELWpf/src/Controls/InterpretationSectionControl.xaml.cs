@@ -62,6 +62,8 @@ namespace CALLAREL.Wpf.Controls
             _brushes = new() { _lightBrush, _midBrush, _darkBrush };
 
             InitializeComponent();
+
+            SizeChanged += (s, e) => OnInterpretationsChanged();
         }
 
         /// <summary>
@@ -91,8 +93,12 @@ namespace CALLAREL.Wpf.Controls
             double totalSpan = max - min;
 
             // Sizes come from ActualHeight and ActualWidth at the moment the interpretations
-            // change, and they are only recomputed when the interpretations change again.
+            // change, and they are recomputed whenever the control is resized.
             double height = ActualHeight - InnerPadding.Bottom - InnerPadding.Top;
+            if (height <= 0)
+            {
+                return;
+            }
             double normalHeight = height * 0.1;
             // A tenth of the padded height goes to each outer band, e.g. ActualHeight 300 with
             // padding 10/10 gives 280, 28 per outer band, and 224 shared by share.
