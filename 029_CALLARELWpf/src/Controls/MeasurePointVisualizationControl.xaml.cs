@@ -30,7 +30,7 @@ namespace CALLAREL.Wpf.Controls
             set
             {
                 // Notifies only when the path text actually differs.
-                if (!value.Equals(ImageSourcePath))
+                if (!string.Equals(value, ImageSourcePath))
                 {
                     _ImageSourcePath = value;
                     this.PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(ImageSourcePath)));
