@@ -103,7 +103,9 @@ public class LandmarkDetectorService : ILandmarkDetectorService, IDisposable
     {
         // Kept as a copy for the bounds check in CalculateLandmarks, independent of the caller's
         // bitmap.
+        Bitmap? previousImage = _inputImage;
         _inputImage = new Bitmap(image);
+        previousImage?.Dispose();
         _captureAngle = captureAngle;
 
         _imageWidth = image.Width;
