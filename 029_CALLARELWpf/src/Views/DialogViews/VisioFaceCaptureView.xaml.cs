@@ -129,7 +129,7 @@ namespace CALLAREL.Wpf.Views.DialogViews
 
         private void ItemsControl_MouseLeave(object sender, MouseEventArgs e)
         {
-            return;
+            _clickedEllipse = null;
         }
         #endregion
 
