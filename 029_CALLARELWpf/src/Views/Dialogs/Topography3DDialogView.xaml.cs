@@ -208,10 +208,12 @@ namespace CALLAREL.Wpf.Views.Dialogs
             Marshal.Copy(data.Scan0, this.mapHQ, 0, bitmapMemorySize2);
             resizedHQ.UnlockBits(data);
 
-            // The lowest and highest byte of the full-size buffer, in the range 0 to 255. They
-            // bound the pseudo-colour mapping and set the gradient width.
-            MaxGLValue = mapHQ.Max();
-            MinGLValue = mapHQ.Min();
+            // The lowest and highest pixel byte of the full-size buffer, row padding skipped, in
+            // the range 0 to 255. They bound the pseudo-colour mapping and set the gradient width.
+            int strideHQ = data.Stride;
+            var pixelsHQ = Enumerable.Range(0, imgSizeHQ.Width * imgSizeHQ.Height).Select(k => mapHQ[k / imgSizeHQ.Width * strideHQ + k % imgSizeHQ.Width]);
+            MaxGLValue = pixelsHQ.Max();
+            MinGLValue = pixelsHQ.Min();
 
             resized.Dispose();
             resizedHQ.Dispose();
@@ -320,12 +322,12 @@ namespace CALLAREL.Wpf.Views.Dialogs
             if (_viewmodel.Parameters.TextureImage is not null)
             {
                 terrainMesh = new GeometryModel3D(new MeshGeometry3D(),
-                                                    new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage).GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()))));
+                                                    new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage)))));
             }
             else if (_viewmodel.Parameters.RawImage is not null)
             {
                 terrainMesh = new GeometryModel3D(new MeshGeometry3D(),
-                                                   new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage).GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()))));
+                                                   new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage)))));
             }
             // The underside is painted black so the mesh is visible from below.
             terrainMesh.BackMaterial = new DiffuseMaterial(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black));
@@ -635,7 +637,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             {
                 this.camera.Position = new Point3D(0, 0, 800);
             }
-            this.zoom = this.camera.Position.Z;
+            this.zoom = 800;
         }
 
         /// <summary>
@@ -798,16 +800,16 @@ namespace CALLAREL.Wpf.Views.Dialogs
         /// <summary>
         /// Each gradient image is rescaled to one pixel tall and Max - Min pixels wide, giving one
         /// column per grey level in the image. Levels 12 to 240 give 228 columns. An image with a
-        /// single grey level gives width 0, which the Bitmap constructor rejects.
+        /// single grey level gets a width of 1.
         /// </summary>
         private void CreateGradient(byte[] gl)
         {
             gradientForPseudoTexture = new BitmapImage(new Uri("pack://application:,,,/CALLAREL.Wpf;component/Resources/Gradients/pseudocolor_gradient_1.bmp", UriKind.Absolute)).ToBitmap();
             gradientForPseudoTexture2 = new BitmapImage(new Uri("pack://application:,,,/CALLAREL.Wpf;component/Resources/Gradients/pseudocolor_gradient_2.bmp", UriKind.Absolute)).ToBitmap();
             gradientForPseudoTexture3 = new BitmapImage(new Uri("pack://application:,,,/CALLAREL.Wpf;component/Resources/Gradients/pseudocolor_gradient_3.bmp", UriKind.Absolute)).ToBitmap();
-            gradientForPseudoTexture = new System.Drawing.Bitmap(this.gradientForPseudoTexture, gl.Max() - gl.Min(), 1);
-            gradientForPseudoTexture2 = new System.Drawing.Bitmap(this.gradientForPseudoTexture2, gl.Max() - gl.Min(), 1);
-            gradientForPseudoTexture3 = new System.Drawing.Bitmap(this.gradientForPseudoTexture3, gl.Max() - gl.Min(), 1);
+            gradientForPseudoTexture = new System.Drawing.Bitmap(this.gradientForPseudoTexture, Math.Max(1, gl.Max() - gl.Min()), 1);
+            gradientForPseudoTexture2 = new System.Drawing.Bitmap(this.gradientForPseudoTexture2, Math.Max(1, gl.Max() - gl.Min()), 1);
+            gradientForPseudoTexture3 = new System.Drawing.Bitmap(this.gradientForPseudoTexture3, Math.Max(1, gl.Max() - gl.Min()), 1);
         }
 
 
@@ -819,12 +821,28 @@ namespace CALLAREL.Wpf.Views.Dialogs
         {
             if (_viewmodel.Parameters.TextureImage is not null)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage).GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions())));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage))));
             }
             else if (_viewmodel.Parameters.RawImage is not null)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage).GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions())));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage))));
 
+            }
+        }
+
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        private static BitmapSource ToBitmapSource(System.Drawing.Bitmap bitmap)
+        {
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
             }
         }
 
@@ -835,15 +853,15 @@ namespace CALLAREL.Wpf.Views.Dialogs
         {
             if (number == 1)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(pseudoTexture.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions())));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(pseudoTexture)));
             }
             else if (number == 2)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(pseudoTexture2.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions())));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(pseudoTexture2)));
             }
             else if (number == 3)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(Imaging.CreateBitmapSourceFromHBitmap(pseudoTexture3.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions())));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(pseudoTexture3)));
             }
         }
 
