@@ -388,9 +388,11 @@ namespace CALLAREL.Wpf.Views.Dialogs
             System.Runtime.InteropServices.Marshal.Copy(analysisData.Scan0, mapHQ, 0, analysisCount);
             textureMap.UnlockBits(analysisData);
 
-            // Min and Max are taken over the whole mapHQ buffer, row padding included.
-            MaxGLValue = mapHQ.Max();
-            MinGLValue = mapHQ.Min();
+            // Min and Max are taken over the pixels of mapHQ, row padding skipped.
+            int strideHQ = analysisData.Stride;
+            var pixelsHQ = Enumerable.Range(0, imgSizeHQ.Width * imgSizeHQ.Height).Select(k => mapHQ[k / imgSizeHQ.Width * strideHQ + k % imgSizeHQ.Width]);
+            MaxGLValue = pixelsHQ.Max();
+            MinGLValue = pixelsHQ.Min();
 
             heightImage.Dispose();
             textureMap.Dispose();
@@ -444,45 +446,25 @@ namespace CALLAREL.Wpf.Views.Dialogs
             // Creating the materials from the textures
             rawMaterial = new DiffuseMaterial(
                 new ImageBrush(
-                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        new Bitmap(_imageForMap).GetHbitmap(),
-                        IntPtr.Zero,
-                        Int32Rect.Empty,
-                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()
-                    )
+                    CreateSourceFromBitmap(new Bitmap(_imageForMap))
                 )
             );
 
             pseudoMaterial1 = new DiffuseMaterial(
                 new ImageBrush(
-                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        pseudoTexture.GetHbitmap(),
-                        IntPtr.Zero,
-                        Int32Rect.Empty,
-                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()
-                    )
+                    CreateSourceFromBitmap(pseudoTexture)
                 )
             );
 
             pseudoMaterial2 = new DiffuseMaterial(
                 new ImageBrush(
-                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        pseudoTexture2.GetHbitmap(),
-                        IntPtr.Zero,
-                        Int32Rect.Empty,
-                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()
-                    )
+                    CreateSourceFromBitmap(pseudoTexture2)
                 )
             );
 
             pseudoMaterial3 = new DiffuseMaterial(
                 new ImageBrush(
-                    System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                        pseudoTexture3.GetHbitmap(),
-                        IntPtr.Zero,
-                        Int32Rect.Empty,
-                        System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()
-                    )
+                    CreateSourceFromBitmap(pseudoTexture3)
                 )
             );
 
@@ -985,7 +967,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
                 camera.Position = new Point3D(0, 0, 950);
 
             // computing the new zoom in function of the distance to the model
-            zoom = camera.Position.Z;
+            zoom = 950;
         }
 
         private void ResetViewFront(bool animated)
@@ -1168,20 +1150,20 @@ namespace CALLAREL.Wpf.Views.Dialogs
 
             // Each gradient is squeezed to one pixel row whose width equals the grey-level span of
             // the ROI. For levels 30..230 the width is 200. If every pixel in the ROI has the same
-            // level, the width is 0 and the Bitmap constructor throws.
+            // level, the width is kept at 1.
             gradientForPseudoTexture = new Bitmap(
                 gradientForPseudoTexture,
-                gl.Max() - gl.Min(),
+                Math.Max(1, gl.Max() - gl.Min()),
                 1
             );
             gradientForPseudoTexture2 = new Bitmap(
                 gradientForPseudoTexture2,
-                gl.Max() - gl.Min(),
+                Math.Max(1, gl.Max() - gl.Min()),
                 1
             );
             gradientForPseudoTexture3 = new Bitmap(
                 gradientForPseudoTexture3,
-                gl.Max() - gl.Min(),
+                Math.Max(1, gl.Max() - gl.Min()),
                 1
             );
         }
@@ -1393,6 +1375,27 @@ namespace CALLAREL.Wpf.Views.Dialogs
             q.Z = (mx.M21 - mx.M12) / (q.W * 4);
 
             return q;
+        }
+
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
+        private static BitmapSource CreateSourceFromBitmap(Bitmap bmp)
+        {
+            IntPtr hBitmap = bmp.GetHbitmap();
+            try
+            {
+                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                    hBitmap,
+                    IntPtr.Zero,
+                    Int32Rect.Empty,
+                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()
+                );
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         private void ButtonClose_Click(object sender, RoutedEventArgs e)
