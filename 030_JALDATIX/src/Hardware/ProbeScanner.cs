@@ -93,7 +93,7 @@ namespace Hardware
                     if (calVal.State.isError)
                         OnCriticalError(phmeter, phmeter.ReadError());
                     else
-                        _broadCast.OnCriticalError(new JALDATIX.CalibrationResultEventArgs(phmeter, calVal));
+                        _broadCast?.OnCriticalError(new JALDATIX.CalibrationResultEventArgs(phmeter, calVal));
                 }
                 else if (state.isPosChangeReedswitch || (simpleProbe.IsContinuousMeasurement == true && simpleProbe.MeasurementStarted))
                 {
@@ -101,9 +101,9 @@ namespace Hardware
                     if (measVal.State.isError)
                         OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
                     else if (measVal.State.isCalibrationMode)
-                        _broadCast.OnCriticalError(new JALDATIX.CalibrationMeasurementEventArgs(simpleProbe.Probe, measVal));
+                        _broadCast?.OnCriticalError(new JALDATIX.CalibrationMeasurementEventArgs(simpleProbe.Probe, measVal));
                     else
-                        _broadCast.OnCriticalError(simpleProbe.Probe, measVal);
+                        _broadCast?.OnCriticalError(simpleProbe.Probe, measVal);
                 }
 
                 // A continuous measurement that was stopped since the last tick has ended.
