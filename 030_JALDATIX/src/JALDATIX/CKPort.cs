@@ -275,7 +275,7 @@ namespace JALDATIX
                         }
                         break;
                     }
-                    catch (Exception ex) { }
+                    catch (Exception ex) { throw new Exception("Failed to read from COM port.", ex); }
 
                 } while (++j < ExpectedReadBytesCount);
 
@@ -291,19 +291,24 @@ namespace JALDATIX
 
         public void ClearBuffers()
         {
-            // The stop and restart loops retry without limit until the driver reports FT_OK.
+            // The stop and restart loops retry until the driver reports FT_OK, and throw on a
+            // device error.
             if (uart_mode)
             {
                 // Stop in/out data transfer tasks
                 do { ftStatus = MyFtdiDevice.StopInTask(); }
-                while (ftStatus != FTDI.FT_STATUS.FT_OK);
+                while (ftStatus != FTDI.FT_STATUS.FT_OK && !IsFtdiDeviceError(ftStatus));
+                if (ftStatus != FTDI.FT_STATUS.FT_OK)
+                { throw new Exception("Failed at FTDI.StopInTask with " + ftStatus.ToString() + "."); }
 
                 // Purge both Rx and Tx buffers
                 ftStatus = MyFtdiDevice.Purge(FTDI.FT_PURGE.FT_PURGE_TX | FTDI.FT_PURGE.FT_PURGE_RX);
 
                 // Restart in/out data transfer tasks
                 do { ftStatus = MyFtdiDevice.RestartInTask(); }
-                while (ftStatus != FTDI.FT_STATUS.FT_OK);
+                while (ftStatus != FTDI.FT_STATUS.FT_OK && !IsFtdiDeviceError(ftStatus));
+                if (ftStatus != FTDI.FT_STATUS.FT_OK)
+                { throw new Exception("Failed at FTDI.RestartInTask with " + ftStatus.ToString() + "."); }
                 // Latency goes back to 2 ms after every purge.
                 MyFtdiDevice.SetLatency(2);
             }
@@ -348,6 +353,14 @@ namespace JALDATIX
         }
 
         /*-------------------- private functions --------------------*/
+
+        private static bool IsFtdiDeviceError(FTDI.FT_STATUS status)
+        {
+            return status == FTDI.FT_STATUS.FT_DEVICE_NOT_FOUND
+                || status == FTDI.FT_STATUS.FT_DEVICE_NOT_OPENED
+                || status == FTDI.FT_STATUS.FT_INVALID_HANDLE
+                || status == FTDI.FT_STATUS.FT_IO_ERROR;
+        }
 
         private void CKSerial_QAState(string s = "ENTER_MPA_MODE", bool BReset = true)
         {

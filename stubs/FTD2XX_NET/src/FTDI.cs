@@ -3,7 +3,7 @@ namespace FTD2XX_NET
 {
     public class FTDI
     {
-        public enum FT_STATUS { FT_OK, FT_DEVICE_NOT_FOUND, FT_DEVICE_NOT_OPENED }
+        public enum FT_STATUS { FT_OK, FT_INVALID_HANDLE, FT_DEVICE_NOT_FOUND, FT_DEVICE_NOT_OPENED, FT_IO_ERROR }
 
         public enum FT_DEVICE { FT_DEVICE_UNKNOWN }
 
