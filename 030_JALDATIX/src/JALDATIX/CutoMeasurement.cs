@@ -85,8 +85,15 @@ namespace JALDATIX
                 }
             }
 
-            // Average throws on an empty list, which happens when none of the ten reads was OK and
-            // none flagged an error. Dividing by 1000 turns a reading of 1500 into 1.5.
+            // An empty list, which happens when none of the ten reads was OK and none flagged an
+            // error, ends the measurement as a failure. Dividing by 1000 turns a reading of 1500 into 1.5.
+            if (tempList.Count == 0)
+            {
+                _cuto.ResetAutoMode();
+                _cuto.SelectProbe();
+                _broadCast?.OnCriticalError(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = _cuto });
+                return;
+            }
             double mean = tempList.Average() / 1000.0;
             _broadCast?.OnCriticalError(new CutometerMeasurementEventArgs(mean) { Probe = _cuto });
 
