@@ -145,9 +145,10 @@ namespace JALDATIX
         /// </summary>
         public MPA CreateAndInitMPA(string port)
         {
+            MPA mpa = null;
             try
             {
-                MPA mpa = new MPA(port, m_broadcast);
+                mpa = new MPA(port, m_broadcast);
                 mpa.Open();
                 mpa.DetectProbes();
                 // An adapter with no probes is closed right away, so its port is not kept open.
@@ -159,6 +160,13 @@ namespace JALDATIX
             }
             catch (Exception)
             {
+                try
+                {
+                    mpa?.Close();
+                }
+                catch (Exception)
+                {
+                }
             }
 
             return null;
