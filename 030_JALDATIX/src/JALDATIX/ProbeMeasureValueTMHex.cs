@@ -178,7 +178,7 @@ namespace JALDATIX
         /// </summary>
         /// <param name="n"></param>
         public ProbeMeasureValueTMHex(ProbeMeasureValueTMHex n) :
-            this(n.State, n.nRows, n.nCols, n.GetT().AsArray(), n.GetrH().AsArray(),
+            this(n.State, n.nRows, n.nCols, n.GetT_2DArray(), n.GetrH_2DArray(),
                 n.TEWL, n.TEWL_err, n.TEHL, n.TEHLWL, n.cH2OSkin, n.cH2OAmbient, n.rHSkin, n.rHAmbient,
                 n.TSkin, n.TAmbient)
         { }
