@@ -285,9 +285,9 @@ namespace JALDATIX
             {
                 for (uint col = 0; col < nCols; col++)
                 {
-                    // Distance grows by zDistance per row, and every column in a row gets the same
-                    // value. For example, row 2 gets zOffset + 2*zDistance.
-                    dist[row, col] = zOffset + zDistance * row;
+                    // Distance grows by zDistance per column, and every row in a column gets the same
+                    // value. For example, column 2 gets zOffset + 2*zDistance.
+                    dist[row, col] = zOffset + zDistance * col;
                 }
             }
         }
