@@ -358,10 +358,10 @@ namespace JALDATIX
         public void ReadMonitorValue(out int monitorVoltage, out int triggerCnt, out int limitVoltage, out int triggerLimit)
         {
             byte[] cmd = { 0xBE };
-            // Reply is 8 bytes: the state at 2, monitor voltage ushort at 3-4, trigger count at 5,
-            // limit voltage at 6-7, trigger limit at 8.
+            // Reply is 8 bytes: the state at 1, monitor voltage ushort at 2-3, trigger count at 4,
+            // limit voltage at 5-6, trigger limit at 7.
             var dataRead = GetPort().DoCommand(cmd.Length + 1 + 6, cmd);
-            var state = new ProbeState(dataRead[2]);
+            var state = new ProbeState(dataRead[1]);
 
             if (state.isError)
             {
@@ -369,10 +369,10 @@ namespace JALDATIX
                 throw new SPFMonoException(string.Format("Probe error ({0}) writing calibration ({1}).", state, err));
             }
 
-            monitorVoltage = BitConverter.ToUInt16(dataRead, 3);
-            triggerCnt = dataRead[5];
-            limitVoltage = BitConverter.ToUInt16(dataRead, 6);
-            triggerLimit = dataRead[8];
+            monitorVoltage = BitConverter.ToUInt16(dataRead, 2);
+            triggerCnt = dataRead[4];
+            limitVoltage = BitConverter.ToUInt16(dataRead, 5);
+            triggerLimit = dataRead[7];
         }
 
         public byte[] DoSilicannCmd(byte[] cmd)
