@@ -188,11 +188,12 @@ namespace JALDATIX
             ba = GetPort().DoCommand((3 + 8 * MaxAvailableSensors), cmd);
             ps = new ProbeState(ba[1 + 1]);
             // These values follow the TEWL block, so T1, T2, rH1 and rH2 fill blocks 1 to 4. They
-            // use the probe's order directly, without the slot remapping.
+            // are remapped to slot order like the TEWL values.
             int offs = MaxAvailableSensors;
             for (int i = 0; i < MaxAvailableSensors; ++i)
             {
-                int idx = (i);
+                int idx = (i % MaxAvailableSlots);
+                idx = SensorPerSlot * idx + (i / MaxAvailableSlots);
                 mValues[offs + idx + 0 * MaxAvailableSensors] = Util.IntFromTwoByte(ba[2 + i * 4 + 1], ba[2 + i * 4 + 2]) * 0.01;
                 mValues[offs + idx + 1 * MaxAvailableSensors] = Util.IntFromTwoByte(ba[2 + i * 4 + 3], ba[2 + i * 4 + 4]) * 0.01;
 
