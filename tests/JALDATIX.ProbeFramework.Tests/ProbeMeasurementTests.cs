@@ -4,6 +4,7 @@ using Hardware;
 using JALDATIX.Tests;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
+using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using Xunit;
@@ -71,6 +72,19 @@ namespace JALDATIX.ProbeFramework.Tests
             Assert.Equal((49.5 * 3 + 50.5 + 48.5 + 89.1) / 6, moisture.AverageValue.Value, 6);
             Assert.InRange(moisture.RobustAverageValue.Value, 49.0, 50.5);
             Assert.Equal(89.1 - 48.5, moisture.SpreadValue.Value, 6);
+        }
+
+        [Fact]
+        public void TM330TContinuousTake_KeepsEachSideApart()
+        {
+            var take = new TM330TContinuousTake(new TM330TConfiguration());
+            // Side A loses 10, side B 20 and side C 30 g/(m2 h) in both samples.
+            for (int i = 0; i < 2; i++)
+                take.AppendSample(new TM330TSample(10, 30, 31, 40, 50, 20, 30, 31, 40, 50, 30, 30, 31, 40, 50));
+
+            Assert.Equal(new double?[] { 20, 20 }, take.TEWLContainerB.Values);
+            Assert.Equal(new double?[] { 30, 30 }, take.TEWLContainerC.Values);
+            Assert.Equal(Tewameter.GetSSWLPerSec(new[] { 30.0, 30.0 }), take.SSWL_C.Value, 9);
         }
     }
 }
