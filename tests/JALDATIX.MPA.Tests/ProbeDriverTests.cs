@@ -82,5 +82,40 @@ namespace JALDATIX.Tests
             // CRC-16 with the reflected polynomial 0xA001 and start 0 (CRC-16/ARC) of "123456789".
             Assert.Equal(0xBB3D, Crc16Calculator.ComputeCrc16(System.Text.Encoding.ASCII.GetBytes("123456789")));
         }
+
+        [Fact]
+        public void TewameterProbe_KeepsEachSensorsTEWLTemperatureAndHumidityTogether()
+        {
+            var probe = new TewameterProbe(new TewameterBus(), 61, "TW24", "0001", "1.0", 0xA1);
+
+            var sensors = TewameterProbe.ProbeMeasureValueToSensorMeasurement(probe.ReadMeasureValue().Value);
+
+            Assert.Equal(24, sensors.Count);
+            Assert.All(sensors, s => { Assert.Equal(s.TEWL, s.T1); Assert.Equal(s.TEWL, s.rH2); });
+        }
+
+        /// <summary>
+        /// Answers the TW24's two measure commands in the probe's order: every value of the i-th
+        /// sensor sent is (i + 1) / 100.
+        /// </summary>
+        private class TewameterBus : CKPort
+        {
+            public TewameterBus() : base("simulated")
+            {
+            }
+
+            public override byte[] DoCommandWithTimeOut(int expectedReadBytesCount, int timeOut_ms, params byte[] cmd)
+            {
+                var reply = new byte[expectedReadBytesCount];
+                reply[0] = cmd[0];
+                if (cmd[0] == 0xB1 && cmd.Length == 1)
+                    for (int i = 0; i < 24; i++) reply[2 + 2 * i] = (byte)(i + 1);
+                else if (cmd[0] == 0xB1)
+                    for (int i = 0; i < 48; i++) reply[3 + 4 * i] = reply[5 + 4 * i] = (byte)(i % 24 + 1);
+                return reply;
+            }
+
+            public override byte[] DoCommand(int expectedReadBytesCount, params byte[] cmd) => DoCommandWithTimeOut(expectedReadBytesCount, 2000, cmd);
+        }
     }
 }
