@@ -77,6 +77,25 @@ namespace JALDATIX.Tests
         }
 
         [Fact]
+        public void ProbeMeasureValueTMHex_CopyKeepsTheTemperatureAndHumidityGrids()
+        {
+            var T = new double[5, 6];
+            var rH = new double[5, 6];
+            for (int row = 0; row < 5; row++)
+                for (int col = 0; col < 6; col++)
+                {
+                    T[row, col] = 30 + row + 0.1 * col;
+                    rH[row, col] = 40 + row + 0.1 * col;
+                }
+
+            var copy = new ProbeMeasureValueTMHex(new ProbeMeasureValueTMHex(new ProbeState(0), 5, 6, T, rH, newTEWL: 12));
+
+            Assert.Equal(T.Cast<double>(), copy.GetT_2DArray().Cast<double>());
+            Assert.Equal(rH.Cast<double>(), copy.GetrH_2DArray().Cast<double>());
+            Assert.Equal(12, copy.TEWL);
+        }
+
+        [Fact]
         public void Crc16_OfAKnownVector()
         {
             // CRC-16 with the reflected polynomial 0xA001 and start 0 (CRC-16/ARC) of "123456789".
