@@ -115,6 +115,22 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
+        public async Task SkinTour_ShownAgain_ListsEachTakeOnce()
+        {
+            using (var app = new AppHarness())
+            using (var device = Device("--probe", "CM 825=38.5", "--probe", "ST 500=32.6"))
+            {
+                var tour = await ConnectedScreen<FacialSkinTourAnalysisViewModel>(app);
+                var types = tour.Takes.Select(t => t.SkinAnalysisType).ToArray();
+
+                tour.ViewDisappearing();
+                tour.ViewAppeared();
+
+                Assert.Equal(types, tour.Takes.Select(t => t.SkinAnalysisType).ToArray());
+            }
+        }
+
+        [Fact]
         public async Task FaceBodyMeasurements_TakeTheDevicesValueAtTheChosenArea()
         {
             using (var app = new AppHarness { User = vm => vm is SelectMeasurePointsDialogViewModel })
