@@ -77,7 +77,7 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
-        public async Task RestExport_OfASavedSession_ReachesTheResultsApiWithItsTakes()
+        public async Task RestExport_OfASavedSession_ReachesTheResultsApiWithEachTakeOnce()
         {
             using (var app = new AppHarness())
             using (var api = ResultsApi(app, out string received))
@@ -93,10 +93,12 @@ namespace CALLAREL.Standard.Tests
 
                 var customer = new ESubject { FirstName = "Ida", LastName = "Jung", BirthDate = new DateTime(1988, 4, 2), IsDataProcessingAccepted = true };
                 app.Ioc.Resolve<IMainDatabaseService>().RepositoryFactory.SubjectRepository.SaveOrUpdate(customer);
-                var take = new MoistureFreeAnalysisETakeViewModel(new MoistureAnalysisETake(), AgeGroup.AgeGroup30to39);
-                var area = new FaceBodyMeasurementViewModel(PhysicalMeasurePoint.Forehead, take);
+                var moisture = new MoistureFreeAnalysisETakeViewModel(new MoistureAnalysisETake(), AgeGroup.AgeGroup30to39);
+                var temperature = new TemperatureFreeAnalysisETakeViewModel(new TemperatureAnalysisETake(), AgeGroup.AgeGroup30to39);
+                var area = new FaceBodyMeasurementViewModel(PhysicalMeasurePoint.Forehead, moisture, temperature);
                 area.ReadyTakes();
-                take.AppendAnalysisValueToCurrentMeasurePoint(new BasicAnalysisValueContainer(47));
+                moisture.AppendAnalysisValueToCurrentMeasurePoint(new BasicAnalysisValueContainer(47));
+                temperature.AppendAnalysisValueToCurrentMeasurePoint(new BasicAnalysisValueContainer(32.5));
                 var inventory = app.Ioc.Resolve<AnalysisSessionInventory>();
                 inventory.SetCustomer(customer);
                 inventory.SetFreeAnalysisWrappers(new[] { area });
@@ -110,10 +112,11 @@ namespace CALLAREL.Standard.Tests
                 save.ExportToApiCommand.Execute();
                 await Guard(exported);
 
-                var container = Assert.Single(JArray.Parse(File.ReadAllText(received)));
-                Assert.Equal(nameof(MoistureAnalysisETake), (string)container["ObjectType"]);
-                var sent = Assert.Single(container["Payload"]);
-                Assert.Equal("Ida", (string)sent["Session"]["Customer"]["FirstName"]);
+                // Each analysis goes once, in a container of its own.
+                var containers = JArray.Parse(File.ReadAllText(received));
+                Assert.Equal(new[] { nameof(MoistureAnalysisETake), nameof(TemperatureAnalysisETake) }, containers.Select(c => (string)c["ObjectType"]).OrderBy(t => t));
+                Assert.Equal(2, containers.Select(c => (string)c["Id"]).Distinct().Count());
+                Assert.All(containers, c => Assert.Equal("Ida", (string)Assert.Single(c["Payload"])["Session"]["Customer"]["FirstName"]));
             }
         }
 
