@@ -23,6 +23,7 @@ using CALLAREL.Standard.REST;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels;
 using CALLAREL.Standard.ViewModels.Entities.Take;
+using CALLAREL.Standard.ViewModels.Serializables.Settings;
 using DataMigration.DataModel;
 using JALDATIX.IP.Services;
 using JALDATIX.Standard.Helpers;
@@ -118,6 +119,16 @@ namespace CALLAREL.Standard.Tests
                 Assert.Equal(2, containers.Select(c => (string)c["Id"]).Distinct().Count());
                 Assert.All(containers, c => Assert.Equal("Ida", (string)Assert.Single(c["Payload"])["Session"]["Customer"]["FirstName"]));
             }
+        }
+
+        [Fact]
+        public void AnalysisSettings_WithMagnifyAndTheSkinTourOn_LetTheSkinTourBeTurnedOff()
+        {
+            var settings = new AnalysisSettingsViewModel(new AnalysisSettings { UseFacialSkinTour = true, UseVisiofaceMagnify = true });
+
+            settings.UseFacialSkinTour = false;
+
+            Assert.False(settings.UseFacialSkinTour);
         }
 
         [Fact]
