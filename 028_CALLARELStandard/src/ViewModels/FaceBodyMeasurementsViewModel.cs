@@ -375,13 +375,25 @@ namespace CALLAREL.Standard.ViewModels
         }
         /// <summary>
         /// Leaving the view deactivates every take and the MPA device, which
-        /// GenerateTakesFromDevices may have activated.
+        /// GenerateTakesFromDevices may have activated, and unhooks the sync handlers.
         /// </summary>
         public override void ViewDisappearing()
         {
             base.ViewDisappearing();
             DeactivateAllCurrentTakes();
             _deviceManager.DeactivateMpaDevice();
+
+            // The pigmentation and redness sync handlers are attached again on the next ViewAppeared.
+            foreach (FaceBodyMeasurementViewModel wrapper in Wrappers)
+            {
+                foreach (SkinAnalysisETakeViewModelBase take in wrapper.Takes)
+                {
+                    if (take is PigmentationFreeAnalysisETakeViewModel pigmentation)
+                        pigmentation.ProbeMeasurement -= PigmentationFreeAnalysisVM_ProbeMeasurement;
+                    else if (take is RednessFreeAnalysisETakeViewModel redness)
+                        redness.ProbeMeasurement -= RednessFreeAnalysisVM_ProbeMeasurement;
+                }
+            }
         }
         /// <summary>
         /// DeInit runs first so the handler is never attached twice to the same take.
