@@ -117,7 +117,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         private void RecalculateGlossyParameters()
         {
             GlossyValuesLast = Takes?.LastOrDefault()?.GlossyValueContainer.Values.LastOrDefault();
-            if (TakesForAverage.Any())
+            if (TakesForAverage.Any(x => x.GlossyValueContainer.AverageValue.HasValue))
             {
                 // Only takes that have an average are passed to the calculator. Each take
                 // contributes one value, whatever its sample count.
