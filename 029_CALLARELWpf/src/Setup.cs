@@ -407,29 +407,29 @@ namespace CALLAREL.Wpf
                 return resultComparison;
             }
 
-            // Length alone decides here. A longer stored string returns USE_LOWER_VERSION without
-            // its numbers being compared. For example, "1.2.10" against "1.2.3" gives
-            // USE_LOWER_VERSION.
-            if (dbVersion.Length != modelVersion.Length)
+            // The number of dot-separated parts decides here. A stored version with more parts
+            // returns USE_LOWER_VERSION without its numbers being compared. For example, "1.2.3.1"
+            // against "1.2.3" gives USE_LOWER_VERSION.
+            if (dbVersion.Split('.').Length != modelVersion.Split('.').Length)
             {
-                if (dbVersion.Length > modelVersion.Length)
+                if (dbVersion.Split('.').Length > modelVersion.Split('.').Length)
                 {
                     return DataVersionComparison.USE_LOWER_VERSION;
                 }
 
                 // A shorter version is padded with ".0" segments, at most three of them, until it
-                // is at least as long. For example, "1.2" against "1.2.3" becomes "1.2.0". If it
+                // has as many parts. For example, "1.2" against "1.2.3" becomes "1.2.0". If it
                 // is still shorter after three, it is invalid.
                 for (int x = 0; x < 3; x++)
                 {
                     dbVersion += ".0";
-                    if (dbVersion.Length >= modelVersion.Length)
+                    if (dbVersion.Split('.').Length >= modelVersion.Split('.').Length)
                     {
                         break;
                     }
                 }
 
-                if (dbVersion.Length < modelVersion.Length)
+                if (dbVersion.Split('.').Length < modelVersion.Split('.').Length)
                 {
                     return resultComparison;
                 }
