@@ -89,8 +89,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
             XYZLast = Takes?.LastOrDefault()?.XYZ.Value;
 
             // This guard is required because a seedless Aggregate throws InvalidOperationException
-            // on an empty sequence; with no counted takes the averages are cleared instead.
-            if (TakesForAverage.Any())
+            // on an empty sequence; with no counted takes, or one without all three values, the
+            // averages are cleared instead.
+            if (TakesForAverage.Any() && TakesForAverage.All(x => x.LAB != null && x.RGB != null && x.XYZ != null))
             {
                 IEnumerable<LABValues> labTakes = TakesForAverage.Select(x => x.LAB.Value);
                 // The Lab values are summed pairwise, and the sum is then passed with the same
