@@ -30,10 +30,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         protected override double? CurrentAverage => MoistureAverage;
 
         /// <summary>
-        /// Only valid once both values are set, because reading Value on a null double? throws, for
-        /// example before the first take. "N2" prints 41.256 as "41.26".
+        /// A value that is not set yet, for example before the first take, is shown as empty text.
+        /// "N2" prints 41.256 as "41.26".
         /// </summary>
-        public override string ParameterString => $"Moisture => Last: {MoistureLast.Value.ToString("N2")} - Average: {MoistureAverage.Value.ToString("N2")}";
+        public override string ParameterString => $"Moisture => Last: {MoistureLast?.ToString("N2")} - Average: {MoistureAverage?.ToString("N2")}";
 
         public CM825SingleMeasurement() : base() { }
 
