@@ -17,10 +17,10 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public double? MeiboValueLast { get; internal set; }
 
         /// <summary>
-        /// Read only after a recalculation with at least one take, or either Value access throws.
+        /// A value not yet calculated from at least one take is shown as empty text.
         /// </summary>
         public override string ParameterString =>
-            $"Meibometer Value => Last: {MeiboValueLast!.Value.ToString("N2")} - Average: {MeiboValueAverage!.Value.ToString("N2")}";
+            $"Meibometer Value => Last: {MeiboValueLast?.ToString("N2")} - Average: {MeiboValueAverage?.ToString("N2")}";
 
         public MB560SingleMeasurement() : base()
         {
