@@ -21,12 +21,12 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public double? ErythemaLast { get; internal set; }
 
         /// <summary>
-        /// Produces two lines, melanin then erythema. Each Value throws if that parameter was never
-        /// computed.
+        /// Produces two lines, melanin then erythema. A parameter that was never computed is shown
+        /// as empty text.
         /// </summary>
         public override string ParameterString =>
-            $"Melanin => Last: {MelaninLast!.Value.ToString("N2")} - Average: {MelaninAverage!.Value.ToString("N2")}" +
-            $"\nErythema => Last: {ErythemaLast!.Value.ToString("N2")} - Average: {ErythemaAverage!.Value.ToString("N2")}";
+            $"Melanin => Last: {MelaninLast?.ToString("N2")} - Average: {MelaninAverage?.ToString("N2")}" +
+            $"\nErythema => Last: {ErythemaLast?.ToString("N2")} - Average: {ErythemaAverage?.ToString("N2")}";
 
         public MX18SingleMeasurement() : base()
         {
