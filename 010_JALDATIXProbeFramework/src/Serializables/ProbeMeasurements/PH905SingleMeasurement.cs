@@ -19,11 +19,11 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public double? PHValueLast { get; internal set; }
 
         /// <summary>
-        /// Uses one decimal place where the other probes use two. Throws if any of the three values
-        /// is null.
+        /// Uses one decimal place where the other probes use two. A null value is shown as empty
+        /// text.
         /// </summary>
         public override string ParameterString =>
-            $"pH value => Last: {PHValueLast!.Value.ToString("N1")} - Robust Average: {PHValueAverage!.Value.ToString("N1")} Sigma: {PHValueSigma!.Value.ToString("N1")}";
+            $"pH value => Last: {PHValueLast?.ToString("N1")} - Robust Average: {PHValueAverage?.ToString("N1")} Sigma: {PHValueSigma?.ToString("N1")}";
 
         public PH905SingleMeasurement() : base()
         {
