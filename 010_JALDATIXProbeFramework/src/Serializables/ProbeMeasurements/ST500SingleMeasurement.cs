@@ -20,11 +20,11 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         public Temperature? TemperatureLast { get; internal set; }
 
         /// <summary>
-        /// With no format string, the Temperature's own ToString decides the text. Throws if either
-        /// value is null.
+        /// With no format string, the Temperature's own ToString decides the text. A null value is
+        /// shown as empty text.
         /// </summary>
         public override string ParameterString =>
-            $"Temperature => Last: {TemperatureLast!.Value} - Average: {TemperatureAverage!.Value}";
+            $"Temperature => Last: {TemperatureLast} - Average: {TemperatureAverage}";
 
 
         public ST500SingleMeasurement() : base()
