@@ -120,6 +120,18 @@ namespace CALLAREL.DB.Products.Tests
         }
 
         [Fact]
+        public async Task FailedSave_IsRolledBack_SoDisposeDoesNotRetryIt()
+        {
+            var context = new DBContext(path);
+            var brand = await SaveBrand(context.RepositoryFactory, "Alpha");
+            // The name is longer than its 255-character column, so the flush in Commit fails.
+            await Assert.ThrowsAnyAsync<Exception>(() => SaveProduct(context.RepositoryFactory, brand, new string('x', 300)));
+
+            context.UnitOfWork.Dispose();
+            Assert.Equal("Alpha", Assert.Single(await Open().BrandRepository.GetAllAsync()).Name);
+        }
+
+        [Fact]
         public async Task ManagersSourcesAndEditors_AreStoredWithTheirBrands()
         {
             var db = Open();
