@@ -35,6 +35,12 @@ namespace JALDATIX.ProbeFramework.Tests
         }
 
         [Fact]
+        public void ParameterString_OfANewMeasurement_ShowsEmptyValues()
+        {
+            Assert.Equal("Sebum => Last:  - Average: ", new SM815SingleMeasurement().ParameterString);
+        }
+
+        [Fact]
         public void ContinuousMeasurement_CollectsSamplesUntilTheTimeThreshold()
         {
             var bus = new SimulatedBus();
