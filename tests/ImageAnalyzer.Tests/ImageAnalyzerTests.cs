@@ -39,6 +39,21 @@ namespace ImageAnalyzer.Tests
         }
 
         [Fact]
+        public void WrinkleHunter_UndoLeavesNoOutline()
+        {
+            using (var bitmap = Draw(80, 60, Skin, g => g.FillRectangle(new SolidBrush(Color.FromArgb(30, 20, 15)), 10, 27, 50, 6)))
+            using (var hunter = new WrinkleHunter(bitmap, 1, Color.Red))
+            {
+                hunter.Do(new Point(30, 30), out _, out _);
+
+                hunter.Undo(out Bitmap result, out List<Blob> blobs);
+
+                Assert.Empty(blobs);
+                Assert.All(Enumerable.Range(0, 80 * 60), i => Assert.Equal(bitmap.GetPixel(i % 80, i / 80).ToArgb(), result.GetPixel(i % 80, i / 80).ToArgb()));
+            }
+        }
+
+        [Fact]
         public void WrinkleHunter_IgnoresASeedOnBrightSkin()
         {
             using (var bitmap = Draw(40, 40, Skin))
