@@ -87,6 +87,17 @@ namespace JALDATIX.IP.ImageAnalyzer.Tests
         }
 
         [Fact]
+        public void ColorImage_WithoutAMaskTakesTheWholeImage()
+        {
+            using (var bitmap = Draw(10, 10, Color.FromArgb(255, 0, 0)))
+            {
+                new ColorImage(bitmap, null).Calculate(out double l, out double a, out double b, out double ita);
+
+                Assert.Equal(53.24, l, 1);
+            }
+        }
+
+        [Fact]
         public void RednessImage_MarksTheColouredPatchAndAveragesItsRed()
         {
             using (var bitmap = Draw(20, 20, Color.FromArgb(128, 128, 128), g => g.FillRectangle(new SolidBrush(Color.FromArgb(200, 60, 60)), 5, 5, 10, 10)))
