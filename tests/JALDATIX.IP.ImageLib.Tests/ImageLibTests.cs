@@ -50,6 +50,16 @@ namespace JALDATIX.IP.ImageLib.Tests
         }
 
         [Fact]
+        public void HistoSpread_OfALargeBlackImageAboutWhiteIs255()
+        {
+            using (var bitmap = new Bitmap(200, 200, PixelFormat.Format24bppRgb))
+            {
+                // 40000 pixels at 255 from the mean: 40000 * 255² exceeds int.
+                Assert.Equal(255, Imaging.HistoSpread(bitmap, new Rectangle(0, 0, 200, 200), 0, 255), 6);
+            }
+        }
+
+        [Fact]
         public void Scale_GivesTheRequestedSizeAndKeepsTheCorners()
         {
             using (var bitmap = new Bitmap(40, 30, PixelFormat.Format24bppRgb))
