@@ -44,5 +44,21 @@ namespace JALDATIX.IP.Tests
                 Directory.Delete(folder, true);
             }
         }
+
+        [Fact]
+        public void ToBitmap_OfPackedRowsWhoseLengthIsNoMultipleOfFour_KeepsEachRowInPlace()
+        {
+            // 5 x 2 pixels at 24 bpp: rows of 15 bytes, the second row all blue.
+            var data = new byte[5 * 2 * 3];
+            for (int i = 15; i < 30; i += 3)
+                data[i] = 255;
+
+            using (var bitmap = data.ToBitmap(5, 2, PixelFormat.Format24bppRgb))
+            {
+                Assert.Equal(Color.Black.ToArgb(), bitmap.GetPixel(4, 0).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(0, 1).ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), bitmap.GetPixel(4, 1).ToArgb());
+            }
+        }
     }
 }
