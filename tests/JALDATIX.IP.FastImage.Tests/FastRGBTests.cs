@@ -27,5 +27,19 @@ namespace JALDATIX.IP.FastImage.Tests
                 Assert.Equal(image.GetPixel(2, 2).ToArgb(), image.ToImage().GetPixel(2, 2).ToArgb());
             }
         }
+
+        [Fact]
+        public void GrayMean_OfAUniformImage_IsItsGrayValue()
+        {
+            using (var bitmap = new Bitmap(4, 3, PixelFormat.Format24bppRgb))
+            {
+                using (var g = Graphics.FromImage(bitmap))
+                    g.Clear(Color.FromArgb(100, 100, 100));
+
+                var gray = new FastGrayScale(new FastRGB(bitmap), FastGrayScale.SubColor.Blue);
+
+                Assert.Equal(100, gray.Mean(), 9);
+            }
+        }
     }
 }
