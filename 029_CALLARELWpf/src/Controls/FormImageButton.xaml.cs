@@ -56,9 +56,9 @@ public partial class FormImageButton : NotifierUserControl
     {
         if (ImagePath != null && File.Exists(ImagePath))
         {
-            // The path must be absolute or the Uri constructor throws; Height is truncated, so
-            // 48.7 is passed as 48.
-            BitmapImage = BitmapImageHelper.BitmapImageFromUri(new Uri(ImagePath, UriKind.Absolute), (int)Height, true);
+            // The path is made absolute so a relative path that File.Exists accepts also loads;
+            // Height is truncated, so 48.7 is passed as 48.
+            BitmapImage = BitmapImageHelper.BitmapImageFromUri(new Uri(Path.GetFullPath(ImagePath), UriKind.Absolute), (int)Height, true);
         }
         else if (PlaceholderImagePath == null)
         {
