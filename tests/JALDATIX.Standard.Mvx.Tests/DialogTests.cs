@@ -94,6 +94,62 @@ namespace JALDATIX.Standard.Mvx.Tests
             Assert.Equal("apricot", parameters.SelectedItem);
         }
 
+        /// <summary>A value whose first ToString waits until it is released, as a slow filter run does.</summary>
+        private sealed class SlowName
+        {
+            private readonly string name;
+            private int calls;
+            public readonly ManualResetEventSlim Release = new ManualResetEventSlim(false);
+            public readonly TaskCompletionSource<bool> Reached = new TaskCompletionSource<bool>();
+
+            public SlowName(string name) { this.name = name; }
+
+            public override string ToString()
+            {
+                if (Interlocked.Increment(ref calls) == 1)
+                {
+                    Reached.TrySetResult(true);
+                    Release.Wait(10000);
+                }
+                return name;
+            }
+        }
+
+        [Fact]
+        public async Task FilteredMultiSelectionDialog_KeepsTheListOfTheLastFilterTyped()
+        {
+            var slow = new SlowName("apple");
+            var parameters = new FilteredMultiSelectionDialogVMParameters<object>(new object[] { "banana", "bread", slow });
+            FilteredMultiSelectionDialogViewModel dialog = null;
+            presenter.User = vm => dialog = (FilteredMultiSelectionDialogViewModel)vm;
+            var shown = navigation.Navigate<FilteredMultiSelectionDialogViewModel, FilteredMultiSelectionDialogVMParameters>(parameters);
+            var all = new TaskCompletionSource<bool>();
+            var counted = new TaskCompletionSource<bool>();
+            var recounted = new TaskCompletionSource<bool>();
+            dialog.PropertyChanged += (s, e) =>
+            {
+                if (e.PropertyName != nameof(dialog.FilteredItemsCount)) return;
+                if (dialog.FilteredItemsCount == 1) counted.TrySetResult(true);
+                else if (slow.Release.IsSet) recounted.TrySetResult(true);
+                else all.TrySetResult(true);
+            };
+            if (dialog.FilteredItemsCount != 3)
+                Assert.Same(all.Task, await Task.WhenAny(all.Task, Task.Delay(10000)));
+
+            // The run for "b" is still going when "ap" is typed and its run finishes first.
+            dialog.TextFilter = "b";
+            Assert.Same(slow.Reached.Task, await Task.WhenAny(slow.Reached.Task, Task.Delay(10000)));
+            dialog.TextFilter = "ap";
+            Assert.Same(counted.Task, await Task.WhenAny(counted.Task, Task.Delay(10000)));
+            slow.Release.Set();
+            await Task.WhenAny(recounted.Task, Task.Delay(1000));
+
+            Assert.Equal(1, dialog.FilteredItemsCount);
+            Assert.Same(slow, Assert.Single(dialog.ItemList).WrappedValue);
+            dialog.Cancel();
+            await shown;
+        }
+
         [Fact]
         public void SetCountDialog_KeepsTheCountWithinItsBounds()
         {
