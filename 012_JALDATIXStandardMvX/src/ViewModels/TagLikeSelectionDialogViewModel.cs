@@ -263,14 +263,16 @@ namespace JALDATIX.Standard.Mvx.ViewModels
 
         // --------------------- Methods -------------------------
 
+        private readonly object _filterLock = new object();
+
         /// <summary>
         /// Generates the filter list.
         /// </summary>
         private async void GenerateFilteredList()
         {
-            // Filtering runs on a thread-pool thread. The void method returns before the lists are
-            // updated.
-            await Task.Run(GenerateFilteredAlternativeList);
+            // Filtering runs on a thread-pool thread, one run at a time. The void method returns
+            // before the lists are updated.
+            await Task.Run(() => { lock (_filterLock) GenerateFilteredAlternativeList(); });
         }
 
         private void GenerateFilteredAlternativeList()
