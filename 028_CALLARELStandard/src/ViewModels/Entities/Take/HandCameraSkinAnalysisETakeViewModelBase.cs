@@ -98,7 +98,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                 if (tmpImgBmp != null)
                 {
                     var tmpBmp = tmpImgBmp;
-                    HandleNewCapturedImage(tmpBmp);
+                    await HandleNewCapturedImageAsync(tmpBmp);
                     OnImageCaptured();
                 }
             }
