@@ -157,9 +157,14 @@ namespace CALLAREL.Standard.ViewModels
             // The busy dialog is only shown once a report will actually be produced.
             _dialogService.ShowBusyDialog(UIText.Label_PleaseWait);
 
-            await createReportTask;
-
-            _dialogService.CloseBusyDialog();
+            try
+            {
+                await createReportTask;
+            }
+            finally
+            {
+                _dialogService.CloseBusyDialog();
+            }
 
             // Recorded only after the PDF finished, so later save, print and e-mail calls reuse it
             // instead of rebuilding the report.
