@@ -481,7 +481,16 @@ namespace CALLAREL.Standard.ViewModels
                 if (fullPath != null)
                 {
                     // Create an image from the selected path
-                    using (var img = new Bitmap(fullPath))
+                    Bitmap img;
+                    try
+                    {
+                        img = new Bitmap(fullPath);
+                    }
+                    catch (ArgumentException)
+                    {
+                        return;
+                    }
+                    using (img)
                     {
                         // And take the selected image as the product image
                         SetProductImage(img);
