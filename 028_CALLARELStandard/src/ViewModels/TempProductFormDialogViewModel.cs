@@ -209,9 +209,17 @@ namespace CALLAREL.Standard.ViewModels
 				string? filePath = dialogResult.FullPath;
 				if (filePath != null)
 				{
-					// The file is opened as given; a file that cannot be read as an image throws
-					// here.
-					Bitmap image = new(filePath);
+					// The file is opened as given; a file that cannot be read as an image is
+					// ignored.
+					Bitmap image;
+					try
+					{
+						image = new(filePath);
+					}
+					catch (ArgumentException)
+					{
+						return;
+					}
 
 					SetProductImage(image);
 
