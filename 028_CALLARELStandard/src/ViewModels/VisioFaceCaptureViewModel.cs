@@ -132,8 +132,17 @@ namespace CALLAREL.Standard.ViewModels
         /// </summary>
         public void LoadImage(string filePath)
         {
-            using var image = new Bitmap(filePath);
-            SetCaptureImage(CurrentCapture, image);
+            Bitmap image;
+            try
+            {
+                image = new Bitmap(filePath);
+            }
+            catch (ArgumentException)
+            {
+                return;
+            }
+            using (image)
+                SetCaptureImage(CurrentCapture, image);
         }
 
         /// <summary>
