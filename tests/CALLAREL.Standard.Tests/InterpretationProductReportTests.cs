@@ -159,6 +159,36 @@ namespace CALLAREL.Standard.Tests
             }
         }
 
+        [Fact]
+        public async Task Report_MailedAgainAfterTheRecommendationIsDiscarded_IsBuiltAnewWithoutTheProduct()
+        {
+            using (var app = Start(out var recorder))
+            {
+                var (_, matching, _) = await SeedProductsAsync(app);
+                var report = await ReportOfAFinishedSkinTourAsync(app);
+                var dialog = await Recommend(app, recorder, report);
+                dialog.CategoryProductGroups.SelectMany(c => c.Groups).First(g => g.Products.Contains(matching)).SelectProducts(new[] { matching });
+                var taken = Changed(report, nameof(AnalysisReportViewModel.HasRecommendedProducts));
+                dialog.AcceptCommand.Execute();
+                await Guard(taken);
+                report.EmailReportCommand.Execute();
+                await Guard(recorder.Mailed.Task);
+                Assert.Contains(recorder.Containers, c => c is ReportProductContainer);
+
+                app.User = AppHarness.AnswerYes;
+                var discarded = Changed(report, nameof(AnalysisReportViewModel.HasRecommendedProducts));
+                report.DiscardProductRecommendationCommand.Execute();
+                await Guard(discarded);
+                recorder.Containers.Clear();
+                var rebuilt = recorder.BusyClosed();
+                report.EmailReportCommand.Execute();
+                await Guard(rebuilt);
+
+                Assert.NotEmpty(recorder.Containers);
+                Assert.DoesNotContain(recorder.Containers, c => c is ReportProductContainer);
+            }
+        }
+
         private static AppHarness Start(out Recorder recorder)
         {
             var app = new AppHarness();
