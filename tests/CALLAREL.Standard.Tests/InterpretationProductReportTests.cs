@@ -189,6 +189,33 @@ namespace CALLAREL.Standard.Tests
             }
         }
 
+        [Fact]
+        public async Task StoredReport_MailedAndThenSaved_IsWrittenToTheChosenFile()
+        {
+            using (var app = Start(out var recorder))
+            {
+                await ReportOfAFinishedSkinTourAsync(app);
+                var inventory = app.Ioc.Resolve<AnalysisSessionInventory>();
+                var repositories = app.Ioc.Resolve<IMainDatabaseService>().RepositoryFactory;
+                repositories.SubjectRepository.SaveOrUpdate(inventory.CurrentCustomer.ESubject);
+                inventory.FinalizeAllCurrentSessions();
+                Assert.True(await inventory.SaveAllFinalizedSessionsAsync());
+                var session = (ESession)Assert.Single(repositories.SessionRepository.GetSessionsFromSubject(inventory.CurrentCustomer.ESubject));
+
+                var loaded = recorder.BusyClosed();
+                var shown = app.Showing<AnalysisReportDialogViewModel>();
+                await app.Ioc.Resolve<IMvxNavigationService>().Navigate<AnalysisReportDialogViewModel, AnalysisReportDialogVMParameters>(new AnalysisReportDialogVMParameters(AnalysisType.FacialSkinTour, session, inventory.CurrentCustomer.ESubject));
+                var stored = await Guard(shown);
+                await Guard(loaded);
+                stored.EmailReportCommand.Execute();
+                await Guard(recorder.Mailed.Task);
+
+                recorder.SavePath = Path.Combine(FileStructureHelper.TempFolder, "Jane Doe stored.pdf");
+                stored.SaveReportCommand.Execute();
+                Assert.True(File.Exists(recorder.SavePath));
+            }
+        }
+
         private static AppHarness Start(out Recorder recorder)
         {
             var app = new AppHarness();
