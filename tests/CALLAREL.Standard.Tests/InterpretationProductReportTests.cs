@@ -216,6 +216,24 @@ namespace CALLAREL.Standard.Tests
             }
         }
 
+        [Fact]
+        public void Moisture_MeasuredOnATakeLoadedWithItsPoints_ReportsTheProgress()
+        {
+            using (Start(out _))
+            {
+                var measured = new MoistureSkinTypeAnalysisETakeViewModel(new MoistureAnalysisETake(), BirthDate.ToAgeGroup());
+                Measured(measured, measured.AppendAnalysisValueToCurrentMeasurePoint, 20);
+                var loaded = new MoistureSkinTypeAnalysisETakeViewModel((MoistureAnalysisETake)measured.ETake, BirthDate.ToAgeGroup());
+                int progressed = 0;
+                loaded.AnalysisProgressChanged += (s, e) => progressed++;
+
+                Measured(loaded, loaded.AppendAnalysisValueToCurrentMeasurePoint, 20, 20);
+
+                Assert.True(loaded.AnalysisComplete);
+                Assert.NotEqual(0, progressed);
+            }
+        }
+
         private static AppHarness Start(out Recorder recorder)
         {
             var app = new AppHarness();
