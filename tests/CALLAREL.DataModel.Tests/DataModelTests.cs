@@ -39,6 +39,37 @@ namespace CALLAREL.DataModel.Tests
             Assert.Equal(11, Range(10, 5, SkinTypeInterpretationRange.SpotsFew).Maximum);
         }
 
+        [Fact]
+        public void InterpretationRange_PlacesAValueBelowTheFirstRangeAtTheStartOfTheScale()
+        {
+            var interpretation = Spots(Range(10, 30, SkinTypeInterpretationRange.SpotsFew), Range(30, 60, SkinTypeInterpretationRange.SpotsMedium), Range(60, 100, SkinTypeInterpretationRange.SpotsPronounced));
+
+            interpretation.SetValue(5);
+
+            Assert.Equal(0, interpretation.GetUniformRelativePositionOfValueInRange());
+        }
+
+        [Fact]
+        public void ContinuousMeasurePoint_WithoutALastValuesLimit_AveragesTheWholeList()
+        {
+            var point = new ContinuousValueMeasurePoint(SkinAnalysisType.Elasticity, Spots(Range(0, 100, SkinTypeInterpretationRange.SpotsFew)), PhysicalMeasurePoint.Forehead);
+
+            point.AppendValues(new List<double> { 40, 42, 44 });
+
+            Assert.Equal(42, point.DefiningValue.Value, 6);
+        }
+
+        [Fact]
+        public void DualMeasurePoint_GivesTheSecondAverageToTheSecondRange()
+        {
+            var point = new DualValueMeasurePoint(SkinAnalysisType.Elasticity, Spots(Range(0, 100, SkinTypeInterpretationRange.SpotsFew)), Spots(Range(0, 100, SkinTypeInterpretationRange.SpotsFew)), PhysicalMeasurePoint.Forehead);
+
+            point.AppendValue(10, 20);
+            point.AppendValue(10, 30);
+
+            Assert.Equal(25, point.SecondInterpretationRange.Value);
+        }
+
         /// <summary> A range as versions before 2.0 stored it: plain names and a German identifier. </summary>
         [Serializable]
         private class LegacyRange : ISerializable
