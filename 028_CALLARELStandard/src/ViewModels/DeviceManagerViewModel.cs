@@ -225,12 +225,12 @@ namespace CALLAREL.Standard.ViewModels
             await _navigationService.Navigate<PhCalibrationViewModel>();            
         });
 
-        public IMvxCommand OptimizeHandCameraPixelclockCommand => new MvxCommand(() =>
+        public IMvxCommand OptimizeHandCameraPixelclockCommand => new MvxCommand(async () =>
         {
             _dialogService.ShowBusyDialog(UIText.Label_PleaseWait);
             // The pixel clock is optimized before the hand camera parameters are applied, so the
             // parameters are set with the optimized clock.
-            _deviceManager.OptimizePixelclock();
+            await _deviceManager.OptimizePixelclockAsync();
             _deviceManager.SetHandCameraParameters();
             _dialogService.CloseBusyDialog();
         });
