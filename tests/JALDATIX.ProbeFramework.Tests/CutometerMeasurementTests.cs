@@ -27,13 +27,13 @@ namespace JALDATIX.ProbeFramework.Tests
 
             // One suction of 2 s and a release of 2 s at 100 samples per second: the skin rises to
             // 1 mm in 0.5 s and holds, then falls to 0.2 mm in 0.5 s and holds.
-            broadcast.OnCriticalError(new CutometerMeasurementEventArgs(0.0) { Probe = cutometer });
+            broadcast.OnCutoMeasurement(new CutometerMeasurementEventArgs(0.0) { Probe = cutometer });
             for (int count = 0; count <= 400; count++)
             {
                 double depth = count <= 50 ? count / 50d : count <= 200 ? 1d : count <= 250 ? 1d - 0.8 * (count - 200) / 50d : 0.2;
-                broadcast.OnCriticalError(new CutometerMeasurementEventArgs(count, count <= 200 ? 450 : 0, depth, new ProbeState(0), new List<byte>()) { Probe = cutometer });
+                broadcast.OnCutoMeasurement(new CutometerMeasurementEventArgs(count, count <= 200 ? 450 : 0, depth, new ProbeState(0), new List<byte>()) { Probe = cutometer });
             }
-            broadcast.OnCriticalError(new CutometerMeasurementEventArgs { step = CutometerMeasurementEventArgs.StepType.End, Probe = cutometer });
+            broadcast.OnCutoMeasurement(new CutometerMeasurementEventArgs { step = CutometerMeasurementEventArgs.StepType.End, Probe = cutometer });
 
             var results = Assert.Single(measurement.Takes).CutometerResults;
             Assert.Equal(1.0, results.RParameter0);

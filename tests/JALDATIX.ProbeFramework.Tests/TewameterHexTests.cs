@@ -33,7 +33,7 @@ namespace JALDATIX.ProbeFramework.Tests
                 double t = 10 * i;
                 timeZero.SetValue(predictor, DateTime.Now.AddSeconds(-t));
                 var value = new ProbeMeasureValueTMHex { TEWL = 10, TSkin = 30 + 4 * (1 - Math.Exp(-0.0165371258475277 * t)), TAmbient = 22, rHSkin = 60, rHAmbient = 45, cH2OSkin = 18 };
-                broadcast.OnCriticalError(probe, value);
+                broadcast.OnProbeMeasurement(probe, value);
             }
 
             Assert.Equal(12, samples.Count);

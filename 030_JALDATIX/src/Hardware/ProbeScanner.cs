@@ -54,9 +54,9 @@ namespace Hardware
             _sebTickCounter = 0;
         }
 
-        void OnCriticalError(JALDATIX.Probe probe, JALDATIX.ProbeError error)
+        void OnProbeError(JALDATIX.Probe probe, JALDATIX.ProbeError error)
         {
-            _broadCast?.OnCriticalError(probe, error);
+            _broadCast?.OnProbeError(probe, error);
         }
 
 
@@ -84,26 +84,26 @@ namespace Hardware
             {
                 JALDATIX.ProbeState state = simpleProbe.SelectProbe();
                 if (state.isError)
-                    OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
+                    OnProbeError(simpleProbe.Probe, simpleProbe.ReadError());
                 else if (simpleProbe is JALDATIX.Phmeter phmeter && phmeter.WriteCalibrationDataPending)
                 {
                     // The buffer pH the wizard handed over is written; the reply is the calibration result.
                     phmeter.WriteCalibrationDataPending = false;
                     JALDATIX.ProbeMeasureValue calVal = phmeter.WriteCalibration();
                     if (calVal.State.isError)
-                        OnCriticalError(phmeter, phmeter.ReadError());
+                        OnProbeError(phmeter, phmeter.ReadError());
                     else
-                        _broadCast?.OnCriticalError(new JALDATIX.CalibrationResultEventArgs(phmeter, calVal));
+                        _broadCast?.OnCalibrationResult(new JALDATIX.CalibrationResultEventArgs(phmeter, calVal));
                 }
                 else if (state.isPosChangeReedswitch || (simpleProbe.IsContinuousMeasurement == true && simpleProbe.MeasurementStarted))
                 {
                     JALDATIX.ProbeMeasureValue measVal = simpleProbe.ReadMeasureValue();
                     if (measVal.State.isError)
-                        OnCriticalError(simpleProbe.Probe, simpleProbe.ReadError());
+                        OnProbeError(simpleProbe.Probe, simpleProbe.ReadError());
                     else if (measVal.State.isCalibrationMode)
-                        _broadCast?.OnCriticalError(new JALDATIX.CalibrationMeasurementEventArgs(simpleProbe.Probe, measVal));
+                        _broadCast?.OnCalibrationMeasurement(new JALDATIX.CalibrationMeasurementEventArgs(simpleProbe.Probe, measVal));
                     else
-                        _broadCast?.OnCriticalError(simpleProbe.Probe, measVal);
+                        _broadCast?.OnProbeMeasurement(simpleProbe.Probe, measVal);
                 }
 
                 // A continuous measurement that was stopped since the last tick has ended.
@@ -123,7 +123,7 @@ namespace Hardware
                 JALDATIX.ProbeState state = _cuto.SelectProbe();
                 if (state.isError)
                 {
-                    OnCriticalError(_cuto, _cuto.ReadError());
+                    OnProbeError(_cuto, _cuto.ReadError());
                     return;
                 }
 
@@ -148,7 +148,7 @@ namespace Hardware
                 JALDATIX.ProbeState state = _seb.SelectProbe();
                 if (state.isError)
                 {
-                    OnCriticalError(_seb, _seb.ReadError());
+                    OnProbeError(_seb, _seb.ReadError());
                     return;
                 }
 
@@ -163,14 +163,14 @@ namespace Hardware
                     state = _seb.StartTimer();
                     if (state.isError)
                     {
-                        OnCriticalError(_seb, _seb.ReadError());
+                        OnProbeError(_seb, _seb.ReadError());
                         return;
                     }
 
                     _sebMeasInProgress = true;
 
                     if (_broadCast != null)
-                        _broadCast.OnCriticalError(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.Start, tickCounter = _sebTickCounter, maxTicks = _sebTickMax });
+                        _broadCast.OnSebumMeasurement(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.Start, tickCounter = _sebTickCounter, maxTicks = _sebTickMax });
                 }
                 else if ((state.isPosChangeReedswitch && _sebMeasInProgress == true) || _sebTickCounter == _sebTickMax)
                 {
@@ -181,7 +181,7 @@ namespace Hardware
                     JALDATIX.ProbeMeasureValue measVal = _seb.ReadMeasureValue();
 
                     if (_broadCast != null)
-                        _broadCast.OnCriticalError(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.End, tickCounter = _sebTickCounter, maxTicks = _sebTickMax, measureValue = measVal });
+                        _broadCast.OnSebumMeasurement(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.End, tickCounter = _sebTickCounter, maxTicks = _sebTickMax, measureValue = measVal });
                 }
                 else if (state.isSebumTimerFlag)
                 {
@@ -190,7 +190,7 @@ namespace Hardware
                     // Counts only the ticks the probe flags with its timer flag, not every polling
                     // tick.
                     if (_broadCast != null)
-                        _broadCast.OnCriticalError(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.Tick, tickCounter = _sebTickCounter, maxTicks = _sebTickMax });
+                        _broadCast.OnSebumMeasurement(new JALDATIX.SebumMeasurementEventArgs() { Probe = _seb, step = JALDATIX.SebumMeasurementEventArgs.StepType.Tick, tickCounter = _sebTickCounter, maxTicks = _sebTickMax });
                 }
             }
         }

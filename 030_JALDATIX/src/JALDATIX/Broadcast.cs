@@ -4,8 +4,7 @@ using System.Diagnostics;
 namespace JALDATIX
 {
     /// <summary>
-    /// The event hub of one adapter. Every raise is written OnCriticalError(...): the type of the
-    /// argument tells which event it raises.
+    /// The event hub of one adapter: each On... method raises the event of its name.
     /// </summary>
     public class Broadcast
     {
@@ -23,23 +22,23 @@ namespace JALDATIX
         public event EventHandler<DeviceNotificationEventArgs> DeviceArrived;
         public event EventHandler<DeviceNotificationEventArgs> DeviceRemoved;
 
-        internal void OnCriticalError(Probe probe, ProbeError error) => ProbeError?.Invoke(this, new ProbeErrorEventArgs(probe, error));
+        internal void OnProbeError(Probe probe, ProbeError error) => ProbeError?.Invoke(this, new ProbeErrorEventArgs(probe, error));
 
-        internal void OnCriticalError(Probe probe, ProbeMeasureValue value) => ProbeMeasurement?.Invoke(this, new SimpleProbeMeasureValueEventArgs(probe, value));
+        internal void OnProbeMeasurement(Probe probe, ProbeMeasureValue value) => ProbeMeasurement?.Invoke(this, new SimpleProbeMeasureValueEventArgs(probe, value));
 
         internal void OnContinuousMeasurementEnded(Probe probe, ProbeMeasureValue value) => ContinuousMeasurementEnded?.Invoke(this, new SimpleProbeMeasureValueEventArgs(probe, value));
 
-        internal void OnCriticalError(CalibrationMeasurementEventArgs e) => CalibrationMeasurement?.Invoke(this, e);
+        internal void OnCalibrationMeasurement(CalibrationMeasurementEventArgs e) => CalibrationMeasurement?.Invoke(this, e);
 
-        internal void OnCriticalError(CalibrationResultEventArgs e) => CalibrationResult?.Invoke(this, e);
+        internal void OnCalibrationResult(CalibrationResultEventArgs e) => CalibrationResult?.Invoke(this, e);
 
-        internal void OnCriticalError(SebumMeasurementEventArgs e) => SebumMeasurement?.Invoke(this, e);
+        internal void OnSebumMeasurement(SebumMeasurementEventArgs e) => SebumMeasurement?.Invoke(this, e);
 
-        internal void OnCriticalError(CutometerMiniMeasurementEventArgs e) => CutoMiniMeasurement?.Invoke(this, e);
+        internal void OnCutoMiniMeasurement(CutometerMiniMeasurementEventArgs e) => CutoMiniMeasurement?.Invoke(this, e);
 
-        internal void OnCriticalError(CutometerMeasurementEventArgs e) => CutoMeasurement?.Invoke(this, e);
+        internal void OnCutoMeasurement(CutometerMeasurementEventArgs e) => CutoMeasurement?.Invoke(this, e);
 
-        internal void OnCriticalError(DeviceNotificationEventArgs e) => DeviceArrived?.Invoke(this, e);
+        internal void OnDeviceArrived(DeviceNotificationEventArgs e) => DeviceArrived?.Invoke(this, e);
 
         internal void OnDeviceRemoved(DeviceNotificationEventArgs e) => DeviceRemoved?.Invoke(this, e);
 

@@ -38,9 +38,9 @@ namespace JALDATIX
 
         #endregion
 
-        void OnCriticalError(Probe probe, ProbeError error)
+        void OnProbeError(Probe probe, ProbeError error)
         {
-            _broadCast?.OnCriticalError(probe, error);
+            _broadCast?.OnProbeError(probe, error);
         }
 
 
@@ -59,7 +59,7 @@ namespace JALDATIX
             if (state.isError)
             {
                 _cuto.ReadError();
-                OnCriticalError(_cuto, _cuto.ReadError());
+                OnProbeError(_cuto, _cuto.ReadError());
                 return;
             }
             _cuto.SetAutoMode();
@@ -80,7 +80,7 @@ namespace JALDATIX
                 {
                     _cuto.ResetAutoMode();
                     _cuto.SelectProbe();
-                    OnCriticalError(_cuto, _cuto.ReadError());
+                    OnProbeError(_cuto, _cuto.ReadError());
                     return;
                 }
             }
@@ -91,11 +91,11 @@ namespace JALDATIX
             {
                 _cuto.ResetAutoMode();
                 _cuto.SelectProbe();
-                _broadCast?.OnCriticalError(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = _cuto });
+                _broadCast?.OnCutoMeasurement(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = _cuto });
                 return;
             }
             double mean = tempList.Average() / 1000.0;
-            _broadCast?.OnCriticalError(new CutometerMeasurementEventArgs(mean) { Probe = _cuto });
+            _broadCast?.OnCutoMeasurement(new CutometerMeasurementEventArgs(mean) { Probe = _cuto });
 
             // The air control is started only after the averaged value has been sent, so its data
             // blocks are the next bytes to arrive on the port.
@@ -137,7 +137,7 @@ namespace JALDATIX
                         {
                             // Erstes mal am Anfang der Messung Fehler im Rohaten (Teleskopfehler)
                             firstErrorDetected = false;
-                            _broadCast?.OnCriticalError(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = _cuto });
+                            _broadCast?.OnCutoMeasurement(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = _cuto });
                         }
 
                         // Messwert wird in der Auswertemethode mit 0.001 multipliziert^
@@ -150,7 +150,7 @@ namespace JALDATIX
 
                         if (_broadCast != null && firstErrorDetected)
                         {
-                            _broadCast.OnCriticalError(new CutometerMeasurementEventArgs(sec, msec, messwert, state, dataBlock) { Probe = _cuto });
+                            _broadCast.OnCutoMeasurement(new CutometerMeasurementEventArgs(sec, msec, messwert, state, dataBlock) { Probe = _cuto });
                         }
                     }
                     else if (probeNr == 0xB4 && dataBuffer.Count >= 2)
@@ -162,7 +162,7 @@ namespace JALDATIX
                         if (_broadCast != null && firstErrorDetected)
                         {
                             // Alle zwei Zeichen gehören zum Messprotokoll, dann noch 0x13 dadurch 2.
-                            _broadCast.OnCriticalError(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = dataBlock, Probe = _cuto });
+                            _broadCast.OnCutoMeasurement(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = dataBlock, Probe = _cuto });
                         }
                     }
                     else if (_cuto.RequestStartMeasurement == false)
@@ -174,7 +174,7 @@ namespace JALDATIX
                         if (_broadCast != null && firstErrorDetected)
                         {
                             // Alle zwei Zeichen gehören zum Messprotokoll, dann noch 0x13 dadurch 2.
-                            _broadCast.OnCriticalError(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = dataBlock, Probe = _cuto });
+                            _broadCast.OnCutoMeasurement(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = dataBlock, Probe = _cuto });
                         }
                     }
                 }

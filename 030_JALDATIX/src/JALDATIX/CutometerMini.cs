@@ -58,7 +58,7 @@ namespace JALDATIX
             ProbeState state = SelectProbe();
             if (state.isError)
             {
-                broadCast?.OnCriticalError(this, ReadError());
+                broadCast?.OnProbeError(this, ReadError());
                 return;
             }
             if (TriggerWithReedswitch && state.isPosChangeReedswitch)
@@ -76,13 +76,13 @@ namespace JALDATIX
                     state = new ProbeState(res[1]);
                     if (state.isError)
                     {
-                        broadCast?.OnCriticalError(this, ReadError());
+                        broadCast?.OnProbeError(this, ReadError());
                         return;
                     }
                     if (state.isMeasurementOK)
                         tempList.Add(Util.IntFromTwoByte(res[2], res[3]));
                 }
-                broadCast?.OnCriticalError(new CutometerMiniMeasurementEventArgs(tempList.Average() / 1000.0) { Probe = this });
+                broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs(tempList.Average() / 1000.0) { Probe = this });
 
                 // Start command laid out like AirControl.SetAutoMode: mode byte (chosen: 0x03, the
                 // fixed M3 mode), cycles, pressure halved into one byte, on/off times in 10 ms units.
@@ -92,7 +92,7 @@ namespace JALDATIX
                 state = new ProbeState(GetPort().DoCommand(cmd.Length + 1, cmd).Last());
                 if (state.isError)
                 {
-                    broadCast?.OnCriticalError(this, ReadError());
+                    broadCast?.OnProbeError(this, ReadError());
                     return;
                 }
 
@@ -104,7 +104,7 @@ namespace JALDATIX
                     {
                         // Aborted by the application: stop the cycle (0xB4, as Cutometer.ResetAutoMode).
                         var reply = GetPort().DoCommand(1, new byte[] { 0xB4 });
-                        broadCast?.OnCriticalError(new CutometerMiniMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = reply.ToList(), Probe = this });
+                        broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = reply.ToList(), Probe = this });
                         return;
                     }
                     Util.EnqueueRange(dataBuffer, GetPort().ReadExisting());
@@ -127,12 +127,12 @@ namespace JALDATIX
                         if (rawData == -1 && !failed)
                         {
                             failed = true;
-                            broadCast?.OnCriticalError(new CutometerMiniMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = this });
+                            broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = this });
                         }
                         if (!failed)
                         {
                             double pressure = Util.IntFromTwoByte(dataBlock[6], dataBlock[7]) / 10.0;
-                            broadCast?.OnCriticalError(new CutometerMiniMeasurementEventArgs(new ProbeState(dataBlock[3]), counter, pressure, rawData / 1000.0, dataBlock) { Probe = this });
+                            broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs(new ProbeState(dataBlock[3]), counter, pressure, rawData / 1000.0, dataBlock) { Probe = this });
                         }
                     }
                     else if (marker == 0xB4)
@@ -142,7 +142,7 @@ namespace JALDATIX
                             continue;
                         var dataBlock = Util.DequeueRange(dataBuffer, 2);
                         if (!failed)
-                            broadCast?.OnCriticalError(new CutometerMiniMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = dataBlock, Probe = this });
+                            broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.End, buffer = dataBlock, Probe = this });
                         return;
                     }
                     else

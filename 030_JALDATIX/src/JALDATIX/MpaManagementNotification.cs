@@ -295,7 +295,7 @@ namespace JALDATIX
                         if (mpa != null)
                         {
                             AddConnectedMPA(mpa);
-                            _broadCast?.OnCriticalError(new DeviceNotificationEventArgs(true, _DevIFaceGUID, path, mpa));
+                            _broadCast?.OnDeviceArrived(new DeviceNotificationEventArgs(true, _DevIFaceGUID, path, mpa));
                         }
                     }
                     else if (eventType == __InstanceDeletionEvent)
