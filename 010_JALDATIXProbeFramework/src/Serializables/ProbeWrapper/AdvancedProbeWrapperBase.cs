@@ -1,106 +1,61 @@
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
-using JALDATIX.ProbeFramework.Interfaces.EventArgs;
-using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
-using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-using JALDATIX;
 using System;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 {
-    /// <summary>
-    /// Typed layer over the non-generic base. It exposes the configuration as TProbeConfiguration
-    /// and raises a typed measurement event.
-    /// </summary>
     [Serializable]
-    public abstract class AdvancedProbeWrapperBase<TProbe,TProbeConfiguration,TProbeSample, TProbeMeasurementEventArgs> : AdvancedProbeWrapperBase
-        where TProbe : Probe
-        where TProbeConfiguration : ProbeConfigurationBase
-        where TProbeSample : ProbeSampleBase
-        where  TProbeMeasurementEventArgs : AdvancedProbeMeasurementEventArgsBase<TProbeSample>
+    public abstract class AdvancedProbeWrapperBase : ProbeWrapperBase
     {
-        /// <summary> The wrapped probe as its own type. </summary>
-        public new TProbe WrappedProbe => base.WrappedProbe as TProbe;
+        #region abstract methods
+        protected virtual void Init() { }
+        protected virtual void UpdateSerializableAdvancedProbeProperties() { }
+        public abstract override DateTime? ReadServicingDate();
+        protected abstract override ProbeErrorCode? GetProbeErrorCode(ProbeErrorEventArgs e);
+        #endregion
 
-        /// <summary>
-        /// The handler field is not serialized, so subscribers are not carried into a serialized
-        /// wrapper.
-        /// </summary>
-        [field:NonSerialized]
-        public event EventHandler<TProbeMeasurementEventArgs> MeasurementEvent;
-
-        public TProbeConfiguration CurrentConfiguration
+        protected override void Initialize()
         {
-            // Returns null when the stored configuration is not a TProbeConfiguration.
-            get => base.CurrentConfiguration as TProbeConfiguration;
-            set => base.CurrentConfiguration = value;
+            Init();
         }
 
-
-        /// <summary>
-        /// Constructor of Probe Wrapper Base.
-        /// </summary>
-        /// <param name="probe"> Low level probe to wrap.</param>
-        /// <param name="type"> Type of probe handled.</param>
-        /// <param name="mpa"> Corresponds to the parent MPA system.</param>
-        public AdvancedProbeWrapperBase( TProbe probe, ProbeType type, MPA mpa ) : base( probe, type, mpa ) { }
-
-        /// <summary>
-        /// The untyped base notification runs first, then the typed subscribers.
-        /// </summary>
-        protected virtual void OnMeasurement( TProbeMeasurementEventArgs args )
+        protected override void UpdateSerializableProperties()
         {
-            base.OnMeasurement(args);
-            MeasurementEvent?.Invoke( this, args );
+            UpdateSerializableAdvancedProbeProperties();
         }
-    }
 
-    /// <summary>
-    /// Same as the class above, with an added typed calibration event.
-    /// </summary>
-    [Serializable]
-    public abstract class AdvancedProbeWrapperBase<TProbe, TProbeConfiguration, TProbeSample, TProbeMeasurementEventArgs, TProbeCalibrationEventArgs> : AdvancedProbeWrapperBase
-        where TProbe : Probe
-        where TProbeConfiguration : ProbeConfigurationBase
-        where TProbeSample : ProbeSampleBase
-        where TProbeMeasurementEventArgs : AdvancedProbeMeasurementEventArgsBase<TProbeSample>
-        where TProbeCalibrationEventArgs : AdvancedProbeMeasurementEventArgsBase
-    {
-        /// <summary> The wrapped probe as its own type. </summary>
-        public new TProbe WrappedProbe => base.WrappedProbe as TProbe;
-
-        [field: NonSerialized]
-        public event EventHandler<TProbeMeasurementEventArgs> MeasurementEvent;
         /// <summary>
-        /// Kept out of serialization like the measurement event.
+        /// Start and stop do nothing at this level; a subclass overrides them to drive its probe.
+        /// </summary>
+        public override void StartMeasurement() { }
+
+        public override void StopMeasurement() { }
+
+        /// <summary>
+        /// With no subscribers, raising the event does nothing.
+        /// </summary>
+        protected virtual void OnMeasurement(AdvancedProbeMeasurementEventArgsBase args)
+        {
+            MeasurementEvent?.Invoke(this, args);
+        }
+
+        /// <summary>
+        /// The backing field is excluded from serialization, so handlers are never saved with the
+        /// wrapper, and the event is null after deserializing until handlers re-attach.
         /// </summary>
         [field: NonSerialized]
-        public event EventHandler<TProbeCalibrationEventArgs> CalibrationEvent;
+        public event EventHandler<AdvancedProbeMeasurementEventArgsBase> MeasurementEvent;
 
-        public TProbeConfiguration CurrentConfiguration
+        protected virtual void OnContinuousMeasurementStarting()
         {
-            get => base.CurrentConfiguration as TProbeConfiguration;
-            set => base.CurrentConfiguration = value;
         }
 
-
-        /// <summary>
-        /// Constructor of Probe Wrapper Base.
-        /// </summary>
-        /// <param name="probe"> Low level probe to wrap.</param>
-        /// <param name="type"> Type of probe handled.</param>
-        /// <param name="mpa"> Corresponds to the parent MPA system.</param>
-        public AdvancedProbeWrapperBase( TProbe probe, ProbeType type, MPA mpa ) : base( probe, type, mpa ) { }
-
-        protected virtual void OnMeasurement( TProbeMeasurementEventArgs args )
+        protected virtual void OnContinuousMeasurementEnding()
         {
-            base.OnMeasurement( args );
-            MeasurementEvent?.Invoke( this, args );
         }
 
-        protected virtual void OnCalibration( TProbeCalibrationEventArgs args )
+        public AdvancedProbeWrapperBase(Probe probe, ProbeType type, MPA mpa) : base(probe, type, mpa)
         {
-            CalibrationEvent?.Invoke( this, args );
         }
     }
 }

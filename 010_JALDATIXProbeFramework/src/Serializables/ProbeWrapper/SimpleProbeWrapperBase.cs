@@ -1,241 +1,224 @@
+using JALDATIX.ProbeFramework.Definitions.Enums;
+using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeCalibrationEventArgs;
+using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
+using JALDATIX.ProbeFramework.Interfaces.EventArgs;
+using JALDATIX;
+using System;
+using System.Runtime.CompilerServices;
+using System.Text.Json;
+
 namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 {
-    using System;
-
-    using JALDATIX.ProbeFramework.Definitions.Enums;
-    using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeCalibrationEventArgs;
-    using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
-    using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
-    using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
-
-    using CutometerAnalysis;
-
-    using JALDATIX;
-
     /// <summary>
-    /// Base class for wrapping simple sensor/probes.
+    /// Routes instrument broadcasts to the abstract handlers and raises MeasurementEvent and
+    /// CalibrationEvent for a simple probe.
     /// </summary>
-    /// <typeparam name="TProbe">General probe class.</typeparam>
-    /// <typeparam name="TProbeConfiguration">General probe configuration class.</typeparam>
-    /// <typeparam name="TProbeSample">General probe sample class.</typeparam>
-    /// <typeparam name="TProbeMeasurementEventArgs">General probe measurement event arguments class.</typeparam>
-    /// <typeparam name="TProbeCalibrationEventArgs">General probe calibration event arguments class.</typeparam>
     [Serializable]
-    public abstract class SimpleProbeWrapperBase<TProbe, TProbeConfiguration, TProbeSample, TProbeMeasurementEventArgs, TProbeCalibrationEventArgs> :
-            SimpleProbeWrapperBase
-            where TProbe : GenericSimpleProbe
-            where TProbeConfiguration : ProbeConfigurationBase
-            where TProbeSample : ProbeSampleBase
-            where TProbeMeasurementEventArgs : SimpleProbeMeasurementEventArgsBase<TProbeSample>
-            where TProbeCalibrationEventArgs : SimpleProbeCalibrationEventArgsBase
+    public abstract class SimpleProbeWrapperBase : ProbeWrapperBase
     {
-        /// <summary> The wrapped probe as its own type. </summary>
-        public new TProbe WrappedProbe => base.WrappedProbe as TProbe;
+        #region measurement
 
-        #region Properties
+        protected abstract override ProbeErrorCode? GetProbeErrorCode(ProbeErrorEventArgs e);
+        protected abstract void Broadcast_ProbeMeasurement(object sender, SimpleProbeMeasureValueEventArgs e);
+        protected abstract void Broadcast_ContinuousMeasurementEnded(object sender, SimpleProbeMeasureValueEventArgs e);
 
-        /// <inheritdoc cref="ProbeWrapperBase.CurrentConfiguration" />
-        public new TProbeConfiguration CurrentConfiguration
-        {
-            // Because of the `as` cast, this returns null when the stored configuration is not a
-            // TProbeConfiguration.
-            get => base.CurrentConfiguration as TProbeConfiguration;
-            set => base.CurrentConfiguration = value;
-        }
-
-        #endregion Properties
-
-        #region Events
-
-        /// <inheritdoc cref="ISimpleProbe.MeasurementEvent" />
+        /// <summary>
+        /// The subscriber list is kept out of serialized state, so a deserialized wrapper starts
+        /// with no handlers.
+        /// </summary>
         [field: NonSerialized]
-        public event EventHandler<TProbeMeasurementEventArgs> MeasurementEvent;
+        public event EventHandler<SimpleProbeMeasurementEventArgsBase>? MeasurementEvent;
 
-        /// <inheritdoc cref="ISimpleProbe.CalibrationEvent" />
+        #endregion
+
+        #region calibration
+
+        protected abstract void MpaBroadcast_CalibrationMeasurement(object sender, CalibrationMeasurementEventArgs e);
+        protected abstract void MpaBroadcast_CalibrationResult(object sender, CalibrationResultEventArgs e);
+
         [field: NonSerialized]
-        public event EventHandler<TProbeCalibrationEventArgs> CalibrationEvent;
+        public event EventHandler<SimpleProbeCalibrationEventArgsBase>? CalibrationEvent;
 
-        #endregion Events
-
-        #region Constructors
-
-        public SimpleProbeWrapperBase(TProbe simpleProbe, ProbeType type, MPA mpa) : base(simpleProbe, type, mpa) { }
-
-        #endregion Constructors
-
-        #region Protected Methods
+        #endregion
 
         /// <summary>
-        /// The comparison is case-sensitive. Two null serial numbers compare equal. Both e and
-        /// e.Probe must be non-null.
+        /// Hides the base property; it is null when the wrapped probe is not a GenericSimpleProbe.
         /// </summary>
-        protected override void Broadcast_ProbeMeasurement(object sender, SimpleProbeMeasureValueEventArgs e)
+        public GenericSimpleProbe? WrappedProbe => base.WrappedProbe as GenericSimpleProbe;
+
+        public SimpleProbeWrapperBase(GenericSimpleProbe simpleProbe, ProbeType type, MPA mpa) : base(simpleProbe, type, mpa)
         {
-            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
-            {
-                return;
-            }
+        }
 
-            // The event type a sample gets depends on IsMeasuring when it arrives. This method
-            // never changes IsMeasuring.
-            if (CurrentMeasurementMode == ProbeMeasurementMode.Continuous && IsMeasuring == false)
-            {
-                // The factory result is cast with `as`, so a result of another type is dropped
-                // without raising anything.
-                var probeMeasurementEventArgs = ProbeEventArgsFactory.CreateSimpleEventArgs<TProbeMeasurementEventArgs, TProbeSample>(
-                    SimpleProbeMeasurementEventType.ContinuousMeasurementStarted,
-                    AssembleProbeSample(e),
-                    e?.MeasureValue?.State) as TProbeMeasurementEventArgs;
+        public override ProbeMeasurementMode CurrentMeasurementMode
+        {
+            // The mode lives only in CurrentConfiguration, with no copy kept in the wrapper.
+            get => CurrentConfiguration.CurrentMeasurementMode;
+            set => CurrentConfiguration.CurrentMeasurementMode = value;
+        }
 
-                if (probeMeasurementEventArgs != null)
-                {
-                    OnContinuousMeasurementStarted(probeMeasurementEventArgs);
-                }
-            }
+        protected override void Initialize() => Init();
+
+        protected override void UpdateSerializableProperties()
+        {
+            UpdateSerializableSimpleProbeProperties();
+        }
+
+        public override void SubscribeProbeEvents()
+        {
+            // Detaching first keeps repeated calls from attaching each handler a second time,
+            // which would raise every broadcast twice.
+            UnsubscribeProbeEvents();
+
+
+            MpaBroadcast.ProbeMeasurement += Broadcast_ProbeMeasurement;
+            MpaBroadcast.ContinuousMeasurementEnded += Broadcast_ContinuousMeasurementEnded;
+            MpaBroadcast.CalibrationMeasurement += MpaBroadcast_CalibrationMeasurement;
+            MpaBroadcast.CalibrationResult += MpaBroadcast_CalibrationResult;
+        }
+
+        public override void UnsubscribeProbeEvents()
+        {
+            MpaBroadcast.ProbeMeasurement -= Broadcast_ProbeMeasurement;
+            MpaBroadcast.ContinuousMeasurementEnded -= Broadcast_ContinuousMeasurementEnded;
+            MpaBroadcast.CalibrationMeasurement -= MpaBroadcast_CalibrationMeasurement;
+            MpaBroadcast.CalibrationResult -= MpaBroadcast_CalibrationResult;
+        }
+
+        public override void StartMeasurement()
+        {
+            // Does nothing when no GenericSimpleProbe is wrapped.
+            if (WrappedProbe is GenericSimpleProbe wrappedProbe)
+                wrappedProbe.StartMeasurement();
+            else return;
+        }
+
+        public override void StopMeasurement()
+        {
+            if (WrappedProbe is GenericSimpleProbe wrappedProbe)
+                wrappedProbe.StopMeasurement();
+            else return;
+        }
+
+        public virtual void ToggleMeasurement()
+        {
+            // IsMeasuring changes only when the started or ended callbacks run, so two quick calls
+            // before a broadcast arrives both take the same branch.
+            if (IsMeasuring)
+                StopMeasurement();
             else
-            {
-                var probeMeasurementEventArgs = ProbeEventArgsFactory.CreateSimpleEventArgs<TProbeMeasurementEventArgs, TProbeSample>(
-                    SimpleProbeMeasurementEventType.Measurement,
-                    AssembleProbeSample(e),
-                    e?.MeasureValue?.State) as TProbeMeasurementEventArgs;
-
-                if (probeMeasurementEventArgs != null)
-                {
-                    OnMeasurement(probeMeasurementEventArgs);
-                }
-            }
-        }
-
-        protected override void Broadcast_ContinuousMeasurementEnded(object sender, SimpleProbeMeasureValueEventArgs e)
-        {
-            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
-            {
-                return;
-            }
-
-            // The end event is meaningful only in continuous mode. In any other mode it is
-            // ignored, and it never carries a sample.
-            if (CurrentMeasurementMode != ProbeMeasurementMode.Continuous)
-            {
-                return;
-            }
-
-            var probeMeasurementEventArgs = ProbeEventArgsFactory.CreateSimpleEventArgs<TProbeMeasurementEventArgs, TProbeSample>(
-                SimpleProbeMeasurementEventType.ContinuousMeasurementEnded,
-                null,
-                e?.MeasureValue?.State) as TProbeMeasurementEventArgs;
-
-            if (probeMeasurementEventArgs != null)
-            {
-                OnContinuousMeasurementEnded(probeMeasurementEventArgs);
-            }
-        }
-
-        protected override void MpaBroadcast_CalibrationMeasurement(object sender, CalibrationMeasurementEventArgs e)
-        {
-            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
-            {
-                return;
-            }
-
-            // While not measuring, calibration data starts a calibration; while measuring, it is
-            // an intermediate calibration value. The event type overwrites whatever the assembler
-            // set.
-            if (!IsMeasuring)
-            {
-                var calibrationMeasurementArgs = AssembleCalibrationMeasurementArgs(e);
-
-                if (calibrationMeasurementArgs != null)
-                {
-                    var args = calibrationMeasurementArgs;
-                    args.CalibrationEventType = SimpleProbeCalibrationEventType.CalibrationStarted;
-                    OnCalibrationStarted(args);
-                }
-            }
-            else
-            {
-                var calibrationMeasurementArgs = AssembleCalibrationMeasurementArgs(e);
-
-                if (calibrationMeasurementArgs != null)
-                {
-                    var args = calibrationMeasurementArgs;
-                    args.CalibrationEventType = SimpleProbeCalibrationEventType.CalibrationMeasurement;
-                    OnCalibrationMeasurement(args);
-                }
-            }
-        }
-
-        protected override void MpaBroadcast_CalibrationResult(object sender, CalibrationResultEventArgs e)
-        {
-            if (string.Compare(e.Probe.SerialNumber, SerialNumber) != 0)
-            {
-                return;
-            }
-
-            // A result always ends the calibration, regardless of IsMeasuring.
-            var calibrationResultArgs = AssembleCalibrationResultArgs(e);
-
-            if (calibrationResultArgs != null)
-            {
-                var args = calibrationResultArgs;
-                args.CalibrationEventType = SimpleProbeCalibrationEventType.CalibrationEnded;
-                OnCalibrationResult(args);
-            }
+                StartMeasurement();
         }
 
         /// <summary>
-        /// The base handler runs before the typed event. All three measurement kinds share
-        /// MeasurementEvent, and subscribers tell them apart by the event type in the args.
+        /// For factory validation SX- checkcal file may be loaded into Sensor or MeasuringTask
         /// </summary>
-        protected virtual void OnMeasurement(TProbeMeasurementEventArgs args)
-        {
-            base.OnMeasurement(args);
-            MeasurementEvent?.Invoke(this, args);
-        }
-
-        protected virtual void OnContinuousMeasurementStarted(TProbeMeasurementEventArgs args)
-        {
-            base.OnContinuousMeasurementStarted(args);
-            MeasurementEvent?.Invoke(this, args);
-        }
-
-        protected virtual void OnContinuousMeasurementEnded(TProbeMeasurementEventArgs args)
-        {
-            base.OnContinuousMeasurementEnded(args);
-            MeasurementEvent?.Invoke(this, args);
-        }
-
-        protected virtual void OnCalibrationMeasurement(TProbeCalibrationEventArgs args)
-        {
-            base.OnCalibrationMeasurement(args);
-            CalibrationEvent?.Invoke(this, args);
-        }
-
-        protected virtual void OnCalibrationStarted(TProbeCalibrationEventArgs args)
-        {
-            base.OnCalibrationStarted(args);
-            CalibrationEvent?.Invoke(this, args);
-        }
-
-        protected virtual void OnCalibrationResult(TProbeCalibrationEventArgs args)
-        {
-            base.OnCalibrationResult(args);
-            CalibrationEvent?.Invoke(this, args);
-        }
-
-        #endregion Protected Methods
-
-        #region Abstract Methods
+        public void ActivateCheckcalMode() => WrappedProbe!.ActivateCheckcalMode();
 
         /// <summary>
-        /// Returning null from the calibration assemblers suppresses the corresponding event.
+        /// Deactivate checkcal mode to validate nominal probe calibration after using checkcal file
         /// </summary>
-        protected abstract TProbeSample AssembleProbeSample(SimpleProbeMeasureValueEventArgs e);
+        public void DeactivateCheckcalMode() => WrappedProbe!.DeactivateCheckcalMode();
 
-        protected abstract TProbeCalibrationEventArgs AssembleCalibrationMeasurementArgs(CalibrationMeasurementEventArgs e);
+        #region invokes Events and raise to handler
 
-        protected abstract TProbeCalibrationEventArgs AssembleCalibrationResultArgs(CalibrationResultEventArgs e);
+        protected void OnMeasurement(SimpleProbeMeasurementEventArgsBase args) => MeasurementEvent?.Invoke(this, args);
 
-        #endregion Abstract Methods
+        protected void OnContinuousMeasurementStarted(SimpleProbeMeasurementEventArgsBase args)
+        {
+            // The flag is set before the hook and the event, so overrides and subscribers already
+            // see the new measuring state.
+            IsMeasuring = true;
+            OnContinuousMeasurementStarting();
+            MeasurementEvent?.Invoke(this, args);
+        }
+
+        protected void OnContinuousMeasurementEnded(SimpleProbeMeasurementEventArgsBase args)
+        {
+            // Cleared before the hook and the event, so a handler calling ToggleMeasurement starts
+            // a new measurement instead of stopping.
+            IsMeasuring = false;
+            OnContinuousMeasurementEnding();
+            MeasurementEvent?.Invoke(this, args);
+        }
+
+        protected void OnCalibrationMeasurement(SimpleProbeCalibrationEventArgsBase args) => CalibrationEvent?.Invoke(this, args);
+
+        protected void OnCalibrationStarted(SimpleProbeCalibrationEventArgsBase args)
+        {
+            IsMeasuring = true;
+            OnCalibrationStarting();
+            CalibrationEvent?.Invoke(this, args);
+        }
+
+        protected void OnCalibrationResult(SimpleProbeCalibrationEventArgsBase args)
+        {
+            IsMeasuring = false;
+            OnCalibrationEnding();
+            CalibrationEvent?.Invoke(this, args);
+        }
+
+
+        protected virtual void OnContinuousMeasurementStarting() { }
+        protected virtual void OnContinuousMeasurementEnding() { }
+        protected virtual void OnCalibrationStarting() { }
+        protected virtual void OnCalibrationEnding() { }
+
+        #endregion
+        #region property changes
+
+
+        protected override void CurrentConfiguration_ProbeConfigurationChangedEvent(object? sender, IMeasurementConfigurationChangedEventArgs e)
+        {
+            // The base handling runs before the per-property handlers below.
+            base.CurrentConfiguration_ProbeConfigurationChangedEvent(sender, e);
+
+            foreach (var prop in e.PropertiesChanged)
+            {
+
+
+                // Only mode and interval changes reach the probe; any other property is skipped,
+                // and a property listed twice runs its handler twice.
+                var action = prop switch
+                {
+                    MeasurementConfigurationPropertyType.CurrentMeasurementMode => (Action)HandleMeasurementModeChanged,
+                    MeasurementConfigurationPropertyType.MeasuringInterval => HandleMeasuringIntervalChanged,
+                    _ => null
+                };
+
+                if (action is null)
+                    continue;
+                else
+                    action.Invoke();
+            }
+
+        }
+        #region property change handlers
+        private void HandleMeasurementModeChanged()
+        {
+            if (WrappedProbe is not GenericSimpleProbe wrappedProbe)
+                return;
+
+
+            // Continuous measurement is on only in RAPID_MEASUREMENT; every other mode switches it
+            // off.
+            wrappedProbe.IsContinuousMeasurement = CurrentConfiguration.CurrentMeasurementMode == ProbeMeasurementMode.RAPID_MEASUREMENT;
+
+        }
+
+        private void HandleMeasuringIntervalChanged()
+        {
+            // For example, a MeasuringIntervalSeconds of 2.5 gives a minimum interval of 2.5
+            // seconds.
+            WrappedProbe.MeasurementMinInterval = TimeSpan.FromSeconds(CurrentConfiguration.MeasuringIntervalSeconds);
+            WrappedProbe.IsContinuousRapidMode = CurrentConfiguration.IsContinuousRapidMode;
+        }
+        #endregion
+        #endregion
+        protected virtual void Init() { }
+        protected virtual void UpdateSerializableSimpleProbeProperties()
+        {
+        }
+
     }
 }

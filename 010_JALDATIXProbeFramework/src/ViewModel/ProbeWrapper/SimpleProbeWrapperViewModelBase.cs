@@ -1,73 +1,110 @@
-using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeCalibrationEventArgs;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
-using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
-using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
+using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
+using JALDATIX.Standard.Commands;
 using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using System.Windows.Input;
 
-namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper;
-
-/// <summary>
-/// Represents a view model of a probe wrapper for probes that inherit from <see cref="SimpleProbeWrapperBase;{TProbe, TProbeConfiguration, TProbeSample, TProbeCalibrationSample, TProbeCalibration}"/>.
-/// </summary>
-/// <typeparam name="TProbe">Generic type that inherits from <see cref="GenericProbe"/>.</typeparam>
-/// <typeparam name="TProbeConfiguration">Generic type that inherits from <see cref="ProbeConfigurationBase"/>.</typeparam>
-/// <typeparam name="TProbeSample">Generic type that inherits from <see cref="ProbeSampleBase"/>.</typeparam>
-public abstract class SimpleProbeWrapperViewModelBase<TProbe, TProbeConfiguration, TProbeSample, TProbeWrapper, TProbeMeasurementEventArgs, TProbeCalibrationEventArgs> : SimpleProbeWrapperViewModelBase
-    where TProbe : GenericSimpleProbe
-    where TProbeConfiguration : ProbeConfigurationBase
-    where TProbeSample : ProbeSampleBase
-    where TProbeWrapper : SimpleProbeWrapperBase<TProbe, TProbeConfiguration, TProbeSample, TProbeMeasurementEventArgs, TProbeCalibrationEventArgs>
-    where TProbeMeasurementEventArgs : SimpleProbeMeasurementEventArgsBase<TProbeSample>
-    where TProbeCalibrationEventArgs : SimpleProbeCalibrationEventArgsBase
+namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper
 {
-
-    #region Events
-
-    /// <summary>
-    /// Keeps attached handlers out of the serialized state. The new keyword hides the base event,
-    /// so the typed and the base subscribers are held separately.
-    /// </summary>
-    [field: NonSerialized]
-    public virtual new event EventHandler<TProbeMeasurementEventArgs>? MeasurementEvent;
-
-    #endregion
-
-    #region Public Properties
-
-    /// <summary>
-    /// Returns the probe wrapper which is wrapped by this <see cref="SimpleProbeWrapperViewModelBase;{TProbe, TProbeConfiguration, TProbeSample, TProbeCalibrationSample, TProbeCalibration}"/>.
-    /// </summary>
-    public new TProbeWrapper ProbeWrapper => base.ProbeWrapper as TProbeWrapper;
-    #endregion
-
-    #region Constructors
-    /// <summary>
-    /// Initializes a new instance of the <see cref="SimpleProbeWrapperViewModelBase;{TProbe, TProbeConfiguration, TProbeSample, TProbeCalibrationSample, TProbeCalibration}"/> class and wraps the given probe.
-    /// </summary>
-    /// <param name="probeWrapper">Probe to be wrapped.</param>
-    public SimpleProbeWrapperViewModelBase(TProbeWrapper probeWrapper) : base(probeWrapper)
+    public abstract class SimpleProbeWrapperViewModelBase 
+        : ProbeWrapperViewModelBase<SimpleProbeWrapperBase>
+        , ISimpleProbeWrapperViewModel
     {
-    }
-    #endregion    
+        /// <summary>
+        /// Represents a Measurement Event for a current point, with a measurement Dictionary
+        /// Containing the measured flow history
+        /// </summary>
+        [NonSerialized]
+        private EventHandler<SimpleProbeMeasurementEventArgsBase> measurementHandler2;
 
-    #region Event Handlers
+        private bool triggerState;
+        protected abstract void GenericProbeWrapper_MeasurementEvent(
+            object sender,
+            SimpleProbeMeasurementEventArgsBase e);
 
-    /// <summary>
-    /// Measurement args of any other type are dropped, so neither event fires for them.
-    /// </summary>
-    protected override void GenericProbeWrapper_MeasurementEvent(object? sender, SimpleProbeMeasurementEventArgsBase e)
-    {
-        if (e is TProbeMeasurementEventArgs args)
-            OnMeasurementEvent(args);
-    }
-    #endregion
+        public virtual event EventHandler<SimpleProbeMeasurementEventArgsBase> MeasurementEvent
+        {
+            add
+            {
+                measurementHandler2 += value;
+            }
+            remove
+            {
+                measurementHandler2 -= value;
+            }
+        }
+        public ICommand StartMeasurementCommand
+        {
+            get
+            {
+                // Each read builds a new command bound to the wrapper present at that moment.
+                return new CKCommand(ProbeWrapper.StartMeasurement);
+            }
+        }
+        public ICommand StopMeasurementCommand
+        {
+            get
+            {
+                return new CKCommand(ProbeWrapper.StopMeasurement);
+            }
+        }
 
-    protected void OnMeasurementEvent(TProbeMeasurementEventArgs args)
-    {
-        // Base subscribers are notified first, then subscribers to the typed event. Both receive
-        // the same args instance.
-        base.OnMeasurementEvent(args);
-        MeasurementEvent?.Invoke(this, args);
+        public bool MeasurementTrigger
+        {
+            get
+            {
+                return triggerState;
+            }
+            set
+            {
+                // Notifies on every set, even when the value is unchanged.
+                triggerState = value;
+                RaisePropertyChanged();
+            }
+        }
+
+        public SimpleProbeWrapperViewModelBase(SimpleProbeWrapperBase probeWrapper) 
+            : base(probeWrapper)
+        {
+          
+        }
+        protected override void SubscribeProbeWrapperEvents()
+        {
+            // The typed wrapper can be null, so subscribing is skipped rather than throwing.
+            if(ProbeWrapper != null)
+            {
+                ProbeWrapper.MeasurementEvent += GenericProbeWrapper_MeasurementEvent;
+            }
+            
+        }
+        protected override void UnsubscribeProbeWrapperEvents()
+        {
+            if (ProbeWrapper != null)
+            {
+                // Must remove the same handler added in SubscribeProbeWrapperEvents, or the
+                // wrapper keeps this instance subscribed.
+                ProbeWrapper.MeasurementEvent -= GenericProbeWrapper_MeasurementEvent;
+            }
+        }
+
+        protected virtual void OnMeasurementEvent(SimpleProbeMeasurementEventArgsBase args)
+        {
+            // Runs on the thread pool without being awaited, so listeners below are notified at
+            // once and the flag's change notifications arrive off the caller's thread.
+            Task.Run(async () =>
+            {
+                MeasurementTrigger = true;
+                // The flag stays true for 50 ms, long enough for the screen to flash.
+                await Task.Delay(TimeSpan.FromMilliseconds(50));
+                MeasurementTrigger = false;
+            });
+            // With no subscribers this does nothing; subscribed handlers run synchronously on the
+            // caller's thread.
+            measurementHandler2?.Invoke(this, args);
+        }
+        
     }
 }

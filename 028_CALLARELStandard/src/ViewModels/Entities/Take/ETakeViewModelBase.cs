@@ -1,23 +1,41 @@
-using MvvmCross;
+using JALDATIX.Standard.Classes;
 using CALLAREL.DataModel.Entities;
+using System;
 
 namespace CALLAREL.Standard.ViewModels.Entities.Take
 {
-    /// <summary>
-    /// Typed layer over the non-generic base that pins the e-take to a type derived from ETakeBase.
-    /// </summary>
-    public abstract class ETakeViewModelBase<TETake>
-        : ETakeViewModelBase
-        where TETake : ETakeBase
+    public abstract class ETakeViewModelBase : Notifier
     {
-        /// <summary>
-        /// Contructor is protected due to abstract class.
-        /// </summary>
-        /// <param name="eTake">The e-take.</param>
-        public new TETake ETake => (TETake)base.ETake;
+        #region Definition
 
-        protected ETakeViewModelBase(TETake eTake)
-            : base(eTake)
-        { }
+        private ETakeBase _myETake;
+        public ETakeBase ETake
+        {
+            get { return _myETake; }
+            internal set { _myETake = value; }
+        }
+
+        /// <summary>
+        /// Reads through to the entity; ETake must be set before this is read.
+        /// </summary>
+        public DateTime CreationTime => ETake.CreationTime;
+
+        public string Remark
+        {
+            get { return ETake.Remark; }
+            set
+            {
+                // Writes to the entity itself, then notifies bindings.
+                ETake.Remark = value;
+                RaisePropertyChanged(nameof(Remark));
+            }
+        }
+
+        #endregion
+
+        protected ETakeViewModelBase(ETakeBase eTake)
+        {
+            ETake = eTake;
+        }
     }
 }
