@@ -205,7 +205,7 @@ namespace CKTMHex_Lib.PredictionTemperature
         /// <summary>
         /// Data set on which curve fitting was performed.
         /// </summary>
-        public int nData { get { return DataSamples == null ? 0 : (int)DataSamples.Count; } }
+        public int nData { get { return DataSamples == null ? 0 : DataSamples.Count; } }
 
         private void AddSampleBE(TemperatureSample aSample)
         {
@@ -311,15 +311,13 @@ namespace CKTMHex_Lib.PredictionTemperature
         {
             // At t = 0 this equals p0; as t grows it approaches p1. p2 is the inverse time
             // constant.
-            double v = p0 + (p1 - p0) * (1 - Math.Exp(-p2*t));
-            return v;
+            return p0 + (p1 - p0) * (1 - Math.Exp(-p2*t));
         }
 
         private double GetModelFuncValueInstance(double p0, double p1, double p2, double p3)
         {
             // Same curve with the roles swapped: p2 is the time and p3 the inverse time constant.
-            double v = p0 + (p1 - p0) * (1 - Math.Exp(-p3 *p2));
-            return v;
+            return p0 + (p1 - p0) * (1 - Math.Exp(-p3 *p2));
         }
 #pragma warning restore IDE0060 // Remove unused parameter
         
@@ -330,27 +328,23 @@ namespace CKTMHex_Lib.PredictionTemperature
         /// </summary>
         private static double GetModelFuncValue(double p0, double p1, double t)
         {
-            double v = p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter));
-            return v;
+            return p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter));
         }
 
         
         private static double GetModelFuncValue2(double p0, double p1, double t)
         {
-            double v = p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter2));
-            return v;
+            return p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter2));
         }
 
         private static double GetModelFuncValue3(double p0, double p1, double t)
         {
-            double v = p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter3));
-            return v;
+            return p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter3));
         }
 
         private static double GetModelFuncValue4(double p0, double p1, double t)
         {
-             double v = p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter4));
-            return v;
+            return p0 + (p1 - p0) * (1 - Math.Exp(-t * tauParameter4));
         }
 
         /// <summary>

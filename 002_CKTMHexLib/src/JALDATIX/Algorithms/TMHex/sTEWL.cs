@@ -66,8 +66,6 @@ namespace JALDATIX.Algorithms.TMHex
         /// <returns>Total diffusion resistance (s/m) and total diffusion length (m)</returns>
         public static Tuple<double,double> DiffusionResistanceH2O(double length, double diameter, double T_0, double p = 1013.25 )
         {
-            // The placeholder (-1, -1) is always replaced before returning.
-            Tuple<double,double> result = new Tuple<double, double>(-1,-1);
             // Resistance is length divided by diffusivity, so this coefficient (m2/s) sets the
             // unit s/m for both terms below.
             double d = DiffusionCoefficientH2OAir(T_0, p);
@@ -81,8 +79,7 @@ namespace JALDATIX.Algorithms.TMHex
 
 
 
-            result = new Tuple<double, double>(r, d0);
-            return result;
+            return new Tuple<double, double>(r, d0);
 
         }
 
@@ -145,8 +142,7 @@ namespace JALDATIX.Algorithms.TMHex
             b = Math.Log10(pv / 6.1078);
             // c here is 237.5, while VaporPressureH2O uses 237.3, so the round trip at rH = 100
             // does not return exactly T.
-            double Trafo = c * b / (a - b);
-            return Trafo;
+            return c * b / (a - b);
         }
 
 
