@@ -361,11 +361,11 @@ namespace CKTMHex_Lib.PredictionTemperature
             // Solves the two-point system for the start value: with e_i = 1 - exp(-tau*t_i), T_i =
             // p0 + (p1 - p0)*e_i. t_1 = 0 makes e_1 = 0 and divides by zero; equal times give an
             // infinite or NaN result.
-            double tau_0 = T_1 - (T_1 - T_2) / (1 - (1 - Math.Exp(-t_2 * tau)) / (1 - Math.Exp(-t_1 * tau)));
+            double startValue = T_1 - (T_1 - T_2) / (1 - (1 - Math.Exp(-t_2 * tau)) / (1 - Math.Exp(-t_1 * tau)));
 
             // End value p1 = p0 + (T_1 - T_2)/(e_1 - e_2), from the same system.
-            double tau_1 = tau_0 + (T_1 - T_2) / (1 - Math.Exp(-t_1 * tau) - (1 - Math.Exp(-t_2 * tau)));
-            return new Tuple<double, double>(tau_0, tau_1);
+            double endValue = startValue + (T_1 - T_2) / (1 - Math.Exp(-t_1 * tau) - (1 - Math.Exp(-t_2 * tau)));
+            return new Tuple<double, double>(startValue, endValue);
             
         }
 
@@ -415,8 +415,8 @@ namespace CKTMHex_Lib.PredictionTemperature
          
             bool[] isValidAdd = new bool[nEntries];
 
-            var trvArray = DataSamples.Select(p => p.Time).ToArray();
-            var tsArray = DataSamples.Select(p => p.Temperature).ToArray();
+            var times = DataSamples.Select(p => p.Time).ToArray();
+            var temperatures = DataSamples.Select(p => p.Temperature).ToArray();
             var isValidIdx = DataSamples.Select(p => p.IsValid).ToArray();
             var isValidIdx_1 = DataSamples.Select(p => p.IsValid_1).ToArray();
             var isValidIdx_2 = DataSamples.Select(p => p.IsValid_2).ToArray();
@@ -426,7 +426,7 @@ namespace CKTMHex_Lib.PredictionTemperature
             // prediction is practically the end value.
             double tPredict2 = 1000; // Prediction time in s
 
-            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, trvArray, tsArray, Pars, isValidIdx, ModelFuncType.Model1);
+            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, times, temperatures, Pars, isValidIdx, ModelFuncType.Model1);
             // Stored so the next call starts from this result.
             Pars = new Tuple<double, double>(fitPars.Item1, fitPars.Item2);
 
@@ -462,7 +462,7 @@ namespace CKTMHex_Lib.PredictionTemperature
             // The count uses the mask from before this fit, not the updated isValidAdd.
             nValid.Add(isValidIdx.Where(p => p).Count());
 
-            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, trvArray, tsArray, Pars1, isValidIdx_1, ModelFuncType.Model2);
+            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, times, temperatures, Pars1, isValidIdx_1, ModelFuncType.Model2);
             Pars1 = new Tuple<double, double>(fitPars.Item1, fitPars.Item2);
 
             for (int i = 0; i < nEntries; i++)
@@ -489,7 +489,7 @@ namespace CKTMHex_Lib.PredictionTemperature
             T1Err1_1__.Add(T1Val_Err1);
             T1Err2_1__.Add(T1Val_Err2);
 
-            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, trvArray, tsArray, Pars2, isValidIdx_2, ModelFuncType.Model3);
+            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, times, temperatures, Pars2, isValidIdx_2, ModelFuncType.Model3);
             Pars2 = new Tuple<double, double>(fitPars.Item1, fitPars.Item2);
 
             for (int i = 0; i < nEntries; i++)
@@ -516,7 +516,7 @@ namespace CKTMHex_Lib.PredictionTemperature
             T1Err1_2__.Add(T1Val_Err1);
             T1Err2_2__.Add(T1Val_Err2);
 
-            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, trvArray, tsArray, Pars3, isValidIdx_3, ModelFuncType.Model4);
+            FitModelFunc(out fitPars, out TDataRes, out sigma, out isValidAdd, times, temperatures, Pars3, isValidIdx_3, ModelFuncType.Model4);
             Pars3 = new Tuple<double, double>(fitPars.Item1, fitPars.Item2);
 
             for (int i = 0; i < nEntries; i++)
@@ -546,37 +546,37 @@ namespace CKTMHex_Lib.PredictionTemperature
         /// <summary>
         /// Residuals of the temperature data against the model function with the given time constant.
         /// </summary>
-        private double[] GetModelFuncValues(double[] p0, double[] p1, Tuple<double, double> pars, double tau)
+        private double[] GetModelFuncValues(double[] times, double[] temperatures, Tuple<double, double> pars, double tau)
         {
-            var n = p0.Length;
+            var n = times.Length;
             var res = new double[n];
             for (var i = 0; i < n; i++)
-                res[i] = p1[i] - GetModelFuncValue(pars.Item1, pars.Item2, tau, p0[i]);
+                res[i] = temperatures[i] - GetModelFuncValue(pars.Item1, pars.Item2, tau, times[i]);
             return res;
         }
 
         /// <summary>
         /// Residuals of the temperature data against the selected model function.
         /// </summary>
-        private static double[] GetModelFuncValues(double[] p0, double[] p1, Tuple<double, double> pars, ModelFuncType ifunc = ModelFuncType.Model1)
+        private static double[] GetModelFuncValues(double[] times, double[] temperatures, Tuple<double, double> pars, ModelFuncType ifunc = ModelFuncType.Model1)
         {
-            var n = p0.Length;
+            var n = times.Length;
             var res = new double[n];
 
             for (var i = 0; i < n; i++)
                 switch (ifunc)
                 {
                     case ModelFuncType.Model1:
-                        res[i] = p1[i] - GetModelFuncValue(pars.Item1, pars.Item2, p0[i]);
+                        res[i] = temperatures[i] - GetModelFuncValue(pars.Item1, pars.Item2, times[i]);
                         break;
                     case ModelFuncType.Model2:
-                        res[i] = p1[i] - GetModelFuncValue2(pars.Item1, pars.Item2, p0[i]);
+                        res[i] = temperatures[i] - GetModelFuncValue2(pars.Item1, pars.Item2, times[i]);
                         break;
                     case ModelFuncType.Model3:
-                        res[i] = p1[i] - GetModelFuncValue3(pars.Item1, pars.Item2, p0[i]);
+                        res[i] = temperatures[i] - GetModelFuncValue3(pars.Item1, pars.Item2, times[i]);
                         break;
                     case ModelFuncType.Model4:
-                        res[i] = p1[i] - GetModelFuncValue4(pars.Item1, pars.Item2, p0[i]);
+                        res[i] = temperatures[i] - GetModelFuncValue4(pars.Item1, pars.Item2, times[i]);
                         break;
 
                 }
