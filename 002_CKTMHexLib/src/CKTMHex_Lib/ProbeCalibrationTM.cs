@@ -50,15 +50,15 @@ namespace CKTMHex_Lib
         public Matrix<double> GetToffs()
         {
             // uint is cast to int for MathNet; sizes above int.MaxValue would wrap.
-            var bLoad = Matrix<double>.Build.Dense((int)nRows, (int)nCols);
+            var matrix = Matrix<double>.Build.Dense((int)nRows, (int)nCols);
             for (var I = 0; I < nRows; I++)
             {
                 for (var J = 0; J < nCols; J++)
                 {
-                    bLoad[I, J] = Toffs[I, J];
+                    matrix[I, J] = Toffs[I, J];
                 }
             }
-            return bLoad;
+            return matrix;
         }
 
 
@@ -67,15 +67,15 @@ namespace CKTMHex_Lib
         /// </summary>
         public Matrix<double> GetrHoffs()
         {
-            var bLoad = Matrix<double>.Build.Dense((int)nRows, (int)nCols);
+            var matrix = Matrix<double>.Build.Dense((int)nRows, (int)nCols);
             for (var I = 0; I < nRows; I++)
             {
                 for (var J = 0; J < nCols; J++)
                 {
-                    bLoad[I, J] = rHoffs[I, J];
+                    matrix[I, J] = rHoffs[I, J];
                 }
             }
-            return bLoad;
+            return matrix;
         }
 
 
@@ -84,15 +84,15 @@ namespace CKTMHex_Lib
         /// </summary>
         public Matrix<double> GetDist()
         {
-            var bLoad = Matrix<double>.Build.Dense((int)nRows, (int)nCols);
+            var matrix = Matrix<double>.Build.Dense((int)nRows, (int)nCols);
             for (var I = 0; I < nRows; I++)
             {
                 for (var J = 0; J < nCols; J++)
                 {
-                    bLoad[I, J] = dist[I, J];
+                    matrix[I, J] = dist[I, J];
                 }
             }
-            return bLoad;
+            return matrix;
         }
     }
 }
