@@ -75,9 +75,9 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
                 JALDATIX.HMath.LinearRegression.SimpleRegression.Fit(this.xWindow, this.yWindow, out determinationCoef, out constantC0, out constantC1);
                 calculations.Add(new LineRegressionModel() { Intercept = constantC0, Slope = constantC1, RsQuare = determinationCoef });
             }
-            LineRegressionModel hack = calculations.Max();
-            this.CorelineExtC0 = hack.Intercept;
-            this.CorelineExtC1 = hack.Slope;
+            LineRegressionModel bestLine = calculations.Max();
+            this.CorelineExtC0 = bestLine.Intercept;
+            this.CorelineExtC1 = bestLine.Slope;
             int index = -1;
             var errorRange = new List<PointD>();
             index = 0;
@@ -266,7 +266,7 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             {
                 return;
             }
-            this.ParamQ0 = (double)(this.offTime * CutometerAlgorithms.GetDepthAt(this.onTime));
+            this.ParamQ0 = this.offTime * CutometerAlgorithms.GetDepthAt(this.onTime);
             this.AreaB = Math.Round((((double)this.ParamQ0) - CutometerAlgorithms.ComputeArea(this.onTime, this.onTime + this.offTime)), 5);
             // If no sample lay near the recovery line, IP_Recovery is null and this line throws.
             this.AreaBe = Math.Round((CutometerAlgorithms.GetDepthAt(this.onTime) - this.IP_Recovery.Y) * (this.offTime - ((this.IP_Recovery.X - this.offTime) / 2)), 5);
@@ -279,11 +279,11 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
 
             // A zero Q0, meaning no depth at onTime, gives infinity or NaN ratios and not an
             // exception.
-            double result = ((double)this.AreaB / (double)this.ParamQ0);
+            double result = (this.AreaB / (double)this.ParamQ0);
             this.ParamQ1 = Math.Round(result, 4);
-            double num2 = ((double)this.AreaBe / (double)this.ParamQ0);
+            double num2 = (this.AreaBe / (double)this.ParamQ0);
             this.ParamQ2 = Math.Round(num2, 4);
-            double num3 = ((double)this.AreaBv / (double)this.ParamQ0);
+            double num3 = (this.AreaBv / (double)this.ParamQ0);
             this.ParamQ3 = Math.Round(num3, 4);
         }
     }
