@@ -91,10 +91,9 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
         /// </summary>
         public double? ParamR10 { get => paramR10; internal set => paramR10 = value; }
         /// <summary>
-        /// Decimal places passed to Math.Round; despite the name this is 3, while some lines round
-        /// to a literal 4.
+        /// Decimal places passed to Math.Round: 3, while some lines round to a literal 4.
         /// </summary>
-        int Round4 = 3;
+        int roundDigits = 3;
 
         public RParameters(double[][] depth_Time_Array, double[][] pressure_Depth_Array, int repetition, int onTime, int offTime)
         {
@@ -108,9 +107,6 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             {
                 throw new ArgumentException("The Depth_TimeArray has to be two dimension.");
             }
-
-            // Computed but not read.
-            var depth_Length = depth_Time_Array[0].Length;
 
 
             if (repetition < 1)
@@ -158,11 +154,11 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
         internal void ComputeFromInflectionPoints(PointD UpPoint, PointD DownPoint)
         {
             Initializer();
-            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), Round4);
-            ParamR1 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime), Round4);
-            ParamR2 = Math.Round((CutometerAlgorithms.GetDepthAt(onTime) - CutometerAlgorithms.GetDepthAt(onTime + offTime)) / CutometerAlgorithms.GetDepthAt(onTime), Round4);
-            ParamR3 = Math.Round(CutometerAlgorithms.GetDepthAt(repetition * onTime + (repetition - 1) * offTime), Round4);
-            ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt((onTime + offTime) * repetition), Round4);
+            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
+            ParamR1 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime), roundDigits);
+            ParamR2 = Math.Round((CutometerAlgorithms.GetDepthAt(onTime) - CutometerAlgorithms.GetDepthAt(onTime + offTime)) / CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
+            ParamR3 = Math.Round(CutometerAlgorithms.GetDepthAt(repetition * onTime + (repetition - 1) * offTime), roundDigits);
+            ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt((onTime + offTime) * repetition), roundDigits);
             // Depth at the end of the first on-phase.
             var t_Max = CutometerAlgorithms.GetDepthAt(onTime);
             var R5_top_part = t_Max - DownPoint.Y; // Delta
@@ -174,18 +170,18 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             // negative base.
             if (R5_bottom_part > 0)
             {
-                ParamR5 = Math.Round((R5_top_part) / R5_bottom_part, Round4);
-                ParamR6 = Math.Round((R6_bottom_part) / R5_bottom_part, Round4);
+                ParamR5 = Math.Round((R5_top_part) / R5_bottom_part, roundDigits);
+                ParamR6 = Math.Round((R6_bottom_part) / R5_bottom_part, roundDigits);
             }
             // R7 stays null when the maximum depth is not positive.
             if (t_Max > 0)
             {
-                ParamR7 = Math.Round(R5_top_part / t_Max, Round4);
+                ParamR7 = Math.Round(R5_top_part / t_Max, roundDigits);
             }
-            ParamR8 = Math.Round(t_Max - ParamR1.Value, Round4);
-            ParamR9 = Math.Round(ParamR3.Value - ParamR0.Value, Round4);
+            ParamR8 = Math.Round(t_Max - ParamR1.Value, roundDigits);
+            ParamR9 = Math.Round(ParamR3.Value - ParamR0.Value, roundDigits);
             // This is the only mode that sets R10.
-            ParamR10 = Math.Round(ParamR4.Value - ParamR1.Value, Round4);
+            ParamR10 = Math.Round(ParamR4.Value - ParamR1.Value, roundDigits);
 
         }
 
@@ -196,27 +192,27 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
         {
             Initializer();
 
-            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), Round4);
+            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
             // Pressure-count difference over the window from 0.5 to 1.5 times onTime; for onTime 2
             // that is 1 to 3.
-            ParamR1 = Math.Round(CutometerAlgorithms.GetPressureAtCount(1.5 * onTime) - CutometerAlgorithms.GetPressureAtCount(0.5 * onTime), Round4);
-            ParamR2 = Math.Round(CutometerAlgorithms.GetPressureAtCount(1.75 * onTime) - CutometerAlgorithms.GetPressureAtCount(0.25 * onTime), Round4);
+            ParamR1 = Math.Round(CutometerAlgorithms.GetPressureAtCount(1.5 * onTime) - CutometerAlgorithms.GetPressureAtCount(0.5 * onTime), roundDigits);
+            ParamR2 = Math.Round(CutometerAlgorithms.GetPressureAtCount(1.75 * onTime) - CutometerAlgorithms.GetPressureAtCount(0.25 * onTime), roundDigits);
             // With a single cycle, R3 to R8 stay null because they refer to a second cycle.
             if (repetition > 1)
             {
-                ParamR3 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * onTime), Round4);
-                ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * onTime + offTime), Round4);
+                ParamR3 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * onTime), roundDigits);
+                ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * onTime + offTime), roundDigits);
                 // End of the last on-phase when each cycle lasts 2*onTime. For example, repetition
                 // 3, onTime 1, offTime 1 gives 5 + 2 = 7.
-                ParamR5 = Math.Round(CutometerAlgorithms.GetDepthAt((2 * repetition - 1) * onTime + (repetition - 1) * offTime), Round4);
-                ParamR6 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * repetition * onTime + offTime * (repetition - 1)), Round4);
-                ParamR7 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * repetition * onTime + repetition * offTime), Round4);
+                ParamR5 = Math.Round(CutometerAlgorithms.GetDepthAt((2 * repetition - 1) * onTime + (repetition - 1) * offTime), roundDigits);
+                ParamR6 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * repetition * onTime + offTime * (repetition - 1)), roundDigits);
+                ParamR7 = Math.Round(CutometerAlgorithms.GetDepthAt(2 * repetition * onTime + repetition * offTime), roundDigits);
 
                 var viscoelastic_Area = CutometerAlgorithms.SumDepthBetween(0, onTime);
                 // The depth at onTime times onTime times 50 gives the area of a rectangle at that
                 // depth. The ratio minus 1 gives the relative difference of the summed area from
                 // it. There is no zero check, so a zero depth gives NaN or infinity.
-                ParamR8 = Math.Round((viscoelastic_Area / (CutometerAlgorithms.GetDepthAt(onTime) * onTime * 50)) - 1, Round4);
+                ParamR8 = Math.Round((viscoelastic_Area / (CutometerAlgorithms.GetDepthAt(onTime) * onTime * 50)) - 1, roundDigits);
             }
 
         }
@@ -236,20 +232,20 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             var depthX = CutometerAlgorithms.GetDepthAt(onTime);
             var depthXoffTime = CutometerAlgorithms.GetDepthAt(onTime + offTime);
 
-            ParamR0 = Math.Round(depthX, Round4);
-            ParamR1 = Math.Round(depthXoffTime, Round4);
+            ParamR0 = Math.Round(depthX, roundDigits);
+            ParamR1 = Math.Round(depthXoffTime, roundDigits);
 
             // R2 stays null when the depth at onTime is not positive, which avoids division by
             // zero.
             if (depthX > 0)
-                ParamR2 = Math.Round((depthX - depthXoffTime) / depthX, Round4);
+                ParamR2 = Math.Round((depthX - depthXoffTime) / depthX, roundDigits);
 
-            ParamR3 = Math.Round(CutometerAlgorithms.GetMaxDepthPoint(onTime).Y, Round4);
+            ParamR3 = Math.Round(CutometerAlgorithms.GetMaxDepthPoint(onTime).Y, roundDigits);
 
             if (CutometerAlgorithms.GetPressureAtCount(onTime) > 0)
-                ParamR4 = Math.Round((CutometerAlgorithms.GetPressureAt(onTime) / CutometerAlgorithms.GetPressureAtCount(onTime)), Round4) * 100;
+                ParamR4 = Math.Round((CutometerAlgorithms.GetPressureAt(onTime) / CutometerAlgorithms.GetPressureAtCount(onTime)), roundDigits) * 100;
 
-            ParamR8 = Math.Round(depthX - depthXoffTime, Round4);
+            ParamR8 = Math.Round(depthX - depthXoffTime, roundDigits);
         }
         /// <summary>
         /// Generate R parameter meta data at fixed points of the on and off times
@@ -258,14 +254,14 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
         {
             Initializer();
 
-            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(0.1), Round4);
-            ParamR1 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), Round4);
-            ParamR2 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + 0.25 * offTime), Round4);
-            ParamR3 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + 0.5 * offTime), Round4);
-            // Rounded to a literal 4 places, while the neighbouring values use Round4.
+            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(0.1), roundDigits);
+            ParamR1 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
+            ParamR2 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + 0.25 * offTime), roundDigits);
+            ParamR3 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + 0.5 * offTime), roundDigits);
+            // Rounded to a literal 4 places, while the neighbouring values use roundDigits.
             ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime), 4);
             // There is no zero check on the divisor.
-            ParamR5 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime) / CutometerAlgorithms.GetDepthAt(onTime), Round4);
+            ParamR5 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime) / CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
         }
         /// <summary>
         /// Generate R parameter meta data for C chart with Switch inflection
@@ -277,16 +273,16 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             var depthX = CutometerAlgorithms.GetDepthAt(onTime);
             var depthXoffTime = CutometerAlgorithms.GetDepthAt(onTime + offTime);
 
-            ParamR0 = Math.Round(depthX, Round4);
-            ParamR1 = Math.Round(depthXoffTime, Round4);
+            ParamR0 = Math.Round(depthX, roundDigits);
+            ParamR1 = Math.Round(depthXoffTime, roundDigits);
 
             if (depthX > 0)
-                ParamR2 = Math.Round((depthX - depthXoffTime) / depthX, Round4);
+                ParamR2 = Math.Round((depthX - depthXoffTime) / depthX, roundDigits);
 
             ParamR3 = Math.Round(CutometerAlgorithms.GetMaxDepthPoint(onTime).Y, 4);
 
             if (CutometerAlgorithms.GetPressureAtCount(onTime) > 0)
-                ParamR4 = Math.Round(CutometerAlgorithms.GetPressureAt(onTime) / CutometerAlgorithms.GetPressureAtCount(onTime), Round4) * 100;
+                ParamR4 = Math.Round(CutometerAlgorithms.GetPressureAt(onTime) / CutometerAlgorithms.GetPressureAtCount(onTime), roundDigits) * 100;
 
             // The extension inflection point's X is a time; its depth is looked up again on the
             // sampled curve.
@@ -296,9 +292,9 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             var recvX = ParamR0.Value - depthIP;
             // R6 stays null when the depth at the inflection point is not positive.
             if (depthIP > 0)
-                ParamR6 = Math.Round(recvX / depthIP, Round4);
+                ParamR6 = Math.Round(recvX / depthIP, roundDigits);
 
-            ParamR8 = Math.Round(depthX - depthXoffTime, Round4);
+            ParamR8 = Math.Round(depthX - depthXoffTime, roundDigits);
         }
 
 
@@ -312,16 +308,16 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
         {
             Initializer();
 
-            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), Round4);
-            ParamR1 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime) - CutometerAlgorithms.GetDepthAt(onTime + 0.1), Round4);
-            ParamR2 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime), Round4);
+            ParamR0 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
+            ParamR1 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime) - CutometerAlgorithms.GetDepthAt(onTime + 0.1), roundDigits);
+            ParamR2 = Math.Round(CutometerAlgorithms.GetDepthAt(onTime + offTime), roundDigits);
             // R3 and R5 copy R0 and R2, so each pair always holds equal values.
             ParamR3 = ParamR0;
             // Samples 0.1 after the end of the last on-phase; with repetition 2, onTime 2, offTime
             // 1 that is 5.1.
-            ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt(repetition * onTime + (repetition - 1) * offTime + 0.1), Round4);
+            ParamR4 = Math.Round(CutometerAlgorithms.GetDepthAt(repetition * onTime + (repetition - 1) * offTime + 0.1), roundDigits);
             ParamR5 = ParamR2;
-            ParamR6 = Math.Round((CutometerAlgorithms.GetDepthAt(onTime) - CutometerAlgorithms.GetDepthAt(onTime + 0.1)) / CutometerAlgorithms.GetDepthAt(onTime), Round4);
+            ParamR6 = Math.Round((CutometerAlgorithms.GetDepthAt(onTime) - CutometerAlgorithms.GetDepthAt(onTime + 0.1)) / CutometerAlgorithms.GetDepthAt(onTime), roundDigits);
         }
         /// <summary>
         /// Generate R parameter meta data for D chart using inflection point
@@ -333,16 +329,16 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             var depthX = CutometerAlgorithms.GetDepthAt(onTime);
             var depthXoffTime = CutometerAlgorithms.GetDepthAt(onTime + offTime);
 
-            ParamR0 = Math.Round(depthX, Round4);
-            ParamR1 = Math.Round(depthXoffTime, Round4);
+            ParamR0 = Math.Round(depthX, roundDigits);
+            ParamR1 = Math.Round(depthXoffTime, roundDigits);
 
             if (depthX > 0)
-                ParamR2 = Math.Round((depthX - depthXoffTime) / depthX, Round4);
+                ParamR2 = Math.Round((depthX - depthXoffTime) / depthX, roundDigits);
 
-            ParamR3 = Math.Round(CutometerAlgorithms.GetMaxDepthPoint(onTime).Y, Round4);
+            ParamR3 = Math.Round(CutometerAlgorithms.GetMaxDepthPoint(onTime).Y, roundDigits);
 
             if (CutometerAlgorithms.GetPressureAtCount(onTime) > 0)
-                ParamR4 = Math.Round(CutometerAlgorithms.GetPressureAt(onTime) / CutometerAlgorithms.GetPressureAtCount(onTime), Round4) * 100;
+                ParamR4 = Math.Round(CutometerAlgorithms.GetPressureAt(onTime) / CutometerAlgorithms.GetPressureAtCount(onTime), roundDigits) * 100;
 
             var inflectionPointModel = CutometerAlgorithms.AnalyzeRecovery(Depth_TimeArray, onTime);
 
@@ -350,9 +346,9 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             // which looks up the depth at the point's X.
             var recvX = ParamR0.Value - (inflectionPointModel.IP_Recovery.Y);
             if (depthX > 0)
-                ParamR7 = Math.Round(recvX / depthX, Round4);
+                ParamR7 = Math.Round(recvX / depthX, roundDigits);
 
-            ParamR8 = Math.Round(depthX - depthXoffTime, Round4);
+            ParamR8 = Math.Round(depthX - depthXoffTime, roundDigits);
         }
         #endregion R parameter meta data for D chart
     }
