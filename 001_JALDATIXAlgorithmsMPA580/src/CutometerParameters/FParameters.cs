@@ -121,7 +121,7 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
 
             double qCoef;
             double q;
-            double retouretIndex;
+            double fittedDepth;
             double deltaL = double.NaN;
             double deltaS = double.NaN;
             // The late reference is the midpoint of the last two peaks, and the early one is the
@@ -159,19 +159,19 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             this.upperDeltaS += deltaS;
             this.ClearUpperFit();
             qCoef = 0;
-            retouretIndex = 0;
+            fittedDepth = 0;
             if (useMean)
             {
                 i = 3;
                 while (i < peakCount)
                 {
-                    retouretIndex = retouretIndex + (0.001 * this.peakPoints[i].Y);
+                    fittedDepth = fittedDepth + (0.001 * this.peakPoints[i].Y);
                     i++;
                 }
                 // This averages peaks 3 to peakCount - 1. With peakCount 10 it divides the sum of
                 // seven values by 7, and the values are back in curve units because of the 0.001
                 // factor.
-                retouretIndex = (double)retouretIndex / (peakCount - 3);
+                fittedDepth = fittedDepth / (peakCount - 3);
             }
 
             pos = this.repetitions * (this.onSamples + this.offSamples);
@@ -182,19 +182,19 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
                 {
                     // The model is depth(i) = 0.1 / (L * (ln i + S)), for i starting at 1, so ln 1
                     // = 0 falls on the first point.
-                    retouretIndex = 0.1 / this.upperDeltaL / (Math.Log(1 * i) + this.upperDeltaS);
+                    fittedDepth = 0.1 / this.upperDeltaL / (Math.Log(1 * i) + this.upperDeltaS);
                 }
                 this.upperFit.Add(new CutometerSample()
                 {
                     Count = i,
-                    Depth = retouretIndex
+                    Depth = fittedDepth
                 });
-                qCoef += retouretIndex;
+                qCoef += fittedDepth;
                 i++;
             }
-            // Here retouretIndex is the fitted value at the last point, so this is the rectangle
+            // Here fittedDepth is the fitted value at the last point, so this is the rectangle
             // at that level minus the area under the fit, times 0.01.
-            this.paramF2 = 0.01 * (retouretIndex * pos - qCoef);
+            this.paramF2 = 0.01 * (fittedDepth * pos - qCoef);
             this.lowerDeltaL = 0;
             this.lowerDeltaS = 0;
 
@@ -217,7 +217,7 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             {
                 useMean = true;
             }
-            else if ((double)(ptRef2.Y / (double)ptRef1.Y) > 0.94)
+            else if ((ptRef2.Y / (double)ptRef1.Y) > 0.94)
             {
                 useMean = true;
             }
@@ -231,14 +231,14 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             q = 0;
             if (useMean)
             {
-                retouretIndex = 0;
+                fittedDepth = 0;
                 i = 3;
                 while (i < troughCount)
                 {
-                    retouretIndex = retouretIndex + (0.001 * this.troughPoints[i].Y);
+                    fittedDepth = fittedDepth + (0.001 * this.troughPoints[i].Y);
                     i++;
                 }
-                retouretIndex = (double)retouretIndex / (troughCount - 3);
+                fittedDepth = fittedDepth / (troughCount - 3);
             }
 
             if (offset == 0)
@@ -248,15 +248,15 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
                 {
                     if (!useMean)
                     {
-                        retouretIndex = 0.1 / this.lowerDeltaL / (Math.Log(1 * i) + this.lowerDeltaS);
+                        fittedDepth = 0.1 / this.lowerDeltaL / (Math.Log(1 * i) + this.lowerDeltaS);
                     }
                     this.lowerFit.Add(new CutometerSample()
                     {
                         Count = i,
-                        Depth = retouretIndex
+                        Depth = fittedDepth
                     }
                     );
-                    q += retouretIndex;
+                    q += fittedDepth;
                     i++;
                 }
             }
@@ -287,15 +287,15 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
                     {
                         // The log argument is shifted by one cycle so that it starts at 1 at the
                         // first point after the zero stretch.
-                        retouretIndex = 0.1 / this.lowerDeltaL / (Math.Log(1 * (i - this.onSamples - this.offSamples)) + this.lowerDeltaS);
+                        fittedDepth = 0.1 / this.lowerDeltaL / (Math.Log(1 * (i - this.onSamples - this.offSamples)) + this.lowerDeltaS);
                     }
                     this.lowerFit.Add(new CutometerSample()
                     {
                         Count = i,
-                        Depth = retouretIndex
+                        Depth = fittedDepth
                     }
                     );
-                    q += retouretIndex;
+                    q += fittedDepth;
                     i++;
                 }
             }
@@ -325,7 +325,7 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             // mean is used instead.
             if (Math.Abs(1 - Div) > 0.00000001)
             {
-                deltaS = (double)(Div * Math.Log((double)endPoint.X) - Math.Log((double)originPoint.X)) / (double)(1 - Div);
+                deltaS = (Div * Math.Log((double)endPoint.X) - Math.Log((double)originPoint.X)) / (1 - Div);
             }
             else
             {
