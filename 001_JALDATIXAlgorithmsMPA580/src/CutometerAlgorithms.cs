@@ -23,7 +23,7 @@ namespace JALDATIX.Algorithms.MPA580
 		private static List<CutometerSample> PressureSamples;
 		private static List<CutometerSample> FullData;
 		private double[][] _qPoints;
-		private double[][] _rPreviousVTime_previousDepth;
+		private double[][] _depthPressurePoints;
 		private bool computePressureDepth;
 
 
@@ -110,7 +110,7 @@ namespace JALDATIX.Algorithms.MPA580
 			transformDataPoint();
 			_Q_Params = new QParameters(_qPoints, repetition, aTime, bTime);
 			_F_Params = new FParameters(_qPoints, repetition, aTime, bTime);
-			_R_params = new RParameters(_qPoints, _rPreviousVTime_previousDepth, repetition, aTime, bTime);
+			_R_params = new RParameters(_qPoints, _depthPressurePoints, repetition, aTime, bTime);
 			_Q_Params.Mode1();
 			// This must run after _Q_Params.Mode1(), because it reads the inflection points that
 			// Mode1 sets.
@@ -134,7 +134,7 @@ namespace JALDATIX.Algorithms.MPA580
 			// one.
 			if (Samples.Count != PressureSamples.Count)
 				throw new ArgumentException("Both elastic and pressure sample sizes must be equal.");
-			_R_params = new RParameters(_qPoints, _rPreviousVTime_previousDepth, repetition, aTime, bTime);
+			_R_params = new RParameters(_qPoints, _depthPressurePoints, repetition, aTime, bTime);
 			_R_params.ComputeSymmetric();
 			_F_Params = new FParameters(_qPoints, repetition, aTime, bTime);
 			_F_Params.Mode2CTPlus();
@@ -146,7 +146,7 @@ namespace JALDATIX.Algorithms.MPA580
 			_F_Params = null;
 			computePressureDepth = false;
 			transformDataPoint();
-			_R_params = new RParameters(_qPoints, _rPreviousVTime_previousDepth, repetition, aTime, bTime);
+			_R_params = new RParameters(_qPoints, _depthPressurePoints, repetition, aTime, bTime);
 			_R_params.ComputeWithDepthCurve();
 			_F_Params = new FParameters(_qPoints, repetition, aTime, bTime);
 			_F_Params.Mode3CTPlus();
@@ -158,7 +158,7 @@ namespace JALDATIX.Algorithms.MPA580
 			_F_Params = null;
 			computePressureDepth = false;
 			transformDataPoint();
-			_R_params = new RParameters(_qPoints, _rPreviousVTime_previousDepth, repetition, aTime, bTime);
+			_R_params = new RParameters(_qPoints, _depthPressurePoints, repetition, aTime, bTime);
 			_R_params.ComputeRecoveryInflection();
 			_F_Params = new FParameters(_qPoints, repetition, aTime, bTime);
 			_F_Params.Mode4CTPlus();
@@ -186,7 +186,7 @@ namespace JALDATIX.Algorithms.MPA580
 			_qPoints = new double[][] { xNew, yNew };
 			// Row 1 holds pressure only when computePressureDepth is set, so only Mode 2. In the
 			// other modes it stays all zeros.
-			_rPreviousVTime_previousDepth = new double[][] { yNew, depthPressure };
+			_depthPressurePoints = new double[][] { yNew, depthPressure };
 		}
 
 		internal static PointD GetMaxDepthPoint(Double T)
