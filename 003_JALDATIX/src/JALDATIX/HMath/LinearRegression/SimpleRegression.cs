@@ -140,9 +140,7 @@ namespace JALDATIX.HMath.LinearRegression
 
             // A regression through the origin minimises the sum of (y - s*x)^2, giving s =
             // Σxy/Σx². For example, (1,2),(2,4) gives 10/5 = 2.
-            double slope = num / den;
-
-            return slope;
+            return num / den;
         }
 
         /// <summary>
@@ -160,9 +158,7 @@ namespace JALDATIX.HMath.LinearRegression
                 num += point.Item1 * point.Item2;
             }
 
-            double slope = num / den;
-
-            return slope;
+            return num / den;
         }
     }
 }
