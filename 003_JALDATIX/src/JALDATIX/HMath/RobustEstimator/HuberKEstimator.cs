@@ -49,41 +49,41 @@ namespace JALDATIX.HMath.RobustEstimator
             double sigma = Sigma0;
 
             // switch to the scale to avoid division by zero
-            var sigmaRecip = Abs( sigma ) < 100.0 * NumericTools.MatlabEps( sigma ) ? 1.0 : sigma;
-            var R = zNorm.Subtract( mu0 ).Divide( sigmaRecip );
+            var scale = Abs( sigma ) < 100.0 * NumericTools.MatlabEps( sigma ) ? 1.0 : sigma;
+            var R = zNorm.Subtract( mu0 ).Divide( scale );
 
             // Huber M-estimator
             R.MapInplace( r => Huber_k_estimator( r ), Zeros.AllowSkip );
             // If the first step already converges, sigma reports the initial MAD.
-            double mu = Sigma0;
-            double old_mu = mu0;
+            double mad = Sigma0;
+            double location = mu0;
             do
             {
-                mu0 = old_mu;
+                mu0 = location;
                 // Weighted mean sum(w*z)/sum(w). NaN terms are counted as zero.
-                old_mu = R.PointwiseMultiply( zNorm ).Map( x => !Double.IsNaN( x ) ? x : 0, Zeros.AllowSkip ).
+                location = R.PointwiseMultiply( zNorm ).Map( x => !Double.IsNaN( x ) ? x : 0, Zeros.AllowSkip ).
                     Sum() / R.Map( r => ( !Double.IsNaN( r ) ) ? r : 0, Zeros.AllowSkip ).Sum();
 
-                if( Abs( old_mu - mu0 ) <= epsilon )
+                if( Abs( location - mu0 ) <= epsilon )
                 {
                     break;
                 }
 
-                mu = zNorm.Subtract( old_mu ).PointwiseAbs().Median();
+                mad = zNorm.Subtract( location ).PointwiseAbs().Median();
 
                 // Same guard as above. A collapsed MAD applies the weights to raw residuals
                 // instead of scaled ones.
-                if( Abs( mu ) < 10000.0 * NumericTools.MatlabEps( mu ) )
+                if( Abs( mad ) < 10000.0 * NumericTools.MatlabEps( mad ) )
                 {
-                    R = zNorm.Subtract( old_mu ).Map( Huber_k_estimator, Zeros.AllowSkip );
+                    R = zNorm.Subtract( location ).Map( Huber_k_estimator, Zeros.AllowSkip );
                 }
                 else
                 {
-                    R = zNorm.Subtract( old_mu ).Divide( mu ).Map( Huber_k_estimator, Zeros.AllowSkip );
+                    R = zNorm.Subtract( location ).Divide( mad ).Map( Huber_k_estimator, Zeros.AllowSkip );
                 }
             } while( --iterations >= 1 );
-            this.Location = old_mu;
-            this.sigma = mu;
+            this.Location = location;
+            this.sigma = mad;
         }
 
         /// <summary>
