@@ -243,8 +243,8 @@ namespace JALDATIX.HMath.RobustEstimator
                 xScale = xValid.Max() - xValid.Min(),
                 yScale = 1.0;
 
-                xValid = new List<double>( xValid ).Select( idx => ( idx - xOffset ) / xScale ).ToArray();
-                yValid = new List<double>( yValid ).Select( idx => ( idx - yOffset ) / yScale ).ToArray();
+                xValid = new List<double>( xValid ).Select( value => ( value - xOffset ) / xScale ).ToArray();
+                yValid = new List<double>( yValid ).Select( value => ( value - yOffset ) / yScale ).ToArray();
                 p_old = MathNet.Numerics.Fit.Polynomial( xValid, yValid, degree );
                 residuals = new double[x.Length];
                 // Pads the coefficients with zeros.
