@@ -53,7 +53,7 @@ namespace JALDATIX.IP.Webcam
 
         public event EventHandler<WebcamEventArgs>? NewFrame;
 
-        private void NotifyNewFrameAI(System.Drawing.Image image)
+        private void NotifyNewFrame(System.Drawing.Image image)
         {
             // Subscribers get their own copy, so the passed-in image can be disposed before the
             // event runs.
@@ -68,7 +68,7 @@ namespace JALDATIX.IP.Webcam
             // into a new Bitmap before both using scopes end.
             using var buffer = new MemoryStream(bufferScope.Buffer.ExtractImage());
             using var image = Image.FromStream(buffer);
-            this.NotifyNewFrameAI(new Bitmap(image));
+            this.NotifyNewFrame(new Bitmap(image));
         }
 
         public void Disconnect()
