@@ -30,27 +30,27 @@ namespace JALDATIX.IP.FastImage
             Value
         }
 
-        private int W1 = 0, H1 = 0;
+        private int width = 0, height = 0;
 
         private bool[,] data;
 
         public FastBin(int w, int h)
         {
-            W1 = w;
-            H1 = h;
+            width = w;
+            height = h;
             data = new bool[w, h];
         }
 
         public FastBin(FastBin iIn)
         {
-            W1 = iIn.W;
-            H1 = iIn.H;
+            width = iIn.W;
+            height = iIn.H;
 
-            data = new bool[W1, H1];
+            data = new bool[width, height];
 
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     data[x, y] = iIn.GetPixel(x, y);
                 }
@@ -63,14 +63,14 @@ namespace JALDATIX.IP.FastImage
         /// </summary>
         public FastBin(FastGrayScale iIn, byte threshold)
         {
-            W1 = iIn.Width;
-            H1 = iIn.Height;
+            width = iIn.Width;
+            height = iIn.Height;
 
-            data = new bool[W1, H1];
+            data = new bool[width, height];
 
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     data[x, y] = iIn.GetPixel(x, y) > threshold;
                 }
@@ -79,15 +79,15 @@ namespace JALDATIX.IP.FastImage
 
         public FastBin(FastRGB iIn, byte threshold)
         {
-            W1 = iIn.Width;
-            H1 = iIn.Height;
+            width = iIn.Width;
+            height = iIn.Height;
 
-            data = new bool[W1, H1];
+            data = new bool[width, height];
 
             byte r, g, b;
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     iIn.GetPixel(x, y, out r, out g, out b);
                     // The sum is taken in int, so it cannot overflow (at most 765). Comparing
@@ -104,13 +104,13 @@ namespace JALDATIX.IP.FastImage
         /// </summary>
         public unsafe FastBin(Bitmap iIn, byte threshold)
         {
-            W1 = iIn.Width;
-            H1 = iIn.Height;
-            data = new bool[W1, H1];
+            width = iIn.Width;
+            height = iIn.Height;
+            data = new bool[width, height];
 
             int bp;
 
-            BitmapData bd = iIn.LockBits(new Rectangle(0, 0, W1, H1), ImageLockMode.ReadOnly,
+            BitmapData bd = iIn.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.ReadOnly,
                 iIn.PixelFormat == PixelFormat.Format24bppRgb || iIn.PixelFormat == PixelFormat.Format32bppRgb ? iIn.PixelFormat : PixelFormat.Format32bppArgb);
             switch (iIn.PixelFormat)
             {
@@ -129,9 +129,9 @@ namespace JALDATIX.IP.FastImage
             }
 
             byte* start = (byte*)(void*)bd.Scan0;
-            for (int y = 0; y < H1; y++)
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < W1; x++)
+                for (int x = 0; x < width; x++)
                 {
                     data[x, y] = *(start) + *(start + 1) + *(start + 2) >= 3 * threshold;
                     start += bp;
@@ -149,18 +149,18 @@ namespace JALDATIX.IP.FastImage
         /// </summary>
         public FastBin(FastRGB iIn, FastBin.SubColor sc, byte threshold)
         {
-            W1 = iIn.Width;
-            H1 = iIn.Height;
+            width = iIn.Width;
+            height = iIn.Height;
 
-            data = new bool[W1, H1];
+            data = new bool[width, height];
 
             byte R, G, B;
             switch (sc)
             {
                 case SubColor.Red:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = R >= threshold;
@@ -168,9 +168,9 @@ namespace JALDATIX.IP.FastImage
                     }
                     break;
                 case SubColor.Green:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = G >= threshold;
@@ -178,9 +178,9 @@ namespace JALDATIX.IP.FastImage
                     }
                     break;
                 case SubColor.Blue:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = B >= threshold;
@@ -188,9 +188,9 @@ namespace JALDATIX.IP.FastImage
                     }
                     break;
                 case SubColor.Hue:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = FastHSV.getH(R, G, B) >= threshold;
@@ -198,9 +198,9 @@ namespace JALDATIX.IP.FastImage
                     }
                     break;
                 case SubColor.Saturation:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = FastHSV.getS(R, G, B) >= threshold;
@@ -208,9 +208,9 @@ namespace JALDATIX.IP.FastImage
                     }
                     break;
                 case SubColor.Value:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = FastHSV.getV(R, G, B) >= threshold;
@@ -218,9 +218,9 @@ namespace JALDATIX.IP.FastImage
                     }
                     break;
                 default:
-                    for (int x = 0; x < W1; x++)
+                    for (int x = 0; x < width; x++)
                     {
-                        for (int y = 0; y < H1; y++)
+                        for (int y = 0; y < height; y++)
                         {
                             iIn.GetPixel(x, y, out R, out G, out B);
                             data[x, y] = R + G + B >= 3 * threshold;
@@ -247,12 +247,12 @@ namespace JALDATIX.IP.FastImage
 
         public int W
         {
-            get { return W1; }
+            get { return width; }
         }
 
         public int H
         {
-            get { return H1; }
+            get { return height; }
         }
 
         public Bitmap Image
@@ -320,9 +320,9 @@ namespace JALDATIX.IP.FastImage
             // The rectangle is clamped so that every source coordinate stays inside the mask. The
             // output is at least 2 by 2.
             if (rec.Width < 2) { rec.Width = 2; }
-            if (rec.X + rec.Width > W1) { rec.Width = W1 - rec.X - 1; }
+            if (rec.X + rec.Width > width) { rec.Width = width - rec.X - 1; }
             if (rec.Height < 2) { rec.Height = 2; }
-            if (rec.Y + rec.Height > H1) { rec.Height = H1 - rec.Y - 1; }
+            if (rec.Y + rec.Height > height) { rec.Height = height - rec.Y - 1; }
             if (wOut < 2) { wOut = 2; }
             if (hOut < 2) { hOut = 2; }
 
@@ -336,12 +336,12 @@ namespace JALDATIX.IP.FastImage
             {
                 int x = (int)Math.Round(rec.X + i * xDelta);
                 // Rounding can land one step past the last column, so x is pulled back inside.
-                if(x >= W1) { x = W1 - 1; }
+                if(x >= width) { x = width - 1; }
 
                 for (int j = 0; j < hOut; j++)
                 {
                     int y = (int)Math.Round(rec.Y + j * yDelta);
-                    if (y >= H1) { y = H1 - 1; }
+                    if (y >= height) { y = height - 1; }
                     res.SetPixel(i, j, data[x, y]);
                 }
             }
@@ -352,7 +352,7 @@ namespace JALDATIX.IP.FastImage
 
         public FastBin getScaledSection(int wOut, int hOut)
         {
-            return this.getScaledSection(new Rectangle(0, 0, W1, H1), wOut, hOut);
+            return this.getScaledSection(new Rectangle(0, 0, width, height), wOut, hOut);
         }
 
         /// <summary>
@@ -363,13 +363,13 @@ namespace JALDATIX.IP.FastImage
         /// <returns>Konvexisiertes Bild</returns>
         public FastBin Konvexize(int fSize, double percentage)
         {
-            FastBin res = new FastBin(W1, H1);
+            FastBin res = new FastBin(width, height);
 
             double[,] f = surround(fSize);
 
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     res.SetPixel(x, y, f[x, y] >= percentage);
                 }
@@ -387,18 +387,18 @@ namespace JALDATIX.IP.FastImage
             double v;
             int vSum;
 
-            double[,] tr = new double[W1, H1];
-            double[,] res = new double[W1, H1];
+            double[,] tr = new double[width, height];
+            double[,] res = new double[width, height];
             int r = size / 2;
 
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
                 // v and vSum are running counts of the samples inside the window. Near the edges
                 // the window holds fewer samples, and dividing by vSum averages over only those.
                 v = vSum = 0;
-                for (int y = -r; y < H1 + r; y++)
+                for (int y = -r; y < height + r; y++)
                 {
-                    if (y + r < H1)
+                    if (y + r < height)
                     {
                         // The sample entering at the leading edge of the window is added.
                         if (data[x, y + r]) { v++; }
@@ -414,17 +414,17 @@ namespace JALDATIX.IP.FastImage
 
                     // The loop runs r steps outside the image on both sides to fill and drain the
                     // window. Results are stored only for real rows.
-                    if (y >= 0 && y < H1)
+                    if (y >= 0 && y < height)
                         tr[x, y] = 1.0 * v / vSum;
                 }
             }
 
-            for (int y = 0; y < H1; y++)
+            for (int y = 0; y < height; y++)
             {
                 v = vSum = 0;
-                for (int x = -r; x < W1 + r; x++)
+                for (int x = -r; x < width + r; x++)
                 {
-                    if (x + r < W1)
+                    if (x + r < width)
                     {
                         v += tr[x + r, y];
                         vSum++;
@@ -436,7 +436,7 @@ namespace JALDATIX.IP.FastImage
                         vSum--;
                     }
 
-                    if (x >= 0 && x < W1)
+                    if (x >= 0 && x < width)
                         res[x, y] = 1.0 * v / vSum;
                 }
             }
@@ -451,13 +451,13 @@ namespace JALDATIX.IP.FastImage
         /// <param name="offset">breite des betroffenen rahmens</param>
         public FastBin BrightenMargin(int offset)
         {
-            FastBin res = new FastBin(W1, H1);
+            FastBin res = new FastBin(width, height);
 
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
-                    if (x < offset || x >= W1 - offset || y < offset || y >= H1 - offset)
+                    if (x < offset || x >= width - offset || y < offset || y >= height - offset)
                     {
                         res.SetPixel(x, y, true);
                     }
@@ -476,15 +476,15 @@ namespace JALDATIX.IP.FastImage
         /// <param name="offset">offset</param>
         public void BrightenMarginIp(int offset)
         {
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     // For interior columns y jumps to the last interior row, so the inner block is
                     // skipped and only the frame is written.
-                    if (x >= offset && x < W1 - offset && y >= offset && y < H1 - offset)
+                    if (x >= offset && x < width - offset && y >= offset && y < height - offset)
                     {
-                        y = H1 - offset - 1;
+                        y = height - offset - 1;
                     }
                     else
                     {
@@ -501,15 +501,15 @@ namespace JALDATIX.IP.FastImage
         public double PercentageOf()
         {
             int pr = 0;
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     if (data[x, y]) { pr++; }
                 }
             }
 
-            return 100.0 * pr / (W1 * H1);
+            return 100.0 * pr / (width * height);
         }
 
         /// <summary>
@@ -519,15 +519,15 @@ namespace JALDATIX.IP.FastImage
         public double PercentageOf(int margin)
         {
             int pr = 0;
-            for (int x = margin; x < W1 - margin; x++)
+            for (int x = margin; x < width - margin; x++)
             {
-                for (int y = margin; y < H1 - margin; y++)
+                for (int y = margin; y < height - margin; y++)
                 {
                     if (data[x, y]) { pr++; }
                 }
             }
 
-            return 100.0 * pr / ((W1 - 2 * margin) * (H1 - 2 * margin));
+            return 100.0 * pr / ((width - 2 * margin) * (height - 2 * margin));
         }
 
         /// <summary>
@@ -536,11 +536,11 @@ namespace JALDATIX.IP.FastImage
         /// </summary>
         public FastBin And(FastBin iIn)
         {
-            FastBin res = new FastBin(W1, H1);
+            FastBin res = new FastBin(width, height);
             bool carry;
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     carry = data[x, y] && iIn.GetPixel(x, y);
                     res.SetPixel(x, y, carry);
@@ -554,11 +554,11 @@ namespace JALDATIX.IP.FastImage
         /// </summary>
         public FastBin Or(FastBin iIn)
         {
-            FastBin res = new FastBin(W1, H1);
+            FastBin res = new FastBin(width, height);
             bool carry;
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     carry = data[x, y] || iIn.GetPixel(x, y);
                     res.SetPixel(x, y, carry);
@@ -569,10 +569,10 @@ namespace JALDATIX.IP.FastImage
 
         public FastBin Invert()
         {
-            FastBin res = new FastBin(W1, H1);
-            for (int x = 0; x < W1; x++)
+            FastBin res = new FastBin(width, height);
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     res.SetPixel(x, y, !data[x, y]);
                 }
@@ -588,19 +588,19 @@ namespace JALDATIX.IP.FastImage
         public FastBin MinIp(int r)
         {
             FastBin src = new FastBin(this);
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     data[x, y] = src.GetPixel(x, y);
                     if (data[x, y])
                     {
-                        for (int i = Math.Max(-x, -r); i <= Math.Min(W1 - x - 1, r); i++)
+                        for (int i = Math.Max(-x, -r); i <= Math.Min(width - x - 1, r); i++)
                         {
                             // This is the half-height of the disc at column offset i. For example,
                             // r 3 and i 2 give sqrt(5) ≈ 2.24, which rounds to 2.
                             int inRadius = (int)Math.Round(Math.Sqrt(r * r - i * i));
-                            for (int j = Math.Max(-inRadius, -y); j <= Math.Min(inRadius, H1 - y - 1); j++)
+                            for (int j = Math.Max(-inRadius, -y); j <= Math.Min(inRadius, height - y - 1); j++)
                             {
                                 if (!src.GetPixel(x + i, y + j))
                                 {
@@ -624,9 +624,9 @@ namespace JALDATIX.IP.FastImage
         public FastBin Min9()
         {
             FastBin res = new FastBin(this);
-            for (int x = 2; x < W1 - 2; x++)
+            for (int x = 2; x < width - 2; x++)
             {
-                for (int y = 2; y < H1 - 2; y++)
+                for (int y = 2; y < height - 2; y++)
                 {
 
                     res.SetPixel(x, y, data[x, y]);
@@ -677,9 +677,9 @@ namespace JALDATIX.IP.FastImage
         public void Min9Ip()
         {
             FastBin res = new FastBin(this);
-            for (int x = 1; x < W1 - 1; x++)
+            for (int x = 1; x < width - 1; x++)
             {
-                for (int y = 1; y < H1 - 1; y++)
+                for (int y = 1; y < height - 1; y++)
                 {
                     data[x, y] = res.GetPixel(x, y);
                     if (data[x, y])
@@ -728,16 +728,16 @@ namespace JALDATIX.IP.FastImage
         public FastBin MaxIp(int r)
         {
             FastBin src = new FastBin(this);
-            for (int x = 0; x < W1; x++)
+            for (int x = 0; x < width; x++)
             {
-                for (int y = 0; y < H1; y++)
+                for (int y = 0; y < height; y++)
                 {
                     if (!data[x, y])
                     {
-                        for (int i = Math.Max(-x, -r); i <= Math.Min(W1 - x - 1, r); i++)
+                        for (int i = Math.Max(-x, -r); i <= Math.Min(width - x - 1, r); i++)
                         {
                             int inRadius = (int)Math.Round(Math.Sqrt(r * r - i * i));
-                            for (int j = Math.Max(-inRadius, -y); j <= Math.Min(inRadius, H1 - y - 1); j++)
+                            for (int j = Math.Max(-inRadius, -y); j <= Math.Min(inRadius, height - y - 1); j++)
                             {
                                 if (src.GetPixel(x + i, y + j))
                                 {
@@ -758,9 +758,9 @@ namespace JALDATIX.IP.FastImage
         public FastBin Max9()
         {
             FastBin res = new FastBin(this);
-            for (int x = 2; x < W1 - 2; x++)
+            for (int x = 2; x < width - 2; x++)
             {
-                for (int y = 2; y < H1 - 2; y++)
+                for (int y = 2; y < height - 2; y++)
                 {
                     if (!data[x, y])
                     {
@@ -785,9 +785,9 @@ namespace JALDATIX.IP.FastImage
         public void Max9Ip()
         {
             FastBin res = new FastBin(this);
-            for (int x = 1; x < W1 - 1; x++)
+            for (int x = 1; x < width - 1; x++)
             {
-                for (int y = 1; y < H1 - 1; y++)
+                for (int y = 1; y < height - 1; y++)
                 {
                     data[x, y] = res.GetPixel(x, y);
                     if (!data[x, y])
@@ -815,12 +815,12 @@ namespace JALDATIX.IP.FastImage
             FastBin res = new FastBin(this);
             // timesB[j] counts the dark (false) pixels in row j, and timesS[i] counts them in
             // column i.
-            int[] timesB = new int[H1];
-            int[] timesS = new int[W1];
+            int[] timesB = new int[height];
+            int[] timesS = new int[width];
 
-            for (int j = 0; j < H1; j++)
+            for (int j = 0; j < height; j++)
             {
-                for (int i = 0; i < W1; i++)
+                for (int i = 0; i < width; i++)
                 {
                     if (!data[i, j])
                     {
@@ -829,9 +829,9 @@ namespace JALDATIX.IP.FastImage
                 }
             }
 
-            for (int i = 0; i < W1; i++)
+            for (int i = 0; i < width; i++)
             {
-                for (int j = 0; j < H1; j++)
+                for (int j = 0; j < height; j++)
                 {
                     if (!data[i, j])
                     {
@@ -845,13 +845,13 @@ namespace JALDATIX.IP.FastImage
             int x = 0, y = 0;
 
             //Step1X: left
-            for (; x < W1 - 1 && timesS[x] < H1 / 100; x++) ;
+            for (; x < width - 1 && timesS[x] < height / 100; x++) ;
 
             xLInd = xRInd = x;
             // The strip continues while the dark count stays strictly between 0.5 and 1.5 times
             // the count of its first column. xLInd ends on the first column outside that range,
             // and the cut starts there.
-            for (; x < W1 - 1 && timesS[x] < 1.5 * timesS[xLInd] && timesS[x] > .5 * timesS[xLInd]; x++) ;
+            for (; x < width - 1 && timesS[x] < 1.5 * timesS[xLInd] && timesS[x] > .5 * timesS[xLInd]; x++) ;
             xLInd = x;
 
             x = xRInd + 1;
@@ -863,10 +863,10 @@ namespace JALDATIX.IP.FastImage
             }
 
             //Step1Y: top
-            for (; y < H1 - 1 && timesB[y] < W1 / 100; y++) ;
+            for (; y < height - 1 && timesB[y] < width / 100; y++) ;
 
             yTInd = yBInd = y;
-            for (; y < H1 - 1 && timesB[y] < 1.5 * timesB[yTInd] && timesB[y] > .5 * timesB[yTInd]; y++) ;
+            for (; y < height - 1 && timesB[y] < 1.5 * timesB[yTInd] && timesB[y] > .5 * timesB[yTInd]; y++) ;
             yTInd = y;
 
             y = yBInd + 1;
@@ -875,10 +875,10 @@ namespace JALDATIX.IP.FastImage
                 yDiv1 += 1.0 / (yTInd - yBInd - 1) * timesB[y];
             }
 
-            x = W1 - 1;
-            y = H1 - 1;
+            x = width - 1;
+            y = height - 1;
             //Step2X: right
-            for (; x > 0 && timesS[x] < H1 / 100; x--) ;
+            for (; x > 0 && timesS[x] < height / 100; x--) ;
 
             xMInd = xRInd = x;
             for (; x > 0 && timesS[x] < 1.5 * timesS[xRInd] && timesS[x] > .5 * timesS[xRInd]; x--) ;
@@ -891,7 +891,7 @@ namespace JALDATIX.IP.FastImage
             }
 
             //Step2Y: bottom
-            for (; y > 0 && timesB[y] < W1 / 100; y--) ;
+            for (; y > 0 && timesB[y] < width / 100; y--) ;
 
             yMInd = yBInd = y;
             for (; y > 0 && timesB[y] < 1.5 * timesB[yBInd] && timesB[y] > .5 * timesB[yBInd]; y--) ;
@@ -922,13 +922,13 @@ namespace JALDATIX.IP.FastImage
             List<Point> toBlack = new List<Point>(); // List of black pixels
             FastBin res = new FastBin(this);
             // done marks a pixel when it is queued, so no dark pixel is counted or queued twice.
-            bool[,] done = new bool[W1, H1]; // Collection of already found black pixels
+            bool[,] done = new bool[width, height]; // Collection of already found black pixels
             // Search image for black pixel
-            for (int x = 1; x < W1 - 1; x++)
+            for (int x = 1; x < width - 1; x++)
             {
                 // Scanning starts at 1 and neighbours need t > 1 and k > 1, so row 0 and column 0
                 // are never part of a region.
-                for (int y = 1; y < H1 - 1; y++)
+                for (int y = 1; y < height - 1; y++)
                 {
                     if (!res.GetPixel(x, y) && !done[x, y])
                     {
@@ -957,12 +957,12 @@ namespace JALDATIX.IP.FastImage
                                 toBlack.Add(new Point(t, k - 1));
                                 done[t, k - 1] = true;
                             }
-                            if (t < W1 - 1 && !res.GetPixel(t + 1, k) && !done[t + 1, k])
+                            if (t < width - 1 && !res.GetPixel(t + 1, k) && !done[t + 1, k])
                             {
                                 toBlack.Add(new Point(t + 1, k));
                                 done[t + 1, k] = true;
                             }
-                            if (k < H1 - 1 && !res.GetPixel(t, k + 1) && !done[t, k + 1])
+                            if (k < height - 1 && !res.GetPixel(t, k + 1) && !done[t, k + 1])
                             {
                                 toBlack.Add(new Point(t, k + 1));
                                 done[t, k + 1] = true;
@@ -998,12 +998,12 @@ namespace JALDATIX.IP.FastImage
                                     toBlack.Add(new Point(t, k - 1));
                                     res.SetPixel(t, k - 1, true);
                                 }
-                                if (t < W1 - 1 && !res.GetPixel(t + 1, k))
+                                if (t < width - 1 && !res.GetPixel(t + 1, k))
                                 {
                                     toBlack.Add(new Point(t + 1, k));
                                     res.SetPixel(t + 1, k, true);
                                 }
-                                if (k < H1 - 1 && !res.GetPixel(t, k + 1))
+                                if (k < height - 1 && !res.GetPixel(t, k + 1))
                                 {
                                     toBlack.Add(new Point(t, k + 1));
                                     res.SetPixel(t, k + 1, true);
