@@ -643,10 +643,10 @@ namespace JALDATIX.IP.FastImage
                 return this;
             }
 
-            var bTemp = new double[this.w, this.h];
-            var gTemp = new double[this.w, this.h];
-            var rTemp = new double[this.w, this.h];
-            double div, r, b, g, distance;
+            var sTemp = new double[this.w, this.h];
+            var vTemp = new double[this.w, this.h];
+            var hTemp = new double[this.w, this.h];
+            double div, sumS, sumH, sumV, weight;
             // These are the kernel weights exp(-c² / sigma²) for distances 0 to sigma. For sigma =
             // 2 they are 1, 0.78 and 0.37. The window is cut at ±sigma.
             var fakt = new double[sigma + 1];
@@ -663,7 +663,7 @@ namespace JALDATIX.IP.FastImage
             {
                 for (var y = 0; y < this.h; y++)
                 {
-                    div = b = g = r = 0;
+                    div = sumH = sumV = sumS = 0;
                     for (var dx = -sigma; dx <= sigma; dx++)
                     {
                         // Samples outside the image are skipped, and div only adds the weights
@@ -671,20 +671,17 @@ namespace JALDATIX.IP.FastImage
                         // window instead of being darkened.
                         if ((c + dx >= 0) & (c + dx < this.w))
                         {
-                            distance = fakt[Math.Abs(dx)];
-                            div += distance;
-                            // The accumulators do not match their letters. r holds S, g holds V
-                            // and b holds H. The temporary arrays keep this same mapping, so the
-                            // second pass writes each layer back to itself.
-                            r += distance * S[c + dx, y];
-                            g += distance * V[c + dx, y];
-                            b += distance * H[c + dx, y];
+                            weight = fakt[Math.Abs(dx)];
+                            div += weight;
+                            sumS += weight * S[c + dx, y];
+                            sumV += weight * V[c + dx, y];
+                            sumH += weight * H[c + dx, y];
                         }
                     }
 
-                    bTemp[c, y] = 1.0 * r / div;
-                    gTemp[c, y] = 1.0 * g / div;
-                    rTemp[c, y] = 1.0 * b / div;
+                    sTemp[c, y] = 1.0 * sumS / div;
+                    vTemp[c, y] = 1.0 * sumV / div;
+                    hTemp[c, y] = 1.0 * sumH / div;
                 }
             }
 
@@ -693,24 +690,24 @@ namespace JALDATIX.IP.FastImage
             {
                 for (var y = 0; y < this.h; y++)
                 {
-                    div = b = g = r = 0;
+                    div = sumH = sumV = sumS = 0;
                     for (var dx = -sigma; dx <= sigma; dx++)
                     {
                         if ((y + dx >= 0) & (y + dx < this.h))
                         {
-                            distance = fakt[Math.Abs(dx)];
-                            div += distance;
-                            r += distance * bTemp[c, y + dx];
-                            g += distance * gTemp[c, y + dx];
-                            b += distance * rTemp[c, y + dx];
+                            weight = fakt[Math.Abs(dx)];
+                            div += weight;
+                            sumS += weight * sTemp[c, y + dx];
+                            sumV += weight * vTemp[c, y + dx];
+                            sumH += weight * hTemp[c, y + dx];
                         }
                     }
 
                     // Overwriting the layers here is fine, because this pass only reads the
                     // temporary arrays.
-                    this.S[c, y] = (byte)Math.Round(1.0 * r / div);
-                    this.V[c, y] = (byte)Math.Round(1.0 * g / div);
-                    this.H[c, y] = (byte)Math.Round(1.0 * b / div);
+                    this.S[c, y] = (byte)Math.Round(1.0 * sumS / div);
+                    this.V[c, y] = (byte)Math.Round(1.0 * sumV / div);
+                    this.H[c, y] = (byte)Math.Round(1.0 * sumH / div);
                 }
             }
 
@@ -732,10 +729,10 @@ namespace JALDATIX.IP.FastImage
             }
 
             var dest = new FastHSV(this.w, this.h);
-            var bTemp = new double[this.w, this.h];
-            var gTemp = new double[this.w, this.h];
-            var rTemp = new double[this.w, this.h];
-            double div, r, b, g, distance;
+            var vTemp = new double[this.w, this.h];
+            var hTemp = new double[this.w, this.h];
+            var sTemp = new double[this.w, this.h];
+            double div, sumS, sumH, sumV, weight;
             // This uses the same weights as GaussIp: exp(-c² / sigma²) over distances 0 to sigma.
             var fakt = new double[sigma + 1];
             for (var c = 0; c < sigma + 1; c++)
@@ -743,29 +740,27 @@ namespace JALDATIX.IP.FastImage
                 fakt[c] = Math.Exp((-1.0 * (c * c)) / (sigma * sigma));
             }
 
-            // This is the x pass into double temporaries. Here g holds V, b holds H and r holds S.
+            // This is the x pass into double temporaries.
             for (var c = 0; c < this.w; c++)
             {
                 for (var y = 0; y < this.h; y++)
                 {
-                    div = b = g = r = 0;
+                    div = sumH = sumV = sumS = 0;
                     for (var dx = -sigma; dx <= sigma; dx++)
                     {
                         if ((c + dx >= 0) & (c + dx < this.w))
                         {
-                            distance = fakt[Math.Abs(dx)];
-                            div += distance;
-                            g += distance * V[c + dx, y];
-                            b += distance * H[c + dx, y];
-                            r += distance * S[c + dx, y];
+                            weight = fakt[Math.Abs(dx)];
+                            div += weight;
+                            sumV += weight * V[c + dx, y];
+                            sumH += weight * H[c + dx, y];
+                            sumS += weight * S[c + dx, y];
                         }
                     }
 
-                    // bTemp holds the V average, gTemp the H average and rTemp the S average. The
-                    // y pass below reads them back with the same mapping.
-                    bTemp[c, y] = 1.0 * g / div;
-                    gTemp[c, y] = 1.0 * b / div;
-                    rTemp[c, y] = 1.0 * r / div;
+                    vTemp[c, y] = 1.0 * sumV / div;
+                    hTemp[c, y] = 1.0 * sumH / div;
+                    sTemp[c, y] = 1.0 * sumS / div;
                 }
             }
 
@@ -774,27 +769,26 @@ namespace JALDATIX.IP.FastImage
             {
                 for (var y = 0; y < this.h; y++)
                 {
-                    div = b = g = r = 0;
+                    div = sumH = sumV = sumS = 0;
                     for (var dx = -sigma; dx <= sigma; dx++)
                     {
                         if ((y + dx >= 0) & (y + dx < this.h))
                         {
-                            distance = fakt[Math.Abs(dx)];
-                            div += distance;
-                            g += distance * bTemp[c, y + dx];
-                            b += distance * gTemp[c, y + dx];
-                            r += distance * rTemp[c, y + dx];
+                            weight = fakt[Math.Abs(dx)];
+                            div += weight;
+                            sumV += weight * vTemp[c, y + dx];
+                            sumH += weight * hTemp[c, y + dx];
+                            sumS += weight * sTemp[c, y + dx];
                         }
                     }
 
-                    // The argument order is hue, saturation, brightness, so b (hue), r
-                    // (saturation) and g (brightness) are passed in that order.
+                    // The argument order is hue, saturation, brightness.
                     dest.SetPixel(
                             c,
                             y,
-                            (byte)Math.Round(1.0 * b / div),
-                            (byte)Math.Round(1.0 * r / div),
-                            (byte)Math.Round(1.0 * g / div));
+                            (byte)Math.Round(1.0 * sumH / div),
+                            (byte)Math.Round(1.0 * sumS / div),
+                            (byte)Math.Round(1.0 * sumV / div));
                 }
             }
 
@@ -1170,7 +1164,7 @@ namespace JALDATIX.IP.FastImage
         /// <param name="fSize">size of the filter in pixel</param>
         public void PlanIp(int fSize)
         {
-            byte r, g, b;
+            byte avgH, avgS, avgV;
             // The image is flattened by subtracting the local box average from each pixel and
             // adding 128, so an area that matches its surroundings becomes mid-level. Example: 100
             // - 90 + 128 = 138.
@@ -1180,13 +1174,12 @@ namespace JALDATIX.IP.FastImage
             {
                 for (var y = 0; y < this.h; y++)
                 {
-                    // The names r, g and b receive H, S and V from the averaged image.
-                    tmp.GetPixel(x, y, out r, out g, out b);
+                    tmp.GetPixel(x, y, out avgH, out avgS, out avgV);
                     // The result is clamped to 0..255. Hue is treated as a plain number here, so
                     // its wrap-around is not taken into account.
-                    this.H[x, y] = (byte)Math.Max(0, Math.Min(this.H[x, y] - r + 128, 255));
-                    this.S[x, y] = (byte)Math.Max(0, Math.Min(this.S[x, y] - g + 128, 255));
-                    this.V[x, y] = (byte)Math.Max(0, Math.Min(this.V[x, y] - b + 128, 255));
+                    this.H[x, y] = (byte)Math.Max(0, Math.Min(this.H[x, y] - avgH + 128, 255));
+                    this.S[x, y] = (byte)Math.Max(0, Math.Min(this.S[x, y] - avgS + 128, 255));
+                    this.V[x, y] = (byte)Math.Max(0, Math.Min(this.V[x, y] - avgV + 128, 255));
                 }
             }
         }
@@ -1211,11 +1204,11 @@ namespace JALDATIX.IP.FastImage
         /// <returns>Blurred image</returns>
         private FastHSV MovingAverage(int fSize)
         {
-            double tmpn, tmpg, tmpb, div;
+            double sumH, sumS, sumV, div;
             var dest = new FastHSV(this.w, this.h);
-            var bTemp = new double[this.w, this.h];
-            var gTemp = new double[this.w, this.h];
-            var rTemp = new double[this.w, this.h];
+            var hTemp = new double[this.w, this.h];
+            var sTemp = new double[this.w, this.h];
+            var vTemp = new double[this.w, this.h];
             // The window covers ±fHalf pixels, so an odd fSize gives a centred window. For
             // example, fSize 5 covers offsets -2 to 2.
             var fHalf = fSize / 2;
@@ -1224,8 +1217,8 @@ namespace JALDATIX.IP.FastImage
             // fSize.
             for (var c = 0; c < this.w; c++)
             {
-                tmpn = div = 0;
-                tmpb = tmpg = tmpn;
+                sumH = div = 0;
+                sumV = sumS = sumH;
                 // The loop starts fHalf before row 0 so that the sum is already filled when row 0
                 // is written.
                 for (var y = -fHalf; y < this.h + fHalf; y++)
@@ -1233,9 +1226,9 @@ namespace JALDATIX.IP.FastImage
                     //hinzu
                     if (y + fHalf < this.h)
                     {
-                        tmpn += this.H[c, y + fHalf];
-                        tmpg += this.S[c, y + fHalf];
-                        tmpb += this.V[c, y + fHalf];
+                        sumH += this.H[c, y + fHalf];
+                        sumS += this.S[c, y + fHalf];
+                        sumV += this.V[c, y + fHalf];
                         // div counts the samples currently in the window. Near the edges fewer
                         // samples are present, and the average is taken over only those.
                         ++div;
@@ -1244,9 +1237,9 @@ namespace JALDATIX.IP.FastImage
                     //weg
                     if (y - fHalf > 0)
                     {
-                        tmpn -= this.H[c, y - fHalf - 1];
-                        tmpg -= this.S[c, y - fHalf - 1];
-                        tmpb -= this.V[c, y - fHalf - 1];
+                        sumH -= this.H[c, y - fHalf - 1];
+                        sumS -= this.S[c, y - fHalf - 1];
+                        sumV -= this.V[c, y - fHalf - 1];
                         --div;
                     }
 
@@ -1254,10 +1247,9 @@ namespace JALDATIX.IP.FastImage
                     // move the window.
                     if ((y >= 0) && (y < this.h))
                     {
-                        // bTemp holds H, gTemp holds S and rTemp holds V.
-                        bTemp[c, y] = 1.0 * tmpn / div;
-                        gTemp[c, y] = 1.0 * tmpg / div;
-                        rTemp[c, y] = 1.0 * tmpb / div;
+                        hTemp[c, y] = 1.0 * sumH / div;
+                        sTemp[c, y] = 1.0 * sumS / div;
+                        vTemp[c, y] = 1.0 * sumV / div;
                     }
                 }
             }
@@ -1266,25 +1258,25 @@ namespace JALDATIX.IP.FastImage
             // giving a 2D box average.
             for (var y = 0; y < this.h; y++)
             {
-                tmpn = div = 0;
-                tmpb = tmpg = tmpn;
+                sumH = div = 0;
+                sumV = sumS = sumH;
                 for (var x = -fHalf; x < this.w + fHalf; x++)
                 {
                     //hinzu
                     if (x + fHalf < this.w)
                     {
-                        tmpn += bTemp[x + fHalf, y];
-                        tmpg += gTemp[x + fHalf, y];
-                        tmpb += rTemp[x + fHalf, y];
+                        sumH += hTemp[x + fHalf, y];
+                        sumS += sTemp[x + fHalf, y];
+                        sumV += vTemp[x + fHalf, y];
                         ++div;
                     }
 
                     //weg
                     if (x - fHalf > 0)
                     {
-                        tmpn -= bTemp[x - fHalf - 1, y];
-                        tmpg -= gTemp[x - fHalf - 1, y];
-                        tmpb -= rTemp[x - fHalf - 1, y];
+                        sumH -= hTemp[x - fHalf - 1, y];
+                        sumS -= sTemp[x - fHalf - 1, y];
+                        sumV -= vTemp[x - fHalf - 1, y];
                         --div;
                     }
 
@@ -1293,9 +1285,9 @@ namespace JALDATIX.IP.FastImage
                         dest.SetPixel(
                             x,
                             y,
-                            (byte)Math.Round(1.0 * tmpn / div),
-                            (byte)Math.Round(1.0 * tmpg / div),
-                            (byte)Math.Round(1.0 * tmpb / div));
+                            (byte)Math.Round(1.0 * sumH / div),
+                            (byte)Math.Round(1.0 * sumS / div),
+                            (byte)Math.Round(1.0 * sumV / div));
                     }
                 }
             }
