@@ -917,30 +917,29 @@ namespace JALDATIX.IP.FastImage
                         dx = 1.0 * rec.Width / wOut;
                         dy = 1.0 * rec.Height / hOut;
 
-                        double tempx, tempy, tempz;
+                        double sumV, sumH, sumS;
                         for (var x = 0; x < wOut; x++)
                         {
                             var m = rec.X + (x * dx);
-                            // The window is clamped to the image. Despite the names, max1 is the
-                            // lower bound and min1 is the upper bound.
-                            var max1 = (int)Math.Max(Math.Round(m - (0.5 * dx)), 0);
-                            var min1 = (int)Math.Min(Math.Round(m + (0.5 * dx)), (this.w - 1) * 1.0);
+                            // The window is clamped to the image.
+                            var low = (int)Math.Max(Math.Round(m - (0.5 * dx)), 0);
+                            var high = (int)Math.Min(Math.Round(m + (0.5 * dx)), (this.w - 1) * 1.0);
 
                             for (var y = 0; y < rec.Height; y++)
                             {
-                                tempx = tempy = tempz = divx = 0;
+                                sumV = sumH = sumS = divx = 0;
 
-                                for (var a = max1; a < min1; a++)
+                                for (var a = low; a < high; a++)
                                 {
                                     ++divx;
-                                    tempy += this.H[a, rec.Y + y];
-                                    tempz += this.S[a, rec.Y + y];
-                                    tempx += this.V[a, rec.Y + y];
+                                    sumH += this.H[a, rec.Y + y];
+                                    sumS += this.S[a, rec.Y + y];
+                                    sumV += this.V[a, rec.Y + y];
                                 }
 
-                                h1[x, y] = 1.0 * tempy / divx;
-                                s1[x, y] = 1.0 * tempz / divx;
-                                v1[x, y] = 1.0 * tempx / divx;
+                                h1[x, y] = 1.0 * sumH / divx;
+                                s1[x, y] = 1.0 * sumS / divx;
+                                v1[x, y] = 1.0 * sumV / divx;
                             }
                         }
                     }
@@ -986,27 +985,27 @@ namespace JALDATIX.IP.FastImage
                         dx = 1.0 * rec.Width / wOut;
                         dy = 1.0 * rec.Height / hOut;
 
-                        double tempx, tempy, tempz;
+                        double sumH, sumS, sumV;
                         for (var x = 0; x < hOut; x++)
                         {
                             var m = x * dy;
-                            var max1 = (int)Math.Max(Math.Round(m - (0.5 * dy)), 0);
-                            var min1 = (int)Math.Min(Math.Round(m + (0.5 * dy)), (rec.Height - 1) * 1.0);
+                            var low = (int)Math.Max(Math.Round(m - (0.5 * dy)), 0);
+                            var high = (int)Math.Min(Math.Round(m + (0.5 * dy)), (rec.Height - 1) * 1.0);
 
                             for (var y = 0; y < wOut; y++)
                             {
-                                tempx = tempy = tempz = divy = 0;
+                                sumH = sumS = sumV = divy = 0;
 
-                                for (var a = max1; a < min1; a++)
+                                for (var a = low; a < high; a++)
                                 {
                                     ++divy;
                                     // h1, s1 and v1 are indexed as [column, row].
-                                    tempx += h1[y, a];
-                                    tempy += s1[y, a];
-                                    tempz += v1[y, a];
+                                    sumH += h1[y, a];
+                                    sumS += s1[y, a];
+                                    sumV += v1[y, a];
                                 }
 
-                                n.SetPixel(y, x, (byte)Math.Round(1.0 * tempx / divy), (byte)Math.Round(1.0 * tempy / divy), (byte)Math.Round(1.0 * tempz / divy));
+                                n.SetPixel(y, x, (byte)Math.Round(1.0 * sumH / divy), (byte)Math.Round(1.0 * sumS / divy), (byte)Math.Round(1.0 * sumV / divy));
                             }
                         }
                     }
