@@ -882,17 +882,15 @@ namespace JALDATIX.IP.FastImage {
             FastGrayScale oOut = new FastGrayScale(width, height);
             for (int i = 1; i < width-1; i++) {
                 for (int j = 1; j < height - 1; j++) {
-                    // Gy here is the horizontal intensity difference and Gx below is the vertical
-                    // one. The names do not affect the sum.
-                    int Gy = -1 * pixels[i - 1, j - 1] + pixels[i + 1, j - 1] - 2 * pixels[i - 1, j] + 2 * pixels[i + 1, j] - pixels[i - 1, j + 1] + pixels[i + 1, j + 1];
-
-                    if (Gy < 0) Gy = -Gy;
-                    if (Gy > 255) Gy = 255;
-                    int Gx = pixels[i - 1, j - 1] + 2 * pixels[i, j - 1] + pixels[i + 1, j - 1] - pixels[i - 1, j + 1] - 2 * pixels[i, j + 1] - pixels[i + 1, j + 1];
+                    int Gx = -1 * pixels[i - 1, j - 1] + pixels[i + 1, j - 1] - 2 * pixels[i - 1, j] + 2 * pixels[i + 1, j] - pixels[i - 1, j + 1] + pixels[i + 1, j + 1];
 
                     if (Gx < 0) Gx = -Gx;
                     if (Gx > 255) Gx = 255;
-                    int output = (int)(factor * (Gy + Gx));
+                    int Gy = pixels[i - 1, j - 1] + 2 * pixels[i, j - 1] + pixels[i + 1, j - 1] - pixels[i - 1, j + 1] - 2 * pixels[i, j + 1] - pixels[i + 1, j + 1];
+
+                    if (Gy < 0) Gy = -Gy;
+                    if (Gy > 255) Gy = 255;
+                    int output = (int)(factor * (Gx + Gy));
                     if (output > 255) output = 255;
 
                     oOut.SetPixel(i, j, (byte)output);
