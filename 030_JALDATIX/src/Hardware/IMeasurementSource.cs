@@ -5,6 +5,6 @@ namespace Hardware {
     /// Both flags default to true, so a call with no arguments uses the true settings.
     /// </summary>
     interface IMeasurementSource {
-        IEnumerable<JALDATIX.MPA> GetMeasurements(bool v = true, bool v1 = true);
+        IEnumerable<JALDATIX.MPA> GetMeasurements(bool open = true, bool detect = true);
     }
 }
