@@ -14,7 +14,7 @@ namespace JALDATIX
         /// <summary>
         /// The default is the mode that its own comment advises against.
         /// </summary>
-        MeasurementMode _curmmode = MeasurementMode.RelativeToZeroReference;
+        MeasurementMode _currentMeasurementMode = MeasurementMode.RelativeToZeroReference;
         int _maxticks = 30;
         internal Meibometer(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
             base(port, versionCode, version, friendlyName, serialNr, address)
@@ -41,7 +41,7 @@ namespace JALDATIX
         {
             return new ProbeState(base.GetPort().DoCommand(2, new byte[] { 0xB2 })[1]);
         }
-        public MeasurementMode CurrentMeasurementMode { get { return _curmmode; } set { _curmmode = value; } }
+        public MeasurementMode CurrentMeasurementMode { get { return _currentMeasurementMode; } set { _currentMeasurementMode = value; } }
         /// <summary>
         /// Hides the base GetPort inside this class, so the other commands here call base.GetPort()
         /// explicitly.

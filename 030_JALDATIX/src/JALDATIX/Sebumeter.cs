@@ -13,7 +13,7 @@ namespace JALDATIX
         /// <summary>
         /// Unlike Meibometer, MaxTicks here is not clamped.
         /// </summary>
-        SebumeterMeasurementMode _curmmode = SebumeterMeasurementMode.RelativeToZeroReference;
+        SebumeterMeasurementMode _currentMeasurementMode = SebumeterMeasurementMode.RelativeToZeroReference;
         int _maxticks = 30;
         internal Sebumeter(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
             base(port, versionCode, version, friendlyName, serialNr, address)
@@ -24,7 +24,7 @@ namespace JALDATIX
         {
             return new ProbeState(this.GetPort().DoCommand(2, new byte[] { 0xB2 })[1]);
         }
-        public SebumeterMeasurementMode CurrentMeasurementMode { get { return _curmmode; } set { _curmmode = value; } }
+        public SebumeterMeasurementMode CurrentMeasurementMode { get { return _currentMeasurementMode; } set { _currentMeasurementMode = value; } }
         public ProbeMeasureValue ReadMeasureValue()
         {
             byte b;
