@@ -115,13 +115,13 @@ namespace JALDATIX
         /// </summary>
         public ProbeState DoZeroCalibrationOffset()
         {
-            ProbeState ProbeSate;
+            ProbeState probeState;
             // A failed selection is returned without sending the calibration command.
-            ProbeSate = SelectProbe();
+            probeState = SelectProbe();
 
-            if (ProbeSate.isError)
+            if (probeState.isError)
             {
-                return ProbeSate;
+                return probeState;
             }
             else
             {
@@ -129,8 +129,8 @@ namespace JALDATIX
 
                 Byte[] rspBuf = GetPort().DoCommand(3, data);
                 // The state is at index 2 of the 3-byte reply.
-                ProbeSate = new ProbeState(rspBuf[2]);
-                return ProbeSate;
+                probeState = new ProbeState(rspBuf[2]);
+                return probeState;
             }
         }
 
@@ -146,21 +146,21 @@ namespace JALDATIX
             Int16 WavelenghtNo = 2;
             Int16 NoOfBytesPerWave = 4;
             Double[] Values = new Double[SenseSites * WavelenghtNo];
-            ProbeState ProbeSate;
+            ProbeState probeState;
 
-            ProbeSate = SelectProbe();
-            if (ProbeSate.isError == false)
+            probeState = SelectProbe();
+            if (probeState.isError == false)
             {
                 Byte[] data = new Byte[] { 0xB3, 0x01 };
                 // Expects 11 bytes: header, state at index 2, then two 4-byte groups.
                 Byte[] rspBuf = GetPort().DoCommand(3 + NoOfBytesPerWave * WavelenghtNo, data);
 
-                ProbeSate = new ProbeState(rspBuf[2]);
+                probeState = new ProbeState(rspBuf[2]);
 
-                if (ProbeSate.isError == true)
+                if (probeState.isError == true)
                 {
                     // Measurements not received.
-                    ProbeMeasureValue ErrorValue = new ProbeMeasureValue(ProbeSate, Values);
+                    ProbeMeasureValue ErrorValue = new ProbeMeasureValue(probeState, Values);
                     return ErrorValue;
                 }
                 else
@@ -174,7 +174,7 @@ namespace JALDATIX
                         Values[WavelenghtNo + i] = Util.IntFromTwoByte(rspBuf[5 + i * NoOfBytesPerWave],
                                                                        rspBuf[6 + i * NoOfBytesPerWave]) * 0.01;
                     }
-                    ProbeMeasureValue mValues = new ProbeMeasureValue(ProbeSate, Values);
+                    ProbeMeasureValue mValues = new ProbeMeasureValue(probeState, Values);
                     return mValues;
                 }
             }
@@ -182,7 +182,7 @@ namespace JALDATIX
             {
                 // When selection fails, the zero-filled values come back together with the error
                 // state.
-                return new ProbeMeasureValue(ProbeSate, Values);
+                return new ProbeMeasureValue(probeState, Values);
             }
         }
 
