@@ -21,9 +21,9 @@ namespace JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArg
             base.Inject(other);
             // The sample is replaced only when other is also an advanced event. Otherwise this
             // object keeps its own sample.
-            if (other is AdvancedProbeMeasurementEventArgsBase castedOhter)
+            if (other is AdvancedProbeMeasurementEventArgsBase castedOther)
             {
-                this.MeasuredSample = castedOhter.MeasuredSample;
+                this.MeasuredSample = castedOther.MeasuredSample;
             }
         }
     }

@@ -45,9 +45,9 @@ namespace JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArg
             base.Inject(other);
             // If other uses a different event-type enum, this object keeps its own
             // MeasurementEventType while taking the state and timestamp.
-            if (other is ProbeMeasurementEventArgsBase<TProbeMeasurementEventType> castedOhter)
+            if (other is ProbeMeasurementEventArgsBase<TProbeMeasurementEventType> castedOther)
             {
-                this.MeasurementEventType = castedOhter.MeasurementEventType;
+                this.MeasurementEventType = castedOther.MeasurementEventType;
             }
         }
     }

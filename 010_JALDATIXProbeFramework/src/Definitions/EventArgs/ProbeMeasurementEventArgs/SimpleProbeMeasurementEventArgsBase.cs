@@ -21,9 +21,9 @@ namespace JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArg
             base.Inject(other);
             // The sample is replaced only when other is also a simple event. Otherwise this object
             // keeps its own sample next to the copied state and timestamp.
-            if (other is SimpleProbeMeasurementEventArgsBase castedOhter)
+            if (other is SimpleProbeMeasurementEventArgsBase castedOther)
             {
-                this.MeasuredSample = castedOhter.MeasuredSample;
+                this.MeasuredSample = castedOther.MeasuredSample;
             }
         }
     }
