@@ -16,7 +16,7 @@ namespace JALDATIX
         private string serialNumber;
         private Broadcast m_broadcast;
         private PollingLoop pollingClass;
-        private ProbeScanner mpactStartegy;
+        private ProbeScanner probeScanner;
         private List<Probe> deviceProbeList;
         private int pollingDelay_ms;
         private bool isConnected;
@@ -153,7 +153,7 @@ namespace JALDATIX
                 // Polling is stopped before the port closes, so the loop does not talk to a closed
                 // port.
                 StopPolling();
-                mpactStartegy?.Stop();
+                probeScanner?.Stop();
             }
             catch
             {
@@ -207,9 +207,9 @@ namespace JALDATIX
         {
             
             StopPolling();
-            mpactStartegy = new ProbeScanner(ckPort, m_broadcast, ProbeList, SebumTicker);
+            probeScanner = new ProbeScanner(ckPort, m_broadcast, ProbeList, SebumTicker);
 
-            pollingClass = new PollingLoop(mpactStartegy, pollingDelay_ms, tryStartToStartTiming, m_broadcast);
+            pollingClass = new PollingLoop(probeScanner, pollingDelay_ms, tryStartToStartTiming, m_broadcast);
             pollingClass.Start();
         }
 
