@@ -86,7 +86,7 @@ namespace JALDATIX
         /// </summary>
         public bool IsCutoDualAvailable => ProbeList.OfType<Cutometer>().Any() && ProbeList.OfType<AirBoxProbe>().Any();
 
-        public bool IstCutoMiniAvailable => ProbeList.OfType<CutometerMini>().Any();
+        public bool IsCutoMiniAvailable => ProbeList.OfType<CutometerMini>().Any();
 
 
         public MPA(string port)

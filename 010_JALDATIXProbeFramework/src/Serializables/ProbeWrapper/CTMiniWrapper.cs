@@ -263,7 +263,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 		{
 			// The request is silently dropped while the MPA reports no CutoMini available.
 			// StopMeasurement behaves the same way.
-			if (ParentMPA.IstCutoMiniAvailable)
+			if (ParentMPA.IsCutoMiniAvailable)
 			{
 				this.WrappedProbe.RequestStartMeasurement = true;
 			}
@@ -271,7 +271,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
 		public override void StopMeasurement()
 		{
-			if (ParentMPA.IstCutoMiniAvailable)
+			if (ParentMPA.IsCutoMiniAvailable)
 			{
 				this.WrappedProbe.RequestStartMeasurement = false;
 			}
