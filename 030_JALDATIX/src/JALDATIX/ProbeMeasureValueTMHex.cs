@@ -111,14 +111,12 @@ namespace JALDATIX
             // the grid sizes must equal nRows by nCols or the layout becomes wrong.
             foreach (var item in T)
             {
-                var t = (double)(item);
-                Value[counter++] = t;
+                Value[counter++] = item;
             }
 
             foreach (var item in rH)
             {
-                var t = (double)(item);
-                Value[counter++] = t;
+                Value[counter++] = item;
             }
         }
 
