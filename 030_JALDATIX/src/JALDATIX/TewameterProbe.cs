@@ -29,20 +29,16 @@ namespace JALDATIX
         public class SensorMeasurement
         {
             double? _tewl;
-            double? _c;
             double? _t1;
             double? _t2;
             double? _rh1;
+            double? _rh2;
 
-            /// <summary>
-            /// The setters fill the backing fields in declaration order, so each property's field
-            /// name does not match the property name; go by the property.
-            /// </summary>
             public double? TEWL { get { return _tewl; } internal set { _tewl = value; } }
-            public double? T1 { get { return _c; } internal set { _c = value; } }
-            public double? T2 { get { return _t1; } set { _t1 = value; } }
-            public double? rH1 { get { return _t2; } set { _t2 = value; } }
-            public double? rH2 { get { return _rh1; } set { _rh1 = value; } }
+            public double? T1 { get { return _t1; } internal set { _t1 = value; } }
+            public double? T2 { get { return _t2; } set { _t2 = value; } }
+            public double? rH1 { get { return _rh1; } set { _rh1 = value; } }
+            public double? rH2 { get { return _rh2; } set { _rh2 = value; } }
         }
         /// <summary>
         /// Returns the four sensors of slot idx; idx 2 gives ordinals 8 to 11. An idx above 5
