@@ -28,10 +28,10 @@ namespace JALDATIX
             base.WriteStatus(chnID);
             new ProbeState(GetPort().DoCommand(2, new byte[] { chnID })[1]);
         }
-        internal override void WriteBytesStatus(byte[] ba1)
+        internal override void WriteBytesStatus(byte[] onCommand)
         {
-            base.WriteBytesStatus(ba1);
-            GetPort().DoCommand(1 + ba1.Length, ba1);
+            base.WriteBytesStatus(onCommand);
+            GetPort().DoCommand(1 + onCommand.Length, onCommand);
         }
 
         /// <summary>
