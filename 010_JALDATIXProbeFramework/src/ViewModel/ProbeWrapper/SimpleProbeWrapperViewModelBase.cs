@@ -18,7 +18,7 @@ namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper
         /// Containing the measured flow history
         /// </summary>
         [NonSerialized]
-        private EventHandler<SimpleProbeMeasurementEventArgsBase> measurementHandler2;
+        private EventHandler<SimpleProbeMeasurementEventArgsBase> measurementHandler;
 
         private bool triggerState;
         protected abstract void GenericProbeWrapper_MeasurementEvent(
@@ -29,11 +29,11 @@ namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper
         {
             add
             {
-                measurementHandler2 += value;
+                measurementHandler += value;
             }
             remove
             {
-                measurementHandler2 -= value;
+                measurementHandler -= value;
             }
         }
         public ICommand StartMeasurementCommand
@@ -103,7 +103,7 @@ namespace JALDATIX.ProbeFramework.ViewModel.ProbeWrapper
             });
             // With no subscribers this does nothing; subscribed handlers run synchronously on the
             // caller's thread.
-            measurementHandler2?.Invoke(this, args);
+            measurementHandler?.Invoke(this, args);
         }
         
     }
