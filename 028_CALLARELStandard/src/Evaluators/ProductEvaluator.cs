@@ -82,64 +82,64 @@ namespace CALLAREL.Standard.Evaluators
         {
             // Hidden products are dropped before anything else, so they never appear in the ranked
             // groups or in RemainingProducts.
-            var lter = products.Where(f => !f.IsHidden);
-            List<PhysicalMeasurePoint> sarel;
+            var visibleProducts = products.Where(f => !f.IsHidden);
+            List<PhysicalMeasurePoint> relevantSkinAreas;
             // Face points are collapsed into the single point CE, so that any measured face point
             // lets every face product through the skin-area filter.
             if (measuredSkinAreas.Intersect(facePoints).Count() > 0)
             {
                 // face must be consider
-                sarel = measuredSkinAreas.Where(f => !facePoints.Contains(f)).ToList();
-                sarel.Add(PhysicalMeasurePoint.Face);
+                relevantSkinAreas = measuredSkinAreas.Where(f => !facePoints.Contains(f)).ToList();
+                relevantSkinAreas.Add(PhysicalMeasurePoint.Face);
             }
             else
             {
-                sarel = measuredSkinAreas.ToList();
+                relevantSkinAreas = measuredSkinAreas.ToList();
             }
             // An undefined customer gender is treated as Unisex. Products whose own gender is
             // Undefined always pass the gender filter.
             var gender = customer.Gender == Gender.Undefined
                 ? Gender.Undefined : customer.Gender;
             // Hidden products are materialized once. The filters below stay deferred and are only
-            // re-evaluated when fltproduct is enumerated.
-            IEnumerable<EProductBase> fltproduct = lter.ToList();
+            // re-evaluated when filteredProducts is enumerated.
+            IEnumerable<EProductBase> filteredProducts = visibleProducts.ToList();
             // A null category list means no category restriction. An empty list filters out every
             // product.
             if (evaluationRule.UsedCategories != null)
             {
-                fltproduct = fltproduct.Where(c => c.Categories.Any(v => evaluationRule.UsedCategories.Contains(v)));
+                filteredProducts = filteredProducts.Where(c => c.Categories.Any(v => evaluationRule.UsedCategories.Contains(v)));
             }
             // A null interpretations or concerns argument skips that blocking filter. An empty
             // collection blocks nothing.
             if (interpretations != null)
             {
-                fltproduct = fltproduct.Where(c => !c.BlockedRanges.Any(v => interpretations.Contains(v)));
+                filteredProducts = filteredProducts.Where(c => !c.BlockedRanges.Any(v => interpretations.Contains(v)));
             }
             if (concerns != null)
             {
-                fltproduct = fltproduct.Where(c => !c.BlockedConcerns.Any(v => concerns.Contains(v)));
+                filteredProducts = filteredProducts.Where(c => !c.BlockedConcerns.Any(v => concerns.Contains(v)));
             }
-            fltproduct = fltproduct
+            filteredProducts = filteredProducts
                 .Where(c => c.GenderSpecification == Gender.Undefined || c.GenderSpecification == gender);
             if (customer.BirthDate != null)
             {
                 // Products are kept only if one of their age groups matches the customer's. A
                 // product with no age groups is dropped whenever a birth date is known.
-                var grp = customer.BirthDate.Value.ToAgeGroup();
-                fltproduct = fltproduct.Where(c => c.AgeGroups.Any(v => v == grp));
+                var customerAgeGroup = customer.BirthDate.Value.ToAgeGroup();
+                filteredProducts = filteredProducts.Where(c => c.AgeGroups.Any(v => v == customerAgeGroup));
             }
 
             // filter by skin area
-            fltproduct = fltproduct.Where
+            filteredProducts = filteredProducts.Where
             (
-                c => SkinAreaHelper.GetSkinAreasByCategories(c.Categories).Any(v => sarel.Contains(v))
+                c => SkinAreaHelper.GetSkinAreasByCategories(c.Categories).Any(v => relevantSkinAreas.Contains(v))
             );
 
             // Except is deferred and set-based: RemainingProducts re-runs every filter when it is
             // read, and duplicate products collapse to one entry.
-            RemainingProducts = lter.Except(fltproduct);
+            RemainingProducts = visibleProducts.Except(filteredProducts);
             // rank products
-            var ranked = fltproduct.Select(f => new EvaluatedProduct(f)).ToList();
+            var ranked = filteredProducts.Select(f => new EvaluatedProduct(f)).ToList();
             // award gender points first
             foreach
             (
