@@ -44,7 +44,7 @@ namespace CALLAREL.Standard.Transport
             await ReadExactlyAsync( stream, header, ct ).ConfigureAwait( false );
             var kind = (ImgMsgKind)header[0];
             int len = BinaryPrimitives.ReadInt32LittleEndian( header.AsSpan( 1, 4 ) );
-            if( len < 0 ) throw new InvalidOperationException( hz.ua.hb() );
+            if( len < 0 ) throw new InvalidOperationException( ImagingWireMessages.NegativeLength() );
             var payload = await ReadPayloadAsync( stream, len, ct ).ConfigureAwait( false );
             return (kind, payload);
         }
@@ -63,7 +63,7 @@ namespace CALLAREL.Standard.Transport
             while( remaining > 0 )
             {
                 int n = await stream.ReadAsync( chunk, 0, Math.Min( chunk.Length, remaining ), ct ).ConfigureAwait( false );
-                if( n == 0 ) throw new IOException( hz.ua.hB() );
+                if( n == 0 ) throw new IOException( ImagingWireMessages.ConnectionClosed() );
                 buffered.Write( chunk, 0, n );
                 remaining -= n;
             }
@@ -76,7 +76,7 @@ namespace CALLAREL.Standard.Transport
             while( read < buffer.Length )
             {
                 int n = await stream.ReadAsync( buffer, read, buffer.Length - read, ct ).ConfigureAwait( false );
-                if( n == 0 ) throw new IOException( hz.ua.hB() );
+                if( n == 0 ) throw new IOException( ImagingWireMessages.ConnectionClosed() );
                 read += n;
             }
         }

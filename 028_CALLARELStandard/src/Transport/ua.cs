@@ -1,12 +1,12 @@
-namespace hz
+namespace CALLAREL.Standard.Transport
 {
     /// <summary>
     /// Messages of <see cref="CALLAREL.Standard.Transport.ImagingWire"/>, as plain texts.
     /// </summary>
-    internal static class ua
+    internal static class ImagingWireMessages
     {
-        public static string hb() => "The imaging message has a negative length.";
+        public static string NegativeLength() => "The imaging message has a negative length.";
 
-        public static string hB() => "The imaging connection was closed by the remote side.";
+        public static string ConnectionClosed() => "The imaging connection was closed by the remote side.";
     }
 }
