@@ -19,7 +19,7 @@ public static class FrameHeaderCodec
     {
         // The new array starts zeroed, so the 4 padding bytes at offsets 36..39 beyond the writes
         // are zero without explicit writes.
-        var buf = new byte[40];
+        var buf = new byte[ImagingWire.FrameHeaderSize];
         var span = buf.AsSpan();
         // Fields sit back to back with no alignment: seq 0..3, utcTicks 4..11, width 12..15,
         // height 16..19, bitDepth 20..23, dataLength 24..27.
@@ -45,7 +45,7 @@ public static class FrameHeaderCodec
         if (payload == null) throw new ArgumentNullException(nameof(payload));
         // Only the first 40 bytes are read, so a payload carrying image data after the header is
         // accepted as is.
-        if (payload.Length < 40) throw new InvalidOperationException("imaging-Payload < 40 Bytes.");
+        if (payload.Length < ImagingWire.FrameHeaderSize) throw new InvalidOperationException("imaging-Payload < 40 Bytes.");
         // seq and utcTicks at offsets 0..11 are skipped and not returned; reading starts at width.
         int w  = ReadInt32(payload, 12);
         int h  = ReadInt32(payload, 16);
