@@ -57,18 +57,18 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
                     Spots spotsZusammen = new Spots(120);
 
-                    Bitmap resultimage1 = null;
-                    Bitmap resultimage2 = null;
-                    Bitmap resultimage3 = null;
+                    Bitmap exactSpotsImage = null;
+                    Bitmap groupedSpotsImage = null;
+                    Bitmap overlayImage = null;
 
-                    resultimage1 = spotsExact.Apply(inputImage);
+                    exactSpotsImage = spotsExact.Apply(inputImage);
 
-                    resultimage2 = spotsZusammen.Apply(inputImage);
+                    groupedSpotsImage = spotsZusammen.Apply(inputImage);
 
                     // The overlay image comes from the exact detector with 120 as the extra
                     // argument; it is the only processed bitmap kept, the other two are disposed
                     // below.
-                    resultimage3 = spotsExact.ApplyAdditional(inputImage, 120);
+                    overlayImage = spotsExact.ApplyAdditional(inputImage, 120);
 
                     double spotcountpixelcount = spotsExact.BlobList.Sum(c => c.PixelCount);
 
@@ -83,12 +83,12 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                     // The detectors are released only after both blob sums have been read, because
                     // the sums come from their BlobList.
 
-                    resultimage1?.Dispose();
-                    resultimage2?.Dispose();
+                    exactSpotsImage?.Dispose();
+                    groupedSpotsImage?.Dispose();
 
                     // The raw image is copied so the container owns its own bitmap.
                     return new SpotsAnalysisValueContainer(spotcountproz, groupcountproz, new Bitmap(inputImage),
-                                                              resultimage3);
+                                                              overlayImage);
 
                 }
                 catch (Exception)
