@@ -59,18 +59,18 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
             // The mini probe is set up here to start from its reed switch with one 3 s on / 3 s
             // off cycle at 400 mbar, matching the 6 second countdown.
-            if (ProbeWrapper is CTMiniWrapper wrapper1) SetCuPmMinicendopara(wrapper1);
+            if (ProbeWrapper is CTMiniWrapper miniWrapper) SetCuPmMinicendopara(miniWrapper);
 
         }
 
-        private void SetCuPmMinicendopara(CTMiniWrapper wrapper1)
+        private void SetCuPmMinicendopara(CTMiniWrapper miniWrapper)
         {
-            var x = wrapper1.CurrentConfiguration;
+            var probeConfiguration = miniWrapper.CurrentConfiguration;
 
-            var configuration = x.CurrentModeConfiguration;
+            var configuration = probeConfiguration.CurrentModeConfiguration;
 
-            x.TriggerWithReedswitch = true;
-            x.AutostartMeasurement = true;
+            probeConfiguration.TriggerWithReedswitch = true;
+            probeConfiguration.AutostartMeasurement = true;
             configuration.OnTimeSeconds = 3;
             configuration.OffTimeSeconds = 3;
             configuration.NumberOfCycles = 1;
