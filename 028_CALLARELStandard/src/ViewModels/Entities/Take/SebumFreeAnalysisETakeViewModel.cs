@@ -133,9 +133,9 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                     // The extra 20 matches the final phase started when the overall count reaches
                     // 20.
                     OverallCountdown = deviceSettings.SebumTimer + 20;
-                    string text2 = string.Format(StatusMessages.FormatText_SecondsRemaining, Countdown);
+                    string secondsRemainingText = string.Format(StatusMessages.FormatText_SecondsRemaining, Countdown);
                     // Progress starts at 0 and is updated on each measurement event.
-                    iCALLARELDialogService.ShowBusyDialog(text2, StatusMessages.Text_SebumMeasurementPerform, 0.0);
+                    iCALLARELDialogService.ShowBusyDialog(secondsRemainingText, StatusMessages.Text_SebumMeasurementPerform, 0.0);
                     break;
                 }
                 case AdvancedProbeMeasurementEventType.MeasurementTick:
@@ -186,8 +186,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                         // before the break.
                         if (CurrentMeasurePoint.NumberOfMeasurements >= 10)
                         {
-                            string message2 = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, UIText.Label_Measurements);
-                            Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, message2);
+                            string maxReachedMessage = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, UIText.Label_Measurements);
+                            Mvx.IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Info, maxReachedMessage);
                             iCALLARELDialogService.CloseBusyDialog();
                             break;
                         }
