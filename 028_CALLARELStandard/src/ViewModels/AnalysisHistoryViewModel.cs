@@ -521,13 +521,13 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
         // a LIST of collections will be required
         List<HistoryValueTimeStamp<List<InterpretationRemarkContainer>>> final = new List<HistoryValueTimeStamp<List<InterpretationRemarkContainer>>>();
 
-        foreach (var ord in finalCollection.GroupBy(x => x.Value.Interpretation.Identifier))
+        foreach (var interpretationGroup in finalCollection.GroupBy(x => x.Value.Interpretation.Identifier))
         {
-            foreach (var ord2 in ord.GroupBy(x => x.MeasurePoint))
+            foreach (var measurePointGroup in interpretationGroup.GroupBy(x => x.MeasurePoint))
             {
                 // The group takes its timestamp from its first entry. Any later takes in the same
                 // session do not change the point in time.
-                var temp = new HistoryValueTimeStamp<List<InterpretationRemarkContainer>>(ord2.First().TimeStamp, ord2.Select(x => new InterpretationRemarkContainer(x.Value.Interpretation, x.Value.Remark)).ToList(), ord2.Key, ord.Key, takeId);
+                var temp = new HistoryValueTimeStamp<List<InterpretationRemarkContainer>>(measurePointGroup.First().TimeStamp, measurePointGroup.Select(x => new InterpretationRemarkContainer(x.Value.Interpretation, x.Value.Remark)).ToList(), measurePointGroup.Key, interpretationGroup.Key, takeId);
 
                 final.Add(temp);
             }
