@@ -282,17 +282,17 @@ namespace CALLAREL.Standard.ViewModels
 
             string title = UIText.Label_Export;
 
-            var foo =_fileDialogService.SaveFileDialog(title, filters: filters);
+            var selectedFile =_fileDialogService.SaveFileDialog(title, filters: filters);
             // Null means the save dialog was cancelled, so nothing is written and no notification
             // appears.
-            if (foo is not null)
+            if (selectedFile is not null)
             {
                 // The resolver is used only for export; import deserializes with default settings.
                 JsonSerializerSettings ioptions = new() { ContractResolver = new JsonIgnoreSerializationPropertiesResolver() };
-                FileHelper.SaveStringToFile(JsonConvert.SerializeObject(LoadedSettings.Settings, ioptions), foo.FullPath);
+                FileHelper.SaveStringToFile(JsonConvert.SerializeObject(LoadedSettings.Settings, ioptions), selectedFile.FullPath);
 
                 string successMessage = string.Format(StatusMessages.FormatText_ExportSuccess, UIText.Label_Settings);
-                _notificationService.ShowNotification(NotificationSeverity.Info, successMessage + Constants.BLANK + foo.FullPath, 5);
+                _notificationService.ShowNotification(NotificationSeverity.Info, successMessage + Constants.BLANK + selectedFile.FullPath, 5);
             }
         });
 
@@ -309,20 +309,20 @@ namespace CALLAREL.Standard.ViewModels
 
             string title = UIText.Label_Import;
 
-            var foo = _fileDialogService.OpenFileDialog(title, filters: filters);
+            var selectedFile = _fileDialogService.OpenFileDialog(title, filters: filters);
 
-            if (foo is not null)
+            if (selectedFile is not null)
             {
                 try
                 {
                     // Newtonsoft returns null for empty text or a JSON null. That case gets the
                     // same invalid-file message as a parse failure.
-                    var loadetSettings = JsonConvert.DeserializeObject<DeviceSettings>(File.ReadAllText(foo.FullPath));
-                    if (loadetSettings is not null)
+                    var importedSettings = JsonConvert.DeserializeObject<DeviceSettings>(File.ReadAllText(selectedFile.FullPath));
+                    if (importedSettings is not null)
                     {
                         // The imported values replace the loaded settings in place. They are not
                         // written to the settings file until Save is run.
-                        LoadedSettings.ReplaceSettings(loadetSettings);
+                        LoadedSettings.ReplaceSettings(importedSettings);
 
                         string successMessage = string.Format(StatusMessages.FormatText_ImportSuccess, UIText.Label_Settings);
                         _notificationService.ShowNotification(NotificationSeverity.Info, successMessage, 5);
