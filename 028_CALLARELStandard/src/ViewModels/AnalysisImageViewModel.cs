@@ -796,22 +796,22 @@ namespace CALLAREL.Standard.ViewModels
             }
         }
 
-        private void ReloadCollections(IEnumerable<AnalysisImageContainerBase> Imagecontainers)
+        private void ReloadCollections(IEnumerable<AnalysisImageContainerBase> imageContainers)
         {
             // Newest take first; containers with equal time stamps keep the order in which they
             // were built.
-            var l = Imagecontainers.OrderByDescending(c => c.TimeStamp);
+            var newestFirst = imageContainers.OrderByDescending(c => c.TimeStamp);
             // A new collection is assigned each time, so the view rebinds rather than getting
             // item-level changes.
-            CurrentImageContainers = new ObservableCollection<AnalysisImageContainerBase>(l);
+            CurrentImageContainers = new ObservableCollection<AnalysisImageContainerBase>(newestFirst);
         }
         #endregion
 
 
-        private bool SessionIsAnalysisType(ISession ise)
+        private bool SessionIsAnalysisType(ISession session)
         {
             // Keeps only sessions whose analysis type equals the one passed to this screen.
-            return ise.AnalysisType.Equals(Parameters.AnalysisType);
+            return session.AnalysisType.Equals(Parameters.AnalysisType);
         }
 
         private bool SelectableSkinAnalysisParameter(SkinAnalysisImageContainer ic)
