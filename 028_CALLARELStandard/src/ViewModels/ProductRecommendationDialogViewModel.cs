@@ -90,11 +90,11 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
             // gets lists rather than deferred queries.
             var allProductGroupList = AllProductGroups.ToList();
             var productGroupList = CategoryProductGroups.ToList();
-            var remainingProuctList = RemainingProducts.ToList();
+            var remainingProductList = RemainingProducts.ToList();
 
             Parameters.ResultAllCategorizedProductGroups = allProductGroupList;
             Parameters.ResultCategorizedProductGroups = productGroupList;
-            Parameters.RemainingProducts = remainingProuctList;
+            Parameters.RemainingProducts = remainingProductList;
 
             await _navigationService.Close(this);
         });

@@ -116,12 +116,12 @@ namespace CALLAREL.Standard.ViewModels
                     {
                         CurrentFilter = parameters.ResultFilter;
 
-                        var filtertetList = CurrentFilter.Apply(ProductList);
+                        var filteredList = CurrentFilter.Apply(ProductList);
 
                         // An empty filter result is replaced by a fresh list rather than kept as
                         // the lazy sequence from Apply.
-                        if (filtertetList.Any())
-                            FilteredProducts = filtertetList;
+                        if (filteredList.Any())
+                            FilteredProducts = filteredList;
                         else
                             FilteredProducts = new List<EProductBase>();
                     }

@@ -124,10 +124,10 @@ namespace CALLAREL.Standard.ViewModels
                 {
                     preselected.Add(concern);
                 }
-                var filtereWrappedConcerns = Parameters.Concerns
+                var filteredWrappedConcerns = Parameters.Concerns
                    .Except(Parameters.PreselectedConcerns)
                    .Select(c => CreateConcernWrapper(c));
-                UnselectedConcerns = new(filtereWrappedConcerns);
+                UnselectedConcerns = new(filteredWrappedConcerns);
             }
             else
             {
