@@ -22,14 +22,14 @@ namespace CALLAREL.DB.Repositories
         /// </summary>
         async Task<List<ISession>> ISessionRepository.GetAllAsync()
         {
-            var x = await GetAllAsync();
-            return new List<ISession>(x);
+            var sessions = await GetAllAsync();
+            return new List<ISession>(sessions);
         }
 
         List<ISession> ISessionRepository.GetAll()
         {
-            var x = GetAll();
-            return new List<ISession>(x);
+            var sessions = GetAll();
+            return new List<ISession>(sessions);
         }
 
 
