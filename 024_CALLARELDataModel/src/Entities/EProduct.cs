@@ -46,7 +46,7 @@ namespace CALLAREL.DataModel.Entities
             // 999, e.g. "Product 42".
             var productNames = new string[] { $"{Localization.Misc.Product} {{0}}", $"{Localization.Misc.Complexion} {{0}}" };
             // Next(3) yields 0, 1 or 2 usage selections.
-            var selectiosCount = rnd.Next(3);
+            var selectionsCount = rnd.Next(3);
             // Next(1) returns only 0, so random products get no blocked selections.
             var concernsCount = rnd.Next(1);
             var agerange = EnumHelper.CreateRandomRange<AgeGroup>(rnd);
@@ -68,7 +68,7 @@ namespace CALLAREL.DataModel.Entities
                 MinAgeGroup = agerange.First(),
                 MaxAgeGroup = agerange.Last(),
 
-                UsageSelections = InterpretationSelection.MultipleRandom(selectiosCount, true, rnd).ToList(),
+                UsageSelections = InterpretationSelection.MultipleRandom(selectionsCount, true, rnd).ToList(),
                 UsageConcerns = EnumHelper.CreateRandomList<SkinConcern>(1, 2, rnd).ToList(),
 
                 BlockedSelections = InterpretationSelection.MultipleRandom(concernsCount, true, rnd).ToList(),
