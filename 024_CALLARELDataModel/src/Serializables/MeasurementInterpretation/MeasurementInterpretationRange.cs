@@ -385,10 +385,10 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
             // The name of the first stored entry decides the format. Auto-property backing-field
             // names mark the old layout, and plain names mark the layout that GetObjectData
             // writes.
-            var oldObj = info.GetEnumerator();
+            var iterator = info.GetEnumerator();
 
-            oldObj.MoveNext();
-            if (oldObj.Current.Name.Contains("k__BackingField"))
+            iterator.MoveNext();
+            if (iterator.Current.Name.Contains("k__BackingField"))
             {
                 this.IsValueHidden = (bool)info.GetValue("<IsValueHidden>k__BackingField", typeof(bool));
                 this.IsRangeStrict = (bool)info.GetValue("<IsRangeStrict>k__BackingField", typeof(bool));
