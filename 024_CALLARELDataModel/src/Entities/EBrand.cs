@@ -30,9 +30,7 @@ namespace CALLAREL.DataModel.Entities
             // A seeded Random can be passed to get reproducible brands.
             rnd ??= RandomHelper.WithRandomSeed();
             // Next(0, 100) yields 0 to 99, so random brand names can repeat.
-            var brand = new EBrand() { Name = $"{Localization.Misc.Brand} {rnd.Next(0, 100)}" };
-
-            return brand;
+            return new EBrand() { Name = $"{Localization.Misc.Brand} {rnd.Next(0, 100)}" };
         }
     }
 }

@@ -234,8 +234,7 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
             {
                 relValue = 0.00; // Edge cases like race conditions will lead to negative values, resulting in a skin level smaller than 1.
             }
-            double relativePosition = (1.00 / totalRangeLength) * relValue;
-            return relativePosition;
+            return (1.00 / totalRangeLength) * relValue;
         }
 
         /// <summary>
