@@ -100,8 +100,7 @@ namespace CALLAREL.Standard.Evaluators
                 }
                 else
                 {
-                    var selection = SelectionProducts.SelectedItems;
-                    return selection;
+                    return SelectionProducts.SelectedItems;
                 }
             }
         }

@@ -573,9 +573,7 @@ public abstract class SkinAnalysisETakeViewModelBase<TSkinAnalysisETake, TMeasur
     {
         // AgeGroup is set in the base constructor before Prepare, so it is available when default
         // points are created during Prepare.
-        var newMeasurePoint =
-            CreateMeasurePoint( AgeGroup, physicalMeasurePoint, visualMeasurePoint );
-        return newMeasurePoint;
+        return CreateMeasurePoint( AgeGroup, physicalMeasurePoint, visualMeasurePoint );
     }
 
     public void AddMeasurePoint( TMeasurePoint newMeasurePoint )
