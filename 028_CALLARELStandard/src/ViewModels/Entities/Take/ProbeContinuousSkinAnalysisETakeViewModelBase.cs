@@ -154,8 +154,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                 var list = new List<TAnalysisValueContainer>();
                 foreach (var item in base.LiveValueContainers)
                 {
-                    var cast = (TAnalysisValueContainer)item;
-                    list.Add(cast);
+                    list.Add((TAnalysisValueContainer)item);
                 }
 
                 return list;
