@@ -29,8 +29,8 @@ namespace CALLAREL.Standard.ViewModels
 
         private AnalysisSessionInventory _analysisSessionInventory;
 
-        private SkinAnalysisETakeViewModelBase _mDSTekeViewModel;
-        private SkinAnalysisETakeViewModelBase _visioTekeViewModel;
+        private SkinAnalysisETakeViewModelBase _mdsTakeViewModel;
+        private SkinAnalysisETakeViewModelBase _visioTakeViewModel;
         private PigmentationSkinTypeAnalysisETakeViewModel _pigmentationViewModel;
         private RednessSkinTypeAnalysisETakeViewModel _rednessViewModel;
         private readonly IMvxNavigationService _navigationService;
@@ -259,20 +259,20 @@ namespace CALLAREL.Standard.ViewModels
 
                 // The Pigmentation and Melanin takes are alternatives: once one is complete the
                 // other is disabled, so only one of them is ever measured.
-                this._mDSTekeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault();
-                this._visioTekeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Complexion).FirstOrDefault();
+                this._mdsTakeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault();
+                this._visioTakeViewModel = Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Complexion).FirstOrDefault();
 
-                if (_mDSTekeViewModel != null && _visioTekeViewModel != null)
+                if (_mdsTakeViewModel != null && _visioTakeViewModel != null)
                 {
                     // When both were restored as complete, only the Melanin take is disabled and
                     // the Pigmentation take stays the enabled one.
-                    if (_mDSTekeViewModel.AnalysisComplete)
-                        _visioTekeViewModel.IsEnabled = false;
-                    else if (_visioTekeViewModel.AnalysisComplete)
-                        _mDSTekeViewModel.IsEnabled = false;
+                    if (_mdsTakeViewModel.AnalysisComplete)
+                        _visioTakeViewModel.IsEnabled = false;
+                    else if (_visioTakeViewModel.AnalysisComplete)
+                        _mdsTakeViewModel.IsEnabled = false;
 
-                    _mDSTekeViewModel.AnalysisProgressChanged += _mDSTekeViewModel_AnalysisProgressChanged;
-                    _visioTekeViewModel.AnalysisProgressChanged += _visioTekeViewModel_AnalysisProgressChanged;
+                    _mdsTakeViewModel.AnalysisProgressChanged += _mdsTakeViewModel_AnalysisProgressChanged;
+                    _visioTakeViewModel.AnalysisProgressChanged += _visioTakeViewModel_AnalysisProgressChanged;
                 }
 
                 var settings = SettingsHelper
@@ -316,32 +316,32 @@ namespace CALLAREL.Standard.ViewModels
             RaisePropertyChanged(()=> IsReportAvailable);
         }
 
-        private void _mDSTekeViewModel_AnalysisProgressChanged(object? sender, EventArgs e)
+        private void _mdsTakeViewModel_AnalysisProgressChanged(object? sender, EventArgs e)
         {
-            if (_mDSTekeViewModel.AnalysisComplete)
+            if (_mdsTakeViewModel.AnalysisComplete)
             {
-                if (_visioTekeViewModel != null)
-                    _visioTekeViewModel.IsEnabled = false;
+                if (_visioTakeViewModel != null)
+                    _visioTakeViewModel.IsEnabled = false;
             }
             else
             {
-                if (_visioTekeViewModel != null)
-                    _visioTekeViewModel.IsEnabled = true;
+                if (_visioTakeViewModel != null)
+                    _visioTakeViewModel.IsEnabled = true;
             }
 
         }
 
-        private void _visioTekeViewModel_AnalysisProgressChanged(object? sender, EventArgs e)
+        private void _visioTakeViewModel_AnalysisProgressChanged(object? sender, EventArgs e)
         {
-            if (_visioTekeViewModel.AnalysisComplete)
+            if (_visioTakeViewModel.AnalysisComplete)
             {
-                if (_mDSTekeViewModel != null)
-                    _mDSTekeViewModel.IsEnabled = false;
+                if (_mdsTakeViewModel != null)
+                    _mdsTakeViewModel.IsEnabled = false;
             }
             else
             {
-                if (_mDSTekeViewModel != null)
-                    _mDSTekeViewModel.IsEnabled = true;
+                if (_mdsTakeViewModel != null)
+                    _mdsTakeViewModel.IsEnabled = true;
             }
         }
 
@@ -436,11 +436,11 @@ namespace CALLAREL.Standard.ViewModels
                 take.AnalysisProgressChanged -= AnalysisProgressChanged;
             }
 
-            if (this._mDSTekeViewModel != null)
-                this._mDSTekeViewModel.AnalysisProgressChanged -= _mDSTekeViewModel_AnalysisProgressChanged;
+            if (this._mdsTakeViewModel != null)
+                this._mdsTakeViewModel.AnalysisProgressChanged -= _mdsTakeViewModel_AnalysisProgressChanged;
 
-            if(this._visioTekeViewModel != null)
-                this._visioTekeViewModel.AnalysisProgressChanged -= _visioTekeViewModel_AnalysisProgressChanged;
+            if(this._visioTakeViewModel != null)
+                this._visioTakeViewModel.AnalysisProgressChanged -= _visioTakeViewModel_AnalysisProgressChanged;
 
             if (this._pigmentationViewModel != null)
             {
