@@ -134,9 +134,9 @@ namespace CALLAREL.Wpf.Classes
                 {
                     // The surface is row-major with stride m_width. The source row is flipped, so
                     // map y = 0 reads the bottom image row.
-                    double shiftedHereHere = shift[_surface[x + (m_height - y - 1) * m_width]];
+                    double levelShift = shift[_surface[x + (m_height - y - 1) * m_width]];
 
-                    SetPoint(x, y, (float)(shiftedHereHere * scale));
+                    SetPoint(x, y, (float)(levelShift * scale));
                 }
             }
         }
@@ -174,19 +174,19 @@ namespace CALLAREL.Wpf.Classes
         private float AverageNoRange(float[] values)
         {
             float total = 0f;
-            float isVaildCount = 0f;
+            float validCount = 0f;
             foreach (float val in values)
             {
                 int convertedVal = (int)val;
                 if (convertedVal != -1)
                 {
                     total += convertedVal;
-                    isVaildCount++;
+                    validCount++;
                 }
             }
             // If every value is the -1 out-of-range marker, this is 0 / 0 and returns NaN. Values
             // are truncated to integers before they are summed.
-            return total / isVaildCount;
+            return total / validCount;
         }
 
         /// <summary>
