@@ -260,11 +260,11 @@ namespace CALLAREL.Wpf.Classes
          */
         private byte[] boxBlurH(byte[] ch, int w, int h, int r)
         {
-            byte[] source = new byte[ch.Length];
-
             byte[] target = new byte[ch.Length];
 
-            ch.CopyTo(target, 0);
+            byte[] source = new byte[ch.Length];
+
+            ch.CopyTo(source, 0);
 
             // Sliding-window mean over 2r + 1 pixels. Pixels past the row ends count as copies of
             // the first (fv) or last (lv) value. The rounded mean of byte values always fits in a
@@ -273,31 +273,31 @@ namespace CALLAREL.Wpf.Classes
             for (int i = 0; i < h; i++)
             {
                 int ti = i * w, li = ti, ri = ti + r;
-                int fv = target[ti];
-                int lv = target[ti + w - 1];
+                int fv = source[ti];
+                int lv = source[ti + w - 1];
                 int val = (r + 1) * fv;
-                for (int j = 0; j < r; j++) val += target[ti + j];
+                for (int j = 0; j < r; j++) val += source[ti + j];
                 for (int j = 0; j <= r; j++)
                 {
-                    val += target[ri++] - fv;
+                    val += source[ri++] - fv;
 
-                    source[ti++] = (byte)Math.Round(val * iar);
+                    target[ti++] = (byte)Math.Round(val * iar);
                 }
                 for (int j = r + 1; j < w - r; j++)
                 {
-                    val += target[ri++] - target[li++];
+                    val += source[ri++] - source[li++];
 
-                    source[ti++] = (byte)Math.Round(val * iar);
+                    target[ti++] = (byte)Math.Round(val * iar);
                 }
                 for (int j = w - r; j < w; j++)
                 {
-                    val += lv - target[li++];
+                    val += lv - source[li++];
 
-                    source[ti++] = (byte)Math.Round(val * iar);
+                    target[ti++] = (byte)Math.Round(val * iar);
                 }
             }
 
-            return source;
+            return target;
         }
 
         /**
@@ -305,11 +305,11 @@ namespace CALLAREL.Wpf.Classes
          */
         private byte[] boxBlurT(byte[] ch, int w, int h, int r)
         {
-            byte[] source = new byte[ch.Length];
-
             byte[] target = new byte[ch.Length];
 
-            ch.CopyTo(target, 0);
+            byte[] source = new byte[ch.Length];
+
+            ch.CopyTo(source, 0);
 
             // Same sliding mean as the horizontal pass, run down each column with step w. It
             // assumes 2r < h.
@@ -317,38 +317,38 @@ namespace CALLAREL.Wpf.Classes
             for (int i = 0; i < w; i++)
             {
                 int ti = i, li = ti, ri = ti + r * w;
-                int fv = target[ti];
-                int lv = target[ti + w * (h - 1)];
+                int fv = source[ti];
+                int lv = source[ti + w * (h - 1)];
                 int val = (r + 1) * fv;
-                for (int j = 0; j < r; j++) val += target[ti + j * w];
+                for (int j = 0; j < r; j++) val += source[ti + j * w];
                 for (int j = 0; j <= r; j++)
                 {
-                    val += target[ri] - fv;
+                    val += source[ri] - fv;
 
-                    source[ti] = (byte)Math.Round(val * iar);
+                    target[ti] = (byte)Math.Round(val * iar);
                     ri += w;
                     ti += w;
                 }
                 for (int j = r + 1; j < h - r; j++)
                 {
-                    val += target[ri] - target[li];
+                    val += source[ri] - source[li];
 
-                    source[ti] = (byte)Math.Round(val * iar);
+                    target[ti] = (byte)Math.Round(val * iar);
                     li += w;
                     ri += w;
                     ti += w;
                 }
                 for (int j = h - r; j < h; j++)
                 {
-                    val += lv - target[li];
+                    val += lv - source[li];
 
-                    source[ti] = (byte)Math.Round(val * iar);
+                    target[ti] = (byte)Math.Round(val * iar);
                     li += w;
                     ti += w;
                 }
             }
 
-            return source;
+            return target;
         }
 
         /// <summary>
