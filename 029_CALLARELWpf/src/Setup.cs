@@ -266,11 +266,11 @@ namespace CALLAREL.Wpf
             var settingsService = iocProvider.Resolve<ISettingsService>();
             // Stored settings are upgraded before any value is read.
             settingsService.UpgradeSettings();
-            var measureInMm = settingsService.GetSetting(Setting.ResetAnalysisSettings);
+            var resetAnalysisSettings = settingsService.GetSetting(Setting.ResetAnalysisSettings);
 
             // This is a one-time reset of the analysis settings to defaults. The flag is cleared
             // afterwards so later starts keep the user's values.
-            if(measureInMm is bool && (bool)measureInMm)
+            if(resetAnalysisSettings is bool && (bool)resetAnalysisSettings)
             {
                 var analysisSettings = SettingsHelper.GetDefaultAnalysisSettings();
                 SettingsHelper.SaveApplicationSetting(analysisSettings);
@@ -306,9 +306,9 @@ namespace CALLAREL.Wpf
                 settingsService.SetSetting(Setting.DeviceSettings, SettingsHelper.GetDefaultDeviceSettings());
             }
 
-            var analysisSettingsss = settingsService.GetSetting(Setting.AnalysisSettings);
+            var storedAnalysisSettings = settingsService.GetSetting(Setting.AnalysisSettings);
 
-            if(analysisSettingsss is not AnalysisSettings)
+            if(storedAnalysisSettings is not AnalysisSettings)
             {
                 settingsService.SetSetting(Setting.AnalysisSettings, SettingsHelper.GetDefaultAnalysisSettings());
             }
@@ -320,9 +320,9 @@ namespace CALLAREL.Wpf
                 settingsService.SetSetting(Setting.InterpretationSettings, SettingsHelper.GetDefaultInterpretationSettings());
             }
             
-            var measurementSettings = settingsService.GetSetting(Setting.ProductSettings);
+            var productSettings = settingsService.GetSetting(Setting.ProductSettings);
 
-            if (measurementSettings is not ProductSettings)
+            if (productSettings is not ProductSettings)
             {
                 settingsService.SetSetting(Setting.ProductSettings, SettingsHelper.GetDefaultProductSettings());
             }
