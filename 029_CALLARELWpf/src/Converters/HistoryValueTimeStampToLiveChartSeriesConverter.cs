@@ -112,20 +112,20 @@ namespace CALLAREL.Wpf.Converters
                 }
 
                 // Index of the current timestamp, used as the column in every series.
-                int reali = 0;
+                int timestampIndex = 0;
                 foreach(HistoryValueTimeStamp<List<InterpretationRemarkContainer>> val in mulvals)
                 {
                     for (int j = 0; j < val.Value.Count; j++)
                     {
                         // Position j of the group always goes to series j, at this timestamp's
                         // column.
-                        splitValues[j][reali] = 
+                        splitValues[j][timestampIndex] = 
                             new ValueTimeStamp<InterpretationRemarkContainer>(val.TimeStamp, val.Value[j]);
                     }
-                    reali++;
+                    timestampIndex++;
                 }
 
-                int i2 = 0;
+                int alphaOffset = 0;
                 foreach (var seriesValues in splitValues)
                 {
                     LineSeries<ValueTimeStamp<InterpretationRemarkContainer>> series = new();
@@ -153,8 +153,8 @@ namespace CALLAREL.Wpf.Converters
                             // Tooltips always use four decimals, whatever the unit.
                             sb.Append(point.Model?.Value.Interpretation.Value.Value.ToString(LocalizationStrings.doubleStringFormat4));
                             // The remark line is added only when a remark exists.
-                            if (point.Model?.Value.Remark is var Remark1 && Remark1 != null)
-                                sb.Append($"\r\n{LocalizationStrings.remark}: {Remark1}");
+                            if (point.Model?.Value.Remark is var remark && remark != null)
+                                sb.Append($"\r\n{LocalizationStrings.remark}: {remark}");
                             sb.Append($"\r\n{LocalizationStrings.measurementDate}: {point.Model?.TimeStamp.ToString(LocalizationStrings.dateTimeStringFormat)}");
                             return sb.ToString();
                         };
@@ -172,7 +172,7 @@ namespace CALLAREL.Wpf.Converters
                     }
 
 
-                    byte alpha = (byte)(255 - i2);
+                    byte alpha = (byte)(255 - alphaOffset);
 
 
                     series.Stroke = null;
@@ -181,7 +181,7 @@ namespace CALLAREL.Wpf.Converters
                     series.AnimationsSpeed = TimeSpan.FromMilliseconds(500);
 
                     res.Add(series);
-                    i2 += 20;
+                    alphaOffset += 20;
                 }
                 return res;
             }
