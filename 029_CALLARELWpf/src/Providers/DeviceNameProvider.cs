@@ -5,7 +5,7 @@ namespace CALLAREL.Wpf.Providers;
 
 public class DeviceNameProvider
 {
-    private static DeviceSettings              _DeviceSes;
+    private static DeviceSettings              _deviceSettings;
     private static DeviceNameProvider? _instance;
 
     /// <summary>
@@ -18,14 +18,14 @@ public class DeviceNameProvider
     /// <summary>
     /// Null while no device settings were loaded.
     /// </summary>
-    public string VisioscopeName => _DeviceSes?.VisioscopeName;
+    public string VisioscopeName => _deviceSettings?.VisioscopeName;
 
-    public string VisioporName => _DeviceSes?.VisioporName;
+    public string VisioporName => _deviceSettings?.VisioporName;
 
-    public string VisiofaceName => _DeviceSes?.VisiofaceName;
+    public string VisiofaceName => _deviceSettings?.VisiofaceName;
 
     private DeviceNameProvider()
     {
-        _DeviceSes = SettingsHelper.LoadApplicationSetting<DeviceSettings>();
+        _deviceSettings = SettingsHelper.LoadApplicationSetting<DeviceSettings>();
     }
 }
