@@ -7,10 +7,10 @@ namespace LoadObj
         private string _name;
         private GeometryModel3D _myModel;
         private bool _isSelected;
-        private Material _material;
+        private Material _selectedMaterial;
         private Material _highlight;
-        private Material _iHighlight;
-        private Material _defaulMaterial;
+        private Material _selectedHighlight;
+        private Material _defaultMaterial;
         public string Name { get { return this._name; } set { this._name = value; } }
 
         public GeometryModel3D MyModel
@@ -43,11 +43,11 @@ namespace LoadObj
             }
         }
 
-        public Material SelectedMaterial { get { return this._material; } set { this._material = value; } }
+        public Material SelectedMaterial { get { return this._selectedMaterial; } set { this._selectedMaterial = value; } }
 
         public Material HighlightMaterial { get { return this._highlight; } set { this._highlight = value; } }
-        public Material SelectedHighlightMaterial { get { return this._iHighlight; } set { this._iHighlight = value; } }
-        public Material DefaultMaterial { get { return this._defaulMaterial; } private set { this._defaulMaterial = value; } }
+        public Material SelectedHighlightMaterial { get { return this._selectedHighlight; } set { this._selectedHighlight = value; } }
+        public Material DefaultMaterial { get { return this._defaultMaterial; } private set { this._defaultMaterial = value; } }
         /// <summary>
         /// geometryModel3D must not be null, because its Material is read right away.
         /// </summary>
