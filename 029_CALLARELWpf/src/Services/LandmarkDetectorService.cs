@@ -311,8 +311,8 @@ public class LandmarkDetectorService : ILandmarkDetectorService, IDisposable
             float middleX = minX + (maxX - minX) / 2;
             float middleY = minY + (maxY - minY) / 2;
 
-            var testMiddle = new PointF(middleX, middleY);
-            newMiddlePoints.Add(testMiddle);
+            var middlePoint = new PointF(middleX, middleY);
+            newMiddlePoints.Add(middlePoint);
         }
 
         return new ROIPolygon(newMiddlePoints);
