@@ -576,10 +576,10 @@ namespace CALLAREL.Wpf.Views.Dialogs
                                 // The luminance is scaled by the fourth byte divided by 255. A
                                 // fully transparent ARGB pixel becomes 0, and an opaque one keeps
                                 // its luminance.
-                                pOut[i * targetStride + j] = (byte)((float)pIn[i * sourceStride + r + 3] / 255.0f *
-                                    (.299f * (float)pIn[i * sourceStride + r + 2] +
-                                     .587f * (float)pIn[i * sourceStride + r + 1] +
-                                     .114f * (float)pIn[i * sourceStride + r]));
+                                pOut[i * targetStride + j] = (byte)(pIn[i * sourceStride + r + 3] / 255.0f *
+                                    (.299f * pIn[i * sourceStride + r + 2] +
+                                     .587f * pIn[i * sourceStride + r + 1] +
+                                     .114f * pIn[i * sourceStride + r]));
                                 r += 4;
                             }
                         }
@@ -608,10 +608,10 @@ namespace CALLAREL.Wpf.Views.Dialogs
                         {
                             for (j = r = 0; j < w; j++)
                             {
-                                pOut[i * targetStride + j] = (byte)((float)pIn[i * sourceStride + r] / 255.0f *
-                                    (.299f * (float)pIn[i * sourceStride + r + 1] +
-                                     .587f * (float)pIn[i * sourceStride + r + 2] +
-                                     .114f * (float)pIn[i * sourceStride + r + 3]));
+                                pOut[i * targetStride + j] = (byte)(pIn[i * sourceStride + r] / 255.0f *
+                                    (.299f * pIn[i * sourceStride + r + 1] +
+                                     .587f * pIn[i * sourceStride + r + 2] +
+                                     .114f * pIn[i * sourceStride + r + 3]));
                                 r += 4;
                             }
                         }
