@@ -398,14 +398,14 @@ namespace CALLAREL.Wpf.Controls
         // Example: a value of 0.05 gives 50, which is exactly the minimum. Anything lower is
         // raised to 50.
         if (fillValue < _minFillRadius) { fillValue = _minFillRadius; }
-        var angleFill = CreatePieSlice(startAngle, endAngle, _innerRadius, fillValue, out _, out Point centerPoint);
+        var angleFill = CreatePieSlice(startAngle, endAngle, _innerRadius, fillValue, out _, out Point innerStartPoint);
         angleFill.Fill = _valueBrush;
 
         var pathFigure = new PathFigure();
-        // centerPoint comes from the fill slice and line comes from the cover slice. Both share
+        // innerStartPoint comes from the fill slice and line comes from the cover slice. Both share
         // the start angle and inner radius, so the label path runs from the inner start corner
         // straight out along the slice's leading edge.
-        pathFigure.StartPoint = centerPoint;
+        pathFigure.StartPoint = innerStartPoint;
         pathFigure.Segments.Add(line);
 
         var textElement = new TextOnPathElement();
@@ -498,7 +498,7 @@ namespace CALLAREL.Wpf.Controls
     /// <param name="innerRadius">The inner radius of the pie slice.</param>
     /// <param name="outerRadius">The outer radius of the pie slice.</param>
     /// <returns>The created pie slice as a Path object.</returns>
-    private Path CreatePieSlice(double startAngle, double endAngle, double innerRadius, double outerRadius, out LineSegment? line, out Point centerPoint)
+    private Path CreatePieSlice(double startAngle, double endAngle, double innerRadius, double outerRadius, out LineSegment? line, out Point innerStartPoint)
     {
       var figure = new PathFigure();
       figure.IsClosed = true;
@@ -530,8 +530,7 @@ namespace CALLAREL.Wpf.Controls
         Size = innerArcSize,
         SweepDirection = SweepDirection.Counterclockwise
       };
-      // Despite its name, this is the inner start corner of the slice, not the ring center.
-      centerPoint = innerArcEndPoint;
+      innerStartPoint = innerArcEndPoint;
 
       // Calc the start of the outer arc.
       var edgePointX2 = _center + Math.Sin((startAngle * Math.PI) / 180) * outerRadius;
