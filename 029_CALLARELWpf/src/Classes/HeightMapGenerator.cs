@@ -70,11 +70,11 @@ namespace CALLAREL.Wpf.Classes
         #region Static Functions
         public unsafe static Bitmap ByteArray1dToBitmap(byte[] bytes, Bitmap gradient, int width, int height, int minGL, int maxGL)
         {
-            PixelFormat m_FormatIndexed = PixelFormat.Format8bppIndexed;
+            PixelFormat formatIndexed = PixelFormat.Format8bppIndexed;
 
-            Bitmap m_Bitmap = new(width, height, m_FormatIndexed);
+            Bitmap bitmap = new(width, height, formatIndexed);
 
-            ColorPalette palette = m_Bitmap.Palette;
+            ColorPalette palette = bitmap.Palette;
 
             // Levels minGL to maxGL map onto the gradient right to left, and maxGL takes the
             // leftmost pixel. The gradient must be at least maxGL - minGL pixels wide, and maxGL
@@ -87,29 +87,29 @@ namespace CALLAREL.Wpf.Classes
 
             // Bitmap.Palette returns a copy, so the edited palette only takes effect once it is
             // assigned back.
-            m_Bitmap.Palette = palette;
+            bitmap.Palette = palette;
 
-            BitmapData m_BitmapData = m_Bitmap.LockBits(new Rectangle(0, 0, m_Bitmap.Width, m_Bitmap.Height), ImageLockMode.ReadWrite, m_FormatIndexed);
+            BitmapData bitmapData = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.ReadWrite, formatIndexed);
 
             //Pixel size in byte
-            int m_PixelSize = Image.GetPixelFormatSize(m_FormatIndexed) / 8;
+            int pixelSize = Image.GetPixelFormatSize(formatIndexed) / 8;
 
             // Get the address of the first line.
-            byte* m_PointerImage = (byte*)m_BitmapData.Scan0;
+            byte* pointerImage = (byte*)bitmapData.Scan0;
 
             // Declare an array to hold the bytes of the bitmap.
-            int m_numPixels = width * height;
-            int m_numBytes = m_numPixels * m_PixelSize;
+            int numPixels = width * height;
+            int numBytes = numPixels * pixelSize;
 
-            for (int i = 0; i < m_numPixels; i++)
+            for (int i = 0; i < numPixels; i++)
             {
-                m_PointerImage[i] = bytes[i];
+                pointerImage[i] = bytes[i];
             }
 
             // Pixel data must be unlocked before the bitmap is returned or drawn.
-            m_Bitmap.UnlockBits(m_BitmapData);
+            bitmap.UnlockBits(bitmapData);
 
-            return m_Bitmap;
+            return bitmap;
         }
         #endregion
 
