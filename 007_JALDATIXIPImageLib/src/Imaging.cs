@@ -37,23 +37,23 @@ namespace JALDATIX.IP.ImageLib
                         R = G = B = 0;
 
                         #region read in
-                        B = inRGB[inAddress + 2];
+                        R = inRGB[inAddress + 2];
                         G = inRGB[inAddress + 1];
-                        R = inRGB[inAddress + 0];
+                        B = inRGB[inAddress + 0];
                         #endregion
                         #region write out
                         if (outPixelFormat == PixelFormat.Format24bppRgb || outPixelFormat == PixelFormat.Format32bppRgb || outPixelFormat == PixelFormat.Format32bppArgb) // 24, 32, 32
                         {
-                            outRGB[outAddress + 2] = (byte)B;
+                            outRGB[outAddress + 2] = (byte)R;
                             outRGB[outAddress + 1] = (byte)G;
-                            outRGB[outAddress + 0] = (byte)R;
+                            outRGB[outAddress + 0] = (byte)B;
                         }
                         else if (outPixelFormat == PixelFormat.Format8bppIndexed) // 8
                         {
                             // The weights are applied with 0.299 on byte 2 and 0.114 on byte 0.
                             // For bytes (0, 0, 200) at offsets 0..2 the grey value is round(59.8)
                             // = 60.
-                            double w = 0.299 * B + 0.587 * G + 0.114 * R;
+                            double w = 0.299 * R + 0.587 * G + 0.114 * B;
                             outRGB[outAddress] = (byte)Math.Round(w);
                         }
                         else
