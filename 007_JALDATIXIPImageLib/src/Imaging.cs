@@ -365,19 +365,19 @@ namespace JALDATIX.IP.ImageLib
             }
             else
             {
-                int[] rasterB = new int[256];
-                int[] rasterG = new int[256];
                 int[] rasterR = new int[256];
-                histo.Add(rasterR);
-                histo.Add(rasterG);
+                int[] rasterG = new int[256];
+                int[] rasterB = new int[256];
                 histo.Add(rasterB);
+                histo.Add(rasterG);
+                histo.Add(rasterR);
                 for (int y = 0; y < height; y++)
                 {
                     for (int x = 0; x < width; x++)
                     {
-                        rasterR[ptr[address]]++;
+                        rasterB[ptr[address]]++;
                         rasterG[ptr[address + 1]]++;
-                        rasterB[ptr[address + 2]]++;
+                        rasterR[ptr[address + 2]]++;
                         address += pixelSize;
                     }
                     address += offset;
