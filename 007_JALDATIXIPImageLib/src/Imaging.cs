@@ -496,7 +496,7 @@ namespace JALDATIX.IP.ImageLib
         }
         /// <summary>
         /// Copies a region of a 32-bit ARGB image with alpha set to 255. Any other format returns
-        /// null. The variable names are swapped: outpos indexes the source and inpos the target.
+        /// null.
         /// </summary>
         public static unsafe Bitmap FastUnscaledBitmapSelection(Bitmap iIn, Rectangle rec)
         {
@@ -521,13 +521,13 @@ namespace JALDATIX.IP.ImageLib
             {
                 for (int x = 0; x < rec.Width; x++)
                 {
-                    int outpos = y * srcData.Stride + x * pixelSize;
-                    int inpos = y * destData.Stride + x * pixelSize;
+                    int inpos = y * srcData.Stride + x * pixelSize;
+                    int outpos = y * destData.Stride + x * pixelSize;
 
-                    outRGB[inpos + 0] = inRGB[outpos + 0];
-                    outRGB[inpos + 1] = inRGB[outpos + 1];
-                    outRGB[inpos + 2] = inRGB[outpos + 2];
-                    outRGB[inpos + 3] = 0xFF;
+                    outRGB[outpos + 0] = inRGB[inpos + 0];
+                    outRGB[outpos + 1] = inRGB[inpos + 1];
+                    outRGB[outpos + 2] = inRGB[inpos + 2];
+                    outRGB[outpos + 3] = 0xFF;
                 }
             }
             bmOut.UnlockBits(destData);
