@@ -583,9 +583,7 @@ namespace JALDATIX.IP.ImageLib
             BGR2Lab(blue2, green2, red2, out L2, out a2, out b2);
 
             // Signed: positive when the first colour is lighter.
-            var dp = L1 - L2;
-
-            return dp;
+            return L1 - L2;
         }
         /// <summary>
         /// Squared CIE76 distance, with no square root, which is cheaper for comparisons.
@@ -598,9 +596,7 @@ namespace JALDATIX.IP.ImageLib
             double L2; double a2; double b2;
             BGR2Lab(blue2, green2, red2, out L2, out a2, out b2);
 
-            var dp = (L1 - L2) * (L1 - L2) + (a1 - a2) * (a1 - a2) + (b1 - b2) * (b1 - b2);
-
-            return dp;
+            return (L1 - L2) * (L1 - L2) + (a1 - a2) * (a1 - a2) + (b1 - b2) * (b1 - b2);
         }
         public static double DeltaE(int blue1, int green1, int red1, int blue2, int green2, int red2)
         {
