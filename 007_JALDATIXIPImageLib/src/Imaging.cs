@@ -658,30 +658,30 @@ namespace JALDATIX.IP.ImageLib
         /// </summary>
         public static void ExpectationDeviation(double[,] histogram, out double[] expectation, out double[] stdDeviation)
         {
-            int value = histogram.GetLength(0);
+            int levels = histogram.GetLength(0);
             int dim = histogram.GetLength(1);
             expectation = new double[dim];
             stdDeviation = new double[dim];
-            double[] prob = new double[dim];
+            double[] total = new double[dim];
             for (int i = 0; i < dim; i++)
             {
-                for (int j = 0; j < value; j++)
+                for (int j = 0; j < levels; j++)
                 {
-                    prob[i] += histogram[j, i];
+                    total[i] += histogram[j, i];
                 }
             }
             for (int i = 0; i < dim; i++)
             {
-                for (int j = 0; j < value; j++)
+                for (int j = 0; j < levels; j++)
                 {
-                    expectation[i] += (double)(j) * histogram[j, i] / prob[i];
+                    expectation[i] += (double)(j) * histogram[j, i] / total[i];
                 }
             }
             for (int i = 0; i < dim; i++)
             {
-                for (int j = 0; j < value; j++)
+                for (int j = 0; j < levels; j++)
                 {
-                    stdDeviation[i] += (j - expectation[i]) * (j - expectation[i]) * 1d * histogram[j, i] / prob[i];
+                    stdDeviation[i] += (j - expectation[i]) * (j - expectation[i]) * 1d * histogram[j, i] / total[i];
                 }
                 stdDeviation[i] = Math.Sqrt(stdDeviation[i]);
             }
