@@ -175,17 +175,16 @@ namespace JALDATIX.IP.ImageAnalyzer
                 for (int x = 0; x < width; x++)
                 {
                     // 肌色指定色と同系統の色に対して、肌色指定された色の割合の差を求める
-                    double ratioR = Math.Abs((1.0 * (hsv[y, x, 0] - cls.ReferenceColor.B)) / cls.ReferenceColor.B);
+                    double ratioB = Math.Abs((1.0 * (hsv[y, x, 0] - cls.ReferenceColor.B)) / cls.ReferenceColor.B);
                     // Each channel is compared as a relative difference from the reference, so a
                     // reference channel of zero divides by zero and yields Infinity or NaN, and
                     // such a pixel is then always painted over.
                     double ratioG = Math.Abs((1.0 * (hsv[y, x, 1] - cls.ReferenceColor.G)) / cls.ReferenceColor.G);
-                    double ratioB = Math.Abs((1.0 * (hsv[y, x, 2] - cls.ReferenceColor.R)) / cls.ReferenceColor.R);
+                    double ratioR = Math.Abs((1.0 * (hsv[y, x, 2] - cls.ReferenceColor.R)) / cls.ReferenceColor.R);
 
-                    // The threshold fields pair with the ratios crosswise (_distR with ratioB and
-                    // _distB with ratioR), so changing one field affects the opposite data
-                    // channel.
-                    if ((ratioB <= this._distR) && (ratioG <= this._distG) && (ratioR <= this._distB))
+                    // Each ratio is named after the reference colour component it compares: R is
+                    // data channel 2 and B is data channel 0.
+                    if ((ratioR <= this._distR) && (ratioG <= this._distG) && (ratioB <= this._distB))
                     {
                         // 肌色指定された色の割合の差が閾値以内なら、そのまま残す
                         continue;
