@@ -122,13 +122,13 @@ namespace ImageAnalyzer
                     // Each channel compares relative deviation from the skin average; a zero
                     // average channel divides by zero, gives infinity or NaN, and so the threshold
                     // decides the result.
-                    double rd = Math.Abs(1.0 * (csdataHsv[y, x, 0] - hsvAverage.B) / hsvAverage.B);
+                    double bd = Math.Abs(1.0 * (csdataHsv[y, x, 0] - hsvAverage.B) / hsvAverage.B);
                     double gd = Math.Abs(1.0 * (csdataHsv[y, x, 1] - hsvAverage.G) / hsvAverage.G);
-                    double bd = Math.Abs(1.0 * (csdataHsv[y, x, 2] - hsvAverage.R) / hsvAverage.R);
+                    double rd = Math.Abs(1.0 * (csdataHsv[y, x, 2] - hsvAverage.R) / hsvAverage.R);
 
-                    // Variable names do not match channels: bd is the third channel with limit
-                    // 0.6, gd the second with 0.7, rd the first with 0.5.
-                    if (bd > 0.6 || gd > 0.7 || rd > 0.5)
+                    // rd is the third channel with limit 0.6, gd the second with 0.7, bd the
+                    // first with 0.5.
+                    if (rd > 0.6 || gd > 0.7 || bd > 0.5)
                     {
                         // The unblurred source pixels are repainted, so the pixels that are kept
                         // show their original colour.
