@@ -262,11 +262,11 @@ namespace ImageAnalyzer
         public static void BGR2Lab(int blue, int green, int red,
             out double L, out double a, out double b)
         {
-            double r, g, utils;
+            double r, g, bl;
 
             r = (double)red / 255d;
             g = (double)green / 255d;
-            utils = (double)blue / 255d;
+            bl = (double)blue / 255d;
 
             // Step 1: Convert RGB to XYZ
             double X, Y, Z, xr, yr, zr;
@@ -278,9 +278,9 @@ namespace ImageAnalyzer
 
             // These coefficients expect linear RGB; the 0..255 inputs are only divided by 255 with
             // no gamma removal, so the L, a and b values differ from standard sRGB Lab.
-            X = 0.4124564 * r + 0.3575761 * g + 0.1804375 * utils;
-            Y = 0.2126729 * r + 0.7151522 * g + 0.0721750 * utils;
-            Z = 0.0193339 * r + 0.1191920 * g + 0.9503041 * utils;
+            X = 0.4124564 * r + 0.3575761 * g + 0.1804375 * bl;
+            Y = 0.2126729 * r + 0.7151522 * g + 0.0721750 * bl;
+            Z = 0.0193339 * r + 0.1191920 * g + 0.9503041 * bl;
 
             // Step 2: Convert XYZ to Lab
 
