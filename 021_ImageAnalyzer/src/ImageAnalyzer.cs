@@ -558,8 +558,8 @@ namespace ImageAnalyzer
                     if (diff >= 0)
                     {
                         red = (byte)Util.Clamp(red + diff, 0, 255);
-                        green = (byte)Util.Clamp(green + diff, 0, 255); ;
-                        blue = (byte)Util.Clamp(blue + diff, 0, 255); ;
+                        green = (byte)Util.Clamp(green + diff, 0, 255);
+                        blue = (byte)Util.Clamp(blue + diff, 0, 255);
                     }
 
                     Byte val;
