@@ -124,11 +124,11 @@ namespace ImageAnalyzer
             for(int j=0; j<dataImgList.Count; j++)
             {
                 dataImgList[j].histogram = Util.Histogram(dataImgList[j].image.Data, 1, width, height);
-                double[] dummy1, dummy2;
-                Util.ExpectationDeviation(dataImgList[j].histogram, out dummy1, out dummy2);
+                double[] mean, deviation;
+                Util.ExpectationDeviation(dataImgList[j].histogram, out mean, out deviation);
                 // Only the first entry of the deviation output is kept, because each image has one
                 // channel.
-                dataImgList[j].stdDeviation = dummy2[0];
+                dataImgList[j].stdDeviation = deviation[0];
             }
 
             //
