@@ -209,7 +209,7 @@ namespace ImageAnalyzer
                     redBgrdata[y, x, 0] = (byte)redTemp;
                     redBgrdata[y, x, 1] = (byte)redTemp;
                     // Red stays at 255, so a gray value of 0 gives pure red and 255 gives white.
-                    redBgrdata[y, x, 2] = (byte)255;
+                    redBgrdata[y, x, 2] = 255;
 
                     int brownTemp = brownDisData[y, x, 0];
                     // A gray value of 0 gives hiVal (white) and 255 gives the brown component; for
