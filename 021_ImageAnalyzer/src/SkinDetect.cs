@@ -99,9 +99,9 @@ namespace ImageAnalyzer
                 hsvList.Add(Color.FromArgb(csdataHsv[ry, rx, 2], csdataHsv[ry, rx, 1], csdataHsv[ry, rx, 0]));
             }
 
-            var hsvAverage = Color.FromArgb((int)(byte)hsvList.Average(c => c.R),
-                                            (int)(byte)hsvList.Average(c => c.G),
-                                            (int)(byte)hsvList.Average(c => c.B));
+            var hsvAverage = Color.FromArgb((byte)hsvList.Average(c => c.R),
+                                            (byte)hsvList.Average(c => c.G),
+                                            (byte)hsvList.Average(c => c.B));
 
             hsvList = hsvList.OrderBy(c => Math.Sqrt((double)((c.R - hsvAverage.R) * (c.R - hsvAverage.R)
                                                   + (c.G - hsvAverage.G) * (c.G - hsvAverage.G)
@@ -111,9 +111,9 @@ namespace ImageAnalyzer
             // the 45 nearest and the 45 farthest.
             hsvList = hsvList.Skip((sampleCount - sampleMiddleTakeCount) / 2).Take(sampleMiddleTakeCount).ToList();
 
-            hsvAverage = Color.FromArgb((int)(byte)hsvList.Average(c => c.R),
-                                        (int)(byte)hsvList.Average(c => c.G),
-                                        (int)(byte)hsvList.Average(c => c.B));
+            hsvAverage = Color.FromArgb((byte)hsvList.Average(c => c.R),
+                                        (byte)hsvList.Average(c => c.G),
+                                        (byte)hsvList.Average(c => c.B));
 
             for (int y = 0; y < height; ++y)
             {
