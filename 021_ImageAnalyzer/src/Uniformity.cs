@@ -47,7 +47,6 @@ namespace ImageAnalyzer
             byte[,,] maskData = mask?.Data;
             // Column 0 is blue and column 2 is red, following Bgr data order.
             double[,] histogramList = new double[256, 3];
-            double[,] DataList_debug = new double[256, 3];
 
             for (int y = 0; y < height; y++)
             {
