@@ -205,9 +205,9 @@ namespace ImageMetrics
         {
             // Uses the mask both as the colour channel and as the depth source; only the
             // statistics written to the blob are kept.
-            ExtractBlobStatistics(orig, mask, mask, out Image<Gray, byte> bb, out Image<Bgr, byte> cc);
-            bb.Dispose();
-            cc.Dispose();
+            ExtractBlobStatistics(orig, mask, mask, out Image<Gray, byte> blobGray, out Image<Bgr, byte> blobColor);
+            blobGray.Dispose();
+            blobColor.Dispose();
         }
 
         /// <summary>Calculate difference between structure blob and input picture</summary>

@@ -250,7 +250,7 @@ namespace JALDATIX.IP.ImageAnalyzer
         }
 
         /// <summary>Discribing blobs within a picture</summary>
-        private static List<Blob> BlobDetector(AnalysisParams _parameter, Image<Bgr, byte> _srcBGR, Image<Gray, byte> _dest, Image<Gray, byte> _custom)
+        private static List<Blob> BlobDetector(AnalysisParams _parameter, Image<Bgr, byte> _srcBGR, Image<Gray, byte> _binary, Image<Gray, byte> _shadeCorrected)
         {
             // Convert a Bgr to Gray image
             Image<Gray, byte> tmp = Util.ContertToGray(_srcBGR, (Common.ColorChannel)_parameter.ColorChannel);
@@ -260,7 +260,7 @@ namespace JALDATIX.IP.ImageAnalyzer
             VectorOfVectorOfPoint contours = new VectorOfVectorOfPoint();
 
             // find contours
-            CvInvoke.FindContours(_dest, contours, null, RetrType.List, ChainApproxMethod.ChainApproxSimple);
+            CvInvoke.FindContours(_binary, contours, null, RetrType.List, ChainApproxMethod.ChainApproxSimple);
 
             // create Container to store all Blobs
             List<Blob> _listBlob = new List<Blob>();
@@ -270,47 +270,47 @@ namespace JALDATIX.IP.ImageAnalyzer
                 VectorOfPoint c = contours[i];
 
                 // Area filter
-                BlobMeasurer sd = new BlobMeasurer(c);
-                sd.ComputeShapeMetrics();
+                BlobMeasurer measurer = new BlobMeasurer(c);
+                measurer.ComputeShapeMetrics();
 
                 // The filters run from cheapest to costliest: the area check happens before
                 // moments and pixel statistics are computed.
-                if (!_parameter.AreaCheck || (_parameter.AreaMin <= sd.GetCurrentBlob().Area && sd.GetCurrentBlob().Area <= _parameter.AreaMax))
+                if (!_parameter.AreaCheck || (_parameter.AreaMin <= measurer.GetCurrentBlob().Area && measurer.GetCurrentBlob().Area <= _parameter.AreaMax))
                 {
                     // So the area size is OK
-                    sd.ComputeMoments();
-                    sd.ExtractBlobStatistics(_srcBGR, tmp, _custom, out Image<Gray, byte> gg, out Image<Bgr, byte> cc);
+                    measurer.ComputeMoments();
+                    measurer.ExtractBlobStatistics(_srcBGR, tmp, _shadeCorrected, out Image<Gray, byte> blobGray, out Image<Bgr, byte> blobColor);
 
-                    if (!_parameter.DeltaECheck || (_parameter.DeltaEMin <= sd.GetCurrentBlob().DeltaE && sd.GetCurrentBlob().DeltaE <= _parameter.DeltaEMax))
+                    if (!_parameter.DeltaECheck || (_parameter.DeltaEMin <= measurer.GetCurrentBlob().DeltaE && measurer.GetCurrentBlob().DeltaE <= _parameter.DeltaEMax))
                     {
-                        if (!_parameter.EccentricityCheck || (_parameter.EccentricityMin <= sd.GetCurrentBlob().Eccentricity && sd.GetCurrentBlob().Eccentricity <= _parameter.EccentricityMax))
+                        if (!_parameter.EccentricityCheck || (_parameter.EccentricityMin <= measurer.GetCurrentBlob().Eccentricity && measurer.GetCurrentBlob().Eccentricity <= _parameter.EccentricityMax))
                         {
-                            if (!_parameter.CircularityCheck || (_parameter.CircularityMin <= sd.GetCurrentBlob().Circularity && sd.GetCurrentBlob().Circularity <= _parameter.CircularityMax))
+                            if (!_parameter.CircularityCheck || (_parameter.CircularityMin <= measurer.GetCurrentBlob().Circularity && measurer.GetCurrentBlob().Circularity <= _parameter.CircularityMax))
                             {
                                 // all filters ok
                                 if (_parameter.SaveBitmap)
                                 {
-                                    // The bitmaps are copies, so disposing gg and cc below does
-                                    // not affect them.
-                                    sd.SetBitmaps(gg.ToBitmap(), cc.ToBitmap());
+                                    // The bitmaps are copies, so disposing blobGray and blobColor
+                                    // below does not affect them.
+                                    measurer.SetBitmaps(blobGray.ToBitmap(), blobColor.ToBitmap());
                                 }
 
                                 // calc Blob details based on bitmap
-                                sd.ComputeMaskMoments(gg);
-                                sd.ApplyContour();
+                                measurer.ComputeMaskMoments(blobGray);
+                                measurer.ApplyContour();
 
-                                _listBlob.Add(sd.GetCurrentBlob());
+                                _listBlob.Add(measurer.GetCurrentBlob());
                             }
                         }
                     }
 
                     // Disposed on every path once the area check has passed, whether or not the
                     // blob was kept.
-                    gg.Dispose();
-                    gg = null;
+                    blobGray.Dispose();
+                    blobGray = null;
 
-                    cc.Dispose();
-                    cc = null;
+                    blobColor.Dispose();
+                    blobColor = null;
                 }
 
                 // Each element taken from contours is disposed here; the vector is released after
