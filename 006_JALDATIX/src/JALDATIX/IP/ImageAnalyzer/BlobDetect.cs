@@ -333,12 +333,6 @@ namespace JALDATIX.IP.ImageAnalyzer
         /// <param name="currentCustomBlurMask">Shade corrected Image which could have a mask on it.</param>
         private static Image<Gray, byte> ShadeCorrection(AnalysisParams parameter, Image<Bgr, byte> image, out Image<Gray, byte> currentCustomBlurMask)
         {
-            // get width of the picture
-            _ = image.Width;
-
-            // get height of the picture
-            _ = image.Height;
-
             // Subtracts the blurred background and re-centres the result at 127, so an even
             // background becomes mid-grey.
             currentCustomBlurMask = Util.ShadeCorrection(image,
