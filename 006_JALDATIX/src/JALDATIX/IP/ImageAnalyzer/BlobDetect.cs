@@ -381,15 +381,15 @@ namespace JALDATIX.IP.ImageAnalyzer
             return thres;
         }
 
-        /// <param name="channel1">matrix</param>
-        /// <param name="channel2">mask</param>
-        private void SetMask(Image<Gray, byte> channel1, Image<Gray, byte> channel2)
+        /// <param name="image">matrix</param>
+        /// <param name="maskImage">mask</param>
+        private void SetMask(Image<Gray, byte> image, Image<Gray, byte> maskImage)
         {
-            int rows = channel1.Rows;
-            int cols = channel1.Cols;
+            int rows = image.Rows;
+            int cols = image.Cols;
 
-            byte[,,] MaskData = channel2.Data;
-            byte[,,] data = channel1.Data;
+            byte[,,] MaskData = maskImage.Data;
+            byte[,,] data = image.Data;
 
             for (int r = 0; r < rows; r++) // row
             {

@@ -76,15 +76,15 @@ namespace JALDATIX.IP.ImageAnalyzer
             _ita = vb.HueAngle();
         }
 
-        /// <param name="channel1">matrix</param>
-        /// <param name="channel2">mask</param>
-        private void SetMask(Image<Bgr, byte> channel1, Image<Gray, byte> channel2)
+        /// <param name="image">matrix</param>
+        /// <param name="maskImage">mask</param>
+        private void SetMask(Image<Bgr, byte> image, Image<Gray, byte> maskImage)
         {
-            int rows = channel1.Rows;
-            int cols = channel1.Cols;
+            int rows = image.Rows;
+            int cols = image.Cols;
 
-            byte[,,] MaskData = channel2.Data;
-            byte[,,] data = channel1.Data;
+            byte[,,] MaskData = maskImage.Data;
+            byte[,,] data = image.Data;
             long R = 0, G = 0, B = 0;
 
             // Holds B, G and R means in that order.
