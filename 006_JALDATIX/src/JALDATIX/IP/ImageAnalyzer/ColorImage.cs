@@ -69,11 +69,11 @@ namespace JALDATIX.IP.ImageAnalyzer
             }
 
             // calcuate Lab formula
-            LabColor vb = new LabColor(Color.FromArgb(Statistik[2], Statistik[1], Statistik[0]));
-            _L = Rounded(vb.LStar);
-            _A = Rounded(vb.AStar);
-            _B = Rounded(vb.BStar);
-            _ita = vb.HueAngle();
+            LabColor lab = new LabColor(Color.FromArgb(Statistik[2], Statistik[1], Statistik[0]));
+            _L = Rounded(lab.LStar);
+            _A = Rounded(lab.AStar);
+            _B = Rounded(lab.BStar);
+            _ita = lab.HueAngle();
         }
 
         /// <param name="image">matrix</param>
