@@ -101,16 +101,16 @@ namespace JALDATIX.IP.ImageAnalyzer
             if (this.bmpMask != null)
             {
                 // バックマスクを作り、
-                using (Image<Gray, byte> reva = this.bmpMask.ToImage<Gray, byte>())
+                using (Image<Gray, byte> userMask = this.bmpMask.ToImage<Gray, byte>())
                 {
                     // Pixels outside the user mask are zeroed in the selection, so they are left
                     // out of both the redness sum and the gray output.
-                    this.MaskExec(maskGray, reva);
+                    this.MaskExec(maskGray, userMask);
                 }
             }
 
             // データをFastメソッドで読み取る
-            byte[,,] result = imageInput.Data;
+            byte[,,] inputData = imageInput.Data;
 
             // 背景色のマスキングに使用する
             byte[,,] anotherMask = maskGray.Data;
@@ -131,7 +131,7 @@ namespace JALDATIX.IP.ImageAnalyzer
                     if (anotherMask[i, j, 0] != 0)
                     {
                         // 赤み値を置換える
-                        redness += result[i, j, 2];
+                        redness += inputData[i, j, 2];
                         cnt++;
 
                         // All three channels take the red value, so selected pixels show redness
