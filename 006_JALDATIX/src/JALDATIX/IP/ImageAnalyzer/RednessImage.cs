@@ -200,17 +200,17 @@ namespace JALDATIX.IP.ImageAnalyzer
             int height = imageInput.Height;
             Byte[,,] org = imageInput.Data;
             Emgu.CV.Image<Bgr, byte> dst = new Image<Bgr, byte>(new Size(width, height));
-            byte[,,] add = dst.Data;
+            byte[,,] dstData = dst.Data;
 
             // 画素ごとに処理
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
-                    Color dc = Util.RGB2HSV(128, Color.FromArgb(org[y, x, 2], org[y, x, 1], org[y, x, 0]));
-                    add[y, x, 0] = dc.B;
-                    add[y, x, 1] = dc.G;
-                    add[y, x, 2] = dc.R;
+                    Color hsvColor = Util.RGB2HSV(128, Color.FromArgb(org[y, x, 2], org[y, x, 1], org[y, x, 0]));
+                    dstData[y, x, 0] = hsvColor.B;
+                    dstData[y, x, 1] = hsvColor.G;
+                    dstData[y, x, 2] = hsvColor.R;
                 }
             }
 

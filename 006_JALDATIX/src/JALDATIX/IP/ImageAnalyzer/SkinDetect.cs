@@ -80,7 +80,7 @@ namespace JALDATIX.IP.ImageAnalyzer
             int height = Image.Height;
             Byte[,,] org = Image.Data;
             Image<Bgr, byte> dst = new Image<Bgr, byte>(new Size(width, height));
-            Byte[,,] add = dst.Data;
+            Byte[,,] dstData = dst.Data;
 
             // 画素ごとに処理
             for (int y = 0; y < height; y++)
@@ -89,10 +89,10 @@ namespace JALDATIX.IP.ImageAnalyzer
                 {
                     // The channels are reordered from Bgr data into a Color and back; the constant
                     // 128 is passed to Util.RGB2HSV as given.
-                    Color dc = Util.RGB2HSV(128, Color.FromArgb(org[y, x, 2], org[y, x, 1], org[y, x, 0]));
-                    add[y, x, 0] = dc.B;
-                    add[y, x, 1] = dc.G;
-                    add[y, x, 2] = dc.R;
+                    Color hsvColor = Util.RGB2HSV(128, Color.FromArgb(org[y, x, 2], org[y, x, 1], org[y, x, 0]));
+                    dstData[y, x, 0] = hsvColor.B;
+                    dstData[y, x, 1] = hsvColor.G;
+                    dstData[y, x, 2] = hsvColor.R;
                 }
             }
 
