@@ -77,10 +77,9 @@ namespace JALDATIX.IP.ImageLib.Packs
                 cav = Color.FromArgb((int)cList.Average(c => c.R), (int)cList.Average(c => c.G), (int)cList.Average(c => c.B));
                                     
 
-                Color cS = cav;
                 // Pixels within distance of the average in each HSV channel are matched. The
                 // resulting image then masks the original bitmap.
-                using (Bitmap bmC = new ChangeColor(FilterWorkPlace.CreateNewBitmap, cS.R, cS.G, cS.B, 0, 0, 0, distance, distance, distance, false).Apply(bmHSV))
+                using (Bitmap bmC = new ChangeColor(FilterWorkPlace.CreateNewBitmap, cav.R, cav.G, cav.B, 0, 0, 0, distance, distance, distance, false).Apply(bmHSV))
                 {
                     return new Mask().Apply(bmC, bitmap);
                 }
