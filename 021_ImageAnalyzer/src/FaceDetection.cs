@@ -76,12 +76,12 @@ namespace ImageAnalyzer
                     srcDataRed[y, x, 1] = (byte)redness;
                     srcDataRed[y, x, 2] = 255;
 
-                    var redBrown = (int)deBrown[y, x, 0];
+                    var brownValue = (int)deBrown[y, x, 0];
                     // Each channel is clamped to 0..255 before the byte cast, so interpolation
                     // results outside that range saturate instead of wrapping.
-                    srcDataBrown[y, x, 0] = (byte)Util.Clamp((int)Util.LinearInterpolation(0f, hiVal, 255f, color.B, redBrown), 0, 255);
-                    srcDataBrown[y, x, 1] = (byte)Util.Clamp((int)Util.LinearInterpolation(0f, hiVal, 255f, color.G, redBrown), 0, 255);
-                    srcDataBrown[y, x, 2] = (byte)Util.Clamp((int)Util.LinearInterpolation(0f, hiVal, 255f, color.R, redBrown), 0, 255);
+                    srcDataBrown[y, x, 0] = (byte)Util.Clamp((int)Util.LinearInterpolation(0f, hiVal, 255f, color.B, brownValue), 0, 255);
+                    srcDataBrown[y, x, 1] = (byte)Util.Clamp((int)Util.LinearInterpolation(0f, hiVal, 255f, color.G, brownValue), 0, 255);
+                    srcDataBrown[y, x, 2] = (byte)Util.Clamp((int)Util.LinearInterpolation(0f, hiVal, 255f, color.R, brownValue), 0, 255);
                 }
             }
         }
