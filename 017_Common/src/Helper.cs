@@ -404,8 +404,7 @@ namespace Common
         public static Bitmap CreateThumbnailWithAspectRatio(Bitmap bitmap, Size forceSize)
         {
             Size newSize = GetMaxSizeWithAspectRatio(bitmap.Size, forceSize);
-            Bitmap result = new Bitmap(bitmap, newSize);
-            return result;
+            return new Bitmap(bitmap, newSize);
         }
 
         /// <summary>
