@@ -221,7 +221,7 @@ namespace JALDATIX.Device.Camera
         {
             uEye.Types.CameraInformation[] cameras;
             if (uEye.Info.Camera.GetCameraList(out cameras) != Status.Success)
-                throw new Exception(CameraResources.Exception_CulDntGetAListOfConnectedUEyeCameras);
+                throw new Exception(CameraResources.Exception_CouldntGetAListOfConnectedUEyeCameras);
 
             return cameras.Where(c => _AcceptedUEyeModels.Contains(c.Model))
                 .Select(c => new CameraInfoUEye(c) { CameraType = _AcceptedCKCameraTypes[0], SerialNumber = c.SerialNumber })

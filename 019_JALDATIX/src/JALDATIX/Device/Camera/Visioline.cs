@@ -81,7 +81,7 @@ namespace JALDATIX.Device.Camera
         {
             uEye.Types.CameraInformation[] c;
             if ( uEye.Info.Camera.GetCameraList (out c) != uEye.Defines.Status.Success )
-                throw new Exception (CameraResources.Exception_CulDntGetAListOfConnectedUEyeCameras);
+                throw new Exception (CameraResources.Exception_CouldntGetAListOfConnectedUEyeCameras);
 
             List<CameraInfoUEye> allefunktionierenden = new List<CameraInfoUEye> ();
             foreach ( uEye.Types.CameraInformation ci in c )

@@ -2,7 +2,7 @@ namespace JALDATIX.Device.Camera.UEye
 {
     internal static class CameraResources
     {
-        internal const string Exception_CulDntGetAListOfConnectedUEyeCameras = "Couldn't get a list of the connected uEye cameras.";
+        internal const string Exception_CouldntGetAListOfConnectedUEyeCameras = "Couldn't get a list of the connected uEye cameras.";
         internal const string Exception_TheInstalledVersionOfUEyeAPIIsLower0Than1 = "The installed version of the uEye API ({0}) is lower than {1}.";
         internal const string Exception_TheSpecifiedDeviceInfoIsntOfTheTypeOfCameraInfoUEye = "The specified device info isn't of the type CameraInfoUEye.";
         internal const string Exception_InitOfUEyeCameraFailed = "Init of the uEye camera failed.";
