@@ -229,24 +229,24 @@ namespace JALDATIX.Device.Camera
 				// frame boundary.
 				_ActiveMode = _PendingMode;
 
-				int _lastState;
-				cam.Trigger.GetStatus(out _lastState);
+				int state;
+				cam.Trigger.GetStatus(out state);
 
 				// The trigger input reads 0 while the button is held: 1→0 is a press, 0→1 a
 				// release, and 0 on two frames in a row counts as held.
-				bool _shortPress = (lastState == 1) && (_lastState == 0);
-				bool _release = (lastState == 0) && (_lastState == 1);
-				bool _longPress = (lastState == 0) && (_lastState == 0);
+				bool pressed = (lastState == 1) && (state == 0);
+				bool released = (lastState == 0) && (state == 1);
+				bool held = (lastState == 0) && (state == 0);
 
-				lastState = _lastState;
+				lastState = state;
 
-				if (_shortPress)
+				if (pressed)
 				{
 					buttonPressedTime = System.DateTime.Now;
 					fireButtonPressedEvent();
 				}
 
-				if (_release)
+				if (released)
 				{
 					// A release within 300 ms of the press also counts as a short press;
 					// ButtonReleased fires in both cases.
@@ -259,7 +259,7 @@ namespace JALDATIX.Device.Camera
 
 				// This fires on every frame while the button stays held past 300 ms, not just
 				// once.
-				if (_longPress && ((System.DateTime.Now - buttonPressedTime) >= new System.TimeSpan(0, 0, 0, 0, 300)))
+				if (held && ((System.DateTime.Now - buttonPressedTime) >= new System.TimeSpan(0, 0, 0, 0, 300)))
 				{
 					fireButtonLongPressedEvent();
 				}

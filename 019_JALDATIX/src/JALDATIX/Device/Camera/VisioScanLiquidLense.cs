@@ -288,7 +288,7 @@ namespace JALDATIX.Device.Camera
                 // frames, so button timing is tied to the frame rate.
                 bool pressed = lastState == 1 && triggerState == 0;
                 bool released = lastState == 0 && triggerState == 1;
-                bool nothingChanged = lastState == 0 && triggerState == 0;
+                bool held = lastState == 0 && triggerState == 0;
 
                 lastState = triggerState;
 
@@ -305,7 +305,7 @@ namespace JALDATIX.Device.Camera
                 }
 
                 // Fires on every frame while held for at least 300 ms, not just once.
-                if ( nothingChanged && DateTime.Now - buttonPressedTime >= new TimeSpan (0, 0, 0, 0, 300) )
+                if ( held && DateTime.Now - buttonPressedTime >= new TimeSpan (0, 0, 0, 0, 300) )
                 {
                     fireButtonLongPressedEvent ();
                 }
