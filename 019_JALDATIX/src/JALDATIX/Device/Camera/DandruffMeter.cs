@@ -391,7 +391,7 @@ namespace JALDATIX.Device.Camera
 							// Factory values are read from EEPROM, applied, and then read back
 							// from the camera, so the stored factory value is what the camera
 							// actually accepted.
-							MasterGainScaled = (int)tryReadCaliMasterGainScaled();
+							MasterGainScaled = tryReadCaliMasterGainScaled();
 							_MasterGainScaled_FactoryValue = MasterGainScaled;
 						}
 
@@ -403,7 +403,7 @@ namespace JALDATIX.Device.Camera
 
 					if (BlackLevel_FactoryValue_Supported && BlackLevel_Supported)
 					{
-						BlackLevel = (int)tryReadCaliBlackLevel();
+						BlackLevel = tryReadCaliBlackLevel();
 						_BlackLevel_FactoryValue = BlackLevel;
 					}
 				}
