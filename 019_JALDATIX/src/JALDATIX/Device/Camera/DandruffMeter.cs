@@ -328,7 +328,7 @@ namespace JALDATIX.Device.Camera
 				if (!_AcceptedUEyeModels.Contains(SelectedCamera.Model))
 					throw new System.Exception(Resources.Strings.UeyeModelNotSupported);
 
-				bool status = false;
+				bool initFailed = false;
 				int memId = 0;
 
 				// OR-ing 0x8000 into the ID makes Init address the camera by device ID instead of
@@ -345,12 +345,12 @@ namespace JALDATIX.Device.Camera
 						SelectedCamera.SerialNumber = I2C_GetCKSerialNumber();
 				}
 				else
-					status = true;
+					initFailed = true;
 
-				// status is set only when Init failed, so this throws exactly on a failed Init.
-				if (!cam.IsOpened && status)
+				// initFailed is set only when Init failed, so this throws exactly on a failed Init.
+				if (!cam.IsOpened && initFailed)
 				{
-					if (status)
+					if (initFailed)
 						throw new System.Exception(Resources.Strings.InitializingFailedBecause + System.Environment.NewLine);
 				}
 

@@ -144,9 +144,9 @@ namespace JALDATIX.Device.Camera
             uEye.Types.CameraInformation d = ((CameraInfoUEye)c).UEyeCameraInformation;
             try
             {
-                uEye.Defines.Status anz;
-                anz = uEye.Defines.Status.NoSuccess;
-                anz = cam.Init ((int)(d.DeviceID | 32768));
+                uEye.Defines.Status status;
+                status = uEye.Defines.Status.NoSuccess;
+                status = cam.Init ((int)(d.DeviceID | 32768));
 
                 uint offset = 0x00;
                 byte[] data;
@@ -158,12 +158,12 @@ namespace JALDATIX.Device.Camera
                 {
                     // Leaves without an exception when byte 57 does not equal 86 and the model is
                     // not accepted, so the caller gets an unopened camera with no error.
-                    if ( data[57] != 86 && !_AcceptedUEyeModels.Contains (d.Model) ) { anz = cam.Exit (); return; }
+                    if ( data[57] != 86 && !_AcceptedUEyeModels.Contains (d.Model) ) { status = cam.Exit (); return; }
                     Data = data;
                 }
 
-                bool ignoreFirmwareVersionErrors = false;
-                if ( anz == uEye.Defines.Status.Success )
+                bool initFailed = false;
+                if ( status == uEye.Defines.Status.Success )
                 {
                     FWSubversion = I2C_GetFirmwareSubVersion ();
                     uEye.I2C i2c = new uEye.I2C (cam);
@@ -179,24 +179,24 @@ namespace JALDATIX.Device.Camera
                 }
                 else
                 {
-                    ignoreFirmwareVersionErrors = true;
+                    initFailed = true;
                 }
 
                 if ( !cam.IsOpened )
                 {
                     // Throws only when Init itself failed and the camera is not open.
-                    if ( ignoreFirmwareVersionErrors ) throw new Exception (CameraResources.Exception_InitOfUEyeCameraFailed + Environment.NewLine);
+                    if ( initFailed ) throw new Exception (CameraResources.Exception_InitOfUEyeCameraFailed + Environment.NewLine);
                 }
 
                 int memID;
-                anz = cam.Memory.Allocate (out memID, true);
-                if ( anz != uEye.Defines.Status.Success ) 
+                status = cam.Memory.Allocate (out memID, true);
+                if ( status != uEye.Defines.Status.Success ) 
                 {
                     throw new Exception (CameraResources.Exception_MemoryAllocationForUEyeCameraImageFailed);
                 }
 
                 // The capture status is not checked.
-                anz = cam.Acquisition.Capture ();
+                status = cam.Acquisition.Capture ();
 
                 c.SerialNumber = d.SerialNumber;
                 _CamInfo = c;
