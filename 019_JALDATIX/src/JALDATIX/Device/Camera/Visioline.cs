@@ -79,12 +79,12 @@ namespace JALDATIX.Device.Camera
         /// <returns></returns>
         public override IEnumerable<CameraInfo> DetectCameras ()
         {
-            uEye.Types.CameraInformation[] c;
-            if ( uEye.Info.Camera.GetCameraList (out c) != uEye.Defines.Status.Success )
+            uEye.Types.CameraInformation[] cameras;
+            if ( uEye.Info.Camera.GetCameraList (out cameras) != uEye.Defines.Status.Success )
                 throw new Exception (CameraResources.Exception_CouldntGetAListOfConnectedUEyeCameras);
 
             List<CameraInfoUEye> allefunktionierenden = new List<CameraInfoUEye> ();
-            foreach ( uEye.Types.CameraInformation ci in c )
+            foreach ( uEye.Types.CameraInformation ci in cameras )
             {
                 // Checks the shared Constants.AcceptedUEyeModels list, not the _AcceptedUEyeModels
                 // set in the constructor.
@@ -132,21 +132,21 @@ namespace JALDATIX.Device.Camera
             }
         }
 
-        private void openGenericUEyeCam (CameraInfo c)
+        private void openGenericUEyeCam (CameraInfo cameraInfo)
         {
-            Version r = Constants.RequiredUEyeAPIVersion;
-            Version v;
-            uEye.Info.System.GetApiVersion (out v);
-            if ( v.CompareTo (r) < 0 ) throw new Exception (string.Format (CameraResources.Exception_TheInstalledVersionOfUEyeAPIIsLower0Than1, v, r));
+            Version requiredVersion = Constants.RequiredUEyeAPIVersion;
+            Version version;
+            uEye.Info.System.GetApiVersion (out version);
+            if ( version.CompareTo (requiredVersion) < 0 ) throw new Exception (string.Format (CameraResources.Exception_TheInstalledVersionOfUEyeAPIIsLower0Than1, version, requiredVersion));
             // Requires exactly CameraInfoUEye; a subclass of it is rejected.
-            if ( c.GetType() != typeof (CameraInfoUEye)) throw new Exception (CameraResources.Exception_TheSpecifiedDeviceInfoIsntOfTheTypeOfCameraInfoUEye);
+            if ( cameraInfo.GetType() != typeof (CameraInfoUEye)) throw new Exception (CameraResources.Exception_TheSpecifiedDeviceInfoIsntOfTheTypeOfCameraInfoUEye);
 
-            uEye.Types.CameraInformation d = ((CameraInfoUEye)c).UEyeCameraInformation;
+            uEye.Types.CameraInformation info = ((CameraInfoUEye)cameraInfo).UEyeCameraInformation;
             try
             {
                 uEye.Defines.Status status;
                 status = uEye.Defines.Status.NoSuccess;
-                status = cam.Init ((int)(d.DeviceID | 32768));
+                status = cam.Init ((int)(info.DeviceID | 32768));
 
                 uint offset = 0x00;
                 byte[] data;
@@ -158,7 +158,7 @@ namespace JALDATIX.Device.Camera
                 {
                     // Leaves without an exception when byte 57 does not equal 86 and the model is
                     // not accepted, so the caller gets an unopened camera with no error.
-                    if ( data[57] != 86 && !_AcceptedUEyeModels.Contains (d.Model) ) { status = cam.Exit (); return; }
+                    if ( data[57] != 86 && !_AcceptedUEyeModels.Contains (info.Model) ) { status = cam.Exit (); return; }
                     Data = data;
                 }
 
@@ -174,7 +174,7 @@ namespace JALDATIX.Device.Camera
                     // version above 2.
                     if ( FWMajorVersion == 2 && FWSubversion >= 30 || FWMajorVersion > 2 )
                     {
-                        d.SerialNumber = I2C_GetCKSerialNumber ();
+                        info.SerialNumber = I2C_GetCKSerialNumber ();
                     }
                 }
                 else
@@ -198,8 +198,8 @@ namespace JALDATIX.Device.Camera
                 // The capture status is not checked.
                 status = cam.Acquisition.Capture ();
 
-                c.SerialNumber = d.SerialNumber;
-                _CamInfo = c;
+                cameraInfo.SerialNumber = info.SerialNumber;
+                _CamInfo = cameraInfo;
 
                 try
                 {
@@ -211,7 +211,7 @@ namespace JALDATIX.Device.Camera
                     {
                         // Invalid calibration is tolerated only for the LiveStream_Visioline type;
                         // any other type closes the camera and throws.
-                        if ( c.CameraType != CKCameraType.LiveStream_Visioline )
+                        if ( cameraInfo.CameraType != CKCameraType.LiveStream_Visioline )
                         {
                             cam.Exit ();
                             throw new Exception (CameraResources.Exception_DeviceHaveNoValidCalibrationData);
