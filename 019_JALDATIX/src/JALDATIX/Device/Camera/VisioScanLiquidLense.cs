@@ -224,16 +224,16 @@ namespace JALDATIX.Device.Camera
             // Waits two frame periods so the lens settles at the minimum before the first image.
             System.Threading.Thread.Sleep (msAutoAdjustTimeout * 2);
 
-            byte adjustCurValue = (byte)LenseAdjust_MinValue;
-            double max_Q = -1;
-            Frame max_Frame = null;
-            double testOut = 0;
+            byte bestValue = (byte)LenseAdjust_MinValue;
+            double bestScore = -1;
+            Frame bestFrame = null;
+            double score = 0;
 
             // Tries every setting from min to max inclusive; when min is above max the loop does
-            // not run and max_Frame stays null.
+            // not run and bestFrame stays null.
             for ( int i = LenseAdjust_MinValue; i <= LenseAdjust_MaxValue; i++ )
             {
-                DateTime dTtestOutError = DateTime.Now;
+                DateTime stepStart = DateTime.Now;
 
                 if ( i % 1 == 0 )
                 {
@@ -243,7 +243,7 @@ namespace JALDATIX.Device.Camera
                     // this frame is scored.
                     if ( i < LenseAdjust_MaxValue ) I2C_LenseAdjust_Set ((byte)(i + 1));
 
-                    testOut = TestForSharpness (frame.PixelData, frame.Width, frame.Height);
+                    score = TestForSharpness (frame.PixelData, frame.Width, frame.Height);
 
                     fireFrameEvent (new OnFrameEventArgs (frame.DeepCopy()));
 
@@ -252,25 +252,25 @@ namespace JALDATIX.Device.Camera
                         // Sleeps only for what is left of one frame period after snapping and
                         // scoring.
                         TimeSpan restTime = new TimeSpan (0, 0, 0, 0, msAutoAdjustTimeout)
-                            - (DateTime.Now - dTtestOutError);
+                            - (DateTime.Now - stepStart);
 
                         if ( restTime > new TimeSpan (0, 0, 0, 0) ) System.Threading.Thread.Sleep (restTime);
                     }
 
                     // Strictly greater, so on a tie the lowest setting wins.
-                    if ( (testOut > max_Q) )
+                    if ( (score > bestScore) )
                     {
-                        max_Q = testOut;
-                        adjustCurValue = (byte)i;
+                        bestScore = score;
+                        bestValue = (byte)i;
 
-                        max_Frame = frame.DeepCopy ();
+                        bestFrame = frame.DeepCopy ();
                     }
                 }
             }
             // Ends on the sharpest setting and reports that frame.
-            I2C_LenseAdjust_Set (adjustCurValue);
+            I2C_LenseAdjust_Set (bestValue);
             notify (PropertyNames.LenseAdjust);
-            fireImageSnappedEvent (new OnImageSnappedEventArgs(max_Frame));
+            fireImageSnappedEvent (new OnImageSnappedEventArgs(bestFrame));
         }
 
         public override void onFrameEvent (Object sender, EventArgs e)
@@ -398,9 +398,9 @@ namespace JALDATIX.Device.Camera
         /// </summary>
         private static double TestForSharpness(byte[] data, int width, int height)
         {
-            bool sum = true;
+            bool normalize = true;
 
-            long abs = 0;
+            long grayLevelSum = 0;
             long derivation = 0;
             int offset = 3;
 
@@ -411,7 +411,7 @@ namespace JALDATIX.Device.Camera
                 {
                     // Indexes one byte per pixel, so on 3-byte pixel data the patches cover only
                     // part of the image's bytes.
-                    abs += data[x + y * width];
+                    grayLevelSum += data[x + y * width];
                     derivation += System.Math.Abs(data[x + y * width] - data[x + y * width + offset]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + offset + ((y + offset) * width)]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + ((y + offset) * width)]);
@@ -423,7 +423,7 @@ namespace JALDATIX.Device.Camera
             {
                 for (int x = width / 10; x < ((width / 10) * 3); x++)
                 {
-                    abs += data[x + y * width];
+                    grayLevelSum += data[x + y * width];
                     derivation += System.Math.Abs(data[x + y * width] - data[x + y * width + offset]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + offset + ((y + offset) * width)]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + ((y + offset) * width)]);
@@ -435,7 +435,7 @@ namespace JALDATIX.Device.Camera
             {
                 for (int x = (width / 10) * 4; x < ((width / 10) * 6); x++)
                 {
-                    abs += data[x + y * width];
+                    grayLevelSum += data[x + y * width];
                     derivation += System.Math.Abs(data[x + y * width] - data[x + y * width + offset]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + offset + ((y + offset) * width)]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + ((y + offset) * width)]);
@@ -447,7 +447,7 @@ namespace JALDATIX.Device.Camera
             {
                 for (int x = (width / 10) * 7; x < (width / 10) * 9; x++)
                 {
-                    abs += data[x + y * width];
+                    grayLevelSum += data[x + y * width];
                     derivation += System.Math.Abs(data[x + y * width] - data[x + y * width + offset]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + offset + ((y + offset) * width)]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + ((y + offset) * width)]);
@@ -459,17 +459,17 @@ namespace JALDATIX.Device.Camera
             {
                 for (int x = (width / 10) * 7; x < (width / 10) * 9; x++)
                 {
-                    abs += data[x + y * width];
+                    grayLevelSum += data[x + y * width];
                     derivation += System.Math.Abs(data[x + y * width] - data[x + y * width + offset]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + offset + ((y + offset) * width)]);
                     derivation += System.Math.Abs(data[x + y * width] - data[x + ((y + offset) * width)]);
                 }
             }
 
-            // A fully black area makes abs zero, giving NaN or infinity, which never beats the
+            // A fully black area makes grayLevelSum zero, giving NaN or infinity, which never beats the
             // best score.
-            if (sum)
-                return (double)derivation / abs;
+            if (normalize)
+                return (double)derivation / grayLevelSum;
             else
                 return derivation;
         }
