@@ -291,9 +291,9 @@ namespace JALDATIX.Device.Camera
                 throw new Exception($"IS_SetPixelClock failed (ret={st2}).");
 
             // 3) Belichtung aus "Misc"
-            double exp0 = double.Parse(GetValueOrDefault(misc, "Exposure", "0.1"), CultureInfo.InvariantCulture);
-            int st3; double st4;
-            st3 = UeyeApi.SetExposureTime(_hCam, exp0, out st4);
+            double exposure = double.Parse(GetValueOrDefault(misc, "Exposure", "0.1"), CultureInfo.InvariantCulture);
+            int st3; double newExposure;
+            st3 = UeyeApi.SetExposureTime(_hCam, exposure, out newExposure);
             if (st3 != 0)
                 throw new Exception($"IS_SetExposureTime failed (ret={st3}).");
 
