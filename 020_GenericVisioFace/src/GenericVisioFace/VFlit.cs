@@ -185,7 +185,7 @@ namespace GenericVisioFace
             ftdiDevice.GetPinStates(ref pinstate);
 
             // DTR_MASK is 16. For example, pinstate 20 has that bit set, so this returns false.
-            return ((pinstate & (byte)DTR_MASK) == 0);
+            return ((pinstate & DTR_MASK) == 0);
         }
 
         // for ftdi devices
@@ -203,7 +203,7 @@ namespace GenericVisioFace
             ftdiDevice.GetPinStates(ref pinstate);
 
             // CTS_MASK is 4. For example, pinstate 20 gives 20 & 4 = 4, so this returns false.
-            return ((pinstate & (byte)CTS_MASK) == 0);
+            return ((pinstate & CTS_MASK) == 0);
         }
 
         // for ftdi devices
