@@ -39,7 +39,7 @@ namespace GenericVisioFace
                 // cached entry changes only when the SDK returns 0; any other result leaves
                 // Current unchanged.
                 if (!ReferenceEquals(currentValue, value)
-                    && EDSDK.EdsSetPropertyData(cameraDev, hd, 0, Size, value.Value) == 0u)
+                    && EDSDK.EdsSetPropertyData(cameraDev, propertyId, 0, Size, value.Value) == 0u)
                     currentValue = value;
             }
         }
@@ -47,7 +47,7 @@ namespace GenericVisioFace
         public CamSetting(nint cameraDev, uint PropertyID)
         {
             this.cameraDev = cameraDev;
-            hd = PropertyID;
+            propertyId = PropertyID;
         }
         /// <summary>
         /// Gets current configuration value; use only when nessesarry
@@ -56,12 +56,12 @@ namespace GenericVisioFace
         {
             // Reads the device on every call and leaves the cached Current untouched. It returns
             // the raw uint boxed as object, not a NamedValue.
-            EDSDK.EdsGetPropertyData(cameraDev, hd, 0, out uint cfg);
+            EDSDK.EdsGetPropertyData(cameraDev, propertyId, 0, out uint cfg);
             System.Console.WriteLine(StringTable.CachedString133(), cfg);
             return cfg;
         }
         protected NamedValue<object> currentValue;
-        private uint hd;
+        private uint propertyId;
         protected int Size;
         protected EdsDataType dataType;
         protected nint cameraDev;
@@ -76,7 +76,7 @@ namespace GenericVisioFace
         /// </summary>
         protected void Init()
         {
-            EDSDK.EdsGetPropertyDesc(cameraDev, hd, out EDSDK.EdsPropertyDesc pDesc);
+            EDSDK.EdsGetPropertyDesc(cameraDev, propertyId, out EDSDK.EdsPropertyDesc pDesc);
             for (int i = 0; i < pDesc.NumElements; i++)
             {
                 // Equals on a boxed primitive compares type as well as number. An AllSet value
@@ -86,18 +86,18 @@ namespace GenericVisioFace
                     SubSet.Add(v);
             }
             // actual length 
-            EDSDK.EdsGetPropertySize(cameraDev, hd, 0, out dataType, out Size);
+            EDSDK.EdsGetPropertySize(cameraDev, propertyId, 0, out dataType, out Size);
             // current setting
-            EDSDK.EdsGetPropertyData(cameraDev, hd, 0, out uint currentwb);
+            EDSDK.EdsGetPropertyData(cameraDev, propertyId, 0, out uint current);
             // Current stays null when the camera's present value is not in SubSet.
-            currentValue = SubSet.FirstOrDefault(b => currentwb == (int)b.Value);
+            currentValue = SubSet.FirstOrDefault(b => current == (int)b.Value);
         }
         // populate AllSet from device desc
         protected void AutoInitAllSet()
         {
             // Every value the camera offers goes into AllSet, so the later Init copies all of them
             // into SubSet. Names are the values formatted as text.
-            EDSDK.EdsGetPropertyDesc(cameraDev, hd, out EDSDK.EdsPropertyDesc Desc);
+            EDSDK.EdsGetPropertyDesc(cameraDev, propertyId, out EDSDK.EdsPropertyDesc Desc);
             for (int i = 0; i < Desc.NumElements; i++)
                 AllSet.Add(new NamedValue<object>(Desc.PropDesc[i], Desc.PropDesc[i].ToString(StringTable.CachedString134())));
         }
