@@ -226,13 +226,13 @@ namespace GenericVisioFace
 		// Open the camera session
 		public void Open()
 		{
-            // hs becomes true only on EDS_ERR_OK. Every public camera operation returns early
-            // while hs is false.
+            // sessionOpen becomes true only on EDS_ERR_OK. Every public camera operation returns early
+            // while sessionOpen is false.
             uint error = EDSDK.EdsOpenSession(camera);
             CheckError(error, StringTable.CachedString162());
             if (error == EDSDK.EDS_ERR_OK)
 			{
-                hs = true;
+                sessionOpen = true;
 				// Any earlier light controller is closed before it is replaced, so only one is
 				// open at a time.
 				if (visiolite != null)
@@ -263,7 +263,7 @@ namespace GenericVisioFace
 
 		void SetValues()
 		{
-			if (hs)
+			if (sessionOpen)
 			{
 				//fetch current camera settings
 				IsoSpeed = new IsoSpeed(this.camera);
@@ -353,7 +353,7 @@ namespace GenericVisioFace
 
 		public void StartLive()
 		{
-			if (!this.hs)
+			if (!this.sessionOpen)
 				return;
 
 			lock (liveViewLock)
@@ -407,7 +407,7 @@ namespace GenericVisioFace
 		/// </summary>
 		public void Close()
 		{
-			if (hs)
+			if (sessionOpen)
 			{
 				// Live view is stopped while the session is still open, because StopLive sends
 				// property changes to the camera.
@@ -418,13 +418,13 @@ namespace GenericVisioFace
 					visiolite.Close();
 					visiolite = null;
 				}
-				hs = false;
+				sessionOpen = false;
 			}
 		}
 
 		public void Shot()
 		{
-			if (hs)
+			if (sessionOpen)
 			{
 				lock (liveViewLock)
                 {
@@ -453,7 +453,7 @@ namespace GenericVisioFace
             }
 		}
 
-        bool hs = false; //True if Camera is connected
+        bool sessionOpen = false; //True if Camera is connected
 
 		bool waslive;
 		/// <summary>
@@ -463,7 +463,7 @@ namespace GenericVisioFace
 		/// </summary>
 		public void StopLive()
 		{
-			if (!hs)
+			if (!sessionOpen)
 				return;
 			lock (liveViewLock)
 			{
