@@ -9,7 +9,7 @@ namespace GenericVisioFace {
 		public List<VisioFace> Init() {
 			// Subscribed before the first SDK call so that every SdkErrorCheck line reaches the
 			// console.
-			Logger.Inst.LogEvent += CreateEventListener;
+			Logger.Inst.LogEvent += WriteLogToConsole;
 			List<VisioFace> result = new List<VisioFace>();
 			SdkErrorCheck(EDSDK.EdsInitializeSDK(), "EdsInitializeSDK");
 			IntPtr list;
@@ -36,7 +36,7 @@ namespace GenericVisioFace {
 			return result;
         }
         //our dedicated listener(subscriber)
-        private void CreateEventListener (object sender, Logger.LogEventArgs args) {
+        private void WriteLogToConsole (object sender, Logger.LogEventArgs args) {
 			//this syntax handles any kind of new line so long as you have it at the end of yours
 			Console.Write(args.message);
 		}
@@ -46,7 +46,7 @@ namespace GenericVisioFace {
 		/// </summary>
 		public void Close() {
 			EDSDK.EdsTerminateSDK();
-			Logger.Inst.LogEvent -= CreateEventListener;
+			Logger.Inst.LogEvent -= WriteLogToConsole;
 		}
 
 		/// <summary>
