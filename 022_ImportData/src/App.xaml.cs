@@ -11,7 +11,7 @@ namespace ImportData
         private void App_Startup(object sender, StartupEventArgs e)
         {
             // Exit code starts at 1 and stays there unless later code sets another value.
-            Environment.ExitCode = 1;
+            Environment.ExitCode = Constants.EXITCODE_NODATASERIALIZED;
 
             // Create the startup window
             MainWindow wnd = new MainWindow();
