@@ -257,14 +257,14 @@ namespace ImportData
             {
                 // A null result means the row was skipped, either as anonymous or for an invalid
                 // birthday. Kept rows stay in table order.
-                if (rowToECustomer(row) != null)
-                    res.Add(rowToECustomer(row));
+                if (rowToVanillaClient(row) != null)
+                    res.Add(rowToVanillaClient(row));
             }
 
             return res;
         }
 
-        private static VanillaClient rowToECustomer(DataRow row)
+        private static VanillaClient rowToVanillaClient(DataRow row)
         {
             string firstName = (string)row[C.FirstName.ColName];
             string lastName = (string)row[C.LastName.ColName];
@@ -294,8 +294,8 @@ namespace ImportData
             string mobil = (string)row[C.Mobile.ColName];
             string email = (string)row[C.Email.ColName];
             string comment = (string)row[C.Comment.ColName];
-            int iD = (int)row[C.ID.ColName];
-            int uderid = (int)row[C.UserDefID.ColName];
+            int id = (int)row[C.ID.ColName];
+            int userDefId = (int)row[C.UserDefID.ColName];
             int salutat = (int)row[C.Salutat.ColName];
 
             int bdYear = (int)row[C.BDyear.ColName];
@@ -330,8 +330,8 @@ namespace ImportData
                 Mobile = mobil,
                 Email = email,
                 Comment = comment,
-                ID = "" + iD,
-                UserDefID = "" + uderid,
+                ID = "" + id,
+                UserDefID = "" + userDefId,
                 Salutat = salutat,
                 Birthday = bday,
                 SkinType = skinType,
