@@ -53,8 +53,7 @@ public class DialogService : IDialogService
         ShowBusyDialog(options);
         try
         {
-            var res = await task.ConfigureAwait(false);
-            return res;
+            return await task.ConfigureAwait(false);
         }
         finally
         {
