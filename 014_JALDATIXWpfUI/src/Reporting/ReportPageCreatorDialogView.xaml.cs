@@ -63,7 +63,6 @@ namespace JALDATIX.Wpf.UI.Reporting
 
         FrameworkElement BuildRenderContent()
         {
-            FrameworkElement fe;
             // The negative top margin cancels the first control's top margin, so margins only add
             // gaps between controls.
             StackPanel panel = new StackPanel {
@@ -123,9 +122,7 @@ namespace JALDATIX.Wpf.UI.Reporting
                 grid.Children.Add(pageNumberTextBlock);
             }
 
-            fe = grid;
-
-            return fe;
+            return grid;
         }
 
         async void ReportPageCreatorDialogView_ContentRendered(object sender, EventArgs e)
