@@ -201,9 +201,9 @@ namespace NativeInterop
 			return $"{StringTable.GetString1()}{Value.ToString(StringTable.GetString2())}";
 		}
 
-		public static implicit operator G(WindowHandle h)
+		public static implicit operator PlainHandle(WindowHandle h)
 		{
-			return new G(h.Value);
+			return new PlainHandle(h.Value);
 		}
 
 		internal static readonly WindowHandle HwndBroadcast = (WindowHandle)65535;

@@ -6,11 +6,11 @@ namespace NativeInterop
 	/// A plain handle that a window handle converts to.
 	/// </summary>
 	[DebuggerDisplay("{Value}")]
-	internal readonly struct G
+	internal readonly struct PlainHandle
 	{
 		internal readonly nint Value;
 
-		internal G(nint value)
+		internal PlainHandle(nint value)
 		{
 			Value = value;
 		}
