@@ -130,18 +130,18 @@ public sealed class EnumerableToStringConverter : IValueConverter
         }
 
         var valueStrings = new List<string>();
-        foreach( var i in valueAsEnumerable )
+        foreach( var item in valueAsEnumerable )
         {
             // Enum items show their display attribute text; other items use ToString, and a null
             // item shows as empty text.
-            var displayAttribute = i as Enum;
-            if( displayAttribute != null )
+            var enumItem = item as Enum;
+            if( enumItem != null )
             {
-                valueStrings.Add( displayAttribute.GetDisplayAttributeStringFromEnum() );
+                valueStrings.Add( enumItem.GetDisplayAttributeStringFromEnum() );
             }
             else
             {
-                valueStrings.Add( i?.ToString() ?? string.Empty );
+                valueStrings.Add( item?.ToString() ?? string.Empty );
             }
         }
         if( valueStrings.Count == 0 )
