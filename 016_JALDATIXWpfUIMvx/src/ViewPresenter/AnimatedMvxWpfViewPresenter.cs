@@ -419,9 +419,9 @@ namespace JALDATIX.Wpf.UI.Mvx.ViewPresenter
             DoubleAnimation scaleXAnimation = new DoubleAnimation();
             DoubleAnimation scaleYAnimation = new DoubleAnimation();
             NameScope.SetNameScope(element, new NameScope());
-            var tt = new ScaleTransform();
-            element.RegisterName(Constants.ViewScaleTransformName, tt);
-            element.RenderTransform = tt;
+            var scaleTransform = new ScaleTransform();
+            element.RegisterName(Constants.ViewScaleTransformName, scaleTransform);
+            element.RenderTransform = scaleTransform;
             element.RenderTransformOrigin = new Point(0.5, 0.5);
             switch (WindowAnimated)
             {
@@ -460,9 +460,9 @@ namespace JALDATIX.Wpf.UI.Mvx.ViewPresenter
             DoubleAnimation scaleYAnimation = new DoubleAnimation();
             NameScope.SetNameScope(element, new NameScope());
             element.RenderTransformOrigin = new Point(0.5, 0.5);
-            var tt = new ScaleTransform();
-            element.RegisterName(Constants.ViewScaleTransformName, tt);
-            element.RenderTransform = tt;
+            var scaleTransform = new ScaleTransform();
+            element.RegisterName(Constants.ViewScaleTransformName, scaleTransform);
+            element.RenderTransform = scaleTransform;
             switch (WindowAnimated)
             {
                 case WpfAnimation.Grow:
