@@ -134,7 +134,7 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     /// This holds the elements that have an animation type. The bool is the "next coerce is a
     /// repeat" flag that IsRepeatState toggles.
     /// </summary>
-    static readonly Dictionary<FrameworkElement, bool> _dict = new();
+    static readonly Dictionary<FrameworkElement, bool> _animatedElements = new();
 
     private static void AnimationTypePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
@@ -157,12 +157,12 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
 
     private static void AddFrameworkElement(FrameworkElement element)
     {
-        if (!_dict.ContainsKey(element)) _dict.Add(element, false);
+        if (!_animatedElements.ContainsKey(element)) _animatedElements.Add(element, false);
     }
 
     private static void RemoveFrameworkElement(FrameworkElement element)
     {
-        if (_dict.ContainsKey(element)) _dict.Remove(element);
+        if (_animatedElements.ContainsKey(element)) _animatedElements.Remove(element);
     }
 
     /// <summary>
@@ -366,7 +366,7 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     /// </summary>
     static bool IsAnimated(FrameworkElement element)
     {
-        return _dict.ContainsKey(element);
+        return _animatedElements.ContainsKey(element);
     }
 
 
@@ -375,8 +375,8 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     /// </summary>
     static bool IsRepeatState(FrameworkElement element)
     {
-        var b = _dict[element];
-        _dict[element] = !b;
+        var b = _animatedElements[element];
+        _animatedElements[element] = !b;
         return b;
     }
 
