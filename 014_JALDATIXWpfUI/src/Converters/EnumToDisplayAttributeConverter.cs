@@ -43,18 +43,18 @@ public sealed class EnumToDisplayAttributeConverter : IValueConverter
                            object parameter,
                            CultureInfo culture )
     {
-        var valueAsDisplayAttribute = value as Enum;
-        if( valueAsDisplayAttribute != null )
+        var valueAsEnum = value as Enum;
+        if( valueAsEnum != null )
         {
             var splitEnum = false;
             // Any parameter string containing "Split", in any case, turns splitting on.
-            var displayAsString = parameter as string;
-            if( ( displayAsString != null ) && ( displayAsString.Contains( "Split", StringComparison.OrdinalIgnoreCase ) ) )
+            var parameterAsString = parameter as string;
+            if( ( parameterAsString != null ) && ( parameterAsString.Contains( "Split", StringComparison.OrdinalIgnoreCase ) ) )
             {
                 splitEnum = true;
             }
 
-            var valueAsString = valueAsDisplayAttribute.GetDisplayAttributeStringFromEnum();
+            var valueAsString = valueAsEnum.GetDisplayAttributeStringFromEnum();
             if( splitEnum )
             {
                 // Splits before each capital except the first character; "DailyCheck" becomes
