@@ -1,4 +1,5 @@
 using JALDATIX.Standard;
+using JALDATIX.Standard.Extensions;
 using JALDATIX.Standard.Helpers;
 using JALDATIX.Standard.Mvx.ViewModels;
 using JALDATIX.Standard.Services;
@@ -315,7 +316,7 @@ namespace CALLAREL.Standard.ViewModels
                     // Ranges, so a later edit to one of them does not show up in the others.
                     if (!ReferenceEquals(oldConfiguration, newConfiguration))
                     {
-                        oldConfiguration.Ranges = CloneViaJson(newConfiguration.Ranges);
+                        oldConfiguration.Ranges = newConfiguration.Ranges.DeepCopy();
                     }
                 }
             }
@@ -606,11 +607,6 @@ namespace CALLAREL.Standard.ViewModels
                 var exportMessage = string.Format(StatusMessages.FormatText_ExportSuccess, UIText.Label_Settings);
                 _notificationService.ShowNotification(NotificationSeverity.Success, exportMessage + ": " + path.FullPath);
             }
-        }
-
-        private static T CloneViaJson<T>(T source)
-        {
-            return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(source));
         }
 
         private bool FilterConfigsByParameterAndMeasurePoint(InterpretationRangeConfiguration item)
