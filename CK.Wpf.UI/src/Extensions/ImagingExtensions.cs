@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Windows.Media.Imaging;
 
 namespace JALDATIX.Wpf.UI.Extensions;
@@ -20,4 +22,23 @@ public static class ImagingExtensions
         using var decoded = new System.Drawing.Bitmap(stream);
         return new System.Drawing.Bitmap(decoded);
     }
+
+    /// <summary>
+    /// A WPF copy of the image. The GDI bitmap handle made for the copy is deleted afterwards.
+    /// </summary>
+    public static BitmapSource ToBitmapSource(this System.Drawing.Bitmap bitmap)
+    {
+        IntPtr hBitmap = bitmap.GetHbitmap();
+        try
+        {
+            return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+        }
+        finally
+        {
+            DeleteObject(hBitmap);
+        }
+    }
+
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
 }

@@ -322,12 +322,12 @@ namespace CALLAREL.Wpf.Views.Dialogs
             if (_viewmodel.Parameters.TextureImage is not null)
             {
                 terrainMesh = new GeometryModel3D(new MeshGeometry3D(),
-                                                    new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage)))));
+                                                    new DiffuseMaterial(new ImageBrush(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage).ToBitmapSource())));
             }
             else if (_viewmodel.Parameters.RawImage is not null)
             {
                 terrainMesh = new GeometryModel3D(new MeshGeometry3D(),
-                                                   new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage)))));
+                                                   new DiffuseMaterial(new ImageBrush(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage).ToBitmapSource())));
             }
             // The underside is painted black so the mesh is visible from below.
             terrainMesh.BackMaterial = new DiffuseMaterial(new System.Windows.Media.SolidColorBrush(System.Windows.Media.Colors.Black));
@@ -821,28 +821,12 @@ namespace CALLAREL.Wpf.Views.Dialogs
         {
             if (_viewmodel.Parameters.TextureImage is not null)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage))));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(new System.Drawing.Bitmap(_viewmodel.Parameters.TextureImage).ToBitmapSource()));
             }
             else if (_viewmodel.Parameters.RawImage is not null)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage))));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(new System.Drawing.Bitmap(_viewmodel.Parameters.RawImage).ToBitmapSource()));
 
-            }
-        }
-
-        [DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
-        private static BitmapSource ToBitmapSource(System.Drawing.Bitmap bitmap)
-        {
-            IntPtr hBitmap = bitmap.GetHbitmap();
-            try
-            {
-                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-            }
-            finally
-            {
-                DeleteObject(hBitmap);
             }
         }
 
@@ -853,15 +837,15 @@ namespace CALLAREL.Wpf.Views.Dialogs
         {
             if (number == 1)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(pseudoTexture)));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(pseudoTexture.ToBitmapSource()));
             }
             else if (number == 2)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(pseudoTexture2)));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(pseudoTexture2.ToBitmapSource()));
             }
             else if (number == 3)
             {
-                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(ToBitmapSource(pseudoTexture3)));
+                ((GeometryModel3D)_MyModel3DGroup.Children[1]).Material = new DiffuseMaterial(new ImageBrush(pseudoTexture3.ToBitmapSource()));
             }
         }
 

@@ -446,25 +446,25 @@ namespace CALLAREL.Wpf.Views.Dialogs
             // Creating the materials from the textures
             rawMaterial = new DiffuseMaterial(
                 new ImageBrush(
-                    CreateSourceFromBitmap(new Bitmap(_imageForMap))
+                    new Bitmap(_imageForMap).ToBitmapSource()
                 )
             );
 
             pseudoMaterial1 = new DiffuseMaterial(
                 new ImageBrush(
-                    CreateSourceFromBitmap(pseudoTexture)
+                    pseudoTexture.ToBitmapSource()
                 )
             );
 
             pseudoMaterial2 = new DiffuseMaterial(
                 new ImageBrush(
-                    CreateSourceFromBitmap(pseudoTexture2)
+                    pseudoTexture2.ToBitmapSource()
                 )
             );
 
             pseudoMaterial3 = new DiffuseMaterial(
                 new ImageBrush(
-                    CreateSourceFromBitmap(pseudoTexture3)
+                    pseudoTexture3.ToBitmapSource()
                 )
             );
 
@@ -1375,27 +1375,6 @@ namespace CALLAREL.Wpf.Views.Dialogs
             q.Z = (mx.M21 - mx.M12) / (q.W * 4);
 
             return q;
-        }
-
-        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
-        private static extern bool DeleteObject(IntPtr hObject);
-
-        private static BitmapSource CreateSourceFromBitmap(Bitmap bmp)
-        {
-            IntPtr hBitmap = bmp.GetHbitmap();
-            try
-            {
-                return System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                    hBitmap,
-                    IntPtr.Zero,
-                    Int32Rect.Empty,
-                    System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions()
-                );
-            }
-            finally
-            {
-                DeleteObject(hBitmap);
-            }
         }
 
         private void ButtonClose_Click(object sender, RoutedEventArgs e)
