@@ -236,7 +236,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
 
             // The pseudo textures use the full-resolution buffer, so the colouring keeps the
             // source detail even though the mesh is coarse.
-            CreateGradient(this.mapHQ);
+            CreateGradient();
             pseudoTexture = HeightMapGenerator.ByteArray1dToBitmap(this.mapHQ, this.gradientForPseudoTexture, this.imgSizeHQ.Width, this.imgSizeHQ.Height, MinGLValue, MaxGLValue);
             pseudoTexture2 = HeightMapGenerator.ByteArray1dToBitmap(this.mapHQ, this.gradientForPseudoTexture2, this.imgSizeHQ.Width, this.imgSizeHQ.Height, MinGLValue, MaxGLValue);
             pseudoTexture3 = HeightMapGenerator.ByteArray1dToBitmap(this.mapHQ, this.gradientForPseudoTexture3, this.imgSizeHQ.Width, this.imgSizeHQ.Height, MinGLValue, MaxGLValue);
@@ -798,18 +798,18 @@ namespace CALLAREL.Wpf.Views.Dialogs
 
 
         /// <summary>
-        /// Each gradient image is rescaled to one pixel tall and Max - Min pixels wide, giving one
-        /// column per grey level in the image. Levels 12 to 240 give 228 columns. An image with a
-        /// single grey level gets a width of 1.
+        /// Each gradient image is rescaled to one pixel tall and MaxGLValue - MinGLValue pixels wide,
+        /// giving one column per grey level in the image. Levels 12 to 240 give 228 columns. An
+        /// image with a single grey level gets a width of 1.
         /// </summary>
-        private void CreateGradient(byte[] gl)
+        private void CreateGradient()
         {
             gradientForPseudoTexture = new BitmapImage(new Uri("pack://application:,,,/CALLAREL.Wpf;component/Resources/Gradients/pseudocolor_gradient_1.bmp", UriKind.Absolute)).ToBitmap();
             gradientForPseudoTexture2 = new BitmapImage(new Uri("pack://application:,,,/CALLAREL.Wpf;component/Resources/Gradients/pseudocolor_gradient_2.bmp", UriKind.Absolute)).ToBitmap();
             gradientForPseudoTexture3 = new BitmapImage(new Uri("pack://application:,,,/CALLAREL.Wpf;component/Resources/Gradients/pseudocolor_gradient_3.bmp", UriKind.Absolute)).ToBitmap();
-            gradientForPseudoTexture = new System.Drawing.Bitmap(this.gradientForPseudoTexture, Math.Max(1, gl.Max() - gl.Min()), 1);
-            gradientForPseudoTexture2 = new System.Drawing.Bitmap(this.gradientForPseudoTexture2, Math.Max(1, gl.Max() - gl.Min()), 1);
-            gradientForPseudoTexture3 = new System.Drawing.Bitmap(this.gradientForPseudoTexture3, Math.Max(1, gl.Max() - gl.Min()), 1);
+            gradientForPseudoTexture = new System.Drawing.Bitmap(this.gradientForPseudoTexture, Math.Max(1, MaxGLValue - MinGLValue), 1);
+            gradientForPseudoTexture2 = new System.Drawing.Bitmap(this.gradientForPseudoTexture2, Math.Max(1, MaxGLValue - MinGLValue), 1);
+            gradientForPseudoTexture3 = new System.Drawing.Bitmap(this.gradientForPseudoTexture3, Math.Max(1, MaxGLValue - MinGLValue), 1);
         }
 
 

@@ -417,7 +417,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             hmg.Generate((float)_viewmodel.Parameters.Roughness);
 
             // generating the pseudo textures
-            CreateGradient(mapHQ);
+            CreateGradient();
             pseudoTexture = Classes.HeightMapGenerator.ByteArray1dToBitmap(
                 mapHQ,
                 gradientForPseudoTexture,
@@ -1126,7 +1126,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
         /// <summary>
         /// generates and sets the three gradient textures
         /// </summary>
-        private void CreateGradient(byte[] gl)
+        private void CreateGradient()
         {
             // Load the gradient's from resources.
             gradientForPseudoTexture = new BitmapImage(
@@ -1149,21 +1149,21 @@ namespace CALLAREL.Wpf.Views.Dialogs
             ).ToBitmap();
 
             // Each gradient is squeezed to one pixel row whose width equals the grey-level span of
-            // the ROI. For levels 30..230 the width is 200. If every pixel in the ROI has the same
-            // level, the width is kept at 1.
+            // the ROI's pixels (MaxGLValue - MinGLValue). For levels 30..230 the width is 200. If
+            // every pixel in the ROI has the same level, the width is kept at 1.
             gradientForPseudoTexture = new Bitmap(
                 gradientForPseudoTexture,
-                Math.Max(1, gl.Max() - gl.Min()),
+                Math.Max(1, MaxGLValue - MinGLValue),
                 1
             );
             gradientForPseudoTexture2 = new Bitmap(
                 gradientForPseudoTexture2,
-                Math.Max(1, gl.Max() - gl.Min()),
+                Math.Max(1, MaxGLValue - MinGLValue),
                 1
             );
             gradientForPseudoTexture3 = new Bitmap(
                 gradientForPseudoTexture3,
-                Math.Max(1, gl.Max() - gl.Min()),
+                Math.Max(1, MaxGLValue - MinGLValue),
                 1
             );
         }
