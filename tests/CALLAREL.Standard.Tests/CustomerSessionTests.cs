@@ -48,7 +48,7 @@ namespace CALLAREL.Standard.Tests
                 Assert.Empty(subjects.GetAll());
 
                 form.Customer.FirstName = "Cara";
-                var hub = await Next<CustomerDataViewModel>(app, form.Accept);
+                var hub = await Next<CustomerDataViewModel>(app, form.Accept, h => h.Sessions != null);
                 Assert.Equal("Cara", Assert.Single(subjects.GetAll()).FirstName);
                 Assert.Equal("Dunn", hub.Customer.LastName);
                 Assert.Empty(hub.Sessions);
@@ -218,7 +218,7 @@ namespace CALLAREL.Standard.Tests
 
         /// <summary>The customer's hub, as the overview opens it.</summary>
         private static Task<CustomerDataViewModel> Hub(AppHarness app, ESubject customer) =>
-            Next<CustomerDataViewModel>(app, () => Navigation(app).Navigate<CustomerDataViewModel, CustomerDataVMParameters>(new CustomerDataVMParameters(customer)));
+            Next<CustomerDataViewModel>(app, () => Navigation(app).Navigate<CustomerDataViewModel, CustomerDataVMParameters>(new CustomerDataVMParameters(customer)), h => h.Sessions != null);
 
         private static IMvxNavigationService Navigation(AppHarness app) => app.Ioc.Resolve<IMvxNavigationService>();
 
