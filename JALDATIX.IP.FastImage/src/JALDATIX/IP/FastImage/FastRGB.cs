@@ -2193,15 +2193,15 @@ namespace JALDATIX.IP.FastImage
         public FastRGB bacCounterIP(FastGrayScale iIn, int minSize, int maxSize, int hMin, int hMax, int hSeperator, out double percentageYG, out int quantityYG, out double percentageOR, out int quantityOR, Color? colorPorphy = null, Color? colorOther = null)
         {
             List<Point> rememberMe = new List<Point>();
-            FastRGB iiIn2 = new FastRGB(this);
+            FastRGB iOut = new FastRGB(this);
             percentageYG = percentageOR = quantityYG = quantityOR = 0;
 
 
-            int dummyI;
-            long dummySum, dummySum2;
-            double sig1, sig2, dummyMx, dummyMy, dummyVarX, dummyVarXY, dummyVarY, dummyHue;
+            int size;
+            long xSum, ySum;
+            double sig1, sig2, xMean, yMean, x2Sum, xySum, y2Sum, hue;
 
-            byte iAmPorphy = 255;
+            byte label = 255;
             for (int i = 1; i < _W - 1; i++)
             {
                 for (int j = 1; j < _H - 1; j++)
@@ -2211,17 +2211,17 @@ namespace JALDATIX.IP.FastImage
                     // visited twice.
                     if (iIn.GetPixel(i, j) == 0)
                     {
-                        dummyI = 0;
-                        dummySum = 0;
-                        dummySum2 = 0;
+                        size = 0;
+                        xSum = 0;
+                        ySum = 0;
                         sig1 = 0.0;
                         sig2 = 0.0;
-                        dummyMx = 0;
-                        dummyVarX = 0;
-                        dummyVarXY = 0;
-                        dummyVarY = 0;
-                        dummyMy = 0;
-                        dummyHue = 0;
+                        xMean = 0;
+                        x2Sum = 0;
+                        xySum = 0;
+                        y2Sum = 0;
+                        yMean = 0;
+                        hue = 0;
 
                         rememberMe.Add(new Point(i, j));
                         iIn.SetPixel(i, j, 127);
@@ -2229,13 +2229,13 @@ namespace JALDATIX.IP.FastImage
                         {
                             int x = rememberMe[0].X;
                             int y = rememberMe[0].Y;
-                            dummyI++;
-                            dummySum += x;
-                            dummySum2 += y;
-                            dummyVarX += x * x;
-                            dummyVarXY += x * y;
-                            dummyVarY += y * y;
-                            dummyHue += FastHSV.getH(GetPixel(x, y).R, GetPixel(x, y).G, GetPixel(x, y).B);
+                            size++;
+                            xSum += x;
+                            ySum += y;
+                            x2Sum += x * x;
+                            xySum += x * y;
+                            y2Sum += y * y;
+                            hue += FastHSV.getH(GetPixel(x, y).R, GetPixel(x, y).G, GetPixel(x, y).B);
 
                             // The guards use x > 1 and y > 1, so column 0 and row 0 are never
                             // reached. They also allow x+1 up to _W, which GetPixel treats as
@@ -2264,63 +2264,63 @@ namespace JALDATIX.IP.FastImage
                             // region size.
                             rememberMe.RemoveAt(0);
                         }
-                        dummyMx = 1.0 * dummySum / dummyI;
-                        dummyMy = 1.0 * dummySum2 / dummyI;
+                        xMean = 1.0 * xSum / size;
+                        yMean = 1.0 * ySum / size;
                         // Turns the raw second moments into central ones. sig1 and sig2 are the
                         // eigenvalues of the covariance, and their ratio measures elongation.
-                        dummyVarX -= dummyMx * dummyMx * dummyI;
-                        dummyVarXY -= dummyMx * dummyMy * dummyI;
-                        dummyVarY -= dummyMy * dummyMy * dummyI;
-                        sig1 = 0.5 * (dummyVarX + dummyVarY) + Math.Sqrt(0.25 * (dummyVarX + dummyVarY) * (dummyVarX + dummyVarY) - dummyVarX * dummyVarY + dummyVarXY * dummyVarXY);
-                        sig2 = 0.5 * (dummyVarX + dummyVarY) - Math.Sqrt(0.25 * (dummyVarX + dummyVarY) * (dummyVarX + dummyVarY) - dummyVarX * dummyVarY + dummyVarXY * dummyVarXY);
+                        x2Sum -= xMean * xMean * size;
+                        xySum -= xMean * yMean * size;
+                        y2Sum -= yMean * yMean * size;
+                        sig1 = 0.5 * (x2Sum + y2Sum) + Math.Sqrt(0.25 * (x2Sum + y2Sum) * (x2Sum + y2Sum) - x2Sum * y2Sum + xySum * xySum);
+                        sig2 = 0.5 * (x2Sum + y2Sum) - Math.Sqrt(0.25 * (x2Sum + y2Sum) * (x2Sum + y2Sum) - x2Sum * y2Sum + xySum * xySum);
                         // Converts the mean byte hue to degrees. For example, a mean of 128 gives
                         // about 180.7°.
-                        dummyHue = 360 * dummyHue / 255 / dummyI;
-                        iAmPorphy = 255;
+                        hue = 360 * hue / 255 / size;
+                        label = 255;
                         // Regions whose size is outside (minSize, maxSize), or that are more
                         // elongated than 8:1, are rejected. A line one pixel thick has sig2=0,
                         // which gives an infinite ratio and is rejected too.
-                        if (dummyI > minSize && dummyI < maxSize && Math.Abs(1.0 * sig1 / sig2) < 8)
+                        if (size > minSize && size < maxSize && Math.Abs(1.0 * sig1 / sig2) < 8)
                         {
                             if (hMin < 0) {
                                 // In the wrapping case, hues just below 360 count as negative
                                 // degrees, so a range such as -20..30 covers 340° to 30°.
-                                if ((dummyHue -360) >= hMin && (dummyHue - 360) <= hMax || dummyHue >= 0 && dummyHue <= hMax)
+                                if ((hue -360) >= hMin && (hue - 360) <= hMax || hue >= 0 && hue <= hMax)
                                 {
-                                    if ((dummyHue - 360) >= hMin) { dummyHue -= 360; }
-                                    iAmPorphy = 255;
-                                    if (dummyHue >= hSeperator)
+                                    if ((hue - 360) >= hMin) { hue -= 360; }
+                                    label = 255;
+                                    if (hue >= hSeperator)
                                     {
-                                        percentageYG = percentageYG + dummyI;
+                                        percentageYG = percentageYG + size;
                                         quantityYG += 1;
-                                        iAmPorphy = 253;
+                                        label = 253;
                                     } else
                                     {
-                                        percentageOR = percentageOR + dummyI;
+                                        percentageOR = percentageOR + size;
                                         quantityOR += 1;
-                                        iAmPorphy = 254;
+                                        label = 254;
                                     }
                                 }
                             }
                             else
                             {
-                            if (dummyHue >= hMin && dummyHue <= hMax) {
-                                    iAmPorphy = 255;
-                                    if (dummyHue >= hSeperator)
+                            if (hue >= hMin && hue <= hMax) {
+                                    label = 255;
+                                    if (hue >= hSeperator)
                                     {
-                                        percentageYG = percentageYG + dummyI;
+                                        percentageYG = percentageYG + size;
                                         quantityYG += 1;
-                                        iAmPorphy = 253;
+                                        label = 253;
                                     } else 
                                     {
-                                        percentageOR = percentageOR + dummyI;
+                                        percentageOR = percentageOR + size;
                                         quantityOR += 1;
-                                    iAmPorphy = 254;
+                                    label = 254;
                                     }
                                 }
                             
                             }
-                        } else { iAmPorphy = 255; }
+                        } else { label = 255; }
 
                         rememberMe.Add(new Point(i, j));
                         // The seed is set to 255 so that the second fill, which looks for 127,
@@ -2331,27 +2331,27 @@ namespace JALDATIX.IP.FastImage
                         {
                             int x = rememberMe[0].X;
                             int y = rememberMe[0].Y;
-                            iIn.SetPixel(x, y, iAmPorphy);
+                            iIn.SetPixel(x, y, label);
 
                             if (x > 1 && iIn.GetPixel(x - 1, y) == 127)
                             {
                                 rememberMe.Add(new Point(x - 1, y));
-                                iIn.SetPixel(x - 1, y, iAmPorphy);
+                                iIn.SetPixel(x - 1, y, label);
                             }
                             if (y > 1 && iIn.GetPixel(x, y - 1) == 127)
                             {
                                 rememberMe.Add(new Point(x, y - 1));
-                                iIn.SetPixel(x, y - 1, iAmPorphy);
+                                iIn.SetPixel(x, y - 1, label);
                             }
                             if (x < _W - 1 && iIn.GetPixel(x + 1, y) == 127)
                             {
                                 rememberMe.Add(new Point(x + 1, y));
-                                iIn.SetPixel(x + 1, y, iAmPorphy);
+                                iIn.SetPixel(x + 1, y, label);
                             }
                             if (y < _H - 1 && iIn.GetPixel(x, y + 1) == 127)
                             {
                                 rememberMe.Add(new Point(x, y + 1));
-                                iIn.SetPixel(x, y + 1, iAmPorphy);
+                                iIn.SetPixel(x, y + 1, label);
                             }
                             rememberMe.RemoveAt(0);
                         }
@@ -2368,15 +2368,15 @@ namespace JALDATIX.IP.FastImage
             {
                 // Draws two rings around each labelled region. Regions coloured by the Porphy
                 // colour come from label 254 and the others from 253.
-                iiIn2.markMarginsIp(iIn, 2, 254, 253, colorPorphy.Value.R, colorPorphy.Value.G, colorPorphy.Value.B, colorOther.Value.R, colorOther.Value.G, colorOther.Value.B);
+                iOut.markMarginsIp(iIn, 2, 254, 253, colorPorphy.Value.R, colorPorphy.Value.G, colorPorphy.Value.B, colorOther.Value.R, colorOther.Value.G, colorOther.Value.B);
             } else if (colorPorphy != null)
             {
-                iiIn2.markMarginsIp(iIn, 2, 254, colorPorphy.Value.R, colorPorphy.Value.G, colorPorphy.Value.B);
+                iOut.markMarginsIp(iIn, 2, 254, colorPorphy.Value.R, colorPorphy.Value.G, colorPorphy.Value.B);
             } else if (colorOther != null)
             {
-                iiIn2.markMarginsIp(iIn, 2, 253, colorOther.Value.R, colorOther.Value.G, colorOther.Value.B);
+                iOut.markMarginsIp(iIn, 2, 253, colorOther.Value.R, colorOther.Value.G, colorOther.Value.B);
             }
-            return iiIn2;
+            return iOut;
         }
     }
 }
