@@ -1838,8 +1838,8 @@ namespace JALDATIX.IP.FastImage {
             List<Point> stack = new List<Point>();
             FastGrayScale oInCopy = new FastGrayScale(this);
             FastRGB oOut = new FastRGB(this.Image);
-            int x, y, dummy1, dummy2, dummy3, dummy4;
-            double parameter;
+            int x, y, regionSize, marginSeedX, marginSeedY, marginSize;
+            double marginLength;
             byte id;
             int i = 0;
 
@@ -1849,8 +1849,8 @@ namespace JALDATIX.IP.FastImage {
             Color tempColor;           
 
             bool findSingle = true;
-            dummy2 = 0;
-            dummy3 = 0;
+            marginSeedX = 0;
+            marginSeedY = 0;
 
             for (int j = 1; j < width - 1; j++) {
                 for (int h = 1; h < height - 1; h++) {
@@ -1861,8 +1861,8 @@ namespace JALDATIX.IP.FastImage {
                         // background.
                         id = (byte)(50 + (((i * 40)) % 159));
 
-                        dummy1 = 0;
-                        parameter = 0;
+                        regionSize = 0;
+                        marginLength = 0;
                         findSingle = true;
                         stack.Add(new Point(j, h));
                         oInCopy.SetPixel(j, h, id);
@@ -1876,7 +1876,7 @@ namespace JALDATIX.IP.FastImage {
                             x = stack[0].X;
                             y = stack[0].Y;
 
-                            dummy1++;
+                            regionSize++;
 
                             // The first 0 pixel found next to the region becomes the seed for
                             // CountMargin, which then walks the dark boundary ring.
@@ -1884,23 +1884,23 @@ namespace JALDATIX.IP.FastImage {
 
                                 if (x > 1 && oInCopy.GetPixel(x - 1, y) == 0) {
                                     findSingle = false;
-                                    dummy2 = x - 1;
-                                    dummy3 = y;
+                                    marginSeedX = x - 1;
+                                    marginSeedY = y;
                                 }
                                 if (y > 1 && oInCopy.GetPixel(x, y - 1) == 0) {
                                     findSingle = false;
-                                    dummy2 = x;
-                                    dummy3 = y - 1;
+                                    marginSeedX = x;
+                                    marginSeedY = y - 1;
                                 }
                                 if (x < width - 1 && oInCopy.GetPixel(x + 1, y) == 0) {
                                     findSingle = false;
-                                    dummy2 = x + 1;
-                                    dummy3 = y;
+                                    marginSeedX = x + 1;
+                                    marginSeedY = y;
                                 }
                                 if (y < height - 1 && oInCopy.GetPixel(x, y + 1) == 0) {
                                     findSingle = false;
-                                    dummy2 = x;
-                                    dummy3 = y + 1;
+                                    marginSeedX = x;
+                                    marginSeedY = y + 1;
                                 }
                             }
 
@@ -1964,12 +1964,12 @@ namespace JALDATIX.IP.FastImage {
                         i++;
                         // CountMargin runs on the original image, so the boundary search does not
                         // see the region labels.
-                        CountMargin(dummy2, dummy3, out parameter, out dummy4);
+                        CountMargin(marginSeedX, marginSeedY, out marginLength, out marginSize);
                         
                         // The area adds the region pixels and the pixels of the boundary ring. For
                         // example, 300 + 60 pixels at 100 pixels per square cm gives 3.6.
-                        sizes.Add(1.0 * (dummy1 + dummy4) / pixelPerSquareCm);
-                        margins.Add(1.0 * parameter / pixelPerCm);
+                        sizes.Add(1.0 * (regionSize + marginSize) / pixelPerSquareCm);
+                        margins.Add(1.0 * marginLength / pixelPerCm);
                         colors.Add(tempColor);
                     }
                 }
