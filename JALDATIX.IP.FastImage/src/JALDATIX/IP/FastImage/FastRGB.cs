@@ -413,7 +413,7 @@ namespace JALDATIX.IP.FastImage
             byte[,] B = _B;
             byte[,] G = _G;
             byte[,] R = _R;
-            byte* ptr = (byte*)(void*)(IntPtr)bitmapData.Scan0;
+            byte* ptr = (byte*)(void*)bitmapData.Scan0;
             for (int i = 0; i < length2; i++)
             {
                 for (int j = 0; j < length; j++)
@@ -515,7 +515,7 @@ namespace JALDATIX.IP.FastImage
             {
                 // The weight is exp(-j²/sigma²), not exp(-j²/(2sigma²)). For example, with sigma=2
                 // the weights are 1, 0.779, 0.368 for j=0,1,2.
-                weightNumbers[j] = Math.Exp(-1.0 * (double)(j * j) / (double)(sigma * sigma));
+                weightNumbers[j] = Math.Exp(-1.0 * (j * j) / (sigma * sigma));
             }
             for (int x = 0; x < _W; x++)
             {
@@ -531,9 +531,9 @@ namespace JALDATIX.IP.FastImage
                         {
                             weight = weightNumbers[Math.Abs(offset)];
                             sumWeight += weight;
-                            sumR += weight * (double)(int)_R[x + offset, y];
-                            sumG += weight * (double)(int)_G[x + offset, y];
-                            sumB += weight * (double)(int)_B[x + offset, y];
+                            sumR += weight * _R[x + offset, y];
+                            sumG += weight * _G[x + offset, y];
+                            sumB += weight * _B[x + offset, y];
                         }
                     }
                     // The intermediate values stay as doubles so the second pass does not pick up
@@ -588,11 +588,11 @@ namespace JALDATIX.IP.FastImage
             double[] weightNumbersY = new double[sigmaY + 1];
             for (int j = 0; j <= sigmaX; j++)
             {
-                weightNumbersX[j] = Math.Exp(-1.0 * (double)(j * j) / (double)(sigmaX * sigmaX));
+                weightNumbersX[j] = Math.Exp(-1.0 * (j * j) / (sigmaX * sigmaX));
             }
             for (int k = 0; k <= sigmaY; k++)
             {
-                weightNumbersY[k] = Math.Exp(-1.0 * (double)(k * k) / (double)(sigmaY * sigmaY));
+                weightNumbersY[k] = Math.Exp(-1.0 * (k * k) / (sigmaY * sigmaY));
             }
             for (int x = 0; x < _W; x++)
             {
@@ -605,9 +605,9 @@ namespace JALDATIX.IP.FastImage
                         {
                             weight = weightNumbersX[Math.Abs(offset)];
                             sumWeight += weight;
-                            sumR += weight * (double)(int)_R[x + offset, y];
-                            sumG += weight * (double)(int)_G[x + offset, y];
-                            sumB += weight * (double)(int)_B[x + offset, y];
+                            sumR += weight * _R[x + offset, y];
+                            sumG += weight * _G[x + offset, y];
+                            sumB += weight * _B[x + offset, y];
                         }
                     }
                     tempR[x, y] = 1.0 * sumR / sumWeight;
@@ -662,7 +662,7 @@ namespace JALDATIX.IP.FastImage
             double[] weightNumbers = new double[sigma + 1];
             for (int i = 0; i < sigma + 1; i++)
             {
-                weightNumbers[i] = Math.Exp(-1.0 * (double)(i * i) / (double)(sigma * sigma));
+                weightNumbers[i] = Math.Exp(-1.0 * (i * i) / (sigma * sigma));
             }
             for (int x = 0; x < _W; x++)
             {
@@ -675,9 +675,9 @@ namespace JALDATIX.IP.FastImage
                         {
                             weight = weightNumbers[Math.Abs(offset)];
                             sumWeight += weight;
-                            sumR += weight * (double)(int)_R[x + offset, y];
-                            sumG += weight * (double)(int)_G[x + offset, y];
-                            sumB += weight * (double)(int)_B[x + offset, y];
+                            sumR += weight * _R[x + offset, y];
+                            sumG += weight * _G[x + offset, y];
+                            sumB += weight * _B[x + offset, y];
                         }
                     }
                     tempR[x, y] = 1.0 * sumR / sumWeight;
@@ -806,9 +806,9 @@ namespace JALDATIX.IP.FastImage
                                 for (int k = smin; k < smax; k++)
                                 {
                                     w++;
-                                    SR += (int)_R[k, rec.Y + j];
-                                    SG += (int)_G[k, rec.Y + j];
-                                    SB += (int)_B[k, rec.Y + j];
+                                    SR += _R[k, rec.Y + j];
+                                    SG += _G[k, rec.Y + j];
+                                    SB += _B[k, rec.Y + j];
                                 }
                                 R[i, j] = 1.0 * SR / w;
                                 G[i, j] = 1.0 * SG / w;
@@ -838,9 +838,9 @@ namespace JALDATIX.IP.FastImage
                             xInt = pos - (int)pos;
                             for (int l2 = 0; l2 < rec.Height; l2++)
                             {
-                                R[l, l2] = (1.0 - xInt) * (int)_R[(int)pos, rec.Y + l2] + xInt * (int)_R[(int)pos + 1, rec.Y + l2];
-                                G[l, l2] = (1.0 - xInt) * (int)_G[(int)pos, rec.Y + l2] + xInt * (int)_G[(int)pos + 1, rec.Y + l2];
-                                B[l, l2] = (1.0 - xInt) * (int)_B[(int)pos, rec.Y + l2] + xInt * (int)_B[(int)pos + 1, rec.Y + l2];
+                                R[l, l2] = (1.0 - xInt) * _R[(int)pos, rec.Y + l2] + xInt * _R[(int)pos + 1, rec.Y + l2];
+                                G[l, l2] = (1.0 - xInt) * _G[(int)pos, rec.Y + l2] + xInt * _G[(int)pos + 1, rec.Y + l2];
+                                B[l, l2] = (1.0 - xInt) * _B[(int)pos, rec.Y + l2] + xInt * _B[(int)pos + 1, rec.Y + l2];
                             }
                         }
                     }
@@ -1888,12 +1888,12 @@ namespace JALDATIX.IP.FastImage
             {
                 // ar is the grid size in cells along the longer image side, a third of the smaller
                 // output side. The shorter side gets aW or aH cells in proportion.
-                ar = (int)Math.Min(w, h) / 3;
+                ar = Math.Min(w, h) / 3;
                 aW = ar;
                 aH = ar * _H / _W;
             } else
             {
-                ar = (int)Math.Min(w, h) / 3;
+                ar = Math.Min(w, h) / 3;
                 aW = ar * _W / _H;
                 aH = ar;
             }
