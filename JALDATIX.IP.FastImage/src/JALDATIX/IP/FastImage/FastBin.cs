@@ -671,48 +671,48 @@ namespace JALDATIX.IP.FastImage
         }
 
         /// <summary>
-        /// In-place 3 by 3 erosion that reads from the copy res. Only the outer 1-pixel frame is
+        /// In-place 3 by 3 erosion that reads from the copy src. Only the outer 1-pixel frame is
         /// left unchanged.
         /// </summary>
         public void Min9Ip()
         {
-            FastBin res = new FastBin(this);
+            FastBin src = new FastBin(this);
             for (int x = 1; x < width - 1; x++)
             {
                 for (int y = 1; y < height - 1; y++)
                 {
-                    data[x, y] = res.GetPixel(x, y);
+                    data[x, y] = src.GetPixel(x, y);
                     if (data[x, y])
                     {
-                        if (!res.GetPixel(x - 1, y - 1))
+                        if (!src.GetPixel(x - 1, y - 1))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x - 1, y))
+                        if (!src.GetPixel(x - 1, y))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x - 1, y + 1))
+                        if (!src.GetPixel(x - 1, y + 1))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x, y - 1))
+                        if (!src.GetPixel(x, y - 1))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x, y + 1))
+                        if (!src.GetPixel(x, y + 1))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x + 1, y - 1))
+                        if (!src.GetPixel(x + 1, y - 1))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x + 1, y))
+                        if (!src.GetPixel(x + 1, y))
                         {
                             data[x, y] = false;
                         }
-                        if (!res.GetPixel(x + 1, y + 1))
+                        if (!src.GetPixel(x + 1, y + 1))
                         {
                             data[x, y] = false;
                         }
@@ -779,27 +779,27 @@ namespace JALDATIX.IP.FastImage
         }
 
         /// <summary>
-        /// In-place 3 by 3 dilation that reads from the copy res. Only the outer 1-pixel frame is
+        /// In-place 3 by 3 dilation that reads from the copy src. Only the outer 1-pixel frame is
         /// left unchanged.
         /// </summary>
         public void Max9Ip()
         {
-            FastBin res = new FastBin(this);
+            FastBin src = new FastBin(this);
             for (int x = 1; x < width - 1; x++)
             {
                 for (int y = 1; y < height - 1; y++)
                 {
-                    data[x, y] = res.GetPixel(x, y);
+                    data[x, y] = src.GetPixel(x, y);
                     if (!data[x, y])
                     {
-                        if (res.GetPixel(x - 1, y - 1)) { data[x, y] = true; }
-                        if (res.GetPixel(x - 1, y)) { data[x, y] = true; }
-                        if (res.GetPixel(x - 1, y + 1)) { data[x, y] = true; }
-                        if (res.GetPixel(x, y - 1)) { data[x, y] = true; }
-                        if (res.GetPixel(x, y + 1)) { data[x, y] = true; }
-                        if (res.GetPixel(x + 1, y - 1)) { data[x, y] = true; }
-                        if (res.GetPixel(x + 1, y)) { data[x, y] = true; }
-                        if (res.GetPixel(x + 1, y + 1)) { data[x, y] = true; }
+                        if (src.GetPixel(x - 1, y - 1)) { data[x, y] = true; }
+                        if (src.GetPixel(x - 1, y)) { data[x, y] = true; }
+                        if (src.GetPixel(x - 1, y + 1)) { data[x, y] = true; }
+                        if (src.GetPixel(x, y - 1)) { data[x, y] = true; }
+                        if (src.GetPixel(x, y + 1)) { data[x, y] = true; }
+                        if (src.GetPixel(x + 1, y - 1)) { data[x, y] = true; }
+                        if (src.GetPixel(x + 1, y)) { data[x, y] = true; }
+                        if (src.GetPixel(x + 1, y + 1)) { data[x, y] = true; }
                     }
                 }
             }
