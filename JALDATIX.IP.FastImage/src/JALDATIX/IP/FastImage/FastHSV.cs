@@ -959,20 +959,20 @@ namespace JALDATIX.IP.FastImage
                     else if (rec.Width < wOut)
                     {
                         // When enlarging, output columns are linearly interpolated between the two
-                        // nearest source columns. fy is the weight of the right-hand column.
+                        // nearest source columns. fx is the weight of the right-hand column.
                         // Example: f = 3.25 gives 0.75 of column 3 plus 0.25 of column 4.
                         dx = 1.0 * (rec.Width - 1) / wOut;
 
                         for (var x = 0; x < wOut; x++)
                         {
                             var f = rec.X + (x * dx);
-                            var fy = f - (int)f;
+                            var fx = f - (int)f;
 
                             for (var y = 0; y < rec.Height; y++)
                             {
-                                h1[x, y] = (((1 - fy) * this.H[(int)f, rec.Y + y]) + (fy * this.H[(int)f + 1, rec.Y + y]));
-                                s1[x, y] = (((1 - fy) * this.S[(int)f, rec.Y + y]) + (fy * this.S[(int)f + 1, rec.Y + y]));
-                                v1[x, y] = (((1 - fy) * this.V[(int)f, rec.Y + y]) + (fy * this.V[(int)f + 1, rec.Y + y]));
+                                h1[x, y] = (((1 - fx) * this.H[(int)f, rec.Y + y]) + (fx * this.H[(int)f + 1, rec.Y + y]));
+                                s1[x, y] = (((1 - fx) * this.S[(int)f, rec.Y + y]) + (fx * this.S[(int)f + 1, rec.Y + y]));
+                                v1[x, y] = (((1 - fx) * this.V[(int)f, rec.Y + y]) + (fx * this.V[(int)f + 1, rec.Y + y]));
                             }
                         }
                     }
