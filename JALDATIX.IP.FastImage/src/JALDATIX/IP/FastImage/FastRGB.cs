@@ -1428,15 +1428,15 @@ namespace JALDATIX.IP.FastImage
                     break;
             }
             gray = gray.Min21();
-            FastGrayScale smallPort = gray.BlobCounter((int)(0.01 * (_W * _H) * perMin), (int)(0.01 * (_W * _H) * perMid), out percentageSmall, out quantitySmall, out areaSmall);
+            FastGrayScale smallPores = gray.BlobCounter((int)(0.01 * (_W * _H) * perMin), (int)(0.01 * (_W * _H) * perMid), out percentageSmall, out quantitySmall, out areaSmall);
             // Both counters run on the same gray. A blob of exactly the perMid size is classified
             // by BlobCounter's own bounds.
-            FastGrayScale bigPort = gray.BlobCounter((int)(0.01 * (_W * _H) * perMid), (int)(0.01 * (_W * _H) * perMax), out percentageBig, out quantityBig, out areaBig);
+            FastGrayScale bigPores = gray.BlobCounter((int)(0.01 * (_W * _H) * perMid), (int)(0.01 * (_W * _H) * perMax), out percentageBig, out quantityBig, out areaBig);
             iOut = (FastRGB)Clone();
-            iOut.markMarginIpAdditional(smallPort, smallColor.R, smallColor.G, smallColor.B, additionalLineThickness);
+            iOut.markMarginIpAdditional(smallPores, smallColor.R, smallColor.G, smallColor.B, additionalLineThickness);
             // Large pores are drawn last, so their outlines win wherever they overlap the
             // small-pore outlines.
-            iOut.markMarginIpAdditional(bigPort, bigColor.R, bigColor.G, bigColor.B, additionalLineThickness);
+            iOut.markMarginIpAdditional(bigPores, bigColor.R, bigColor.G, bigColor.B, additionalLineThickness);
         }
 
         /// <summary>
