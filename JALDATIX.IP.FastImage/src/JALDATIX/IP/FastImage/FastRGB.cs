@@ -2034,7 +2034,7 @@ namespace JALDATIX.IP.FastImage
 
             sec += (byte)(0.075 * (255 - sec));
             double secSum = (256.0 - sec) / 5;
-            double testSik2 = 0;
+            double upperBandsPercentage = 0;
             for (int i = 0; i < _W; i++)
             {
                 for (int j = 0; j < _H; j++)
@@ -2051,13 +2051,13 @@ namespace JALDATIX.IP.FastImage
                 }
             }
             int sum = count[1] + count[2] + count[3] + count[4] + count[5];
-            testSik2 = 100.0 * (count[3] + count[4] + count[5]) / (_W * _H);
+            upperBandsPercentage = 100.0 * (count[3] + count[4] + count[5]) / (_W * _H);
             desquamationsIndex = 100.0 * (2 * sum + 0 * count[1] + 1 * count[2] + 2 * count[3] + 3 * count[4] + 4 * count[5]) / 6 / (_W * _H);
             if (desquamationsIndex > 0)
             {
                 // Reports the share of the index that comes from bands 3 to 5, as a percentage of
                 // the whole index.
-                desquamationsIndex = 100.0 * testSik2 / desquamationsIndex;
+                desquamationsIndex = 100.0 * upperBandsPercentage / desquamationsIndex;
             } else desquamationsIndex = 0;
         }
         public void DesquamationEven(out FastRGB iOut, out double? desquamationsIndex, out int evenness, Color[] colors, bool keepBackground)
