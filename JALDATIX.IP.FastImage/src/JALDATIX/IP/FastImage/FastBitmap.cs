@@ -116,7 +116,7 @@ namespace JALDATIX.IP.FastImage
                     br[cal] = bs[val];
                     br[cal + 1] = bs[val + 1];
                     br[cal + 2] = bs[val + 2];
-                    br[cal + 3] = (byte)255;
+                    br[cal + 3] = 255;
                 }
             }
 
