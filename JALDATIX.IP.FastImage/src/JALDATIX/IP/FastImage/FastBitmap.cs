@@ -57,15 +57,15 @@ namespace JALDATIX.IP.FastImage
             {
                 for (int j = 0; j < rec.Width; j++)
                 {
-                    int val = i * bds.Stride + j * p;
-                    int cal = i * bdr.Stride + j * p;
+                    int sourceOffset = i * bds.Stride + j * p;
+                    int resultOffset = i * bdr.Stride + j * p;
 
-                    br[cal] = bs[val];
-                    br[cal + 1] = bs[val + 1];
-                    br[cal + 2] = bs[val + 2];
+                    br[resultOffset] = bs[sourceOffset];
+                    br[resultOffset + 1] = bs[sourceOffset + 1];
+                    br[resultOffset + 2] = bs[sourceOffset + 2];
                     // Alpha is forced to opaque. Colour bytes are copied as stored, in B, G, R
                     // order.
-                    br[cal + 3] = 255;
+                    br[resultOffset + 3] = 255;
                 }
             }
 
@@ -110,13 +110,13 @@ namespace JALDATIX.IP.FastImage
                 for (int j = 0; j < w; j++)
                 {
                     int xOld = (int)(((double)j) / w * rec.Width); // X-Koordinate im origuinalen Source-Bild
-                    int val = yOld * bds.Stride + xOld * p;
-                    int cal = i * bdr.Stride + j * p;
+                    int sourceOffset = yOld * bds.Stride + xOld * p;
+                    int resultOffset = i * bdr.Stride + j * p;
 
-                    br[cal] = bs[val];
-                    br[cal + 1] = bs[val + 1];
-                    br[cal + 2] = bs[val + 2];
-                    br[cal + 3] = 255;
+                    br[resultOffset] = bs[sourceOffset];
+                    br[resultOffset + 1] = bs[sourceOffset + 1];
+                    br[resultOffset + 2] = bs[sourceOffset + 2];
+                    br[resultOffset + 3] = 255;
                 }
             }
 
