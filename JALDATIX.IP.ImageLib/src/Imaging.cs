@@ -674,7 +674,7 @@ namespace JALDATIX.IP.ImageLib
             {
                 for (int j = 0; j < levels; j++)
                 {
-                    expectation[i] += (double)(j) * histogram[j, i] / total[i];
+                    expectation[i] += j * histogram[j, i] / total[i];
                 }
             }
             for (int i = 0; i < dim; i++)
