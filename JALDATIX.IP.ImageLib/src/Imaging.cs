@@ -617,9 +617,9 @@ namespace JALDATIX.IP.ImageLib
             double L2; double a2; double b2;
             BGR2Lab(c2.B, c2.G, c2.R, out L2, out a2, out b2);
 
-            var dp = (L1 - L2) * (L1 - L2) + (a1 - a2) * (a1 - a2) + (b1 - b2) * (b1 - b2);
+            var deltaEsquared = (L1 - L2) * (L1 - L2) + (a1 - a2) * (a1 - a2) + (b1 - b2) * (b1 - b2);
             DeltaL = (L1 - L2);
-            DeltaE = Math.Sqrt(dp);
+            DeltaE = Math.Sqrt(deltaEsquared);
         }
         /// <summary>
         /// BT.601 luma weights. For (255, 255, 255) the result is 255.
