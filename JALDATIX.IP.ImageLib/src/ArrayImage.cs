@@ -31,7 +31,7 @@ namespace JALDATIX.IP.ImageLib
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadOnly, bmp.PixelFormat);
             // The bitmap stride can be wider than width * step because rows are padded, so reading
             // goes by stride and writing by the packed width.
-            int scanlinebmpbmp = bd.Stride; byte* address_orig = (byte*)(void*)bd.Scan0;
+            int stride = bd.Stride; byte* bitmapPixels = (byte*)(void*)bd.Scan0;
             width = bmp.Width;height = bmp.Height;
             for (int y = 0; y < height; y++)
             {
@@ -39,7 +39,7 @@ namespace JALDATIX.IP.ImageLib
                 {
                     for (int c = 0; c < step; c++)
                     {
-                        array[y * width * step + x * step + c] = address_orig[y * scanlinebmpbmp + x * step + c];
+                        array[y * width * step + x * step + c] = bitmapPixels[y * stride + x * step + c];
                     }
                 }
             }
@@ -57,15 +57,15 @@ namespace JALDATIX.IP.ImageLib
             PixelFormat pixelformat = step == 1 ? PixelFormat.Format8bppIndexed : step == 3 ? PixelFormat.Format24bppRgb : PixelFormat.Format32bppArgb;
             Bitmap bmp = ImageScheme.CreateBitmap(width, height, pixelformat);
             BitmapData bd = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.WriteOnly, bmp.PixelFormat);
-            byte* address_orig = (byte*)(void*)bd.Scan0;
-            int scanlinebmpbmp = bd.Stride;
+            byte* bitmapPixels = (byte*)(void*)bd.Scan0;
+            int stride = bd.Stride;
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
                     for (int c = 0; c < step; c++)
                     {
-                        address_orig[y * scanlinebmpbmp + x * step + c] = array[y * width * step + x * step + c];
+                        bitmapPixels[y * stride + x * step + c] = array[y * width * step + x * step + c];
                     }
                 }
             }
