@@ -67,18 +67,18 @@ namespace JALDATIX.IP.ImageAnalyzer
             for (int cnt = 0; cnt < contours.Size; cnt++)
             {
                 // BlobMeasurer型のblobAlzクラスを生成する。
-                ImageMetrics.BlobMeasurer blobAlz = new ImageMetrics.BlobMeasurer(contours[cnt]);
+                ImageMetrics.BlobMeasurer measurer = new ImageMetrics.BlobMeasurer(contours[cnt]);
 
                 // 中心などを計算します。
-                blobAlz.ComputeShapeMetrics();
+                measurer.ComputeShapeMetrics();
 
                 // Colours are read from both the original image and the shade-corrected gray image
                 // made in the constructor, so this must not be called after Dispose, which nulls
                 // them.
-                blobAlz.ExtractBlobColors(this.orgImage, this.grayImage);
+                measurer.ExtractBlobColors(this.orgImage, this.grayImage);
 
                 // ヒストリー値などを取得してリストに格納します。
-                blobList.Add(blobAlz.GetCurrentBlob());
+                blobList.Add(measurer.GetCurrentBlob());
             }
 
             // The contour vector is released here, after every measurer has used its contour.
