@@ -151,21 +151,21 @@ namespace JALDATIX.IP.ImageAnalyzer
 
             // The first reference is the mean of all samples; sorting by distance from it and
             // keeping a middle slice drops outliers before the final reference is averaged.
-            ColorDistance cls = new ColorDistance();
-            cls.ReferenceColor = Color.FromArgb(
+            ColorDistance colorDistance = new ColorDistance();
+            colorDistance.ReferenceColor = Color.FromArgb(
                 (byte)colorList.Average(color => color.R),
                 (byte)colorList.Average(color => color.G),
                 (byte)colorList.Average(color => color.B));
 
             // 色をソートしてから、指定番目から指定された数だけ取る
-            colorList = colorList.OrderBy(color => cls.DistanceFromReference(color)).ToList();
+            colorList = colorList.OrderBy(color => colorDistance.DistanceFromReference(color)).ToList();
 
             // 条件ソート中の値 - ( 条件ソート中の値 - 取得したい個数 ) / 2
             colorList = colorList.Skip((this.samplingCount - this.takeCount) / 2).Take(this.takeCount).ToList();
             // With the defaults the slice skips (100 - 10) / 2 = 45 sorted samples and averages
             // the next 10; takeCount must not exceed samplingCount or the skip goes negative and
             // Take returns fewer colours.
-            cls.ReferenceColor = Color.FromArgb(
+            colorDistance.ReferenceColor = Color.FromArgb(
                 (byte)colorList.Average(color => color.R),
                 (byte)colorList.Average(color => color.G),
                 (byte)colorList.Average(color => color.B));
@@ -175,12 +175,12 @@ namespace JALDATIX.IP.ImageAnalyzer
                 for (int x = 0; x < width; x++)
                 {
                     // 肌色指定色と同系統の色に対して、肌色指定された色の割合の差を求める
-                    double ratioB = Math.Abs((1.0 * (hsv[y, x, 0] - cls.ReferenceColor.B)) / cls.ReferenceColor.B);
+                    double ratioB = Math.Abs((1.0 * (hsv[y, x, 0] - colorDistance.ReferenceColor.B)) / colorDistance.ReferenceColor.B);
                     // Each channel is compared as a relative difference from the reference, so a
                     // reference channel of zero divides by zero and yields Infinity or NaN, and
                     // such a pixel is then always painted over.
-                    double ratioG = Math.Abs((1.0 * (hsv[y, x, 1] - cls.ReferenceColor.G)) / cls.ReferenceColor.G);
-                    double ratioR = Math.Abs((1.0 * (hsv[y, x, 2] - cls.ReferenceColor.R)) / cls.ReferenceColor.R);
+                    double ratioG = Math.Abs((1.0 * (hsv[y, x, 1] - colorDistance.ReferenceColor.G)) / colorDistance.ReferenceColor.G);
+                    double ratioR = Math.Abs((1.0 * (hsv[y, x, 2] - colorDistance.ReferenceColor.R)) / colorDistance.ReferenceColor.R);
 
                     // Each ratio is named after the reference colour component it compares: R is
                     // data channel 2 and B is data channel 0.
