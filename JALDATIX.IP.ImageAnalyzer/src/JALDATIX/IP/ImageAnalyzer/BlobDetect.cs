@@ -253,7 +253,7 @@ namespace JALDATIX.IP.ImageAnalyzer
         private static List<Blob> BlobDetector(AnalysisParams _parameter, Image<Bgr, byte> _srcBGR, Image<Gray, byte> _binary, Image<Gray, byte> _shadeCorrected)
         {
             // Convert a Bgr to Gray image
-            Image<Gray, byte> tmp = Util.ContertToGray(_srcBGR, (Common.ColorChannel)_parameter.ColorChannel);
+            Image<Gray, byte> grayChannel = Util.ContertToGray(_srcBGR, (Common.ColorChannel)_parameter.ColorChannel);
 
             // RetrType.List returns inner and outer outlines alike with no hierarchy, so holes
             // become blobs too.
@@ -279,7 +279,7 @@ namespace JALDATIX.IP.ImageAnalyzer
                 {
                     // So the area size is OK
                     measurer.ComputeMoments();
-                    measurer.ExtractBlobStatistics(_srcBGR, tmp, _shadeCorrected, out Image<Gray, byte> blobGray, out Image<Bgr, byte> blobColor);
+                    measurer.ExtractBlobStatistics(_srcBGR, grayChannel, _shadeCorrected, out Image<Gray, byte> blobGray, out Image<Bgr, byte> blobColor);
 
                     if (!_parameter.DeltaECheck || (_parameter.DeltaEMin <= measurer.GetCurrentBlob().DeltaE && measurer.GetCurrentBlob().DeltaE <= _parameter.DeltaEMax))
                     {
@@ -318,8 +318,8 @@ namespace JALDATIX.IP.ImageAnalyzer
                 c.Dispose();
             }
 
-            tmp.Dispose();
-            tmp = null;
+            grayChannel.Dispose();
+            grayChannel = null;
 
             contours.Dispose();
             contours = null;
