@@ -239,10 +239,10 @@ namespace ImageMetrics
             int rawHeight = orig.Height;
 
             int offsetWidth = rec.X;
-            int offsetHeigt = rec.Y;
+            int offsetHeight = rec.Y;
 
             byte[,,] origData = orig.Data;
-            byte[,,] maskData = colorChannel.Data;
+            byte[,,] colorChannelData = colorChannel.Data;
             byte[,,] blobData = blobRaster.Data;
             byte[,,] adaptedOrigData = adaptedOrig.Data;
 
@@ -259,7 +259,7 @@ namespace ImageMetrics
             for (int j = 0; j < blobHeight; j++)  // row by row
             {
                 // make index, so we have no not to cheat for pixel inside and outside
-                int rawIndexHeight = j + offsetHeigt;
+                int rawIndexHeight = j + offsetHeight;
 
                 for (int i = 0; i < blobWidth; i++)
                 {
@@ -285,7 +285,7 @@ namespace ImageMetrics
                         ++histo[origData[rawIndexHeight, rawIndexWidth, 2], 2];
 
                         // The out crops are filled only inside the outline; pixels outside stay 0.
-                        outMaskData[j, i, 0] = maskData[rawIndexHeight, rawIndexWidth, 0];
+                        outMaskData[j, i, 0] = colorChannelData[rawIndexHeight, rawIndexWidth, 0];
 
                         outPicData[j, i, 0] = origData[rawIndexHeight, rawIndexWidth, 0];
                         outPicData[j, i, 1] = origData[rawIndexHeight, rawIndexWidth, 1];
