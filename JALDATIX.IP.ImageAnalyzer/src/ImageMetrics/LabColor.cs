@@ -30,7 +30,7 @@ namespace ImageMetrics
             int iG = c.G;
             int iB = c.B;
             // Channels are scaled to 0..1 before linearisation.
-            double R = (double)iR / 255d, G = (double)iG / 255d, B = (double)iB / 255d;
+            double R = iR / 255d, G = iG / 255d, B = iB / 255d;
 
             double r = Linearize(R);
             double g = Linearize(G);
