@@ -410,20 +410,20 @@ namespace JALDATIX.HMath
         /// <param name="histogram">Histogram to check.</param>
         public static void ExpectationDeviation(double[,] histogram, out double[] expectation, out double[] stdDeviation)
         {
-            // Bin index j is taken as the value. A channel with no counts gives sumProb 0 and NaN
+            // Bin index j is taken as the value. A channel with no counts gives total 0 and NaN
             // results.
             int bins = histogram.GetLength(0);
             int dimension = histogram.GetLength(1);
             expectation = new double[dimension];
             stdDeviation = new double[dimension];
-            double[] sumProb = new double[dimension];
+            double[] total = new double[dimension];
 
             for (int i = 0; i < dimension; i++)
             {
                 // for each dimension compute the sum of the probabilities
                 for (int j = 0; j < bins; j++)
                 {
-                    sumProb[i] += histogram[j, i];
+                    total[i] += histogram[j, i];
                 }
             }
             // calculate expectation and then the standard deviation
@@ -431,7 +431,7 @@ namespace JALDATIX.HMath
             {
                 for (int j = 0; j < bins; j++)
                 {
-                    expectation[i] += ((1.0 * j) * histogram[j, i]) / sumProb[i];
+                    expectation[i] += ((1.0 * j) * histogram[j, i]) / total[i];
                 }
             }
             for (int i = 0; i < dimension; i++)
@@ -439,7 +439,7 @@ namespace JALDATIX.HMath
                 for (int j = 0; j < bins; j++)
                 {
                     // Population variance, normalised by the total count, not n-1.
-                    stdDeviation[i] += ((1.0 * j) - expectation[i]) * ((1.0 * j) - expectation[i]) * (1.0 * histogram[j, i]) / sumProb[i];
+                    stdDeviation[i] += ((1.0 * j) - expectation[i]) * ((1.0 * j) - expectation[i]) * (1.0 * histogram[j, i]) / total[i];
                 }
                 stdDeviation[i] = Sqrt(stdDeviation[i]);
             }
