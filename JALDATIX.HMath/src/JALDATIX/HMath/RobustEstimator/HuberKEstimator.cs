@@ -152,31 +152,30 @@ namespace JALDATIX.HMath.RobustEstimator
         {
             valid = new bool[x.RowCount, x.ColumnCount];
             residuals = null;
-            // cols holds the row count and rows the column count. validlin is read column-major,
-            // matching ToColumnMajorArray.
-            int cols = x.RowCount;
-            int rows = x.ColumnCount;
-            double[] b = new double[rows * cols];
+            // validlin is read column-major, matching ToColumnMajorArray.
+            int rows = x.RowCount;
+            int cols = x.ColumnCount;
+            double[] b = new double[cols * rows];
 
             double[] xModified = x.ToColumnMajorArray();
             b = y.ToColumnMajorArray();
             bool[] validlin;
             double[] residualslin;
             RobustPolyFit( xModified, b, degree, out validlin, out polynomial, out SigmaRes, out residualslin );
-            for( int i = 0; i < cols; i++ )
+            for( int i = 0; i < rows; i++ )
             {
-                for( int j = 0; j < rows; j++ )
+                for( int j = 0; j < cols; j++ )
                 {
-                    valid[i, j] = validlin[j * cols + i];
+                    valid[i, j] = validlin[j * rows + i];
                 }
             }
             if( residualslin != null )
             {
                 // Residuals are rebuilt in the same column-major layout as the input.
-                residuals = Matrix<double>.Build.DenseOfColumnMajor( cols, rows, residualslin );
+                residuals = Matrix<double>.Build.DenseOfColumnMajor( rows, cols, residualslin );
                 return;
             }
-            residuals = Matrix<double>.Build.Dense( cols, rows, Double.NaN );
+            residuals = Matrix<double>.Build.Dense( rows, cols, Double.NaN );
         }
 
         /// <summary>
