@@ -313,9 +313,9 @@ namespace JALDATIX.Algorithms.MPA580
 			}
 
 			//Find max of D to find gradient line
-			var mg = basicDerivatives.Max();
-			output.CorelineExtC0 = mg.Intercept;
-			output.CorelineExtC1 = mg.Slope;
+			var bestLine = basicDerivatives.Max();
+			output.CorelineExtC0 = bestLine.Intercept;
+			output.CorelineExtC1 = bestLine.Slope;
 
 			//Parallel lines
 			int dX = -1;
@@ -325,11 +325,11 @@ namespace JALDATIX.Algorithms.MPA580
 			{
 				double withInLineDataPoint = points[1][dX];
 				double valueOnX = points[0][dX];
-				double valueOnY = mg.Slope * valueOnX + mg.Intercept;
+				double valueOnY = bestLine.Slope * valueOnX + bestLine.Intercept;
 				// Scaling the vertical gap by cos(atan(slope)) gives the perpendicular distance to
 				// the line. For slope 1 the factor is about 0.707, so a vertical gap of 0.0099
 				// counts as 0.007.
-				double thetaOne = Math.Cos(Math.Atan(mg.Slope));
+				double thetaOne = Math.Cos(Math.Atan(bestLine.Slope));
 
 				if ((Math.Abs(Math.Abs(withInLineDataPoint - valueOnY) * thetaOne)) < distance)
 				{
@@ -478,9 +478,9 @@ namespace JALDATIX.Algorithms.MPA580
 			basicDerivatives.Add(d5);
 			basicDerivatives.Add(d6);
 			basicDerivatives.Add(d7);
-			var mg = basicDerivatives.Max();
-			output.CorelineRecC0 = mg.Intercept;
-			output.CorelineRecC1 = mg.Slope;
+			var bestLine = basicDerivatives.Max();
+			output.CorelineRecC0 = bestLine.Intercept;
+			output.CorelineRecC1 = bestLine.Slope;
 
 
 			List<PointD> intersectedPoints = new List<PointD>();
@@ -490,8 +490,8 @@ namespace JALDATIX.Algorithms.MPA580
 			{
 				double withInLineDataPoint = points[1][dX];
 				double valueOnX = points[0][dX];
-				double valueOnY = mg.Slope * valueOnX + mg.Intercept;
-				double thetaOne = Math.Cos(Math.Atan(mg.Slope));
+				double valueOnY = bestLine.Slope * valueOnX + bestLine.Intercept;
+				double thetaOne = Math.Cos(Math.Atan(bestLine.Slope));
 
 				if ((Math.Abs(Math.Abs(withInLineDataPoint - valueOnY) * thetaOne)) < distance)
 				{
