@@ -186,9 +186,9 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             JALDATIX.HMath.LinearRegression.SimpleRegression.Fit(this.xWindow, this.yWindow, out double coefrd2, out double constantrd2, out double coeffaccelerationrd2);
             var oResultLinedr2 = new LineRegressionModel() { Intercept = constantrd2, Slope = coeffaccelerationrd2, RsQuare = coefrd2 };
 
-            var bestFit = new List<LineRegressionModel>();
-            bestFit.Add(oResultLiner); bestFit.Add(oResultLinercd1); bestFit.Add(oResultLinercd2); bestFit.Add(oResultLinercd3); bestFit.Add(oResultLinercdd1); bestFit.Add(oResultLinedr1); bestFit.Add(oResultLinedr2);
-            LineRegressionModel response = bestFit.Max();
+            var calculations = new List<LineRegressionModel>();
+            calculations.Add(oResultLiner); calculations.Add(oResultLinercd1); calculations.Add(oResultLinercd2); calculations.Add(oResultLinercd3); calculations.Add(oResultLinercdd1); calculations.Add(oResultLinedr1); calculations.Add(oResultLinedr2);
+            LineRegressionModel bestLine = calculations.Max();
             int index = -1;
             var errorRange = new List<PointD>();
             index = this.onSamples;
@@ -196,8 +196,8 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
             {
                 double y1 = this.curve[1][index];
                 double x1 = this.curve[0][index];
-                double result1 = (response.Slope * x1) + response.Intercept;
-                double angle1 = Math.Cos(Math.Atan(response.Slope));
+                double result1 = (bestLine.Slope * x1) + bestLine.Intercept;
+                double angle1 = Math.Cos(Math.Atan(bestLine.Slope));
                 if (Math.Abs(Math.Abs(y1 - result1) * angle1) < DistanceTolerance)
                 {
                     errorRange.Add(new PointD(x1, y1));
