@@ -319,13 +319,13 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
                 useMean = true;
                 return;
             }
-            double Div = (double)endPoint.Y / (double)originPoint.Y;
+            double Div = (double)endPoint.Y / originPoint.Y;
             deltaS = 1;
             // Near-equal y values would make 1 - Div close to zero. In that case S stays 1 and the
             // mean is used instead.
             if (Math.Abs(1 - Div) > 0.00000001)
             {
-                deltaS = (Div * Math.Log((double)endPoint.X) - Math.Log((double)originPoint.X)) / (1 - Div);
+                deltaS = (Div * Math.Log(endPoint.X) - Math.Log(originPoint.X)) / (1 - Div);
             }
             else
             {
@@ -338,7 +338,7 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
                 useMean = true;
                 return;
             }
-            deltaL = (double)1 / (0.01 * endPoint.Y * (Math.Log((double)endPoint.X) + deltaS));
+            deltaL = 1 / (0.01 * endPoint.Y * (Math.Log(endPoint.X) + deltaS));
         }
 
         public double? ParamF0 { get; internal set; }
