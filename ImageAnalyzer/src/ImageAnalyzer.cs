@@ -152,11 +152,11 @@ namespace ImageAnalyzer
             double probability)
         {
             double ex2 = Expectation(value.Select(t => t * t).ToList(), probability); // E(x*x)
-            double e2 = Expectation(value, probability); // E(x)*E(x)
+            double ex = Expectation(value, probability); // E(x)
 
             // Var = E(x²) - E(x)²; rounding can make this slightly negative for near-constant
             // data, which gives NaN from Math.Sqrt.
-            return Math.Sqrt(ex2 - e2 * e2);
+            return Math.Sqrt(ex2 - ex * ex);
         }
         /// <summary>
         /// Provides Expectation of a array
@@ -186,9 +186,9 @@ namespace ImageAnalyzer
             System.Collections.Generic.List<double> probability)
         {
             double ex2 = Expectation(value.Select(t => t * t).ToList(), probability); // E(x*x)
-            double e2 = Expectation(value, probability); // E(x)*E(x)
+            double ex = Expectation(value, probability); // E(x)
 
-            return Math.Sqrt(ex2 - e2 * e2);
+            return Math.Sqrt(ex2 - ex * ex);
         }
         internal static int Clamp(int val, int min, int max) => (val < min) ? min : ((val > max) ? max : val);
         public static double Correlation(System.Collections.Generic.List<double> x, System.Collections.Generic.List<double> y)
