@@ -202,12 +202,12 @@ namespace ImageAnalyzer
 
             for (var i = 0; i < x.Count; i++)
             {
-                var meanX = x[i] - avgX;
-                var meanY = y[i] - avgY;
+                var xi = x[i] - avgX;
+                var yi = y[i] - avgY;
 
-                sumMultXY += meanX * meanY;
-                sumSqX += meanX * meanX;
-                sumSqY += meanY * meanY;
+                sumMultXY += xi * yi;
+                sumSqX += xi * xi;
+                sumSqY += yi * yi;
             }
 
             // A constant x (sumSqX 0) would divide by zero, so 0 is returned. A constant y is not
