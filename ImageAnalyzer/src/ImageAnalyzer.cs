@@ -264,9 +264,9 @@ namespace ImageAnalyzer
         {
             double r, g, bl;
 
-            r = (double)red / 255d;
-            g = (double)green / 255d;
-            bl = (double)blue / 255d;
+            r = red / 255d;
+            g = green / 255d;
+            bl = blue / 255d;
 
             // Step 1: Convert RGB to XYZ
             double X, Y, Z, xr, yr, zr;
