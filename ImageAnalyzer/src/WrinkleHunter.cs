@@ -116,15 +116,15 @@ namespace ImageAnalyzer
                         // on earlier calls.
                         if (gridData[p.Y, p.X, 0] == this.notVisited)
                         {
-                            int diff = Math.Abs((int)grayScale - (int)workData[p.Y, p.X, 0]);
+                            int diff = Math.Abs(grayScale - workData[p.Y, p.X, 0]);
 
                             double deltaE = Util.DeltaEsquared(
-                                (int)srcData[p.Y, p.X, 0],
-                                (int)srcData[p.Y, p.X, 1],
-                                (int)srcData[p.Y, p.X, 2],
-                                (int)srcData[coord.Y, coord.X, 0],
-                                (int)srcData[coord.Y, coord.X, 1],
-                                (int)srcData[coord.Y, coord.X, 2]
+                                srcData[p.Y, p.X, 0],
+                                srcData[p.Y, p.X, 1],
+                                srcData[p.Y, p.X, 2],
+                                srcData[coord.Y, coord.X, 0],
+                                srcData[coord.Y, coord.X, 1],
+                                srcData[coord.Y, coord.X, 2]
                                 );
 
                             // A pixel joins the region if three tests hold: its working-image
