@@ -118,7 +118,7 @@ namespace ImageAnalyzer
                         {
                             int diff = Math.Abs(grayScale - workData[p.Y, p.X, 0]);
 
-                            double deltaE = Util.DeltaEsquared(
+                            double deltaEsquared = Util.DeltaEsquared(
                                 srcData[p.Y, p.X, 0],
                                 srcData[p.Y, p.X, 1],
                                 srcData[p.Y, p.X, 2],
@@ -134,7 +134,7 @@ namespace ImageAnalyzer
                             if (
                                 diff < 30
                                 && (p.X - coord.X) * (p.X - coord.X) + (p.Y - coord.Y) * (p.Y - coord.Y) < distance * distance
-                                && deltaE < 15 * 15
+                                && deltaEsquared < 15 * 15
                                 )
                             {
                                 gridData[p.Y, p.X, 0] = this.visited_YesBlob;
