@@ -392,11 +392,11 @@ namespace Common
             double heightRatio = (double)height / forceSize.Height;
             if (widthRatio > heightRatio)
             {
-                newHeight = (int)Math.Round((double)height / (double)width * (double)forceSize.Width);
+                newHeight = (int)Math.Round((double)height / width * forceSize.Width);
             }
             else
             {
-                newWidth = (int)Math.Round((double)width / (double)height * (double)forceSize.Height);
+                newWidth = (int)Math.Round((double)width / height * forceSize.Height);
             }
             return new Size(newWidth, newHeight);
         }
