@@ -102,10 +102,10 @@ namespace Common
             byte[] hashValue;
             byte[] message = UE.GetBytes(text);
 
-            SHA256Managed hashString = new SHA256Managed();
+            SHA256Managed sha256 = new SHA256Managed();
             string hex = "";
 
-            hashValue = hashString.ComputeHash(message);
+            hashValue = sha256.ComputeHash(message);
             foreach (byte x in hashValue)
             {
                 hex += String.Format("{0:x2}", x);
