@@ -1478,10 +1478,10 @@ namespace JALDATIX.IP.FastImage
             {
                 for (int j = Math.Max(y - 4 * d, 0); j < Math.Min(_H - 1, y + 4 * d); j++)
                 {
-                    int aa = (int)Math.Round(1.0 * (127 - gray.GetPixel(i, j)));
-                    if (aa > 5)
+                    int darkness = (int)Math.Round(1.0 * (127 - gray.GetPixel(i, j)));
+                    if (darkness > 5)
                     {
-                        sum += aa;
+                        sum += darkness;
                         count++;
                     }
                 }
@@ -1489,11 +1489,11 @@ namespace JALDATIX.IP.FastImage
 
             // If no pixel qualifies, count is 0, so the result is NaN and the int cast is
             // undefined. The Max with 5 below does not guard against this.
-            int hist = (int)Math.Round(1.0 * sum / count);
-            hist = Math.Max(5, hist);
+            int offset = (int)Math.Round(1.0 * sum / count);
+            offset = Math.Max(5, offset);
             gray.BrightenMarginIp(2);
             FastGrayScale binary = (FastGrayScale)gray.Clone();
-            binary.BinarizeIp((byte)(127 - hist));
+            binary.BinarizeIp((byte)(127 - offset));
             binary = binary.Min9();
             binary = binary.WrinkleHunter(x, y, gray, out depth, out size, out volume);
             iOut = (FastRGB)Clone();
@@ -1550,10 +1550,10 @@ namespace JALDATIX.IP.FastImage
                 {
                     for (int j = Math.Max(y - 4 * d, 0); j < Math.Min(_H - 1, y + 4 * d); j++)
                     {
-                        int aa = (int)Math.Round(1.0 * (127 - gray.GetPixel(i, j)));
-                        if (aa > 5)
+                        int darkness = (int)Math.Round(1.0 * (127 - gray.GetPixel(i, j)));
+                        if (darkness > 5)
                         {
-                            sum += aa;
+                            sum += darkness;
                             count++;
                         }
                     }
@@ -1561,11 +1561,11 @@ namespace JALDATIX.IP.FastImage
 
                 // The threshold is half the mean darkness, which is looser than in
                 // FaltenVerfolgung.
-                int hist = (int)Math.Round(1.0 * sum / count) / 2;
-                hist = Math.Max(5, hist);
+                int offset = (int)Math.Round(1.0 * sum / count) / 2;
+                offset = Math.Max(5, offset);
                 gray.BrightenMarginIp(1);
                 FastGrayScale binary = (FastGrayScale)gray.Clone();
-                binary.BinarizeIp((byte)(127 - hist));
+                binary.BinarizeIp((byte)(127 - offset));
                 binary.WrinkleHunter2(x, y, gray, ref helper);
                 gray.sizeVolumeDepth(helper, out depth, out size, out volume);
                 sizeStack.Push(size);
