@@ -139,12 +139,12 @@ namespace CALLAREL.Standard.Helpers
         /// </summary>
         public static GeneralSettings GetDefaultGeneralSettings()
         {
-            bool sendSkinAnalysisImagesToDermaCloud = true;
-            bool proxyUsage = true;
-            bool noProxy = false;
-            string exceptionAddresses = string.Empty;
-            bool useServerFileForMigration = true;
-            return new GeneralSettings(sendSkinAnalysisImagesToDermaCloud, proxyUsage, noProxy, exceptionAddresses, useServerFileForMigration);
+            bool useAnimations = true;
+            bool useCustomerPictures = true;
+            bool useAudioSignals = false;
+            string privacyPolicyUrl = string.Empty;
+            bool showDeviceHandlingInfo = true;
+            return new GeneralSettings(useAnimations, useCustomerPictures, useAudioSignals, privacyPolicyUrl, showDeviceHandlingInfo);
         }
 
         public static ConcernSettings GetDefaultConcernSettings()
