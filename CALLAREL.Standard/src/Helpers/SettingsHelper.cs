@@ -156,13 +156,13 @@ namespace CALLAREL.Standard.Helpers
                 return settings;
             }
 
-            bool showConcernOptions = true;
+            bool useConcerns = true;
             // Every SkinConcern value starts out selected, so any newly added enum member is
             // selected by default too.
-            List<SkinConcern> selectedConcerns = Enum.GetValues(typeof(SkinConcern)).OfType<SkinConcern>().ToList();
-            bool showConcernMeasurements = true;
-            bool showAgeSelection = true;
-            return new ConcernSettings(showConcernOptions, selectedConcerns, showConcernMeasurements, showAgeSelection);
+            List<SkinConcern> shownConcerns = Enum.GetValues(typeof(SkinConcern)).OfType<SkinConcern>().ToList();
+            bool showInformation = true;
+            bool showRecommendation = true;
+            return new ConcernSettings(useConcerns, shownConcerns, showInformation, showRecommendation);
         }
 
         public static DeviceSettings GetDefaultDeviceSettings()
