@@ -173,23 +173,24 @@ namespace CALLAREL.Standard.Helpers
                 return settings;
             }
 
-            uint activeLedIntensity = 15u;
-            bool usePolarizedLighting = false;
+            uint sebumTimer = 15u;
+            bool syncPigmentationRedness = false;
             PigmentationScale pigmentationScale = PigmentationScale.All;
-            uint whiteLedIntensity = 15u;
+            uint sebufixTimer = 15u;
             // The three numbers are passed to VisioporColorParameter in the order that constructor
             // defines.
-            var visioporColorSettings = new VisioporColorParameter(-45, 65, 150);
+            var visioporParameter = new VisioporColorParameter(-45, 65, 150);
 
             // The device names are carried over from the currently stored device settings, so
-            // restoring defaults resets only the lighting and colour values.
+            // restoring defaults resets only the timers, the pigmentation settings and the
+            // Visiopor colours.
             var deviceSettings = LoadApplicationSetting<DeviceSettings>();
             if(deviceSettings is not null)
             {
-                return new DeviceSettings(activeLedIntensity, usePolarizedLighting, pigmentationScale, whiteLedIntensity, visioporColorSettings, deviceSettings.VisioscopeName, deviceSettings.VisioporName, deviceSettings.VisiofaceName);
+                return new DeviceSettings(sebumTimer, syncPigmentationRedness, pigmentationScale, sebufixTimer, visioporParameter, deviceSettings.VisioscopeName, deviceSettings.VisioporName, deviceSettings.VisiofaceName);
             }
 
-            return new DeviceSettings(activeLedIntensity, usePolarizedLighting, pigmentationScale, whiteLedIntensity, visioporColorSettings);
+            return new DeviceSettings(sebumTimer, syncPigmentationRedness, pigmentationScale, sebufixTimer, visioporParameter);
         }
 
         public static LayoutSettings GetDefaultLayoutSettings()
