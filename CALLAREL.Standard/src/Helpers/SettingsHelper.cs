@@ -201,16 +201,15 @@ namespace CALLAREL.Standard.Helpers
                 return settings;
             }
 
-            // The accent colour and the title come first in the constructor.
-            var migReportFramePath = ApplicationConstants.DEFAULT_ACCENT_COLOR_CODE;
-            string? migCoverImageSourceFileName = null;
-            var imagesReportHeadPath = ApplicationConstants.APPLICATION_NAME;
-            string? imagesReportHeadSourceFileName = null;
-            var eyecatcherVideoSourceFileName = FileStructureHelper.EyecatcherVideoFileNamePath;
-            List<string> eyecatcherImagesSourceFileNames = FileStructureHelper.EyecatcherImagesFileNamePaths;
-            bool useEyecatcher = true;
+            var accentColorCode = ApplicationConstants.DEFAULT_ACCENT_COLOR_CODE;
+            string? logoPath = null;
+            var applicationTitle = ApplicationConstants.APPLICATION_NAME;
+            string? instituteInfo = null;
+            var eyecatcherVideoPath = FileStructureHelper.EyecatcherVideoFileNamePath;
+            List<string> eyecatcherImagePaths = FileStructureHelper.EyecatcherImagesFileNamePaths;
+            bool useEyecatcherVideo = true;
 
-            return new LayoutSettings(migReportFramePath, migCoverImageSourceFileName, imagesReportHeadPath, imagesReportHeadSourceFileName, eyecatcherVideoSourceFileName, eyecatcherImagesSourceFileNames, useEyecatcher);
+            return new LayoutSettings(accentColorCode, logoPath, applicationTitle, instituteInfo, eyecatcherVideoPath, eyecatcherImagePaths, useEyecatcherVideo);
         }
 
         /// <summary>
