@@ -222,20 +222,18 @@ namespace CALLAREL.Standard.Helpers
             List<SkinAnalysisType> facialSkinTourAnalysisTypes = ApplicationConstants.FACIALSKINTOUR_COMPATIBLE_ANALYSES.ToList();
             bool useFaceBodyMeasurementsAnalysis = true;
             List<SkinAnalysisType> faceBodyMeasurementsAnalysisTypes = ApplicationConstants.FACEBODYMEASUREMENTS_COMPATIBLE_ANALYSES.ToList();
-            bool useLeftSideProtocolForFaceBodyMeasurementsAnalysis = true;
-            bool useRightSideProtocolForFaceBodyMeasurementsAnalysis = true;
-            bool useFrontSideProtocolForFaceBodyMeasurementsAnalysis = true;
-            bool useBackSideProtocolForFaceBodyMeasurementsAnalysis = true;
-            bool useVisioFaceAnalysis = true;
+            bool useVisioface = true;
+            bool useVisiofaceMagnify = true;
+            bool usePorphyrine = true;
+            bool useSunProtection = true;
+            bool useHairAnalysis = true;
             List<SkinAnalysisType> visiofaceAnalysisTypes = ApplicationConstants.VISIOFACE_COMPATIBLE_ANALYSES.ToList();
-            bool showLocalizationsForEachSkinTypeAnalysisInBasicReport = true;
+            bool showAnalysisExplanation = true;
             List<SkinAnalysisType> analysisTypesWithExplanations = GetAllDistinctAnalysisExplanations();
-            bool useCustomInterpretationRanges = true;
+            bool showInterpretation = true;
             List<SkinTypeInterpretation> interpretationsToBeConsidered = GetAllDistinctInterpretations();
-            bool showMetricInResultsInsteadOfSpecialInterpretations = true;
-            // Arguments are positional. The visioface list sits between the right-side and
-            // front-side flags, so keep this order aligned with the AnalysisSettings constructor.
-            return new AnalysisSettings(useFacialSkinTourAnalysis, facialSkinTourAnalysisTypes, useFaceBodyMeasurementsAnalysis, faceBodyMeasurementsAnalysisTypes, useLeftSideProtocolForFaceBodyMeasurementsAnalysis, useRightSideProtocolForFaceBodyMeasurementsAnalysis, visiofaceAnalysisTypes, useFrontSideProtocolForFaceBodyMeasurementsAnalysis, useBackSideProtocolForFaceBodyMeasurementsAnalysis, useVisioFaceAnalysis, showLocalizationsForEachSkinTypeAnalysisInBasicReport, analysisTypesWithExplanations, useCustomInterpretationRanges, interpretationsToBeConsidered, showMetricInResultsInsteadOfSpecialInterpretations);
+            bool showGeneralRecommendations = true;
+            return new AnalysisSettings(useFacialSkinTourAnalysis, facialSkinTourAnalysisTypes, useFaceBodyMeasurementsAnalysis, faceBodyMeasurementsAnalysisTypes, useVisioface, useVisiofaceMagnify, visiofaceAnalysisTypes, usePorphyrine, useSunProtection, useHairAnalysis, showAnalysisExplanation, analysisTypesWithExplanations, showInterpretation, interpretationsToBeConsidered, showGeneralRecommendations);
         }
 
         public static ProductSettings GetDefaultProductSettings()
