@@ -244,13 +244,13 @@ namespace CALLAREL.Standard.Helpers
                 return settings;
             }
 
-            bool availableProdcutRecommendationInSkinAnalysis = false;
             bool useProductRecommendation = false;
-            string languageCode = string.Empty;
-            DateTime? lastProductUpdate = null;
-            IEnumerable<CALLARELDeviceType> collectionOfOldCALLARELDevices = Enumerable.Empty<CALLARELDeviceType>();
+            bool automaticOnlineUpdate = false;
+            string onlineUpdateAccessCode = string.Empty;
+            DateTime? lastOnlineUpdate = null;
+            IEnumerable<CALLARELDeviceType> usedDevices = Enumerable.Empty<CALLARELDeviceType>();
 
-            return new ProductSettings(availableProdcutRecommendationInSkinAnalysis, useProductRecommendation, languageCode, lastProductUpdate, collectionOfOldCALLARELDevices);
+            return new ProductSettings(useProductRecommendation, automaticOnlineUpdate, onlineUpdateAccessCode, lastOnlineUpdate, usedDevices);
         }
 
         private static bool TryLoadSetting<TApplicationSetting>(out TApplicationSetting setting, string fileName) where TApplicationSetting : ApplicationSettingsBase
