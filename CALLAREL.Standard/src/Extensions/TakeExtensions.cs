@@ -227,25 +227,25 @@ namespace CALLAREL.Standard.Extensions
                 // Type patterns are tested in order, so a wrapper matching several cases takes
                 // only the first. A new wrapper type that derives from a listed one must go above
                 // its base.
-                case CM825Wrapper colorWrapper:
+                case CM825Wrapper corneometer:
                     if (ApplicationConstants.MOISTURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS
                         .IsCompatibleWithMeasurePoint(measurePoint))
                         result.Add(new MoistureFreeAnalysisETakeViewModel(
-                            new MoistureAnalysisETake(), ageGroup, colorWrapper));
+                            new MoistureAnalysisETake(), ageGroup, corneometer));
                     break;
 
-                case TM300Wrapper temp:
+                case TM300Wrapper tewameter:
                     if (ApplicationConstants.BARRIER_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS
                         .IsCompatibleWithMeasurePoint(measurePoint))
                         result.Add(new BarrierFreeAnalysisETakeViewModel(
-                            new BarrierAnalysisETake(), ageGroup, temp));
+                            new BarrierAnalysisETake(), ageGroup, tewameter));
                     break;
 
-                case SM815Wrapper hidrom:
+                case SM815Wrapper sebumeter:
                     if (ApplicationConstants.SEBUM_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS
                         .IsCompatibleWithMeasurePoint(measurePoint))
                         result.Add(new SebumFreeAnalysisETakeViewModel(
-                            new SebumAnalysisETake(), ageGroup, hidrom));
+                            new SebumAnalysisETake(), ageGroup, sebumeter));
                     break;
 
                 // CutoProbeWrapperBase matches any derived cutometer wrapper.
@@ -271,11 +271,11 @@ namespace CALLAREL.Standard.Extensions
 
                 // In this free-analysis path the ST500 wrapper yields a temperature analysis; the
                 // skin-type path below maps the same wrapper to microcirculation instead.
-                case ST500Wrapper microCirculation:
+                case ST500Wrapper thermometer:
                     if (ApplicationConstants.TEMPERATURE_ANALYSIS_INCOMPATIBLE_MEASUREPOINTS
                         .IsCompatibleWithMeasurePoint(measurePoint))
                         result.Add(new TemperatureFreeAnalysisETakeViewModel(
-                            new TemperatureAnalysisETake(), ageGroup, microCirculation));
+                            new TemperatureAnalysisETake(), ageGroup, thermometer));
                     break;
 
                 // The pH analysis has no measure-point check and is offered at every spot.
@@ -320,19 +320,19 @@ namespace CALLAREL.Standard.Extensions
 
             switch (probeWrapper)
             {
-                case CM825Wrapper colorWrapper:
+                case CM825Wrapper corneometer:
                     result.Add(new MoistureSkinTypeAnalysisETakeViewModel(
-                        new MoistureAnalysisETake(), ageGroup, colorWrapper));
+                        new MoistureAnalysisETake(), ageGroup, corneometer));
                     break;
 
-                case TM300Wrapper temp:
+                case TM300Wrapper tewameter:
                     result.Add(new BarrierSkinTypeAnalysisETakeViewModel(
-                        new BarrierAnalysisETake(), ageGroup, temp));
+                        new BarrierAnalysisETake(), ageGroup, tewameter));
                     break;
 
-                case SM815Wrapper hidrom:
+                case SM815Wrapper sebumeter:
                     result.Add(new SebumSkinTypeAnalysisETakeViewModel(
-                        new SebumAnalysisETake(), ageGroup, hidrom));
+                        new SebumAnalysisETake(), ageGroup, sebumeter));
                     break;
 
                 case CutoProbeWrapperBase cutometer:
@@ -347,9 +347,9 @@ namespace CALLAREL.Standard.Extensions
                         new RednessAnalysisETake(), ageGroup, mexameter));
                     break;
 
-                case ST500Wrapper microCirculation:
+                case ST500Wrapper thermometer:
                     result.Add(new MicrocirculationSkinTypeAnalysisETakeViewModel(
-                        new MicrocirculationAnalysisETake(), ageGroup, microCirculation));
+                        new MicrocirculationAnalysisETake(), ageGroup, thermometer));
                     break;
 
                 case PH905Wrapper phValueMeter:
