@@ -189,10 +189,10 @@ namespace CALLAREL.Standard.Extensions
         /// order and then filtered by the face/body settings list.
         /// </summary>
         public static List<SkinAnalysisETakeViewModelBase> ToSkinAnalysisETakeViewModelList(
-           this IEnumerable<IProbeWrapper> probeWrapper, AgeGroup ageGroup, PhysicalMeasurePoint? measurePoint = null)
+           this IEnumerable<IProbeWrapper> probeWrappers, AgeGroup ageGroup, PhysicalMeasurePoint? measurePoint = null)
         {
             var result = new List<SkinAnalysisETakeViewModelBase>();
-            foreach (var wrapper in probeWrapper)
+            foreach (var wrapper in probeWrappers)
                 result.AddRange(wrapper.ToSkinAnalysisETakeViewModel(ageGroup, measurePoint));
 
             // Under advanced settings, only analyses whose SkinAnalysisType appears in
@@ -293,10 +293,10 @@ namespace CALLAREL.Standard.Extensions
         /// UsedFacialSkinTourMeasurements and with no measure-point check.
         /// </summary>
         public static List<SkinAnalysisETakeViewModelBase> ToSkinTypeAnalysisETakeViewModelList(this
-            IEnumerable<IProbeWrapper> probeWrapper, AgeGroup ageGroup)
+            IEnumerable<IProbeWrapper> probeWrappers, AgeGroup ageGroup)
         {
             var result = new List<SkinAnalysisETakeViewModelBase>();
-            foreach (var wrapper in probeWrapper)
+            foreach (var wrapper in probeWrappers)
                 result.AddRange(wrapper.ToSkinTypeAnalysisETakeViewModel(ageGroup));
 
             if (SettingsHelper.IsAdvancedSettingsActive)
