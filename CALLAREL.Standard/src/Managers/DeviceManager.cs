@@ -1067,13 +1067,13 @@ namespace CALLAREL.Standard.Managers
         /// <summary>
         /// Gets the device type of a probe wrapper.
         /// </summary>
-        /// <param name="t">Device to get type of</param>
+        /// <param name="probe">Device to get type of</param>
         /// <returns>DeviceType</returns>
-        private DataModel.Definitions.Enums.CALLARELDeviceType GetDeviceType(IProbeWrapper t)
+        private DataModel.Definitions.Enums.CALLARELDeviceType GetDeviceType(IProbeWrapper probe)
         {
             // The type pattern matches the runtime type, including subclasses, whereas
             // IsSupportedProbe needs an exact type match.
-            return t switch
+            return probe switch
             {
                 CM825Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.MoistureProbe,
                 TM300Wrapper => DataModel.Definitions.Enums.CALLARELDeviceType.TEWLProbe,
@@ -1090,11 +1090,11 @@ namespace CALLAREL.Standard.Managers
         /// <summary>
         /// Gets the device type of a device name.
         /// </summary>
-        /// <param name="t">Device to get type of</param>
+        /// <param name="probeName">Device to get type of</param>
         /// <returns>DeviceType</returns>
-        private DataModel.Definitions.Enums.CALLARELDeviceType GetDeviceType(string? t)
+        private DataModel.Definitions.Enums.CALLARELDeviceType GetDeviceType(string? probeName)
         {
-            switch (t)
+            switch (probeName)
             {
                 case Sebum300:
                     return DataModel.Definitions.Enums.CALLARELDeviceType.SebumProbe;
@@ -1134,13 +1134,13 @@ namespace CALLAREL.Standard.Managers
         /// <summary>
         /// Indicates whether a probe is supported by the SkinColorCatch system.
         /// </summary>
-        /// <param name="t">Probe to check.</param>
+        /// <param name="probe">Probe to check.</param>
         /// <returns>Boolean</returns>
-        private bool IsSupportedProbe(IProbeWrapper t)
+        private bool IsSupportedProbe(IProbeWrapper probe)
         {
             // Only exact runtime types in supportedProbeTypes count, so a subclass of a supported
             // wrapper is rejected.
-            return this.supportedProbeTypes.Contains(t.GetType());
+            return this.supportedProbeTypes.Contains(probe.GetType());
         }
 
         #endregion
