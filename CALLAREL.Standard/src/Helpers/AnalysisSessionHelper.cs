@@ -59,31 +59,30 @@ namespace CALLAREL.Standard.Helpers
             {
                 foreach (var probeWrapper in connectedProbeWrappers)
                 {
-                    // Holds the incompatible points of the probe's measurement types, not the
-                    // compatible ones. It stays null for a wrapper type not listed below, and such
-                    // a probe then contributes nothing.
-                    IEnumerable<PhysicalMeasurePoint> foundMeasurePoints = null;
+                    // It stays null for a wrapper type not listed below, and such a probe then
+                    // contributes nothing.
+                    IEnumerable<PhysicalMeasurePoint> incompatibleMeasurePoints = null;
 
                     // The order of these type checks matters only if one wrapper derives from
                     // another. The first matching branch decides the measurement types.
                     if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.CM825Wrapper)
                     {
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.Moisture);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.TM300Wrapper)
                     {
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.Barrier);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.SM815Wrapper)
                     {
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.Sebum);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.CutoProbeWrapperBase)
                     {
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.Elasticity);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.MX18Wrapper)
@@ -91,75 +90,76 @@ namespace CALLAREL.Standard.Helpers
                         // A single probe serves two types. The incompatible points of both types
                         // are concatenated, so any point incompatible with either type is excluded
                         // for this probe.
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.Pigmentation, SkinAnalysisType.Redness);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.ST500Wrapper)
                     {
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.Temperature);
                     }
                     else if (probeWrapper is JALDATIX.ProbeFramework.Serializables.ProbeWrapper.PH905Wrapper)
                     {
-                        foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
+                        incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive,
                             SkinAnalysisType.PhValue);
                     }
 
                     // A null here means either an unknown wrapper or that none of its types is
                     // enabled. In both cases the probe adds no points, unlike the device-based
                     // overload, which adds the full compatible set on null.
-                    if (foundMeasurePoints != null)
+                    if (incompatibleMeasurePoints != null)
                     {
-                        AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, foundMeasurePoints);
+                        AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, incompatibleMeasurePoints);
                     }
                 }
             }
             else
             {
                 // Probes attached through the MDS 3k connection are identified by name. A name
-                // that matches none of the cases leaves foundMeasurePoints null and is skipped.
+                // that matches none of the cases leaves incompatibleMeasurePoints null and is
+                // skipped.
                 var tcpClient = deviceManager.GetConnectedMDS3kProbes();
                 if (tcpClient != null)
                 {
                     foreach (var tcpprobe in tcpClient.ConnectedProbes.Select(x => x.Name))
                     {
-                        IEnumerable<PhysicalMeasurePoint> foundMeasurePoints = null;
+                        IEnumerable<PhysicalMeasurePoint> incompatibleMeasurePoints = null;
 
                         switch (tcpprobe)
                         {
                             case ApplicationConstants.CM_825_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Moisture);
                                 break;
                             case ApplicationConstants.TM_300_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Barrier);
                                 break;
                             case ApplicationConstants.SM_815_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Sebum);
                                 break;
                             case ApplicationConstants.CUTOMETER_DUO_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Elasticity);
                                 break;
                             case ApplicationConstants.MX_18_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Pigmentation, SkinAnalysisType.Redness);
                                 break;
                             case ApplicationConstants.ST_500_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.Temperature);
                                 break;
                             case ApplicationConstants.PH_905_PROBE_ID:
-                                foundMeasurePoints = GetPossibleFaceBodyMeasurePoints(analysisSettings,
+                                incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
                                     isSimpleModeActive, SkinAnalysisType.PhValue);
                                 break;
                         }
 
-                        if (foundMeasurePoints != null)
+                        if (incompatibleMeasurePoints != null)
                         {
-                            AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, foundMeasurePoints);
+                            AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, incompatibleMeasurePoints);
                         }
                     }
                 }
@@ -235,9 +235,9 @@ namespace CALLAREL.Standard.Helpers
         /// {B,D}, then A and C are added. Except also drops duplicates within the result.
         /// </summary>
         private static void AddPossibleFaceBodyMeasurePoints(List<PhysicalMeasurePoint> compatibleMeasurePoints,
-            IEnumerable<PhysicalMeasurePoint> foundMeasurePoints)
+            IEnumerable<PhysicalMeasurePoint> incompatibleMeasurePoints)
         {
-            if (foundMeasurePoints == null)
+            if (incompatibleMeasurePoints == null)
             {
                 //Set all compatible, because connected device seems to do more than we know.
                 compatibleMeasurePoints.AddRange(ApplicationConstants.FACEBODYANALYSIS_COMPATIBLE_MEASUREPOINTS);
@@ -246,7 +246,7 @@ namespace CALLAREL.Standard.Helpers
             {
                 //Show only the compatible ones, because connected device seems to only measure some areas.
                 compatibleMeasurePoints.AddRange(ApplicationConstants.FACEBODYANALYSIS_COMPATIBLE_MEASUREPOINTS
-                    .Except(foundMeasurePoints));
+                    .Except(incompatibleMeasurePoints));
             }
         }
 
@@ -259,9 +259,9 @@ namespace CALLAREL.Standard.Helpers
             AnalysisSettings analysisSettings, bool isSimpleModeActive,
             SkinAnalysisType skinAnalysisType)
         {
-            var foundMeasurePoints =
-                GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive, skinAnalysisType);
-            AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, foundMeasurePoints);
+            var incompatibleMeasurePoints =
+                GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive, skinAnalysisType);
+            AddPossibleFaceBodyMeasurePoints(compatibleMeasurePoints, incompatibleMeasurePoints);
         }
 
         /// <summary>
@@ -270,24 +270,24 @@ namespace CALLAREL.Standard.Helpers
         /// returns null rather than an empty list when nothing was found, and callers rely on that
         /// null.
         /// </summary>
-        private static IEnumerable<PhysicalMeasurePoint> GetPossibleFaceBodyMeasurePoints(
+        private static IEnumerable<PhysicalMeasurePoint> GetIncompatibleFaceBodyMeasurePoints(
             AnalysisSettings analysisSettings, bool isSimpleModeActive,
             params SkinAnalysisType[] skinAnalysisTypes)
         {
-            var foundMeasurePoints = new List<PhysicalMeasurePoint>();
+            var incompatibleMeasurePoints = new List<PhysicalMeasurePoint>();
             foreach (var skinAnalysisType in skinAnalysisTypes)
             {
-                var tempFoundMeasurePoints =
-                    GetPossibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive, skinAnalysisType);
-                if (tempFoundMeasurePoints != null)
+                var incompatibleMeasurePointsOfType =
+                    GetIncompatibleFaceBodyMeasurePoints(analysisSettings, isSimpleModeActive, skinAnalysisType);
+                if (incompatibleMeasurePointsOfType != null)
                 {
-                    foundMeasurePoints.AddRange(tempFoundMeasurePoints);
+                    incompatibleMeasurePoints.AddRange(incompatibleMeasurePointsOfType);
                 }
             }
 
-            if (foundMeasurePoints.Any())
+            if (incompatibleMeasurePoints.Any())
             {
-                return foundMeasurePoints;
+                return incompatibleMeasurePoints;
             }
 
             return null;
@@ -297,7 +297,7 @@ namespace CALLAREL.Standard.Helpers
         /// Returns the fixed incompatible-point list for one measurement type. It returns null when
         /// the type is disabled in advanced mode or has no entry here.
         /// </summary>
-        private static IEnumerable<PhysicalMeasurePoint> GetPossibleFaceBodyMeasurePoints(
+        private static IEnumerable<PhysicalMeasurePoint> GetIncompatibleFaceBodyMeasurePoints(
             AnalysisSettings analysisSettings, bool isSimpleModeActive,
             SkinAnalysisType skinAnalysisType)
         {
