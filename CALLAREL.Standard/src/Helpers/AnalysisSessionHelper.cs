@@ -121,11 +121,11 @@ namespace CALLAREL.Standard.Helpers
                 var tcpClient = deviceManager.GetConnectedMDS3kProbes();
                 if (tcpClient != null)
                 {
-                    foreach (var tcpprobe in tcpClient.ConnectedProbes.Select(x => x.Name))
+                    foreach (var probeName in tcpClient.ConnectedProbes.Select(x => x.Name))
                     {
                         IEnumerable<PhysicalMeasurePoint> incompatibleMeasurePoints = null;
 
-                        switch (tcpprobe)
+                        switch (probeName)
                         {
                             case ApplicationConstants.CM_825_PROBE_ID:
                                 incompatibleMeasurePoints = GetIncompatibleFaceBodyMeasurePoints(analysisSettings,
@@ -702,9 +702,9 @@ namespace CALLAREL.Standard.Helpers
             var tcpClient = deviceManager.GetConnectedMDS3kProbes();
             if (tcpClient != null)
             {
-                foreach (var tcpprobe in tcpClient.ConnectedProbes.Select(x => x.Name))
+                foreach (var probeName in tcpClient.ConnectedProbes.Select(x => x.Name))
                 {
-                    switch (tcpprobe)
+                    switch (probeName)
                     {
                         case ApplicationConstants.CM_825_PROBE_ID:
                             result = IsFaceBodyMeasurementTypeUsed(analysisSettings, SkinAnalysisType.Moisture);
