@@ -516,7 +516,7 @@ namespace CALLAREL.Standard.Helpers
                 // Porphyrin is offered only if the facial skin tour was not added. When the tour
                 // is possible, porphyrin is not listed separately.
                 if (!possibleAnalyses.Any(x => x == AnalysisType.FacialSkinTour)
-                    && GetPhorphyrineAvailability(deviceManager, analysisSettings))
+                    && GetPorphyrineAvailability(deviceManager, analysisSettings))
                 {
                     // UsePorphyrine is checked in simple mode as well, unlike the other analyses.
                     if (analysisSettings.UsePorphyrine)
@@ -608,7 +608,7 @@ namespace CALLAREL.Standard.Helpers
         /// <summary>
         /// Only the camera type is checked. No measurement setting is involved.
         /// </summary>
-        private static bool GetPhorphyrineAvailability(DeviceManager deviceManager, AnalysisSettings analysisSettings)
+        private static bool GetPorphyrineAvailability(DeviceManager deviceManager, AnalysisSettings analysisSettings)
         {
             if (HasVisioporConnected(deviceManager, analysisSettings))
             {
