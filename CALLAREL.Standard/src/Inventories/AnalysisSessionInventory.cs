@@ -516,11 +516,9 @@ public class AnalysisSessionInventory
             foreach (var take in VisiofaceMagnifyAnalysisTakes!)
             {
                 var magnifyTake = take.ETake;
-                // The magnify take's Session is typed as ISession, which is why the cast is
-                // needed. A Visioface session with only magnify takes still gets its session,
-                // because GetPreparedVisiofaceAnalysisSession checks
-                // IsAnyVisiofaceAnalysisDataAvailable.
-                magnifyTake.Session = (ISession)session.ESession;
+                // A Visioface session with only magnify takes still gets its session, because
+                // GetPreparedVisiofaceAnalysisSession checks IsAnyVisiofaceAnalysisDataAvailable.
+                magnifyTake.Session = session.ESession;
                 takeBases.Add(magnifyTake);
             }
         }
