@@ -164,18 +164,18 @@ namespace CALLAREL.Standard.Evaluators
             {
                 foreach (var u in p.Product.UsageSelections)
                 {
-                    bool fltcheck = false, strcheck = false;
+                    bool matchesInterpretations = false, matchesConcerns = false;
                     if (interpretations != null)
                     {
-                        fltcheck = u.SelectedRanges.Any(f => interpretations.Contains(f));
+                        matchesInterpretations = u.SelectedRanges.Any(f => interpretations.Contains(f));
                     }
                     if (concerns != null)
                     {
-                        strcheck = u.SelectedRanges.Any(s => s.IsEqualToConcerns(concerns));
+                        matchesConcerns = u.SelectedRanges.Any(s => s.IsEqualToConcerns(concerns));
                     }
                     // Each matching usage selection adds points: 2 when all ranges are selected, 3
                     // for a narrower selection. A product with two narrow matches gets 6.
-                    if (fltcheck || strcheck)
+                    if (matchesInterpretations || matchesConcerns)
                     {
                         if (u.AllRangesSelected)
                         {
@@ -191,16 +191,16 @@ namespace CALLAREL.Standard.Evaluators
                 // points.
                 foreach (var c in p.Product.UsageConcerns)
                 {
-                    bool flcheck = false, scheck = false;
+                    bool matchesInterpretations = false, matchesConcerns = false;
                     if (interpretations != null)
                     {
-                        flcheck = c.IsEqualToInterpretationRanges(interpretations);
+                        matchesInterpretations = c.IsEqualToInterpretationRanges(interpretations);
                     }
                     if (concerns != null)
                     {
-                        scheck = concerns.Contains(c);
+                        matchesConcerns = concerns.Contains(c);
                     }
-                    if (flcheck || scheck)
+                    if (matchesInterpretations || matchesConcerns)
                     {
                         p.AwardPoints(2);
                     }
