@@ -69,24 +69,24 @@ namespace CALLAREL.Standard.Services {
         private Action<bool>        _connectionStateChanged;
         public event Action<bool>   ConnectionStateChanged {
             add {
-                Action<bool> filed, desired;
+                Action<bool> current, desired;
                 // Lock-free add. If another thread swapped the delegate between the read and the
                 // exchange, CompareExchange returns a different value and the loop retries with
                 // the fresh one. Delegates are immutable, so the combined value is built fresh on
                 // every attempt.
                 do {
-                    filed = _connectionStateChanged;
-                    desired = filed + value;
+                    current = _connectionStateChanged;
+                    desired = current + value;
                 }
-                while (System.Threading.Interlocked.CompareExchange(ref _connectionStateChanged, desired, filed) != filed);
+                while (System.Threading.Interlocked.CompareExchange(ref _connectionStateChanged, desired, current) != current);
             }
             remove {
-                Action<bool> filed, desired;
+                Action<bool> current, desired;
                 do {
-                    filed = _connectionStateChanged;
-                    desired = filed - value;
+                    current = _connectionStateChanged;
+                    desired = current - value;
                 }
-                while (System.Threading.Interlocked.CompareExchange(ref _connectionStateChanged, desired, filed) != filed);
+                while (System.Threading.Interlocked.CompareExchange(ref _connectionStateChanged, desired, current) != current);
             }
         }
 
