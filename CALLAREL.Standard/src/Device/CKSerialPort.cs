@@ -97,7 +97,7 @@ namespace CALLAREL.Standard.Device
         /// <summary>
         /// On failure IsConnected stays true.
         /// </summary>
-        public bool Disonnect()
+        public bool Disconnect()
         {
             bool success =_spControl.Disconnect();
             if (success)

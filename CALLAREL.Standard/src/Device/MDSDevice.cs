@@ -66,7 +66,7 @@ namespace CALLAREL.Standard.Device
                     return;
                 }
                 candidate.DataReceived -= OnDataReceived;
-                candidate.Disonnect();
+                candidate.Disconnect();
                 port = null;
             }
         }
