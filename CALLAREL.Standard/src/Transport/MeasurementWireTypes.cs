@@ -13,5 +13,5 @@ public sealed record Hello(DeviceInfo Device, List<DeviceInfo> ConnectedProbes);
 /// <summary>Keep-alive sent by the client; the host answers with a Pong.</summary>
 public sealed record Ping(long Ticks);
 
-/// <summary>A measurement event: the probe map key and the 010 DTO as JSON.</summary>
+/// <summary>A measurement event: the probe map key and the JALDATIX.ProbeFramework DTO as JSON.</summary>
 public sealed record MeasurementEventWire(string EventArgsType, JsonElement Payload);
