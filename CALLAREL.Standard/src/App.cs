@@ -104,9 +104,9 @@ namespace CALLAREL.Standard
         {
             Exception exception = (Exception)e.ExceptionObject;
             string error = ExceptionUtils.getExceptionMessages(exception, 1);
-            if (Mvx.IoCProvider.TryResolve(out ILogger _logger))
+            if (Mvx.IoCProvider.TryResolve(out ILogger logger))
             {
-                _logger.LogCritical(error);
+                logger.LogCritical(error);
             }
             else
             {
