@@ -368,14 +368,14 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
         {
             double relIdeal = this.GetUniformRelativePositionOfIdealInterpretation();
 
-            double numerator = 0.00;
-            double denominator = 0.00;
+            double distance = 0.00;
+            double score = 0.00;
 
             double max = Math.Max(relIdeal, 1.00 - relIdeal);
-            numerator = Math.Abs(relIdeal - (this.GetUniformRelativePositionOfValueInRange()));
-            denominator = Math.Abs(1 - (1 / max) * numerator);
+            distance = Math.Abs(relIdeal - (this.GetUniformRelativePositionOfValueInRange()));
+            score = Math.Abs(1 - (1 / max) * distance);
 
-            return denominator;
+            return score;
         }
 
         #region ISerializable
