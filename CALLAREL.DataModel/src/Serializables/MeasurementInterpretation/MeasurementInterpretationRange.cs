@@ -254,15 +254,14 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
             // Check which range the current value is inside of.
             for (index = 0; index < this.Ranges.Count; index++)
             {
-                var currentValueObject = this.Value.Value;
                 var range = this.Ranges[index];
-                if (range.IsValueWithin(currentValueObject))
+                if (range.IsValueWithin(currentValue))
                 {
                     // This is the current range.
-                    relativePositionInRange = (1.00 / (range.Maximum - range.Minimum) * (currentValueObject - range.Minimum));
+                    relativePositionInRange = (1.00 / (range.Maximum - range.Minimum) * (currentValue - range.Minimum));
                     break;
                 }
-                else if (currentValueObject < range.Minimum)
+                else if (currentValue < range.Minimum)
                 {
                     // Below this range, so the value is placed at the start of its share.
                     break;
