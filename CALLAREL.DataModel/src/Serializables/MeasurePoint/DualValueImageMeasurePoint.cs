@@ -165,10 +165,9 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
         public override void DeleteLastValue()
         {
             // With no sets, the index is -1 and this returns null, so only the values are removed.
-            var imageSet = ImageSets.ElementAtOrDefault(ImageSets.Count - 1);
-            if (imageSet != null)
+            var lastImageSet = ImageSets.ElementAtOrDefault(ImageSets.Count - 1);
+            if (lastImageSet != null)
             {
-                var lastImageSet = imageSet;
                 ImageSets.Remove(lastImageSet);
                 lastImageSet.Dispose();
             }

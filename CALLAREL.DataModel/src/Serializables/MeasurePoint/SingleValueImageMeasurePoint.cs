@@ -128,9 +128,8 @@ namespace CALLAREL.DataModel.Serializables.MeasurePoint
             var lastImageSet = this.ImageSets.ElementAtOrDefault(this.ImageSets.Count - 1);
             if (lastImageSet != null)
             {
-                var imageSetToRemove = lastImageSet;
-                this.ImageSets.Remove(imageSetToRemove);
-                imageSetToRemove.Dispose();
+                this.ImageSets.Remove(lastImageSet);
+                lastImageSet.Dispose();
             }
             base.DeleteLastValue();
         }
