@@ -19,7 +19,7 @@ namespace CALLAREL.DataModel.Repositories
         /// Test before GetByUserIdAsync, whose return type is not marked nullable.
         /// </summary>
         Task<bool> ExistsByUserIdAsync(Guid userId);
-        Task SaveOrUpdateAsync(EManager brand);
-        Task DeleteAsync(EManager brand);
+        Task SaveOrUpdateAsync(EManager manager);
+        Task DeleteAsync(EManager manager);
     }
 }

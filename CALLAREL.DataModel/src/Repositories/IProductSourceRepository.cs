@@ -12,8 +12,8 @@ namespace CALLAREL.DataModel.Repositories
     {
         Task<IList<EProductSource>> GetAllAsync();
         Task<EProductSource?> GetByIdAsync(Guid id);
-        Task SaveOrUpdateAsync(EProductSource brand);
-        Task DeleteAsync(EProductSource brand);
+        Task SaveOrUpdateAsync(EProductSource productSource);
+        Task DeleteAsync(EProductSource productSource);
 
         /// <summary>
         /// Lets callers check for dependent brands, for example before deleting a source.
