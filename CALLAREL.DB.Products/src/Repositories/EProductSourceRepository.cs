@@ -30,10 +30,10 @@ namespace CALLAREL.DB.Products.Repositories
             return _unitOfWork.Session.Query<EEditor>().Where(x => x.Id == editor.Id).Select(x => (EProductSource)x.ProductSource).FirstOrDefaultAsync();
         }
 
-        public Task<EProductSource> GetByAccessCodeAsync(string accessToken)
+        public Task<EProductSource> GetByAccessCodeAsync(string accessCode)
         {
             BeginNewSession();
-            return _unitOfWork.Session.Query<EProductSource>().FirstOrDefaultAsync(x => x.AccessCode == accessToken);
+            return _unitOfWork.Session.Query<EProductSource>().FirstOrDefaultAsync(x => x.AccessCode == accessCode);
         }
 
         public async Task<IList<EProductSource>> GetAllByManagerAsync(IManager manager)

@@ -27,7 +27,7 @@ namespace CALLAREL.DataModel.Repositories
         /// <summary>
         /// Returns null when no source matches the code.
         /// </summary>
-        Task<EProductSource?> GetByAccessCodeAsync(string accessToken);
+        Task<EProductSource?> GetByAccessCodeAsync(string accessCode);
 
         Task<IList<EProductSource>> GetAllByManagerAsync(IManager manager);
 
