@@ -82,7 +82,7 @@ namespace CALLAREL.DataModel.Serializables
         /// <param name="user">
         /// (Optional) the username or the value, when 'userKey' is null or empty
         /// </param>
-        /// <param name="passwordkey">
+        /// <param name="passwordKey">
         /// (Optional) a key-name for the user password
         /// </param>
         /// <param name="password">
@@ -97,7 +97,7 @@ namespace CALLAREL.DataModel.Serializables
         /// <param name="apiReference">
         /// (Optional) the reference number of the API the request is referring
         /// </param>
-        public RestApiConfiguration(string apiName, string requestUrl, string userKey = null, string user = null, string passwordkey = null, string password = null, string tokenKey = null, string token = null, string apiReference = null)
+        public RestApiConfiguration(string apiName, string requestUrl, string userKey = null, string user = null, string passwordKey = null, string password = null, string tokenKey = null, string token = null, string apiReference = null)
         {
             // Always creates the three pairs, even with null arguments, so IsPopulated can read
             // them.
@@ -105,7 +105,7 @@ namespace CALLAREL.DataModel.Serializables
             this.RequestUrl = requestUrl;
             this.ApiReference = apiReference;
             this.User = new RestKeyValuePair(userKey, user);
-            this.Password = new RestKeyValuePair(passwordkey, password);
+            this.Password = new RestKeyValuePair(passwordKey, password);
             this.Token = new RestKeyValuePair(tokenKey, token);
         }
 
