@@ -14,7 +14,7 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
         public new TEnum Identifier
         {
             get { return (TEnum)base.Identifier; }
-            set { base.Identifier = (Enum)value; }
+            set { base.Identifier = value; }
         }
 
         #region Constructors
