@@ -42,21 +42,21 @@ namespace CALLAREL.DB
 
             if (dbCreated)
             {
-                var _usersRepository = new EUserRepository(unitOfWork);
+                var usersRepository = new EUserRepository(unitOfWork);
                 EUser dbUser = new EUser()
                 {
                     Username = Properties.Resources.StrAdministrator,
                     IsAdmin = true,
                     Password = EncryptionHelper.EncryptString(Properties.Resources.StrAdministrator)
                 };
-                _usersRepository.SaveOrUpdate(dbUser);
+                usersRepository.SaveOrUpdate(dbUser);
 
 
-                var _metaRepository = new MetadataRepository(unitOfWork);
+                var metadataRepository = new MetadataRepository(unitOfWork);
                 Metadata meta = new Metadata();
                 // This records the schema version the new database was created with.
                 meta.VersionNumber = Properties.Resources.DBVersion;
-                _metaRepository.SaveOrUpdate(meta);
+                metadataRepository.SaveOrUpdate(meta);
             }
         }
     }
