@@ -291,7 +291,7 @@ namespace ImportData
             }
 
             string phone = (string)row[C.Phone.ColName];
-            string mobil = (string)row[C.Mobile.ColName];
+            string mobile = (string)row[C.Mobile.ColName];
             string email = (string)row[C.Email.ColName];
             string comment = (string)row[C.Comment.ColName];
             int id = (int)row[C.ID.ColName];
@@ -327,7 +327,7 @@ namespace ImportData
                 Zip = zip,
                 Land = land,
                 Phone = phone,
-                Mobile = mobil,
+                Mobile = mobile,
                 Email = email,
                 Comment = comment,
                 ID = "" + id,
