@@ -318,7 +318,7 @@ namespace ImportData
             }
 
             // ID and UserDefID are written as strings, e.g. 42 becomes "42".
-            VanillaClient vc = new VanillaClient()
+            return new VanillaClient()
             {
                 FirstName = firstName,
                 LastName = lastName,
@@ -337,8 +337,6 @@ namespace ImportData
                 SkinType = skinType,
                 InUse = inUse
             };
-
-            return vc;
 
         }
     }
