@@ -936,9 +936,9 @@ namespace CALLAREL.Standard.Helpers
         /// Returns true if any given type is used in either list. An empty array gives false.
         /// </summary>
         private static bool IsFaceBodyMeasurementTypeUsed(AnalysisSettings analysisSettings,
-            params SkinAnalysisType[] skinAnalysisType)
+            params SkinAnalysisType[] skinAnalysisTypes)
         {
-            if (skinAnalysisType.Any(x => IsFaceBodyMeasurementTypeUsed(analysisSettings, x)))
+            if (skinAnalysisTypes.Any(x => IsFaceBodyMeasurementTypeUsed(analysisSettings, x)))
             {
                 return true;
             }
