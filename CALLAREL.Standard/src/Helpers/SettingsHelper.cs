@@ -395,7 +395,7 @@ namespace CALLAREL.Standard.Helpers
         /// By default, only Undefined is removed. The order is whatever
         /// EnumHelper.GetAllValues returns.
         /// </summary>
-        private static List<PhysicalMeasurePoint> GetSortedMeasurePointsList(bool removeUnknownMeasurepoint = true, List<PhysicalMeasurePoint>? measureapointsToRemove = null)
+        private static List<PhysicalMeasurePoint> GetSortedMeasurePointsList(bool removeUnknownMeasurepoint = true, List<PhysicalMeasurePoint>? measurepointsToRemove = null)
         {
             List<PhysicalMeasurePoint> sortedMeasurepoints = JALDATIX.Standard.Helpers.EnumHelper.GetAllValues<PhysicalMeasurePoint>().ToList();
             if (removeUnknownMeasurepoint)
@@ -405,9 +405,9 @@ namespace CALLAREL.Standard.Helpers
 
             // Points in the removal list that are absent from the list are ignored, because
             // List.Remove just returns false.
-            if (measureapointsToRemove != null)
+            if (measurepointsToRemove != null)
             {
-                foreach (var measurepoint in measureapointsToRemove)
+                foreach (var measurepoint in measurepointsToRemove)
                 {
                     sortedMeasurepoints.Remove(measurepoint);
                 }
