@@ -38,7 +38,7 @@ public class SizeChangedAnimationManager : DependencyObject
     static void FadeAnimation( FrameworkElement element )
     {
         var fadeAnimation = new DoubleAnimation( 0, 1, new Duration( TimeSpan.FromMilliseconds( 100 ) ) );
-        var featherAnimation = new DoubleAnimation( 15, 0, new Duration( TimeSpan.FromMilliseconds( 100 ) ) )
+        var slideAnimation = new DoubleAnimation( 15, 0, new Duration( TimeSpan.FromMilliseconds( 100 ) ) )
         {
             EasingFunction = new CircleEase() { EasingMode = EasingMode.EaseOut }
         };
@@ -51,13 +51,13 @@ public class SizeChangedAnimationManager : DependencyObject
         element.RenderTransform = translateTransform;
         // With no target name, this animation applies to the element passed to Begin.
         Storyboard.SetTargetProperty( fadeAnimation, new PropertyPath( UIElement.OpacityProperty ) );
-        Storyboard.SetTargetName( featherAnimation, "TT" );
-        Storyboard.SetTargetProperty( featherAnimation, new PropertyPath( TranslateTransform.YProperty ) );
+        Storyboard.SetTargetName( slideAnimation, "TT" );
+        Storyboard.SetTargetProperty( slideAnimation, new PropertyPath( TranslateTransform.YProperty ) );
         var storyboard = new Storyboard
         {
             Children =
             {
-                fadeAnimation, featherAnimation
+                fadeAnimation, slideAnimation
             }
         };
         storyboard.Begin( element );
