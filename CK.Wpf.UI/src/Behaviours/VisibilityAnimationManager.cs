@@ -375,9 +375,9 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     /// </summary>
     static bool IsRepeatState(FrameworkElement element)
     {
-        var b = _animatedElements[element];
-        _animatedElements[element] = !b;
-        return b;
+        var isRepeat = _animatedElements[element];
+        _animatedElements[element] = !isRepeat;
+        return isRepeat;
     }
 
 
