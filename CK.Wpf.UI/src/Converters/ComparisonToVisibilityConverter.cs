@@ -69,13 +69,13 @@ public class ComparisonToVisibilityConverter : IValueConverter
 
         // Since null returned above, the result always has a value here; the comparison is
         // type-sensitive Equals.
-        bool? resul = value == null ? default( bool? ) : value.Equals( parameter );
-        if( resul.HasValue == false )
+        bool? isEqual = value == null ? default( bool? ) : value.Equals( parameter );
+        if( isEqual.HasValue == false )
         {
             return FalseReturnValue;
         }
 
-        return resul.Value ? TrueReturnValue : FalseReturnValue;
+        return isEqual.Value ? TrueReturnValue : FalseReturnValue;
     }
 
     /// <summary>
