@@ -606,15 +606,15 @@ namespace JALDATIX.Wpf.UI.Mvx.ViewPresenter
             {
                 // Only CKMvxDialogWindow gets an entry animation. Other windows open without one
                 // even when WindowAnimated is set.
-                if (window is CKMvxDialogWindow windowAnimation)
+                if (window is CKMvxDialogWindow dialogWindow)
                 {
                     if (WindowAnimated == WpfAnimation.Grow || WindowAnimated == WpfAnimation.Shrink)
                     {
-                        windowAnimation.LoadAnimation = CreateGrowWindowEntryAnimation;
+                        dialogWindow.LoadAnimation = CreateGrowWindowEntryAnimation;
                     }
                     else
                     {
-                        windowAnimation.LoadAnimation = CreateSlideWindowEntryAnimation;
+                        dialogWindow.LoadAnimation = CreateSlideWindowEntryAnimation;
                     }
                 }
             }
