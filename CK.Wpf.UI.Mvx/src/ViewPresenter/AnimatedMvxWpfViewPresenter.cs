@@ -503,8 +503,8 @@ namespace JALDATIX.Wpf.UI.Mvx.ViewPresenter
             }
 
             _isShowingContent = true;
-            var frameWorkElement = FrameworkElementsDictionary.FirstOrDefault();
-            Stack<FrameworkElement> frameworkElementsStack = frameWorkElement.Value;
+            var hostEntry = FrameworkElementsDictionary.FirstOrDefault();
+            Stack<FrameworkElement> frameworkElementsStack = hostEntry.Value;
             // Only content that replaces something starts at Opacity 0, so the first content
             // appears fully visible. The top of the first host's stack is popped here. ShowContent
             // may then pop again when StackNavigation is false, so a non-stacking navigation can
@@ -739,12 +739,12 @@ namespace JALDATIX.Wpf.UI.Mvx.ViewPresenter
             // This reads the host matched by window identifier, else the last host, as ShowContent
             // does. If that host has no stack entries, or there are no hosts,
             // frameworkElementsStack is null or empty and the exit animation is skipped.
-            var frameWorkElement = FrameworkElementsDictionary.FirstOrDefault(x => (x.Key as MvxWindow)?.Identifier == attribute.WindowIdentifier);
-            if (frameWorkElement.Key is null)
+            var hostEntry = FrameworkElementsDictionary.FirstOrDefault(x => (x.Key as MvxWindow)?.Identifier == attribute.WindowIdentifier);
+            if (hostEntry.Key is null)
             {
-                frameWorkElement = FrameworkElementsDictionary.LastOrDefault();
+                hostEntry = FrameworkElementsDictionary.LastOrDefault();
             }
-            Stack<FrameworkElement>? frameworkElementsStack = frameWorkElement.Value;
+            Stack<FrameworkElement>? frameworkElementsStack = hostEntry.Value;
             if (frameworkElementsStack is { Count: > 0 })
             {
                 var currentFrameworkElement = frameworkElementsStack.Peek();
