@@ -15,10 +15,10 @@ namespace JALDATIX.Standard.Extensions
 
       // Dates become yyyyMMdd integers, so whole years fall out of the difference. For example,
       // 20240314 − 20000315 = 239999, /10000 = 23. Time of day is ignored.
-      var a = (today.Year * 100 + today.Month) * 100 + today.Day;
-      var b = (dateOfBirth.Year * 100 + dateOfBirth.Month) * 100 + dateOfBirth.Day;
+      var todayAsNumber = (today.Year * 100 + today.Month) * 100 + today.Day;
+      var dateOfBirthAsNumber = (dateOfBirth.Year * 100 + dateOfBirth.Month) * 100 + dateOfBirth.Day;
 
-      return (a - b) / 10000;
+      return (todayAsNumber - dateOfBirthAsNumber) / 10000;
     }
   }
 }
