@@ -22,11 +22,11 @@ namespace JALDATIX.Standard.Mvx.ViewModels
             {
                 // Enum values go through their display attribute instead of ToString, so the
                 // button shows the display text rather than the member name.
-                var enum1 = returnValue as System.Enum;
+                var enumValue = returnValue as System.Enum;
 
-                if (enum1 != null)
+                if (enumValue != null)
                 {
-                    Label = AttributeHelper.GetDisplayAttributeStringFromEnum(enum1);
+                    Label = AttributeHelper.GetDisplayAttributeStringFromEnum(enumValue);
                 }
                 else
                 {
