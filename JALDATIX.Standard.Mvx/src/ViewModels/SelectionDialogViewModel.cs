@@ -33,12 +33,12 @@ public class SelectionDialogViewModel : MvxViewModel<SelectionDialogVMParameters
         get { return _AskAgain; }
         set { SetProperty( ref _AskAgain, value ); }
     }
-    public IMvxCommand SelectCommand => new MvxCommand<object>( async ( b ) =>
+    public IMvxCommand SelectCommand => new MvxCommand<object>( async ( returnValue ) =>
                                         {
                                             // The chosen value and the flag are both stored before
                                             // Close, so the caller can read them once the dialog
                                             // is gone.
-                                            Parameters.ReturnValue = b;
+                                            Parameters.ReturnValue = returnValue;
                                             Parameters.ResultShowDontAskMeAgain = AskAgain;
                                             await _navigationService.Close( this );
                                         } );
