@@ -22,7 +22,7 @@ namespace JALDATIX.Standard.Mvx.ViewModels
             set => SetProperty(ref maxLength, value);
         }
 
-        private string currentText;
+        private string originalText;
         private readonly IMvxNavigationService _navigationService;
         private TextEditorDialogVMParameters _parameters;
         private int maxLength;
@@ -45,7 +45,7 @@ namespace JALDATIX.Standard.Mvx.ViewModels
         {
             Parameters = parameters;
             // The starting text is saved here so that Cancel can report it as the result.
-            currentText = Parameters.Text;
+            originalText = Parameters.Text;
             // MaxLength is only copied out for the view. This class never checks the text against
             // it.
             MaxLength = parameters.MaxLength;
@@ -72,7 +72,7 @@ namespace JALDATIX.Standard.Mvx.ViewModels
         {
             // On cancel, the text captured in Prepare is reported, together with IsCanceled set to
             // true.
-            ClosePage(true, currentText);
+            ClosePage(true, originalText);
         }
 
         /// <summary>
