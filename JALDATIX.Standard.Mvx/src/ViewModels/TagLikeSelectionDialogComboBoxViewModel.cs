@@ -175,10 +175,10 @@ namespace JALDATIX.Standard.Mvx.ViewModels
             }
 
             // object param can be of type string only for newObject
-            if (param is string message)
+            if (param is string text)
             {
                 //Validation length tag name
-                if (message.Length > 25)
+                if (text.Length > 25)
                 {
                     // The value is toggled false then true so a change notification fires even
                     // when it is already true. This lets the view show the length warning again on
@@ -189,7 +189,7 @@ namespace JALDATIX.Standard.Mvx.ViewModels
                 }
 
                 // Comparing param with 'TagName' of RecommendedTag list
-                var existingTagMatch = Parameters.RecommendationList?.Where(c => c.ToString().ToLower().Equals(message.ToString().ToLower())).FirstOrDefault();
+                var existingTagMatch = Parameters.RecommendationList?.Where(c => c.ToString().ToLower().Equals(text.ToString().ToLower())).FirstOrDefault();
                 // If exist in the recommended list then add it to the user selected list
                 if (existingTagMatch != null)
                 {
@@ -204,15 +204,15 @@ namespace JALDATIX.Standard.Mvx.ViewModels
                 else
                 {
                     //Check if the string is not just a paragraph of space(s)
-                    if(string.IsNullOrWhiteSpace(message)) return;
+                    if(string.IsNullOrWhiteSpace(text)) return;
                     //If comparing the two string does not match with the current list then add newItem
-                    if (SelectedItemsList.Where(c => c.ToString().ToLower().Equals((message.ToLower()))).FirstOrDefault() == null)
+                    if (SelectedItemsList.Where(c => c.ToString().ToLower().Equals((text.ToLower()))).FirstOrDefault() == null)
                     {
-                        SelectedItemsList.Add(new TagComboBoxWrapper(message, true));
+                        SelectedItemsList.Add(new TagComboBoxWrapper(text, true));
                         // A newly typed tag is also added to the suggestions, marked new, so it
                         // can be picked again. If it is removed and re-picked, the copy keeps
                         // IsNew and Accept still reports it as new.
-                        RecommendedItemsList.Add(new TagComboBoxWrapper(message, true));
+                        RecommendedItemsList.Add(new TagComboBoxWrapper(text, true));
                     }
                 }
                 //Clean user input
