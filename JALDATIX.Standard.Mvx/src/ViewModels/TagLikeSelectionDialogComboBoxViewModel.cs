@@ -189,7 +189,7 @@ namespace JALDATIX.Standard.Mvx.ViewModels
                 }
 
                 // Comparing param with 'TagName' of RecommendedTag list
-                var existingTagMatch = Parameters.RecommendationList?.Where(c => c.ToString().ToLower().Equals(text.ToString().ToLower())).FirstOrDefault();
+                var existingTagMatch = Parameters.RecommendationList?.Where(c => c.ToString().ToLower().Equals(text.ToLower())).FirstOrDefault();
                 // If exist in the recommended list then add it to the user selected list
                 if (existingTagMatch != null)
                 {
