@@ -19,7 +19,7 @@ public sealed class FilteredMultiSelectionDialogViewModel : MvxViewModel<Filtere
     private IEnumerable<SelectionWrapperBase> _initialSelectionList;
 
     private FilteredMultiSelectionDialogVMParameters _parameters;
-    private IEnumerable<SelectionWrapperBase> _selectionList;
+    private IEnumerable<SelectionWrapperBase> _itemList;
     private string _textFilter;
     private int _filteredItemsCount;
     private int _showItemsCount;
@@ -33,10 +33,10 @@ public sealed class FilteredMultiSelectionDialogViewModel : MvxViewModel<Filtere
 
     public IEnumerable<SelectionWrapperBase> ItemList
     {
-        get => _selectionList;
+        get => _itemList;
         set
         {
-            SetProperty(ref _selectionList, value);
+            SetProperty(ref _itemList, value);
 
             // SelectedItemList depends on ItemList, so its listeners are told that it changed too.
             RaisePropertyChanged(() => SelectedItemList);
