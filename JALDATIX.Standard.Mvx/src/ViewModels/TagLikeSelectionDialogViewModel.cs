@@ -285,13 +285,13 @@ namespace JALDATIX.Standard.Mvx.ViewModels
                 // A whitespace-only filter produces an empty list instead of matching every tag.
                 if (!string.IsNullOrWhiteSpace(TextFilter))
                 {
-                    foreach (var container in Parameters.RecommendationList)
+                    foreach (var recommendation in Parameters.RecommendationList)
                     {
                         // This is a case-insensitive substring match. For example, "ag" matches
                         // both "Tag" and "Bag".
-                        if (container.ToString().ToLower().Contains(TextFilter.ToLower()))
+                        if (recommendation.ToString().ToLower().Contains(TextFilter.ToLower()))
                         {
-                            list.Add(new TagWrapper(container, false));
+                            list.Add(new TagWrapper(recommendation, false));
                         }
                     }
                 }
