@@ -22,17 +22,17 @@ namespace CALLAREL.Wpf.Converters
         {
             if (value is SkinAnalysisType type)
             {
-                var temp = LocalizationHelper.FacialSkinTypeAnalysisTypeToInformationLocalization(type);
+                var text = LocalizationHelper.FacialSkinTypeAnalysisTypeToInformationLocalization(type);
 
                 // Unlike the device name converter, the parameter must equal "u" or "l" exactly,
                 // ignoring case. "upper" or any other string returns the localized text unchanged.
                 if (parameter is string p)
                 {
-                    if (p.ToLower().Equals("u")) return temp.ToUpper();
-                    if (p.ToLower().Equals("l")) return temp.ToLower();
+                    if (p.ToLower().Equals("u")) return text.ToUpper();
+                    if (p.ToLower().Equals("l")) return text.ToLower();
                 }
 
-                return temp;
+                return text;
             }
 
             // Values that are not a SkinAnalysisType give null.

@@ -22,17 +22,17 @@ namespace CALLAREL.Wpf.Converters
         {
             if (value is SkinAnalysisType type)
             {
-                var temp = LocalizationHelper.FacialSkinTypeAnalysisTypeToMeasurementInstructionLocalization(type);
+                var text = LocalizationHelper.FacialSkinTypeAnalysisTypeToMeasurementInstructionLocalization(type);
 
                 // The parameter must equal "u" or "l" exactly, ignoring case. Any other string
                 // returns the localized instruction unchanged.
                 if (parameter is string p)
                 {
-                    if (p.ToLower().Equals("u")) return temp.ToUpper();
-                    if (p.ToLower().Equals("l")) return temp.ToLower();
+                    if (p.ToLower().Equals("u")) return text.ToUpper();
+                    if (p.ToLower().Equals("l")) return text.ToLower();
                 }
 
-                return temp;
+                return text;
             }
 
             // Values that are not a SkinAnalysisType give null.
