@@ -18,8 +18,8 @@ public partial class ProductSelectionDialogView : HandyMvxDialogWindow
 	{
 		// Fills the localized select format with the product label, then upper-cases it using
 		// current-culture rules.
-		string fmt = string.Format( UIText.FormatLabel_Select, UIText.Label_Product );
-		this.TitleTextControl_Title.Text = fmt.ToUpper();
+		string titleText = string.Format( UIText.FormatLabel_Select, UIText.Label_Product );
+		this.TitleTextControl_Title.Text = titleText.ToUpper();
     }
 
 	private void ProductOverViewControl_SelectedProductsChanged( object sender, SelectedProductsChangedEventArgs e )
