@@ -39,7 +39,7 @@ public class DeviceManagerDataTemplateSelector : System.Windows.Controls.DataTem
         {
             // An enum member not listed here hits the discard arm and shows EmptyTemplate until it
             // is added.
-            System.Windows.DataTemplate result = type switch
+            return type switch
             {
                 CALLARELDeviceType.Undefined => EmptyTemplate,
                 CALLARELDeviceType.ElasticityProbe => ElasticityTemplate,
@@ -51,7 +51,6 @@ public class DeviceManagerDataTemplateSelector : System.Windows.Controls.DataTem
                 CALLARELDeviceType.MDS3k => Mds3kTemplate,
                 _ => EmptyTemplate
             };
-            return result;
         }
 
         return EmptyTemplate;

@@ -21,14 +21,12 @@ public class ProductCardDataTemplateSelector : System.Windows.Controls.DataTempl
         // selector, unlike the device selector, which falls back to an empty template.
         if (item is ProductPresentation presentation)
         {
-            System.Windows.DataTemplate result = presentation switch
+            return presentation switch
             {
                 ProductPresentation.Full => FullTemplate,
                 ProductPresentation.CustomerFriendly => CustomerFriendlyTemplate,
                 _ => base.SelectTemplate(item, container)
             };
-
-            return result;
         }
         return base.SelectTemplate(item, container);
     }
