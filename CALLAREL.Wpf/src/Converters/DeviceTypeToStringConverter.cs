@@ -31,7 +31,7 @@ namespace CALLAREL.Wpf.Converters
                 // Visioface shows on the next binding update. Other types use the enum's display
                 // attribute text.
                 var deviceSettings = SettingsHelper.LoadApplicationSetting<DeviceSettings>();
-                var device = type switch
+                var deviceName = type switch
                 {
                     CALLARELDeviceType.Visioscope => deviceSettings.VisioscopeName,
                     CALLARELDeviceType.Visiopor => deviceSettings.VisioporName,
@@ -40,16 +40,16 @@ namespace CALLAREL.Wpf.Converters
 
                 };
 
-                var name = parameter as string;
+                var parameterText = parameter as string;
                 // The parameter is matched by substring and "U" is tested first, so "UL" gives
                 // upper case. A string without U or L leaves the name unchanged.
-                if (name != null)
+                if (parameterText != null)
                 {
-                    if (name.Contains("U", StringComparison.OrdinalIgnoreCase)) return device.ToUpper();
-                    if (name.Contains("L", StringComparison.OrdinalIgnoreCase)) return device.ToLower();
+                    if (parameterText.Contains("U", StringComparison.OrdinalIgnoreCase)) return deviceName.ToUpper();
+                    if (parameterText.Contains("L", StringComparison.OrdinalIgnoreCase)) return deviceName.ToLower();
                 }
 
-                return device;
+                return deviceName;
             }
             return null;
         }
