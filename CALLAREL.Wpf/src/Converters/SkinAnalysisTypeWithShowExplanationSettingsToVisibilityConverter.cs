@@ -24,7 +24,7 @@ public sealed class SkinAnalysisTypeWithShowExplanationSettingsToVisibilityConve
     public object? Convert(object? value, Type targetType, object? parameter, System.Globalization.CultureInfo culture)
     {
         // Input that is not a SkinAnalysisType is always collapsed.
-        if (value is SkinAnalysisType giveType)
+        if (value is SkinAnalysisType skinAnalysisType)
         {
             // Without advanced settings, explanations are always shown and the stored settings are
             // not read.
@@ -37,7 +37,7 @@ public sealed class SkinAnalysisTypeWithShowExplanationSettingsToVisibilityConve
                 // The master switch and the per-type list must both allow the explanation for it
                 // to be visible.
                 return viewSettings.ShowAnalysisExplanation
-                    ? (viewSettings.ShownAnalysisExplanations.Contains(giveType) ? Visibility.Visible : Visibility.Collapsed)
+                    ? (viewSettings.ShownAnalysisExplanations.Contains(skinAnalysisType) ? Visibility.Visible : Visibility.Collapsed)
                     : Visibility.Collapsed;
             }
 
