@@ -36,11 +36,11 @@ namespace CALLAREL.Wpf.Views
         /// </summary>
         private void FaceBodyMeasurementWrapperSelectionControl_SelectedWrapperChanged(object sender, SelectedViewModelChangedEventArgs e)
         {
-            if (ViewModel is FaceBodyMeasurementsViewModel idtvm)
+            if (ViewModel is FaceBodyMeasurementsViewModel viewModel)
             {
                 if (_previousImageSelectionControlViewModel is not null)
                 {
-                    idtvm.CurrentWrapper = _previousImageSelectionControlViewModel;
+                    viewModel.CurrentWrapper = _previousImageSelectionControlViewModel;
                     _previousImageSelectionControlViewModel = null;
                 }
                 else
@@ -49,7 +49,7 @@ namespace CALLAREL.Wpf.Views
                     if (e.SelectedViewModel is not null)
                     {
                         _previousWrapperSelectionControlViewModel = e.SelectedViewModel;
-                        idtvm.CurrentWrapper = e.SelectedViewModel;
+                        viewModel.CurrentWrapper = e.SelectedViewModel;
                     }
                 }
             }
@@ -60,11 +60,11 @@ namespace CALLAREL.Wpf.Views
         /// </summary>
         private void FaceBodyMeasurementImageSelectionControl_SelectedWrapperChanged(object sender, SelectedViewModelChangedEventArgs e)
         {
-            if (ViewModel is FaceBodyMeasurementsViewModel idtvm)
+            if (ViewModel is FaceBodyMeasurementsViewModel viewModel)
             {
                 if (_previousWrapperSelectionControlViewModel is not null)
                 {
-                    idtvm.CurrentWrapper = _previousWrapperSelectionControlViewModel;
+                    viewModel.CurrentWrapper = _previousWrapperSelectionControlViewModel;
                     _previousWrapperSelectionControlViewModel = null;
                 }
                 else
@@ -72,7 +72,7 @@ namespace CALLAREL.Wpf.Views
                     if (e.SelectedViewModel is not null)
                     {
                         _previousImageSelectionControlViewModel = e.SelectedViewModel;
-                        idtvm.CurrentWrapper = e.SelectedViewModel;
+                        viewModel.CurrentWrapper = e.SelectedViewModel;
                     }
                 }
             }
