@@ -36,7 +36,7 @@ public static class ArgumentHelper
             statisticsAccessToken = JALDATIX.Standard.Helpers.EncryptionHelper.EncryptString(statisticsAccessToken);
             placeholderAccessToken = JALDATIX.Standard.Helpers.EncryptionHelper.EncryptString(placeholderAccessToken);
 
-            RestApiConfiguration config = new RestApiConfiguration(
+            return new RestApiConfiguration(
                 endpointName,
                 standardUriBase,
                 standardUriBase,
@@ -46,8 +46,6 @@ public static class ArgumentHelper
                 placeholderUriBase,
                 placeholderAccessToken,
                 version);
-
-            return config;
         }
 
         return default;
