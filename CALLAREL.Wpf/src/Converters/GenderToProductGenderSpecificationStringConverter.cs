@@ -31,7 +31,7 @@ namespace CALLAREL.Wpf.Converters
             if (value is Gender gender)
             {
                 // Unset and any undefined enum value both fall back to the combined label.
-                string s = gender switch {
+                string label = gender switch {
                     Gender.Male => UIText.Label_ProductHim,
                     Gender.Female => UIText.Label_ProductHer,
                     Gender.Undefined => UIText.Label_ProductHerHim,
@@ -40,7 +40,7 @@ namespace CALLAREL.Wpf.Converters
                 if (!IsShort)
                 {
                     // The label fills the {0} placeholder of the longer "for somebody" wording.
-                    s = string.Format(UIText.FormatLabel_ForSomebody, s);
+                    label = string.Format(UIText.FormatLabel_ForSomebody, label);
                 }
                 // Check parameter
                 if (parameter is string stringParameter)
@@ -50,14 +50,14 @@ namespace CALLAREL.Wpf.Converters
                     if (stringParameter.Contains("Uppercase", StringComparison.OrdinalIgnoreCase))
                     {
                         // ToUpper and ToLower use the current culture, not the culture argument.
-                        return s.ToUpper();
+                        return label.ToUpper();
                     }
                     if (stringParameter.Contains("Lowercase", StringComparison.OrdinalIgnoreCase))
                     {
-                        return s.ToLower();
+                        return label.ToLower();
                     }
                 }
-                return s;
+                return label;
             }
             // Null and any non-Gender value give null.
             return null;
