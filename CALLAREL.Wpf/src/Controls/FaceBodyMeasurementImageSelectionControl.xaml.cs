@@ -28,11 +28,11 @@ namespace CALLAREL.Wpf.Controls
 
         public FaceBodyMeasurementImageSelectionControl()
         {
-            this.Loaded += MeasurePointSelectionControl_Loaded;
+            this.Loaded += FaceBodyMeasurementImageSelectionControl_Loaded;
             InitializeComponent();
         }
 
-        private void MeasurePointSelectionControl_Loaded(object sender, RoutedEventArgs e)
+        private void FaceBodyMeasurementImageSelectionControl_Loaded(object sender, RoutedEventArgs e)
         {
 
         }
@@ -68,9 +68,9 @@ namespace CALLAREL.Wpf.Controls
 
         private static void WrappersPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is FaceBodyMeasurementImageSelectionControl faceBodyMeasurementViewModelSelectionControl)
+            if (d is FaceBodyMeasurementImageSelectionControl imageSelectionControl)
             {
-                faceBodyMeasurementViewModelSelectionControl.WrappersPropertyChanged();
+                imageSelectionControl.WrappersPropertyChanged();
             }
         }
 
@@ -100,9 +100,9 @@ namespace CALLAREL.Wpf.Controls
         /// </summary>
         private static void SelectedWrapperPropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            if (d is FaceBodyMeasurementImageSelectionControl faceBodyMeasurementViewModelSelectionControl)
+            if (d is FaceBodyMeasurementImageSelectionControl imageSelectionControl)
             {
-                faceBodyMeasurementViewModelSelectionControl.SelectedWrapperPropertyChanged();
+                imageSelectionControl.SelectedWrapperPropertyChanged();
             }
         }
 
