@@ -124,11 +124,11 @@ namespace CALLAREL.Wpf.Controls
         {
             // Subscribed in the constructor so the first layout pass runs once
             // ListBox_MeasurePoints exists and ViewModels may already be bound.
-            this.Loaded += MeasurePointSelectionControl_Loaded;
+            this.Loaded += FaceBodyMeasurementViewModelSelectionControl_Loaded;
             InitializeComponent();
         }
 
-        private void MeasurePointSelectionControl_Loaded(object sender, RoutedEventArgs e)
+        private void FaceBodyMeasurementViewModelSelectionControl_Loaded(object sender, RoutedEventArgs e)
         {
             UpdateOrientationLayout();
         }
@@ -219,9 +219,9 @@ namespace CALLAREL.Wpf.Controls
         /// </summary>
         private void ContinuousMeasurementChartControl_Loaded(object sender, RoutedEventArgs e)
         {
-            if (sender is ContinuousMeasurementChartControl s)
+            if (sender is ContinuousMeasurementChartControl chartControl)
             {
-                s.SkinAnalysisType = this.SkinAnalysisType;
+                chartControl.SkinAnalysisType = this.SkinAnalysisType;
             }
         }
 
