@@ -94,7 +94,7 @@ namespace CALLAREL.Wpf.Converters
                 int seriesCount = mulvals.Any() ? mulvals.Max(h => h.Value.Count) : 0;
                 // Each series gets one slot per timestamp, so all series line up on the same time
                 // columns.
-                int firstSeriesListCount = mulvals.Count();
+                int timestampCount = mulvals.Count();
                 
                 
                 List<ValueTimeStamp<InterpretationRemarkContainer>[]> splitValues = new();
@@ -103,8 +103,8 @@ namespace CALLAREL.Wpf.Converters
                     // Slots start as null. Groups shorter than the longest leave their trailing
                     // positions empty. For example, groups of sizes 3 and 1 give three series of
                     // two slots, and series 2 and 3 hold null in slot 1.
-                    ValueTimeStamp<InterpretationRemarkContainer>?[] slotValues = new ValueTimeStamp<InterpretationRemarkContainer>[firstSeriesListCount];
-                    for (int j = 0; j < firstSeriesListCount; j++)
+                    ValueTimeStamp<InterpretationRemarkContainer>?[] slotValues = new ValueTimeStamp<InterpretationRemarkContainer>[timestampCount];
+                    for (int j = 0; j < timestampCount; j++)
                     {
                         slotValues[j] = null;
                     }
