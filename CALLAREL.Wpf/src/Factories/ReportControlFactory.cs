@@ -19,21 +19,21 @@ public static class ReportControlFactory
     {
         // Matches the exact runtime type, so a subclass of any of these containers does not match
         // and falls through to the not-supported placeholder.
-        Type myType = container.GetType();
+        Type containerType = container.GetType();
         var control =
-            myType switch
+            containerType switch
             {
-                { } when myType == typeof(ReportConcernsContainer) =>
+                { } when containerType == typeof(ReportConcernsContainer) =>
                        new ReportConcernsControl(),
-                { } when myType == typeof(ReportDetailsContainer) =>
+                { } when containerType == typeof(ReportDetailsContainer) =>
                        ControlByDetailsContainer(container as ReportDetailsContainer),
-                { } when myType == typeof(ReportHeaderContainer) =>
+                { } when containerType == typeof(ReportHeaderContainer) =>
                        new ReportHeaderControl(),
-                { } when myType == typeof(ReportProductContainer) =>
+                { } when containerType == typeof(ReportProductContainer) =>
                        ControlByProductContainer(container as ReportProductContainer),
-                { } when myType == typeof(ReportSummaryContainer) =>
+                { } when containerType == typeof(ReportSummaryContainer) =>
                        new ReportSummaryControl(container as ReportSummaryContainer),
-                { } when myType == typeof(ReportTitleContainer) =>
+                { } when containerType == typeof(ReportTitleContainer) =>
                        new ReportTitleControl(),
                 _ => NotSupportedControl()
             };
