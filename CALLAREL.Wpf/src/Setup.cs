@@ -175,7 +175,7 @@ namespace CALLAREL.Wpf
 
             if(File.Exists(productDatabaseNameInSettingsFolder) && !File.Exists(FileStructureHelper.ProductDatabaseFilePathName))
             {
-                FileHelper.TryMoveFile(productDatabaseNameInSettingsFolder, FileStructureHelper.DataBaseFolder, out string error);
+                FileHelper.TryMoveFile(productDatabaseNameInSettingsFolder, FileStructureHelper.DataBaseFolder, out string movedFilePath);
             }
 
             iocProvider.RegisterSingleton<IProductDatabaseService>(new DB.Products.DBContext(FileStructureHelper.ProductDatabaseFilePathName));
