@@ -262,9 +262,9 @@ public sealed class AnalysisHistoryToLiveChartsAxesConverter : IValueConverter
         axis.NamePaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(SkiaSharp.SKColors.White);
 
         // White at alpha 32 of 255 draws faint gridlines across the value axis.
-        axis.SeparatorsPaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(new SkiaSharp.SKColor((byte)255,
-                                                                 (byte)255,
-                                                                 (byte)255,
+        axis.SeparatorsPaint = new LiveChartsCore.SkiaSharpView.Painting.SolidColorPaint(new SkiaSharp.SKColor(255,
+                                                                 255,
+                                                                 255,
                                                                  32));
     }
 
