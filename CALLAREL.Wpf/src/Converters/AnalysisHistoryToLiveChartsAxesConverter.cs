@@ -63,11 +63,11 @@ public sealed class AnalysisHistoryToLiveChartsAxesConverter : IValueConverter
     {
         Axis axis = BaseXAxis();
 
-        int minLimit = 5;
+        int maxCountWithAllLabels = 5;
 
         // Above five points only the first and last dates are labelled. The other slots keep empty
         // strings so there is still one label per value and they stay aligned.
-        if (analysisContainer.Values.Count() > minLimit)
+        if (analysisContainer.Values.Count() > maxCountWithAllLabels)
         {
             List<string> values = new();
             int index = 1;
