@@ -153,9 +153,9 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
         var measureAxis = GetFormattedAxis();
         // The second axis is always built but added to the list only for the two paired types
         // below.
-        var complexionAxis = GetFinePoresAxis();
+        var secondaryAxis = GetSecondaryAxis();
         // End places the second axis on the opposite side of the chart from the measurement axis.
-        complexionAxis.Position = AxisPosition.End;
+        secondaryAxis.Position = AxisPosition.End;
         yAxes.Add(measureAxis);
 
         // This aliases measureAxis, so the name and limits set below land on the axis already in
@@ -290,19 +290,19 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
         {
             case SkinAnalysisType.Pores: // First axis = fine pores, second axis = coarse pores
             {
-                complexionAxis.Name = UIText.Label_CoarsePores + LocalizationHelper.UnitsSquareMillimeters;
-                complexionAxis.MinLimit = 0;
-                complexionAxis.MaxLimit = 13;
-                yAxes.Add(complexionAxis);
+                secondaryAxis.Name = UIText.Label_CoarsePores + LocalizationHelper.UnitsSquareMillimeters;
+                secondaryAxis.MinLimit = 0;
+                secondaryAxis.MaxLimit = 13;
+                yAxes.Add(secondaryAxis);
                 break;
             }
             
             case SkinAnalysisType.Spots: // First axis = distinct spots, second axis = spot structures
             {
-                complexionAxis.Name = UIText.Label_SpotStructures + LocalizationHelper.UnitsSquareMillimeters;
-                complexionAxis.MinLimit = 0;
-                complexionAxis.MaxLimit = 50;
-                yAxes.Add(complexionAxis);
+                secondaryAxis.Name = UIText.Label_SpotStructures + LocalizationHelper.UnitsSquareMillimeters;
+                secondaryAxis.MinLimit = 0;
+                secondaryAxis.MaxLimit = 50;
+                yAxes.Add(secondaryAxis);
                 break;
             }
 
@@ -355,11 +355,11 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
         return xAxis;
     }
     
-    private Axis GetFinePoresAxis()
+    private Axis GetSecondaryAxis()
     {
-        Axis complexionAxis = GetCommonAxis();
-        SetReducedSeparatorLines(complexionAxis);
-        return complexionAxis;
+        Axis secondaryAxis = GetCommonAxis();
+        SetReducedSeparatorLines(secondaryAxis);
+        return secondaryAxis;
     }
 
     #endregion
