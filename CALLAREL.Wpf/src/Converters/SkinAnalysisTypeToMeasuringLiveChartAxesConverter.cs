@@ -44,23 +44,23 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
         {
             // A list is returned even for the single X axis, so the binding target always receives
             // a collection.
-            List<Axis> axeses = [];
+            List<Axis> axes = [];
 
             switch (AxisType)
             {
                 case AxisType.X:
                     Axis xAxis = GetAxisXAxis(skinAnalysisType);
-                    axeses.Add(xAxis);
+                    axes.Add(xAxis);
 
                     break;
 
                 case AxisType.Y:
-                    axeses.AddRange(GetAxisYAxes(skinAnalysisType));
+                    axes.AddRange(GetAxisYAxes(skinAnalysisType));
 
                     break;
             }
 
-            return axeses;
+            return axes;
         }
 
         return null;
@@ -350,9 +350,9 @@ public sealed class SkinAnalysisTypeToMeasuringLiveChartAxesConverter : IValueCo
     
     private Axis GetFormattedAxis()
     {
-        Axis xAxis = GetCommonAxis();
-        SetLabelNamePadding(xAxis);
-        return xAxis;
+        Axis axis = GetCommonAxis();
+        SetLabelNamePadding(axis);
+        return axis;
     }
     
     private Axis GetSecondaryAxis()
