@@ -561,10 +561,10 @@ namespace CALLAREL.Wpf.Controls
       figure.Segments.Add(line);
       figure.Segments.Add(arc2);
 
-      var segment = new PathGeometry();
-      segment.Figures.Add(figure);
+      var geometry = new PathGeometry();
+      geometry.Figures.Add(figure);
 
-      return new Path { Data = segment };
+      return new Path { Data = geometry };
     }
 
     private Path CreateIndicatorLineArc(double startAngle, double endAngle, double radius)
@@ -601,10 +601,10 @@ namespace CALLAREL.Wpf.Controls
       figure.StartPoint = arcEndPoint1;
       figure.Segments.Add(arc);
 
-      var segment = new PathGeometry();
-      segment.Figures.Add(figure);
+      var geometry = new PathGeometry();
+      geometry.Figures.Add(figure);
 
-      return new Path { Data = segment };
+      return new Path { Data = geometry };
     }
 
     // Convert angle into Cartesian coordinates, shifted by the origin angle offset.
