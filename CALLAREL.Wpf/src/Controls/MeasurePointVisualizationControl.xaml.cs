@@ -80,7 +80,7 @@ namespace CALLAREL.Wpf.Controls
         }
 
         /// <summary>
-        /// The default AuthenticTranswomen uses the same drawings and marker offsets as Female. The
+        /// The default Undefined uses the same drawings and marker offsets as Female. The
         /// constructor replaces it with the current customer's gender when one is set.
         /// </summary>
         public static readonly DependencyProperty GenderProperty = DependencyProperty.Register("Gender", typeof(Gender), typeof(MeasurePointVisualizationControl), new FrameworkPropertyMetadata(Gender.Undefined, new PropertyChangedCallback(GenderPropertyChangedCallback)));
@@ -182,7 +182,7 @@ namespace CALLAREL.Wpf.Controls
 
         /// <summary>
         /// Picks the drawing for the site's body region and the gender. Female and
-        /// AuthenticTranswomen share the female set, and only these and Male have drawings. A site
+        /// Undefined share the female set, and only these and Male have drawings. A site
         /// outside the switch below yields an empty path.
         /// </summary>
         private string GetImageSourcePath(PhysicalMeasurePoint measurePoint, Gender gender)
