@@ -282,7 +282,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
         /// <summary>
         /// Mirrors the view model's selection onto the meshes. Hit is only called where a mesh's
         /// state differs from the list, because Hit is used here as a toggle. Meshes whose name
-        /// maps to None become selected only if the list contains None.
+        /// maps to Undefined become selected only if the list contains Undefined.
         /// </summary>
         private void _viewModel_MeasurePointSelectionChanged(object? sender, IEnumerable<PhysicalMeasurePoint> e)
         {
@@ -472,7 +472,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
         /// <summary>
         /// The first matching key wins, so order matters for names that contain several keys. The
         /// match is case-sensitive, unlike the OrdinalIgnoreCase checks in the mouse handlers.
-        /// Names that match nothing give None.
+        /// Names that match nothing give Undefined.
         /// </summary>
         private PhysicalMeasurePoint NameToPhysicalMeasurePoint(string name)
         {
@@ -660,7 +660,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
         }
         /// <summary>
         /// Lists one entry per selected mesh. Several meshes with the same key add that point more
-        /// than once, and unmatched names add None.
+        /// than once, and unmatched names add Undefined.
         /// </summary>
         private void UpdateResults()
         {
