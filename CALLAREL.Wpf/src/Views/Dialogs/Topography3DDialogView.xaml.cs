@@ -434,15 +434,15 @@ namespace CALLAREL.Wpf.Views.Dialogs
 
                 // The last row index, so this wall sits exactly under the terrain's last row of
                 // vertices.
-                int tempHeight = terrainHeight - 1;
-                double currentHeight2 = terrainMap[X, tempHeight];
-                double nextHeight2 = terrainMap[X + 1, tempHeight];
+                int lastRow = terrainHeight - 1;
+                double currentHeight2 = terrainMap[X, lastRow];
+                double nextHeight2 = terrainMap[X + 1, lastRow];
 
                 pointsCount = points.Count;
-                points.Add(new Point3D(X - AverageWidth, tempHeight - AverageHeight, minHeightValue - AverageHeightValue));
-                points.Add(new Point3D(X - AverageWidth, tempHeight - AverageHeight, currentHeight2 - AverageHeightValue));
-                points.Add(new Point3D(X + 1 - AverageWidth, tempHeight - AverageHeight, minHeightValue - AverageHeightValue));
-                points.Add(new Point3D(X + 1 - AverageWidth, tempHeight - AverageHeight, nextHeight2 - AverageHeightValue));
+                points.Add(new Point3D(X - AverageWidth, lastRow - AverageHeight, minHeightValue - AverageHeightValue));
+                points.Add(new Point3D(X - AverageWidth, lastRow - AverageHeight, currentHeight2 - AverageHeightValue));
+                points.Add(new Point3D(X + 1 - AverageWidth, lastRow - AverageHeight, minHeightValue - AverageHeightValue));
+                points.Add(new Point3D(X + 1 - AverageWidth, lastRow - AverageHeight, nextHeight2 - AverageHeightValue));
 
                 triangleIndices.Add(pointsCount);
                 triangleIndices.Add(pointsCount + 1);
@@ -471,15 +471,15 @@ namespace CALLAREL.Wpf.Views.Dialogs
                 triangleIndices.Add(pointsCount + 3);
                 triangleIndices.Add(pointsCount + 2);
 
-                int tempWidth = terrainWidth - 1;
-                double currentHeight2 = terrainMap[tempWidth, Y];
-                double nextHeight2 = terrainMap[tempWidth, Y + 1];
+                int lastColumn = terrainWidth - 1;
+                double currentHeight2 = terrainMap[lastColumn, Y];
+                double nextHeight2 = terrainMap[lastColumn, Y + 1];
 
                 pointsCount = points.Count;
-                points.Add(new Point3D(tempWidth - AverageWidth, Y - AverageHeight, minHeightValue - AverageHeightValue));
-                points.Add(new Point3D(tempWidth - AverageWidth, Y + 1 - AverageHeight, minHeightValue - AverageHeightValue));
-                points.Add(new Point3D(tempWidth - AverageWidth, Y - AverageHeight, currentHeight2 - AverageHeightValue));
-                points.Add(new Point3D(tempWidth - AverageWidth, Y + 1 - AverageHeight, nextHeight2 - AverageHeightValue));
+                points.Add(new Point3D(lastColumn - AverageWidth, Y - AverageHeight, minHeightValue - AverageHeightValue));
+                points.Add(new Point3D(lastColumn - AverageWidth, Y + 1 - AverageHeight, minHeightValue - AverageHeightValue));
+                points.Add(new Point3D(lastColumn - AverageWidth, Y - AverageHeight, currentHeight2 - AverageHeightValue));
+                points.Add(new Point3D(lastColumn - AverageWidth, Y + 1 - AverageHeight, nextHeight2 - AverageHeightValue));
 
                 triangleIndices.Add(pointsCount);
                 triangleIndices.Add(pointsCount + 1);
