@@ -989,12 +989,12 @@ namespace CALLAREL.Wpf.Views.Dialogs
         {
             QuarticEase ce = new QuarticEase();
             ce.EasingMode = EasingMode.EaseOut;
-            Point3DAnimation newForm = new Point3DAnimation();
-            newForm.From = from;
-            newForm.To = to;
-            newForm.Duration = TimeSpan.FromMilliseconds(duration_ms);
-            newForm.EasingFunction = ce;
-            cam.BeginAnimation(PerspectiveCamera.PositionProperty, newForm);
+            Point3DAnimation animation = new Point3DAnimation();
+            animation.From = from;
+            animation.To = to;
+            animation.Duration = TimeSpan.FromMilliseconds(duration_ms);
+            animation.EasingFunction = ce;
+            cam.BeginAnimation(PerspectiveCamera.PositionProperty, animation);
         }
 
         private void Button_ResetViewFront_Control3DView_Click(object sender, RoutedEventArgs e)
