@@ -186,8 +186,8 @@ namespace CALLAREL.Wpf.Views.Dialogs
             int h = 256;
             // Width that keeps the aspect ratio at a height of 256. A 1024 by 768 image gives 256
             // / 768 * 1024 = 341.3, truncated to 341.
-            double ratio = 1d / img.Height * 256 * img.Width;
-            var resized = ToGrayscale(new System.Drawing.Bitmap(img, new System.Drawing.Size((int)ratio, h)));
+            double width = 1d / img.Height * 256 * img.Width;
+            var resized = ToGrayscale(new System.Drawing.Bitmap(img, new System.Drawing.Size((int)width, h)));
             var resizedHQ = ToGrayscale(new System.Drawing.Bitmap(img));
             this.imgSize = resized.Size;
             this.imgSizeHQ = resizedHQ.Size;
