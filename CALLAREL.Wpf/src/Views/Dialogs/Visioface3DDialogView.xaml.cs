@@ -229,11 +229,11 @@ namespace CALLAREL.Wpf.Views.Dialogs
         public Visioface3DDialogView()
         {
             KeyDown += wnd_KeyDown;
-            Loaded += Topography3DDialogView_Loaded;
+            Loaded += Visioface3DDialogView_Loaded;
             InitializeComponent();
         }
 
-        private void Topography3DDialogView_Loaded(object sender, RoutedEventArgs e)
+        private void Visioface3DDialogView_Loaded(object sender, RoutedEventArgs e)
         {
             if (ViewModel is Visioface3DDialogViewModel v)
             {
