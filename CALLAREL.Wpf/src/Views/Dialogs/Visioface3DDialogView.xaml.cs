@@ -605,7 +605,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             }
             ((MeshGeometry3D)surface.Geometry).Positions = Vertexes;
 
-            Int32Collection surfaces = new();
+            Int32Collection triangleIndices = new();
 
             // Indices are local to this chunk, so w is the chunk width, not the map width. For w =
             // 320 the first cell gives triangles (0, 321, 320) and (0, 1, 321).
@@ -620,17 +620,17 @@ namespace CALLAREL.Wpf.Views.Dialogs
                     b = a + w;
 
                     // Add the two triangles.
-                    surfaces.Add(a);
-                    surfaces.Add(b + 1);
-                    surfaces.Add(b);
+                    triangleIndices.Add(a);
+                    triangleIndices.Add(b + 1);
+                    triangleIndices.Add(b);
 
-                    surfaces.Add(a);
-                    surfaces.Add(a + 1);
-                    surfaces.Add(b + 1);
+                    triangleIndices.Add(a);
+                    triangleIndices.Add(a + 1);
+                    triangleIndices.Add(b + 1);
                 }
             }
 
-            ((MeshGeometry3D)surface.Geometry).TriangleIndices = surfaces;
+            ((MeshGeometry3D)surface.Geometry).TriangleIndices = triangleIndices;
             ((MeshGeometry3D)surface.Geometry).TextureCoordinates = textureMap;
             _MyModel3DGroup.Children.Add(surface);
         }
@@ -653,7 +653,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             );
 
             Point3DCollection Points = new Point3DCollection();
-            Int32Collection Vertexes = new Int32Collection();
+            Int32Collection triangleIndices = new Int32Collection();
 
             // Base quad at the lowest z. Triangles (0, 1, 2) and (3, 0, 2) close it.
             Points.Add(
@@ -667,12 +667,12 @@ namespace CALLAREL.Wpf.Views.Dialogs
             Points.Add(new Point3D(halfTerrainWidth, halfTerrainHeight, minHeightValue - halfHeightRange)); //2
             Points.Add(new Point3D(halfTerrainWidth, -halfTerrainHeight, minHeightValue - halfHeightRange)); //3
 
-            Vertexes.Add(0);
-            Vertexes.Add(1);
-            Vertexes.Add(2);
-            Vertexes.Add(3);
-            Vertexes.Add(0);
-            Vertexes.Add(2);
+            triangleIndices.Add(0);
+            triangleIndices.Add(1);
+            triangleIndices.Add(2);
+            triangleIndices.Add(3);
+            triangleIndices.Add(0);
+            triangleIndices.Add(2);
 
             //side faces
             var current = 0;
@@ -699,13 +699,13 @@ namespace CALLAREL.Wpf.Views.Dialogs
                     new Point3D(x + 1 - halfTerrainWidth, -halfTerrainHeight, height2 - halfHeightRange)
                 ); //3
 
-                Vertexes.Add(current);
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 2);
+                triangleIndices.Add(current);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 2);
 
-                Vertexes.Add(current + 2);
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 3);
+                triangleIndices.Add(current + 2);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 3);
 
                 var y = terrainHeight - 1;
                 var height3 = terrainMap[x, y];
@@ -727,13 +727,13 @@ namespace CALLAREL.Wpf.Views.Dialogs
                     new Point3D(x + 1 - halfTerrainWidth, y - halfTerrainHeight, height4 - halfHeightRange)
                 ); //7
 
-                Vertexes.Add(current);
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 2);
+                triangleIndices.Add(current);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 2);
 
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 3);
-                Vertexes.Add(current + 2);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 3);
+                triangleIndices.Add(current + 2);
             }
 
             // Walls along the first and last columns follow the same pattern, one pair of
@@ -757,13 +757,13 @@ namespace CALLAREL.Wpf.Views.Dialogs
                 ); //2
                 Points.Add(new Point3D(-halfTerrainWidth, y + 1 - halfTerrainHeight, height2 - halfHeightRange)); //3
 
-                Vertexes.Add(current);
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 2);
+                triangleIndices.Add(current);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 2);
 
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 3);
-                Vertexes.Add(current + 2);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 3);
+                triangleIndices.Add(current + 2);
 
                 var x = terrainWidth - 1;
                 var height3 = terrainMap[x, y];
@@ -785,17 +785,17 @@ namespace CALLAREL.Wpf.Views.Dialogs
                     new Point3D(x - halfTerrainWidth, y + 1 - halfTerrainHeight, height4 - halfHeightRange)
                 ); //7
 
-                Vertexes.Add(current);
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 2);
+                triangleIndices.Add(current);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 2);
 
-                Vertexes.Add(current + 2);
-                Vertexes.Add(current + 1);
-                Vertexes.Add(current + 3);
+                triangleIndices.Add(current + 2);
+                triangleIndices.Add(current + 1);
+                triangleIndices.Add(current + 3);
             }
 
             ((MeshGeometry3D)model.Geometry).Positions = Points;
-            ((MeshGeometry3D)model.Geometry).TriangleIndices = Vertexes;
+            ((MeshGeometry3D)model.Geometry).TriangleIndices = triangleIndices;
             _MyModel3DGroup.Children.Add(model);
         }
 
