@@ -364,7 +364,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             imgSizeHQ = textureMap.Size;
 
             // contain the height map values
-            var mapData = ((Bitmap)heightImage).LockBits(
+            var mapData = heightImage.LockBits(
                 new System.Drawing.Rectangle(0, 0, heightImage.Width, heightImage.Height),
                 ImageLockMode.ReadOnly,
                 heightImage.PixelFormat
@@ -378,7 +378,7 @@ namespace CALLAREL.Wpf.Views.Dialogs
             heightImage.UnlockBits(mapData);
 
             // contain the analysis data
-            var analysisData = ((Bitmap)textureMap).LockBits(
+            var analysisData = textureMap.LockBits(
                 new System.Drawing.Rectangle(0, 0, textureMap.Width, textureMap.Height),
                 ImageLockMode.ReadOnly,
                 textureMap.PixelFormat
