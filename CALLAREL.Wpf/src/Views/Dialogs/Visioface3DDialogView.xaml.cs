@@ -1041,24 +1041,24 @@ namespace CALLAREL.Wpf.Views.Dialogs
         private void Rotate(bool animated)
         {
             // Drag pixels become degrees at 3 pixels per degree. Pitch 150 gives a 50° tilt.
-            var phi = yaw / 3.0;
-            var theta = pitch / 3.0;
-            var psi = roll / 3.0;
+            var yawDegrees = yaw / 3.0;
+            var pitchDegrees = pitch / 3.0;
+            var rollDegrees = roll / 3.0;
 
             // Only the derived angles are clamped to ±70°. yaw and pitch keep growing, so after
             // pitch reaches 300 (100°, shown as 70°) the user must drag back 90 pixels before the
             // view moves again. Roll is not clamped.
-            if (theta < -70)
-                theta = -70;
+            if (pitchDegrees < -70)
+                pitchDegrees = -70;
 
-            if (theta > 70)
-                theta = 70;
+            if (pitchDegrees > 70)
+                pitchDegrees = 70;
 
-            if (phi < -70)
-                phi = -70;
+            if (yawDegrees < -70)
+                yawDegrees = -70;
 
-            if (phi > 70)
-                phi = 70;
+            if (yawDegrees > 70)
+                yawDegrees = 70;
 
             Vector3D YYaw = new(0, 1, 0);
             Vector3D YPitch = new(-1, 0, 0);
@@ -1068,15 +1068,15 @@ namespace CALLAREL.Wpf.Views.Dialogs
             // call, because the cast result is used without a check.
             Transform3DGroup transformGroup = camera.Transform as Transform3DGroup; // Conversion
 
-            // q3d_phi holds the pitch angle theta about +X, and q3d_theta holds the yaw angle phi
-            // about -Y. WPF quaternion angles are in degrees.
-            QuaternionRotation3D q3d_phi = new(new Quaternion(-YPitch, theta));
+            // q3d_phi holds the pitch about +X, and q3d_theta holds the yaw about -Y. WPF
+            // quaternion angles are in degrees.
+            QuaternionRotation3D q3d_phi = new(new Quaternion(-YPitch, pitchDegrees));
             RotateTransform3D rt3d_phi = new(q3d_phi);
 
-            QuaternionRotation3D q3d_theta = new(new Quaternion(-YYaw, phi));
+            QuaternionRotation3D q3d_theta = new(new Quaternion(-YYaw, yawDegrees));
             RotateTransform3D rt3d_theta = new(q3d_theta);
 
-            QuaternionRotation3D q3d_psi = new(new Quaternion(-YRoll, psi));
+            QuaternionRotation3D q3d_psi = new(new Quaternion(-YRoll, rollDegrees));
             RotateTransform3D rt3d_psi = new(q3d_psi);
 
             if (animated)
