@@ -1084,31 +1084,31 @@ namespace CALLAREL.Wpf.Views.Dialogs
                 // "Animated" applies animation
                 var ease = new QuarticEase { EasingMode = EasingMode.EaseOut }; // hard and heavy at the beginning
 
-                Rotation3DAnimation aminmationfirst = new(); //First element of rotation
-                Rotation3DAnimation aminmationsecond = new(); //second element of rotation
-                Rotation3DAnimation aminmationlast = new(); //last element of the rotation
+                Rotation3DAnimation animationFirst = new(); //First element of rotation
+                Rotation3DAnimation animationSecond = new(); //second element of rotation
+                Rotation3DAnimation animationLast = new(); //last element of the rotation
                 // Each animation starts from the rotation stored by the previous call. The first
                 // call comes from PrepareCamera with animated false, so these are set before any
                 // animated call.
-                aminmationfirst.From = q3d_phi_old;
-                aminmationfirst.To = rt3d_phi.Rotation;
-                aminmationsecond.From = q3d_theta_old;
-                aminmationsecond.To = rt3d_theta.Rotation;
-                aminmationlast.From = q3d_psi_old;
-                aminmationlast.To = rt3d_psi.Rotation;
+                animationFirst.From = q3d_phi_old;
+                animationFirst.To = rt3d_phi.Rotation;
+                animationSecond.From = q3d_theta_old;
+                animationSecond.To = rt3d_theta.Rotation;
+                animationLast.From = q3d_psi_old;
+                animationLast.To = rt3d_psi.Rotation;
 
-                aminmationfirst.Duration = aminmationsecond.Duration = aminmationlast.Duration =
+                animationFirst.Duration = animationSecond.Duration = animationLast.Duration =
                     TimeSpan.FromMilliseconds(300);
 
                 // ease : an easing function that specifies the speed of the animation
                 // speed of rotation
-                aminmationfirst.EasingFunction = ease;
-                aminmationsecond.EasingFunction = ease;
-                aminmationlast.EasingFunction = ease;
+                animationFirst.EasingFunction = ease;
+                animationSecond.EasingFunction = ease;
+                animationLast.EasingFunction = ease;
 
-                rt3d_phi.BeginAnimation(RotateTransform3D.RotationProperty, aminmationfirst);
-                rt3d_theta.BeginAnimation(RotateTransform3D.RotationProperty, aminmationsecond);
-                rt3d_psi.BeginAnimation(RotateTransform3D.RotationProperty, aminmationlast);
+                rt3d_phi.BeginAnimation(RotateTransform3D.RotationProperty, animationFirst);
+                rt3d_theta.BeginAnimation(RotateTransform3D.RotationProperty, animationSecond);
+                rt3d_psi.BeginAnimation(RotateTransform3D.RotationProperty, animationLast);
             }
 
             // The group applies pitch, then yaw, then roll. Because the transform is on the
