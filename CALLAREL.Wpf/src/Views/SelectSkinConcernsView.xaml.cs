@@ -96,8 +96,8 @@ namespace CALLAREL.Wpf.Views
             // shown. Set before InitializeComponent so the markup reads it at load.
             if (SettingsHelper.IsAdvancedSettingsActive)
             {
-                ConcernSettings concerndSettings = SettingsHelper.LoadApplicationSetting<ConcernSettings>();
-                ShowInformation = concerndSettings.ShowInformation;
+                ConcernSettings concernSettings = SettingsHelper.LoadApplicationSetting<ConcernSettings>();
+                ShowInformation = concernSettings.ShowInformation;
             }
             else
             {
@@ -158,10 +158,10 @@ namespace CALLAREL.Wpf.Views
                     if (SettingsHelper.IsAdvancedSettingsActive)
                     {
                         // load the concern settings and set all skin concerns to those shown concerns
-                        ConcernSettings concerndSettings = SettingsHelper.LoadApplicationSetting<ConcernSettings>();
+                        ConcernSettings concernSettings = SettingsHelper.LoadApplicationSetting<ConcernSettings>();
                         // Advanced mode offers only the concerns listed in the settings; otherwise
                         // every SkinConcern value is offered in enum order.
-                        concerns = concerndSettings.ShownConcerns;
+                        concerns = concernSettings.ShownConcerns;
                     }
                     else
                     {
