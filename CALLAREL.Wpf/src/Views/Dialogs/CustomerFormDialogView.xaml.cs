@@ -63,11 +63,11 @@ namespace CALLAREL.Wpf.Views.Dialogs
             DateFormatString = dateFormatString;
             // Digits stand in for D, M and Y so an inserted localized letter is never swapped
             // again, e.g. "dd.MM.yyyy" becomes "11.22.3333", then day, month and year letters.
-            var tmpString = dateFormatString.ToUpper()
+            var digitPattern = dateFormatString.ToUpper()
                 .Replace('D', '1')
                 .Replace('M', '2')
                 .Replace('Y', '3');
-            LocalizedDateFormatString = tmpString
+            LocalizedDateFormatString = digitPattern
                 .Replace('1', UIText.Label_AbbreviationLetterDay[0])
                 .Replace('2', UIText.Label_AbbreviationLetterMonth[0])
                 .Replace('3', UIText.Label_AbbreviationLetterYear[0]);
