@@ -315,8 +315,8 @@ namespace CALLAREL.Wpf.Views.Dialogs
                     new System.Drawing.RectangleF(
                         0,
                         0,
-                        (float)VisualizationImage.Width,
-                        (float)VisualizationImage.Height
+                        VisualizationImage.Width,
+                        VisualizationImage.Height
                     )
                 );
             Roi = new ROIRectangleViewModel(rec);
