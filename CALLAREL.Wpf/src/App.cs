@@ -69,7 +69,7 @@ public class App : MvvmCross.Platforms.Wpf.Views.MvxApplication
         }
 
         // WPF CharLive
-        LiveCharts.Configure(e0 => e0
+        LiveCharts.Configure(settings => settings
             .AddSkiaSharp().AddDefaultMappers()
             .AddLightTheme()
             .HasMap<ValueTimeStamp<double>>((value, index) =>
