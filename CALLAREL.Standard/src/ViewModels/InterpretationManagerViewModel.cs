@@ -176,7 +176,7 @@ namespace CALLAREL.Standard.ViewModels
             // after it, so each row view model has at most one subscription from this view model.
             set
             {
-                StopListeningToConfigurationViewModelgsRangeChanged();
+                StopListeningToConfigurationViewModelsRangeChanged();
                 SetProperty(ref _currentConfigurationViewModels, value);
                 ObserveConfigurationViewModelsRangeChanged();
             }
@@ -408,7 +408,7 @@ namespace CALLAREL.Standard.ViewModels
                 foreach (var viewModel in CurrentConfigurationViewModels)
                 {
                     // The copy handlers are removed here and again in
-                    // StopListeningToConfigurationViewModelgsRangeChanged when the collection is
+                    // StopListeningToConfigurationViewModelsRangeChanged when the collection is
                     // replaced. Removing an unattached handler has no effect, so doing it twice is
                     // harmless.
                     viewModel.CopyValuesRequest -= OnCopyConfigurationRange;
@@ -446,7 +446,7 @@ namespace CALLAREL.Standard.ViewModels
         {
             if (CurrentConfigurationViewModels == null) return;
 
-            StopListeningToConfigurationViewModelgsRangeChanged();
+            StopListeningToConfigurationViewModelsRangeChanged();
             foreach (var viewModel in CurrentConfigurationViewModels)
             {
                 viewModel.RangeChanged += OnConfigurationRangeChanged;
@@ -454,7 +454,7 @@ namespace CALLAREL.Standard.ViewModels
             }
         }
 
-        private void StopListeningToConfigurationViewModelgsRangeChanged()
+        private void StopListeningToConfigurationViewModelsRangeChanged()
         {
             if (CurrentConfigurationViewModels == null) return;
 
