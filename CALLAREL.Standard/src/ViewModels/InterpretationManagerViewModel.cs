@@ -559,14 +559,11 @@ namespace CALLAREL.Standard.ViewModels
                     var settings = JsonConvert.DeserializeObject<InterpretationSettings>(File.ReadAllText(path.FullPath));
                     if (settings != null)
                     {
-                        // DeserializeObject already returns InterpretationSettings, so this cast
-                        // never fails.
-                        var categorySettings = settings as InterpretationSettings;
                         // Only the range configurations are taken from the file, and any other
                         // settings in it are ignored. Replacing the list object means the
                         // category, parameter and measure point lists are not rebuilt, so a file
                         // with new combinations shows them only after a category change.
-                        LoadedSettings.InterpretationConfigurations = categorySettings.InterpretationConfigurations;
+                        LoadedSettings.InterpretationConfigurations = settings.InterpretationConfigurations;
                         UpdateCurrentConfigurations();
                         UpdateCanSave();
 
