@@ -397,8 +397,7 @@ namespace CALLAREL.Standard.ViewModels
                                                            .Where(item => item.Parameter.Equals(SelectedParameter))
                                                            .Where(item => item.PhysicalMeasurePoint.Equals(SelectedMeasurePoint))
                                                            .OrderBy(item => item.AgeGroup);
-            var configurations = selectedConfigurations.ToList();
-            CurrentConfigurations = configurations;
+            CurrentConfigurations = selectedConfigurations.ToList();
         }
 
         private void UpdateCorrespondingConfigurationViewModels()
