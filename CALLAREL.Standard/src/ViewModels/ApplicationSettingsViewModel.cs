@@ -845,9 +845,9 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     public IMvxCommand ChangeActiveInterpretationsCommand => new MvxCommand(async void () =>
     {
 
-        List<SkinTypeInterpretation>? allActiveExplanations = SettingsHelper.GetAllDistinctInterpretations();
+        List<SkinTypeInterpretation>? allInterpretations = SettingsHelper.GetAllDistinctInterpretations();
         List<SkinTypeInterpretation>? selectedInterpretations = AnalysisSettings.ShownInterpretations;
-        IEnumerable<SkinTypeInterpretation>? result = await DialogHelper.PerformMultiSelectionDialogAsync(allActiveExplanations, selectedInterpretations, 1, null, Localization.UIText.Label_Interpretations).ConfigureAwait(false);
+        IEnumerable<SkinTypeInterpretation>? result = await DialogHelper.PerformMultiSelectionDialogAsync(allInterpretations, selectedInterpretations, 1, null, Localization.UIText.Label_Interpretations).ConfigureAwait(false);
         if(result != null)
         {
 
