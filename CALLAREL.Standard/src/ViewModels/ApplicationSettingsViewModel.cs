@@ -699,8 +699,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
             {
 
                 List<string> warningMessages = new();
-                List<FileDialogPath> pathList = selectedFiles;
-                List<string> newPictures = pathList.Select(r => r.FullPath).ToList();
+                List<string> newPictures = selectedFiles.Select(r => r.FullPath).ToList();
 
                 // Any failure leaves the old list untouched; the warnings are collected but not
                 // shown here.
@@ -747,9 +746,8 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(result != null)
         {
 
-            IEnumerable<SkinConcern>? localResult = result;
             // Assigns a new list so the property setter runs and the section is marked changed.
-            ConcernSettings.ShownConcerns = localResult.ToList();
+            ConcernSettings.ShownConcerns = result.ToList();
 
         }
 
@@ -770,8 +768,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(result != null)
         {
 
-            IEnumerable<SkinAnalysisType>? localResult = result;
-            AnalysisSettings.UsedFacialSkinTourMeasurements = localResult.ToList();
+            AnalysisSettings.UsedFacialSkinTourMeasurements = result.ToList();
 
         }
 
@@ -790,8 +787,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(result != null)
         {
 
-            IEnumerable<SkinAnalysisType>? localResult = result;
-            AnalysisSettings.UsedFaceBodyMeasurementMeasurements = localResult.ToList();
+            AnalysisSettings.UsedFaceBodyMeasurementMeasurements = result.ToList();
 
         }
 
@@ -810,8 +806,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(result != null)
         {
 
-            IEnumerable<SkinAnalysisType>? localResult = result;
-            AnalysisSettings.UsedVisiofaceMeasurements = localResult.ToList();
+            AnalysisSettings.UsedVisiofaceMeasurements = result.ToList();
 
         }
 
@@ -831,8 +826,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(result != null)
         {
 
-            IEnumerable<SkinAnalysisType>? localResult = result;
-            AnalysisSettings.ShownAnalysisExplanations = localResult.ToList();
+            AnalysisSettings.ShownAnalysisExplanations = result.ToList();
 
         }
 
@@ -851,8 +845,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
         if(result != null)
         {
 
-            IEnumerable<SkinTypeInterpretation>? localResult = result;
-            AnalysisSettings.ShownInterpretations = localResult.ToList();
+            AnalysisSettings.ShownInterpretations = result.ToList();
 
         }
 
