@@ -390,8 +390,7 @@ namespace CALLAREL.Standard.ViewModels
 
                     try
                     {
-                        var creator = this.reportingService;
-                        creator.PrintPdf(this.lastCreatedPdfPath);
+                        this.reportingService.PrintPdf(this.lastCreatedPdfPath);
                     }
                     catch
                     {
