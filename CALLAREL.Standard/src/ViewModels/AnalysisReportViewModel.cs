@@ -758,13 +758,13 @@ namespace CALLAREL.Standard.ViewModels
 
             // Takes whose CombinedInterpretation is set count as "ready". Their combined result
             // stands in for their single interpretations in the summary.
-            var readyInterpretations = takes.Where(x => x.CombinedInterpretation != null).ToList();
+            var readyTakes = takes.Where(x => x.CombinedInterpretation != null).ToList();
 
             // build up a list of all combined interpretations to have a summary
-            List<MeasurementInterpretationRangeViewModel> allCombinedInterpretation = readyInterpretations.Select(x => x.CombinedInterpretation).ToList();
+            List<MeasurementInterpretationRangeViewModel> allCombinedInterpretation = readyTakes.Select(x => x.CombinedInterpretation).ToList();
 
             // remove the single interpretations of takes which provide a combined interpretation
-            foreach (var take in readyInterpretations)
+            foreach (var take in readyTakes)
             {
                 foreach (var interpretation in take.CurrentInterpretations)
                 {
