@@ -796,13 +796,10 @@ namespace CALLAREL.Standard.ViewModels
 
             // The result always holds exactly one container, even when no takes were passed in.
             // Callers rely on this when they call First().
-            var containers = new List<InterpretationsContainer>()
+            return new List<InterpretationsContainer>()
             {
                 new InterpretationsContainer(overallResults, totalTakes, measurePoint),
             };
-
-
-            return containers;
         }
 
         /// <summary>
