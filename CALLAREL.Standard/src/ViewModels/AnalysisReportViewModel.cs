@@ -533,8 +533,8 @@ namespace CALLAREL.Standard.ViewModels
             // Prepare chooses the takes and the session from the current analysis type. If that
             // type is null or not listed, the takes list stays empty and CurrentSession keeps its
             // previous value.
-            var infoSettings = SettingsHelper.LoadApplicationSetting<ProductSettings>();
-            this.UseProductRecommendation = infoSettings.UseProductRecommendation;
+            var productSettings = SettingsHelper.LoadApplicationSetting<ProductSettings>();
+            this.UseProductRecommendation = productSettings.UseProductRecommendation;
 
             List<SkinAnalysisETakeViewModelBase> analysisTakes = new List<SkinAnalysisETakeViewModelBase>();
             List<VisiofaceMagnifyAnalysisETakeViewModel> imageTakes;
