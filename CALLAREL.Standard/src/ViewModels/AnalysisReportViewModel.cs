@@ -806,18 +806,18 @@ namespace CALLAREL.Standard.ViewModels
         /// Create a <see cref="FaceBodyMeasurementViewModel" /> and add only complete ready analysis
         /// to the summary for the report
         /// </summary>
-        private List<InterpretationsContainer> BuildInterpretationSummary(List<FaceBodyMeasurementViewModel> takes)
+        private List<InterpretationsContainer> BuildInterpretationSummary(List<FaceBodyMeasurementViewModel> wrappers)
         {
             var containers = new List<InterpretationsContainer>();
 
-            foreach (var take in takes)
+            foreach (var wrapper in wrappers)
             {
                 // check if at least one take is finalized
-                if (take.Takes.Any(x => x.AnalysisComplete == true))
+                if (wrapper.Takes.Any(x => x.AnalysisComplete == true))
                 {
                     // use all interpretations if finalized
-                    var detailResults = this.BuildInterpretationSummaryForOneAnalysis(take.Takes, null, take.PhysicalMeasurePoint).First();
-                    detailResults.MeasurePointRemark = take.Remark;
+                    var detailResults = this.BuildInterpretationSummaryForOneAnalysis(wrapper.Takes, null, wrapper.PhysicalMeasurePoint).First();
+                    detailResults.MeasurePointRemark = wrapper.Remark;
 
                     containers.Add(detailResults);
                 }
@@ -829,22 +829,22 @@ namespace CALLAREL.Standard.ViewModels
         /// <summary>
         /// Create all needed face/body measure waypoints
         /// </summary>
-        private List<FaceBodyReportContainer> CreateFaceBodyMeasurements(List<FaceBodyMeasurementViewModel> takes)
+        private List<FaceBodyReportContainer> CreateFaceBodyMeasurements(List<FaceBodyMeasurementViewModel> wrappers)
         {
             var containers = new List<FaceBodyReportContainer>();
 
-            foreach (var take in takes)
+            foreach (var wrapper in wrappers)
             {
                 // check if at least one take is finalized
-                if (take.Takes.Any(x => x.AnalysisComplete == true))
+                if (wrapper.Takes.Any(x => x.AnalysisComplete == true))
                 {
                     // use all interpretations if finalized
-                    var detailResults = this.BuildInterpretationSummaryForOneAnalysis(take.Takes, null, take.PhysicalMeasurePoint).First();
-                    detailResults.MeasurePointRemark = take.Remark;
+                    var detailResults = this.BuildInterpretationSummaryForOneAnalysis(wrapper.Takes, null, wrapper.PhysicalMeasurePoint).First();
+                    detailResults.MeasurePointRemark = wrapper.Remark;
 
                     // The report container gets only the completed takes, while the summary above
                     // it was built from all takes of the measure point.
-                    var container = new FaceBodyReportContainer(detailResults, take.Takes.Where(x => x.AnalysisComplete == true).ToList());
+                    var container = new FaceBodyReportContainer(detailResults, wrapper.Takes.Where(x => x.AnalysisComplete == true).ToList());
                     containers.Add(container);
                 }
             }
@@ -855,11 +855,11 @@ namespace CALLAREL.Standard.ViewModels
         /// <summary>
         /// Returns all takes of all face body measurements as a single list
         /// </summary>
-        private List<SkinAnalysisETakeViewModelBase> GetTakesListFromFaceBodyMeasurementList(List<FaceBodyMeasurementViewModel> takes)
+        private List<SkinAnalysisETakeViewModelBase> GetTakesListFromFaceBodyMeasurementList(List<FaceBodyMeasurementViewModel> wrappers)
         {
             List<SkinAnalysisETakeViewModelBase> analysisTakes = new List<SkinAnalysisETakeViewModelBase>();
 
-            foreach (var wrapper in takes)
+            foreach (var wrapper in wrappers)
             {
                 analysisTakes.AddRange(wrapper.Takes);
             }
