@@ -290,9 +290,9 @@ namespace CALLAREL.Standard.ViewModels
                         string LImagePath2 = SelectedImageContainers[1].ImagePath;
 
                         // The analysis type is passed on with the two paths.
-                        ImageCompareDialogVMParameters _parameters = new(LImagePath1, LImagePath2, Parameters.AnalysisType);
+                        ImageCompareDialogVMParameters compareParameters = new(LImagePath1, LImagePath2, Parameters.AnalysisType);
 
-                        await _navigationService.Navigate<ImageCompareDialogViewModel, ImageCompareDialogVMParameters>(_parameters);
+                        await _navigationService.Navigate<ImageCompareDialogViewModel, ImageCompareDialogVMParameters>(compareParameters);
                     }
                 });
             }
