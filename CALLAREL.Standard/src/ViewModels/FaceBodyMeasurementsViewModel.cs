@@ -610,9 +610,9 @@ namespace CALLAREL.Standard.ViewModels
             {
                 if (sender is RednessFreeAnalysisETakeViewModel rednessAnalysisTake)
                 {
-                    var pigmentationWrapper = (Wrappers.Where(f => f.PhysicalMeasurePoint == rednessAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault();
+                    var pigmentationTake = (Wrappers.Where(f => f.PhysicalMeasurePoint == rednessAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Pigmentation).FirstOrDefault();
 
-                    if (pigmentationWrapper is PigmentationFreeAnalysisETakeViewModel pigmentationAnalysisTake)
+                    if (pigmentationTake is PigmentationFreeAnalysisETakeViewModel pigmentationAnalysisTake)
                     {
                         var index = rednessAnalysisTake.MeasurePoints.IndexOf(rednessAnalysisTake.CurrentMeasurePoint);
                         pigmentationAnalysisTake.MeasurePoints[index].SetValue(measurementEventArgs.MeasuredSample.Melanin);
@@ -630,9 +630,9 @@ namespace CALLAREL.Standard.ViewModels
             {
                 if (sender is PigmentationFreeAnalysisETakeViewModel pigmentationAnalysisTake)
                 {
-                    var rednessWrapper = (Wrappers.Where(f => f.PhysicalMeasurePoint == pigmentationAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Redness).FirstOrDefault();
+                    var rednessTake = (Wrappers.Where(f => f.PhysicalMeasurePoint == pigmentationAnalysisTake.CurrentMeasurePoint.PhysicalMeasurePoint).FirstOrDefault())?.Takes.Where(w => w.SkinAnalysisType == SkinAnalysisType.Redness).FirstOrDefault();
 
-                    if (rednessWrapper is RednessFreeAnalysisETakeViewModel rednessAnalysisTake)
+                    if (rednessTake is RednessFreeAnalysisETakeViewModel rednessAnalysisTake)
                     {
                         var index = pigmentationAnalysisTake.MeasurePoints.IndexOf(pigmentationAnalysisTake.CurrentMeasurePoint);
                         rednessAnalysisTake.MeasurePoints[index].SetValue(measurementEventArgs.MeasuredSample.Erythema);
