@@ -148,19 +148,19 @@ namespace CALLAREL.Standard.ViewModels
                     // Selecting a take mirrors its analysis type onto every area: each wrapper
                     // switches to its take of the same type, or to null when it has none, so all
                     // areas stay on the same measurement.
-                    foreach(FaceBodyMeasurementViewModel fbmvm in Wrappers)
+                    foreach(FaceBodyMeasurementViewModel wrapper in Wrappers)
                     {
                         SkinAnalysisType type = value.SkinAnalysisType;
 
-                        SkinAnalysisETakeViewModelBase vmb = fbmvm.Takes.Where(t => t.SkinAnalysisType.Equals(type)).FirstOrDefault();
+                        SkinAnalysisETakeViewModelBase take = wrapper.Takes.Where(t => t.SkinAnalysisType.Equals(type)).FirstOrDefault();
 
-                        if (vmb != null)
+                        if (take != null)
                         {
-                            fbmvm.CurrentTake = vmb;
+                            wrapper.CurrentTake = take;
                         }
                         else
                         {
-                            fbmvm.CurrentTake = null;
+                            wrapper.CurrentTake = null;
                         }
                     }
                 }
@@ -243,11 +243,11 @@ namespace CALLAREL.Standard.ViewModels
 
                     // LastOrDefault puts a repeated area after its latest copy; for example, with
                     // wrappers for points A, B, A, adding A again inserts it at index 3.
-                    FaceBodyMeasurementViewModel vmb = Wrappers.Where(w => w.PhysicalMeasurePoint == point).LastOrDefault();
+                    FaceBodyMeasurementViewModel existingWrapper = Wrappers.Where(w => w.PhysicalMeasurePoint == point).LastOrDefault();
 
-                    if (vmb != null)
+                    if (existingWrapper != null)
                     {
-                        int index = Wrappers.IndexOf(vmb);
+                        int index = Wrappers.IndexOf(existingWrapper);
                         Wrappers.Insert(index + 1, vm);
                     }
                     else
@@ -574,9 +574,9 @@ namespace CALLAREL.Standard.ViewModels
         }
         private void DeactivateAllCurrentTakes()
         {
-            foreach (FaceBodyMeasurementViewModel fbmVM in Wrappers)
+            foreach (FaceBodyMeasurementViewModel wrapper in Wrappers)
             {
-                foreach (SkinAnalysisETakeViewModelBase take in fbmVM.Takes)
+                foreach (SkinAnalysisETakeViewModelBase take in wrapper.Takes)
                 {
                     take.IsActive = false;
                 }
