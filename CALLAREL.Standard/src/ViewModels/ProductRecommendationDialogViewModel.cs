@@ -489,10 +489,10 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
 
     private List<ProductGroupList> RemoveOrderbyProductGroups(IEnumerable<ProductGroupList> coll)
     {
-        var regularGroupList = coll.Where(i => i.Brand.Equals(_additionalProductMarker));
+        var additionalProductMarkers = coll.Where(i => i.Brand.Equals(_additionalProductMarker));
 
-        var result = coll.Except(regularGroupList).OrderByDescending(i => i.TotalPoints).ToList();
-        foreach (var group in regularGroupList)
+        var result = coll.Except(additionalProductMarkers).OrderByDescending(i => i.TotalPoints).ToList();
+        foreach (var group in additionalProductMarkers)
         {
             result.Add(group);
         }
