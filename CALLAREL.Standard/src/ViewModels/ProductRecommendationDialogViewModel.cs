@@ -72,10 +72,10 @@ public class ProductRecommendationDialogViewModel : MvxViewModel<ProductRecommen
         {
             if (NumberSelectedProducts == 0)
             {
-                var buttonId = await DialogHelper.PerformYesNoDialogAsync(StatusMessages.Text_NotSelectedAnyProducts + "\n" +
+                var confirmed = await DialogHelper.PerformYesNoDialogAsync(StatusMessages.Text_NotSelectedAnyProducts + "\n" +
                                                                           StatusMessages.Text_ContinueQuestion);
 
-                if (buttonId == false)
+                if (confirmed == false)
                 {
                     return;
                 }
