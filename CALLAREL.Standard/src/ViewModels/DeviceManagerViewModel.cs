@@ -424,16 +424,16 @@ namespace CALLAREL.Standard.ViewModels
         }
 
         /// <summary>
-        ///     Retrieves the stored ph calibration results and saves the one of the currrently selected camera.
+        ///     Retrieves the stored ph calibration results and saves the one of the connected pH probe.
         /// </summary>
         private void UpdatePhCalibrationInfo()
         {
             if(CurrentDevices is not null)
             {
-                // Only the first connected SwitchableCamera is considered. Other camera types
-                // never select a calibration result.
-                var selectedCamera = CurrentDevices.Where(x => x.DeviceType is CALLARELDeviceType.PhProbe).FirstOrDefault();
-                if(selectedCamera is not null)
+                // Only the first connected pH probe is considered. Other device types never
+                // select a calibration result.
+                var phProbe = CurrentDevices.Where(x => x.DeviceType is CALLARELDeviceType.PhProbe).FirstOrDefault();
+                if(phProbe is not null)
                 {
                     var calibrationResults = _settingsService.GetSetting(Setting.PhCalibrationResults) as List<CalibrationInfo>;
                     // The cast yields null when the stored setting is missing or of another type,
@@ -441,9 +441,9 @@ namespace CALLAREL.Standard.ViewModels
                     if(calibrationResults is not null)
                     {
                         // This sets null when no stored result matches the serial number. When
-                        // there is no camera, or no stored list, the previous
+                        // there is no pH probe, or no stored list, the previous
                         // CurrentPhCalibrationResult is left unchanged.
-                        CurrentPhCalibrationResult = calibrationResults.Where(x => x.DeviceSerialNumber.Equals(selectedCamera.SerialNumber)).FirstOrDefault();
+                        CurrentPhCalibrationResult = calibrationResults.Where(x => x.DeviceSerialNumber.Equals(phProbe.SerialNumber)).FirstOrDefault();
                     }
                 }
             }
