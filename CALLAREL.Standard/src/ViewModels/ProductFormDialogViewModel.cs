@@ -350,7 +350,7 @@ namespace CALLAREL.Standard.ViewModels
             // interpretation can't be both suitable and blocked. Concerns follow the same rule
             // through Except.
             var interpretations = InterpretationSelectionFactory.CreateFromIdentifiers(EnumHelper.GetAllValues<ProfileInterpretation>())
-                .Where(IsInterpretationSelectionNotInSelections);
+                .Where(IsInterpretationSelectionNotInBlockedSelections);
             var selectedInterpretations = Product.UsageSelections;
 
             var concerns = EnumHelper.GetAllValues<SkinConcern>()
@@ -549,7 +549,7 @@ namespace CALLAREL.Standard.ViewModels
         /// <summary>
         /// Determines whether the specified <paramref name="interpretationSelection"/> does not exist in the blocked selections.
         /// </summary>
-        private bool IsInterpretationSelectionNotInSelections(InterpretationSelection interpretationSelection)
+        private bool IsInterpretationSelectionNotInBlockedSelections(InterpretationSelection interpretationSelection)
             => !Product.BlockedSelections.Contains(interpretationSelection);
 
         private bool IsInterpretationSelectionNotInUsageSelections(InterpretationSelection interpretationSelection)
