@@ -289,8 +289,7 @@ namespace CALLAREL.Standard.ViewModels
             // they are.
             if (result != null)
             {
-                IEnumerable<ProductCategory> selectedCategories = result;
-                Product.Categories = selectedCategories.ToList();
+                Product.Categories = result.ToList();
 
                 // If none of the selected categories is one for which a UV filter shall be defined, remove it if set
                 if (!Product.HasSPFCategory)
