@@ -196,12 +196,12 @@ namespace CALLAREL.Standard.ViewModels
 
 		private void SelectFile()
 		{
-			string title = UIText.Label_ImageFile;
-			string message = string.Format(UIText.FormatLabel_Select, title);
+			string imageFileLabel = UIText.Label_ImageFile;
+			string title = string.Format(UIText.FormatLabel_Select, imageFileLabel);
 
-			FileDialogFilter imageFileFilter = new(title, ["*.bmp", "*.jpg", "*.jpeg", "*.png", "*.tiff"]);
+			FileDialogFilter imageFileFilter = new(imageFileLabel, ["*.bmp", "*.jpg", "*.jpeg", "*.png", "*.tiff"]);
 
-			FileDialogPath? dialogResult = fileDialogService.OpenFileDialog(message,
+			FileDialogPath? dialogResult = fileDialogService.OpenFileDialog(title,
 				null, new() { imageFileFilter });
 
 			if (dialogResult != null)
