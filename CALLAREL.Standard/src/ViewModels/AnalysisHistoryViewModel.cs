@@ -345,11 +345,11 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
             };
 
             // Group by session
-            foreach (var take in AllTakes.GroupBy(x => x.ETake.Session.Id))
+            foreach (var sessionTakes in AllTakes.GroupBy(x => x.ETake.Session.Id))
             {
                 // The key passed here is the session id. Every entry built from this group carries
                 // that id.
-                totalvalues.AddRange(ConvertTakeToGroupedHistoryValue(take, take.Key, useRatios));
+                totalvalues.AddRange(ConvertTakeToGroupedHistoryValue(sessionTakes, sessionTakes.Key, useRatios));
             }
 
             // Structure the data further
@@ -468,9 +468,9 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
     /// <summary>
     /// Turns the takes of one session into entries keyed by identifier and measure point. Each
     /// entry holds a list of values, because several takes or spots of one session can fall into
-    /// one group. The takeId parameter receives the session id.
+    /// one group.
     /// </summary>
-    private List<HistoryValueTimeStamp<List<InterpretationRemarkContainer>>> ConvertTakeToGroupedHistoryValue(IEnumerable<SkinAnalysisETakeViewModelBase> takes, int takeId, bool useRatios = false)
+    private List<HistoryValueTimeStamp<List<InterpretationRemarkContainer>>> ConvertTakeToGroupedHistoryValue(IEnumerable<SkinAnalysisETakeViewModelBase> takes, int sessionId, bool useRatios = false)
     {
         // Convert interpretations
         List<HistoryValueTimeStamp<InterpretationRemarkContainer>> totalInterpretations = new List<HistoryValueTimeStamp<InterpretationRemarkContainer>>();
@@ -527,7 +527,7 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
             {
                 // The group takes its timestamp from its first entry. Any later takes in the same
                 // session do not change the point in time.
-                var temp = new HistoryValueTimeStamp<List<InterpretationRemarkContainer>>(measurePointGroup.First().TimeStamp, measurePointGroup.Select(x => new InterpretationRemarkContainer(x.Value.Interpretation, x.Value.Remark)).ToList(), measurePointGroup.Key, interpretationGroup.Key, takeId);
+                var temp = new HistoryValueTimeStamp<List<InterpretationRemarkContainer>>(measurePointGroup.First().TimeStamp, measurePointGroup.Select(x => new InterpretationRemarkContainer(x.Value.Interpretation, x.Value.Remark)).ToList(), measurePointGroup.Key, interpretationGroup.Key, sessionId);
 
                 final.Add(temp);
             }
