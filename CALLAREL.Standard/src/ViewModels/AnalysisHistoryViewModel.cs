@@ -489,7 +489,7 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
         var combined = takes.Where(x => x.CombinedInterpretation != null).ToList();
         // Combined interpretations take their measure point from the combined interpretation
         // itself, not from a per-spot reading.
-        var combinedInterpreations = combined.Select(x => new HistoryValueTimeStamp<InterpretationRemarkContainer>(x.ETake.CreationTime, new InterpretationRemarkContainer(x.CombinedInterpretation, x.Remark), x.CombinedInterpretation.PhysicalMeasurePoint)).ToList();
+        var combinedInterpretations = combined.Select(x => new HistoryValueTimeStamp<InterpretationRemarkContainer>(x.ETake.CreationTime, new InterpretationRemarkContainer(x.CombinedInterpretation, x.Remark), x.CombinedInterpretation.PhysicalMeasurePoint)).ToList();
 
         // We can safely assume that no combined interpretation comes from a take that has already interpretations. Remove this comparison points
         foreach (var take in combined)
@@ -508,7 +508,7 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
         }
 
         // Union also removes entries that compare equal, so identical entries appear once.
-        var finalCollection = totalInterpretations.Union(combinedInterpreations).ToList();
+        var finalCollection = totalInterpretations.Union(combinedInterpretations).ToList();
 
         if (useRatios)
         {
