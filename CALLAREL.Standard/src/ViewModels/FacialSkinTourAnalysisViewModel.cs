@@ -246,7 +246,7 @@ namespace CALLAREL.Standard.ViewModels
 
                 // Order comes only from the type rank given by SortOrderHelper, so the order in
                 // which devices were asked for takes does not matter.
-                takes.Sort(((skintake, otakeskin) => SortOrderHelper.SortSkinTypeAnalysisViewModelsOnType(skintake).CompareTo(SortOrderHelper.SortSkinTypeAnalysisViewModelsOnType(otakeskin))));
+                takes.Sort(((x, y) => SortOrderHelper.SortSkinTypeAnalysisViewModelsOnType(x).CompareTo(SortOrderHelper.SortSkinTypeAnalysisViewModelsOnType(y))));
 
                 foreach (SkinAnalysisETakeViewModelBase take in takes)
                 {
