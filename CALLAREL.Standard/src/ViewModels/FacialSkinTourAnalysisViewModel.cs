@@ -214,11 +214,11 @@ namespace CALLAREL.Standard.ViewModels
                 }
             }
 
-            var porphyrinModel = _deviceManager.GetConnectedPorphyrinCamera();
+            var porphyrinCamera = _deviceManager.GetConnectedPorphyrinCamera();
 
-            if (porphyrinModel != null)
+            if (porphyrinCamera != null)
             {
-                foreach (var take in porphyrinModel.GetGenericCameraProbeTakes(CurrentCustomer.AgeGroup))
+                foreach (var take in porphyrinCamera.GetGenericCameraProbeTakes(CurrentCustomer.AgeGroup))
                 {
                     takes.Add(take);
                 }
