@@ -492,9 +492,7 @@ namespace CALLAREL.Standard.ViewModels
 
             _dialogService.ShowBusyDialog(UIText.Label_Printing);
 
-            IReportingService pdf = _reportingService;
-
-            pdf.PrintPdf(_tempPdfFilePath);
+            _reportingService.PrintPdf(_tempPdfFilePath);
 
             _dialogService.CloseBusyDialog();
         }
