@@ -195,10 +195,10 @@ namespace CALLAREL.Standard.ViewModels
                     // Removes only the first advanced interpretation sharing this range, so each
                     // take's current interpretation cancels at most one duplicate already
                     // represented by its combined interpretation.
-                    MeasurementInterpretationRangeViewModel combinedInterpretation = advancedInterpretations.Where(x => x.InterpretationRange == interpretation.InterpretationRange).FirstOrDefault();
+                    MeasurementInterpretationRangeViewModel sameRangeInterpretation = advancedInterpretations.Where(x => x.InterpretationRange == interpretation.InterpretationRange).FirstOrDefault();
 
-                    if (combinedInterpretation != null)
-                        advancedInterpretations.Remove(combinedInterpretation);
+                    if (sameRangeInterpretation != null)
+                        advancedInterpretations.Remove(sameRangeInterpretation);
                 }
 
             // Per identifier, the lowest evaluation value wins among advanced and combined
