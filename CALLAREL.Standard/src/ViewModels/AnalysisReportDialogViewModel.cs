@@ -213,12 +213,10 @@ namespace CALLAREL.Standard.ViewModels
             if (visiofaceMagnifyTakes != null)
                 baseETakes.AddRange(visiofaceMagnifyTakes);
 
-            List<InterpretationsContainer> result =
+            return
                 [
                     new InterpretationsContainer(generatedInterpretations, baseETakes, physicalMeasurePoint)
                 ];
-
-            return result;
         }
 
         private List<FaceBodyMeasurementViewModel> CreateFaceBodyMeasurements(IEnumerable<ETakeViewModelBase> takes)
