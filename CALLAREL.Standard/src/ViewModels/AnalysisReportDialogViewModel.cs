@@ -232,7 +232,7 @@ namespace CALLAREL.Standard.ViewModels
                 // Takes created within the same whole second are grouped together, so sub-second
                 // differences in creation time do not split one measurement apart. Each take still
                 // becomes its own measurement entry.
-                IEnumerable<IGrouping<DateTime, SkinAnalysisETakeViewModelBase>> singleTakesGroupedByTime = singleTakesGroup.GroupBy(x => RoundDown(((ETakeBase)x.ETake).CreationTime, TimeSpan.FromSeconds(1)));
+                IEnumerable<IGrouping<DateTime, SkinAnalysisETakeViewModelBase>> singleTakesGroupedByTime = singleTakesGroup.GroupBy(x => RoundDown(x.ETake.CreationTime, TimeSpan.FromSeconds(1)));
 
                 foreach (IGrouping<DateTime, SkinAnalysisETakeViewModelBase> touchlessTakesGroup in singleTakesGroupedByTime)
                 {
