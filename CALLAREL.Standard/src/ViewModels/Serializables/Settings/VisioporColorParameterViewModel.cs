@@ -28,7 +28,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
                     // setting HueMin to 30 gives HueSeperator 31 and then HueMax 32. Each moved
                     // value raises its own change, and OnSettingsValueChanged is never called
                     // here.
-                    CheckHueSeperator();
+                    CheckHueSeperatorAboveMin();
                 }
             }
         }
@@ -64,7 +64,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
                     Parameter.HueMax = value;
                     RaisePropertyChanged(() => HueMax);
 
-                    CheckHueSeperator2();
+                    CheckHueSeperatorBelowMax();
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
             Parameter = parameter;
         }
 
-        private void CheckHueSeperator()
+        private void CheckHueSeperatorAboveMin()
         {
             if (HueMin >= HueSeperator)
             {
@@ -96,7 +96,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
             }
         }
 
-        private void CheckHueSeperator2()
+        private void CheckHueSeperatorBelowMax()
         {
             if (HueMax <= HueSeperator)
             {
