@@ -54,7 +54,7 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
                 SecondRange.Minimum = value;
                 RaisePropertyChanged(() => FirstSeparatorValue);
                 OnRangeChanged();
-                CheckPreviousSeparator();
+                CheckSecondSeparatorAboveFirst();
             }
         }
     }
@@ -77,7 +77,7 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
                 ThirdRange.Minimum = value;
                 RaisePropertyChanged(() => SecondSeparatorValue);
                 OnRangeChanged();
-                CheckForwardSeparator();
+                CheckFirstAndThirdSeparatorsAroundSecond();
             }
         }
     }
@@ -101,7 +101,7 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
                 FourthRange.Minimum = value;
                 RaisePropertyChanged(() => ThirdSeparatorValue);
                 OnRangeChanged();
-                CheckTSNextSeperator();
+                CheckSecondSeparatorBelowThird();
             }
         }
     }
@@ -136,7 +136,7 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
     /// Pushes the second separator one interval above the first. It writes the bounds directly, so
     /// the second setter's clamping and checks do not run.
     /// </summary>
-    private void CheckPreviousSeparator()
+    private void CheckSecondSeparatorAboveFirst()
     {
         if (FirstSeparatorValue >= SecondSeparatorValue)
         {
@@ -150,7 +150,7 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
     /// The second separator can collide on both sides; each neighbour is moved one interval away
     /// from it.
     /// </summary>
-    private void CheckForwardSeparator()
+    private void CheckFirstAndThirdSeparatorsAroundSecond()
     {
         if (SecondSeparatorValue <= FirstSeparatorValue)
         {
@@ -170,7 +170,7 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
     /// <summary>
     /// Pulls the second separator one interval below the third by writing its bounds directly.
     /// </summary>
-    private void CheckTSNextSeperator()
+    private void CheckSecondSeparatorBelowThird()
     {
         if (ThirdSeparatorValue <= SecondSeparatorValue)
         {
