@@ -140,8 +140,8 @@ public abstract class ProbeSkinAnalysisETakeViewModelBase<TSkinAnalysisETake, TM
         {
             // The service is looked up in the container each time an error arrives, not when the
             // view model is built.
-            var dialogService = Mvx.IoCProvider.Resolve<INotificationService>();
-            dialogService.ShowNotification(NotificationSeverity.Error, message, 5);
+            var notificationService = Mvx.IoCProvider.Resolve<INotificationService>();
+            notificationService.ShowNotification(NotificationSeverity.Error, message, 5);
         }
     }
 
