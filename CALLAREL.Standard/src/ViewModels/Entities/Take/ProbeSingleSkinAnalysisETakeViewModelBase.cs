@@ -120,10 +120,8 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             // A null container changes nothing, and the selection does not advance.
             if (!(newAnalysisValue is null))
             {
-                var analysisValue = (TAnalysisValueContainer)newAnalysisValue;
-
                 // Add the received analysis values to the current measure point
-                AppendAnalysisValueToCurrentMeasurePoint(analysisValue);
+                AppendAnalysisValueToCurrentMeasurePoint(newAnalysisValue);
 
                 // Goto next measure point
                 SelectNextMeasurePoint();
