@@ -144,8 +144,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         {
             if (newAnalysisValue != null)
             {
-                TAnalysisValueContainer typedNewAnalysis = newAnalysisValue as TAnalysisValueContainer;
-                AppendAnalysisValueToCurrentMeasurePoint(typedNewAnalysis);
+                AppendAnalysisValueToCurrentMeasurePoint(newAnalysisValue);
             }
         }
 
