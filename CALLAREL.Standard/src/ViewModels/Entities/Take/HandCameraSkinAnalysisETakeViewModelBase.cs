@@ -97,8 +97,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                 // captured event.
                 if (tmpImgBmp != null)
                 {
-                    var tmpBmp = tmpImgBmp;
-                    await HandleNewCapturedImageAsync(tmpBmp);
+                    await HandleNewCapturedImageAsync(tmpImgBmp);
                     OnImageCaptured();
                 }
             }
