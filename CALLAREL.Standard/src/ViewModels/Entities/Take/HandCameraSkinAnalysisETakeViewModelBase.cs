@@ -114,17 +114,17 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
             _isCapturing = false;
         }
 
-        private Bitmap? CropCapturedImage(Bitmap _rawBitmap)
+        private Bitmap? CropCapturedImage(Bitmap rawBitmap)
         {
             // Takes a 600 by 480 region starting 20 pixels from the left edge, e.g. columns 20 to
             // 619 and rows 0 to 479.
             var tmpNewROI205Rect = new Rectangle(new Point(20, 0), new Size(600, 480));
 
-            var tmpChangedToG8ImgBmp = Imaging.ChangePixelFormat(_rawBitmap, PixelFormat.Format32bppArgb);
-            var tmpCroped205Bitmap = Imaging.FastUnscaledBitmapSelection(tmpChangedToG8ImgBmp, tmpNewROI205Rect);
+            var tmpChangedToArgbImgBmp = Imaging.ChangePixelFormat(rawBitmap, PixelFormat.Format32bppArgb);
+            var tmpCroped205Bitmap = Imaging.FastUnscaledBitmapSelection(tmpChangedToArgbImgBmp, tmpNewROI205Rect);
             // The converted intermediate is disposed; only the cropped bitmap is returned to the
             // caller.
-            tmpChangedToG8ImgBmp?.Dispose();
+            tmpChangedToArgbImgBmp?.Dispose();
             return tmpCroped205Bitmap;
         }
 
