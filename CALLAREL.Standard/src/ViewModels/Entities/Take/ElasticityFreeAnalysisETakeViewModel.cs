@@ -59,11 +59,11 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
 
             // The mini probe is set up here to start from its reed switch with one 3 s on / 3 s
             // off cycle at 400 mbar, matching the 6 second countdown.
-            if (ProbeWrapper is CTMiniWrapper miniWrapper) SetCuPmMinicendopara(miniWrapper);
+            if (ProbeWrapper is CTMiniWrapper miniWrapper) ConfigureMiniProbe(miniWrapper);
 
         }
 
-        private void SetCuPmMinicendopara(CTMiniWrapper miniWrapper)
+        private void ConfigureMiniProbe(CTMiniWrapper miniWrapper)
         {
             var probeConfiguration = miniWrapper.CurrentConfiguration;
 
