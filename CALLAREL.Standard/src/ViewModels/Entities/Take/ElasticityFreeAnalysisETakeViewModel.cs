@@ -169,8 +169,7 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                             // and nothing is stored.
                             if (CurrentMeasurePoint.NumberOfMeasurements >= 10)
                             {
-                                var measurements = UIText.Label_Measurements;
-                                var notificationText = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, measurements);
+                                var notificationText = string.Format(StatusMessages.FormatText_ReachedMaxNumber, 10, UIText.Label_Measurements);
                                 IoCProvider.Resolve<INotificationService>().ShowNotification(NotificationSeverity.Warning, notificationText);
                                 return;
                             }
