@@ -47,9 +47,9 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
         {
             // Samples other than TM measurements, or ones without a sample, give null and are not
             // recorded.
-            if (eventArgs is TMBaseMeasurementEventArgs bose)
+            if (eventArgs is TMBaseMeasurementEventArgs tmEventArgs)
             {
-                var sample = bose.MeasuredSample;
+                var sample = tmEventArgs.MeasuredSample;
 
                 if (sample is not null)
                 {
