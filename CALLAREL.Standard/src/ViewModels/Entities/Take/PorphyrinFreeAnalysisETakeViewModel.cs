@@ -44,11 +44,8 @@ public class PorphyrinFreeAnalysisETakeViewModel : PorphyrinCameraSkinAnalysisET
                 // Only the percent output is used; the other outputs are discarded.
                 inputFastRgb.BakterienMessung( out inputFastRgb, hueMin, hueMax, hueSeperator, out _, out _, out var percent, out _, 25, 0.010, 10, Color.FromArgb( 0, 255, 0 ) );
 
-                // get values
-                double value = percent;
-
                 // Copies are taken before the finally block disposes inputFastRgb.
-                return new BasicImageAnalysisValueContainer( value, new Bitmap( inputImage ), new Bitmap( inputFastRgb.Image ) );
+                return new BasicImageAnalysisValueContainer( percent, new Bitmap( inputImage ), new Bitmap( inputFastRgb.Image ) );
 
             }
             catch (Exception ex)
