@@ -54,12 +54,9 @@ public class SebufixFreeAnalysisETakeViewModel : HandCameraSkinAnalysisETakeView
                 // the same unit.
                 inputFastRgb.FettMessung( out inputFastRgb, out numberOfPixels, 25 );
 
-                // get values
-                double value = numberOfPixels;
-
                 // The bitmaps are copies, so they stay valid after inputFastRgb is disposed in the
                 // finally block.
-                return new BasicImageAnalysisValueContainer( value, new Bitmap( inputImage ), new Bitmap( inputFastRgb.Image ) );
+                return new BasicImageAnalysisValueContainer( numberOfPixels, new Bitmap( inputImage ), new Bitmap( inputFastRgb.Image ) );
 
             }
             catch (Exception ex)
