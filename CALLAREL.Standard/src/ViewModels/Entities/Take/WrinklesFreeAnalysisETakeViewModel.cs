@@ -51,19 +51,19 @@ namespace CALLAREL.Standard.ViewModels.Entities.Take
                 try
                 {
                     // FastRGB wraps the input and is passed by ref to its own measurement call,
-                    // which writes the score into barrierWert and leaves the processed picture in
+                    // which writes the score into wrinklesValue and leaves the processed picture in
                     // fr.Image.
                     FastRGB fr = new FastRGB(inputImage);
 
                     // Stays 0 if the measurement call does not set it.
-                    double barrierWert = 0;
+                    double wrinklesValue = 0;
 
-                    fr.FaltenMessung(out fr, out barrierWert, 15, 0.1, 20);
+                    fr.FaltenMessung(out fr, out wrinklesValue, 15, 0.1, 20);
 
 
                     // Both bitmaps are fresh copies, so the container does not share the input or
                     // the FastRGB image.
-                    return new BasicImageAnalysisValueContainer(barrierWert,
+                    return new BasicImageAnalysisValueContainer(wrinklesValue,
                                                            new Bitmap(inputImage),
                                                            new Bitmap(fr.Image));
 
