@@ -101,8 +101,8 @@ public abstract class VisiofaceSkinAnalysisETakeViewModelBase : SkinAnalysisETak
             bitmap = new Bitmap( pathToBitmap );
         }
 
-        var _navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
-        await _navigationService.ChangePresentation( new JALDATIX.Standard.MvX.PresentationHints.AnimationTypePresentationHint( JALDATIX.Standard.MvX.PresentationHints.PresentationHintAnimationType.ViewGrow ) );
+        var navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
+        await navigationService.ChangePresentation( new JALDATIX.Standard.MvX.PresentationHints.AnimationTypePresentationHint( JALDATIX.Standard.MvX.PresentationHints.PresentationHintAnimationType.ViewGrow ) );
         var parameters = new Topography3DDialogVMParameters(
             useInternalAnalyzedBitmap : true,
             bitmap: bitmap,
@@ -111,7 +111,7 @@ public abstract class VisiofaceSkinAnalysisETakeViewModelBase : SkinAnalysisETak
             comboSelectionIndex: 1,
             spotDetectionMode : PeakType.Light
         );
-        await _navigationService.Navigate<Visioface3DDialogViewModel, Topography3DDialogVMParameters>( parameters );
+        await navigationService.Navigate<Visioface3DDialogViewModel, Topography3DDialogVMParameters>( parameters );
         // The bitmap is disposed only after the dialog navigation has completed.
         bitmap?.Dispose();
     } );
