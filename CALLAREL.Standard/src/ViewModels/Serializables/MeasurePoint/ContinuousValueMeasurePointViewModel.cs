@@ -140,7 +140,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.MeasurePoint
         /// </summary>
         public override void DeleteLastValue()
         {
-            ((DataModel.Serializables.MeasurePoint.MeasurePointBase)MeasurePoint).DeleteLastValue();
+            MeasurePoint.DeleteLastValue();
 
             RaisePropertyChanged(() => ValueLists);
             RaisePropertyChanged(() => DefiningValueList);

@@ -133,7 +133,7 @@ public class DualValueImageMeasurePointViewModel : DualValueMeasurePointViewMode
     public override void DeleteLastValue()
     {
         // Delete last item from both core lists.
-        ((MeasurePointBase)MeasurePoint).DeleteLastValue();
+        MeasurePoint.DeleteLastValue();
 
         // Trigger image sets update if one image sets have been deleted.
         RaisePropertyChanged(() => ImageSets);

@@ -48,7 +48,7 @@ public class SingleValueMeasurePointViewModel : MeasurePointViewModelBase<ISingl
     /// <inheritdoc />
     public override void DeleteLastValue()
     {
-        ( (IMeasurePoint)MeasurePoint ).DeleteLastValue();
+        MeasurePoint.DeleteLastValue();
         // Raised after the model call so bindings see the list without its last value.
         RaisePropertyChanged( () => Values );
     }
