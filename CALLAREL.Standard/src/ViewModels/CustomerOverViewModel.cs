@@ -80,7 +80,7 @@ namespace CALLAREL.Standard.ViewModels
                 //Move file if exists
                 bool profileImageExists = false;
                 string oldProfileImageFilePath = null;
-                string newProfileImageFilePath = null;
+                string newProfileImageFolder = null;
                 if (newSubject.ProfileImagePath != null)
                 {
                     oldProfileImageFilePath = newSubject.ProfileImagePath;
@@ -88,10 +88,10 @@ namespace CALLAREL.Standard.ViewModels
 
                     // The folder is keyed by UniqueName, so UniqueName has to be set on the
                     // subject returned by the dialog before this point.
-                    newProfileImageFilePath = FileStructureHelper.CombineIfNotCreate
+                    newProfileImageFolder = FileStructureHelper.CombineIfNotCreate
                         (FileStructureHelper.ImagesFolder, newSubject.UniqueName, GlobalConstants.Folder_Profile);
 
-                    string targetFilePath = Path.Combine(newProfileImageFilePath, fileName);
+                    string targetFilePath = Path.Combine(newProfileImageFolder, fileName);
 
                     // The subject is saved with the target path before the file is moved. If the
                     // move fails, the stored path points to a file that is not there, because the
@@ -108,7 +108,7 @@ namespace CALLAREL.Standard.ViewModels
                 {
                     // The move goes to the profile folder, not to targetFilePath. That folder was
                     // created by CombineIfNotCreate before the save.
-                    FileHelper.TryMoveFile(oldProfileImageFilePath, newProfileImageFilePath, out _);
+                    FileHelper.TryMoveFile(oldProfileImageFilePath, newProfileImageFolder, out _);
                 }
 
 
@@ -116,7 +116,7 @@ namespace CALLAREL.Standard.ViewModels
                 ShowCustomerDataCommandAction(newSubject);
 
                 oldProfileImageFilePath = null;
-                newProfileImageFilePath = null;
+                newProfileImageFolder = null;
             }
         }
 
