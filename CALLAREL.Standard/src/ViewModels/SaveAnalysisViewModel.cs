@@ -189,8 +189,8 @@ public class SaveAnalysisViewModel : MvxViewModel
             restContainers.Add(container);
         }
 
-        string m = string.Format(StatusMessages.FormatText_SendingTo, ApiConfiguration?.RequestUrl);
-        callarelDialogService.ShowBusyDialog(m, StatusMessages.Text_TakeAWhile, 0d);
+        string title = string.Format(StatusMessages.FormatText_SendingTo, ApiConfiguration?.RequestUrl);
+        callarelDialogService.ShowBusyDialog(title, StatusMessages.Text_TakeAWhile, 0d);
 
         int loopCounter = 0;
         // When no analyses are prepared this is zero, the post loop never runs, and the division
