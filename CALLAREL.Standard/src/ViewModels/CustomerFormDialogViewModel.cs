@@ -261,8 +261,8 @@ namespace CALLAREL.Standard.ViewModels
             // Height is fixed at 300 px and the width keeps the aspect ratio, e.g. 1200x900 gives
             // a scale of 300/900 and a result of 400x300, truncated toward zero.
             double targetHeight = 300; //in px
-            double currentActualHeight = 1.0 / bmp.Height;
-            double scaleFactor = currentActualHeight * targetHeight;
+            double inverseCurrentHeight = 1.0 / bmp.Height;
+            double scaleFactor = inverseCurrentHeight * targetHeight;
             int newWidth = (int)(bmp.Width * scaleFactor);
             int newHeight = (int)targetHeight;
 
