@@ -300,9 +300,7 @@ namespace CALLAREL.Standard.ViewModels
                 return;
             }
 
-            Bitmap image = new Bitmap(CapturedImage);
-            
-            Parameters.CapturedImage = image;
+            Parameters.CapturedImage = new Bitmap(CapturedImage);
 
             await _navigationService.Close(this);
         }
