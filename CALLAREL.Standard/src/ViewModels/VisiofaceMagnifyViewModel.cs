@@ -169,12 +169,12 @@ namespace CALLAREL.Standard.ViewModels
 
             if (Takes != null && Takes.Count > 0)
             {
-                // A take whose angle is Empty is preferred as the starting image; otherwise the
+                // A take whose angle is Front is preferred as the starting image; otherwise the
                 // first take is used. An empty list goes back like a missing one.
-                var emptyTakes = Takes.Where(e => e.CaptureAngle == VisiofaceAngle.Front);
-                if (emptyTakes.FirstOrDefault() != null)
+                var frontTakes = Takes.Where(e => e.CaptureAngle == VisiofaceAngle.Front);
+                if (frontTakes.FirstOrDefault() != null)
                 {
-                    CurrentTake = emptyTakes.FirstOrDefault();
+                    CurrentTake = frontTakes.FirstOrDefault();
                 }
                 else
                 {
