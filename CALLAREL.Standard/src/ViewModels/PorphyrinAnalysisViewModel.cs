@@ -41,14 +41,14 @@ namespace CALLAREL.Standard.ViewModels
             {
                 if (_currentTake != null)
                 {
-                    _currentTake.AnalysisProgressChanged -= CurrenTake_AnalysisProgressChanged;
+                    _currentTake.AnalysisProgressChanged -= CurrentTake_AnalysisProgressChanged;
                 }
 
                 _ = SetProperty(ref _currentTake, value);
 
                 if (value != null)
                 {
-                    value.AnalysisProgressChanged += CurrenTake_AnalysisProgressChanged;
+                    value.AnalysisProgressChanged += CurrentTake_AnalysisProgressChanged;
                 }
 
                 // Report availability depends on the take, so it is raised on every assignment,
@@ -207,7 +207,7 @@ namespace CALLAREL.Standard.ViewModels
             }
         }
 
-        private void CurrenTake_AnalysisProgressChanged(object sender, EventArgs e)
+        private void CurrentTake_AnalysisProgressChanged(object sender, EventArgs e)
         {
             _ = RaisePropertyChanged(() => IsReportAvailable);
         }
