@@ -48,10 +48,10 @@ namespace CALLAREL.Standard.ViewModels
 
         public bool BrandsAvailable => Brands != null && Brands.Any();
 
-        private IEnumerable<EProductBase> _productTypeList = null!;
+        private IEnumerable<EProductBase> _productList = null!;
         public IEnumerable<EProductBase> ProductList {
-            get => _productTypeList;
-            set => SetProperty(ref _productTypeList, value);
+            get => _productList;
+            set => SetProperty(ref _productList, value);
         }
 
         private IEnumerable<EProductBase> _filteredProductList = null!;
