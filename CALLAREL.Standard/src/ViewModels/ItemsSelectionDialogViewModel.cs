@@ -134,7 +134,7 @@ namespace CALLAREL.Standard.ViewModels
 		/// The count is recomputed over the whole list rather than adjusted by one, so it stays
 		/// right however many items change.
 		/// </summary>
-		private void OnSelectedChanged(object arg1, EventArgs arg2)
+		private void OnSelectedChanged(object sender, EventArgs e)
 		{
 			NumberItemsSelected = SelectionItems.Where((SelectionWrapperBase c) => c.IsSelected).Count();
 		}
