@@ -92,9 +92,8 @@ namespace CALLAREL.Standard.ViewModels
         }
         public override void Prepare(CustomerSelectionDialogVMParameters parameters)
         {
-            // The cast is redundant for the declared type; a null argument leaves Parameters null
-            // and SelectCustomer would then throw.
-            Parameters = parameters as CustomerSelectionDialogVMParameters;
+            // A null argument leaves Parameters null and SelectCustomer would then throw.
+            Parameters = parameters;
             // Services are resolved here rather than injected; they must exist before ViewAppeared
             // triggers the customer load.
             _dialogService = Mvx.IoCProvider.Resolve<ISCSDialogService>();
