@@ -109,7 +109,7 @@ public class SelectionDialogViewModel : MvxViewModel<SelectionDialogVMParameters
                 // Skips null entries and matches anywhere in Label, ignoring case, so "ab" matches
                 // "Cab"; a null Label would throw here.
                 IEnumerable<SelectionDialogItem> filteredItems = Parameters.Selections
-                    .Where(_ => _ != null && _.Label.Contains(TextFilter, StringComparison.OrdinalIgnoreCase));
+                    .Where(item => item != null && item.Label.Contains(TextFilter, StringComparison.OrdinalIgnoreCase));
 
                 SelectionItems = new ObservableCollection<SelectionDialogItem>(filteredItems);
             }
