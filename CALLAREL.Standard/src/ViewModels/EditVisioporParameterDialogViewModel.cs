@@ -50,7 +50,7 @@ namespace CALLAREL.Standard.ViewModels
         }
         public override void Prepare(EditVisioporParameterDialogVMParameters parameters)
         {
-            Parameters = parameters as EditVisioporParameterDialogVMParameters;
+            Parameters = parameters;
             // Edits go to a deep copy, so closing without accepting leaves the caller's parameter
             // untouched.
             VisioporParameter = new(Parameters.VisioporParameter.DeepCopy());

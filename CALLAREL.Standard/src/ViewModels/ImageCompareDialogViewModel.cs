@@ -42,7 +42,7 @@ namespace CALLAREL.Standard.ViewModels
             // Resolved on every Prepare; this view model does not use it in the logic here.
             _notificationService = Mvx.IoCProvider.Resolve<INotificationService>(); 
             // Parameters carries the two images the view binds to; a null argument leaves it null.
-            Parameters = parameters as ImageCompareDialogVMParameters;
+            Parameters = parameters;
         }
         public override Task Initialize()
         {
