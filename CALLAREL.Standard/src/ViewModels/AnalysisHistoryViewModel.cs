@@ -527,9 +527,7 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
             {
                 // The group takes its timestamp from its first entry. Any later takes in the same
                 // session do not change the point in time.
-                var temp = new HistoryValueTimeStamp<List<InterpretationRemarkContainer>>(measurePointGroup.First().TimeStamp, measurePointGroup.Select(x => new InterpretationRemarkContainer(x.Value.Interpretation, x.Value.Remark)).ToList(), measurePointGroup.Key, interpretationGroup.Key, sessionId);
-
-                final.Add(temp);
+                final.Add(new HistoryValueTimeStamp<List<InterpretationRemarkContainer>>(measurePointGroup.First().TimeStamp, measurePointGroup.Select(x => new InterpretationRemarkContainer(x.Value.Interpretation, x.Value.Remark)).ToList(), measurePointGroup.Key, interpretationGroup.Key, sessionId));
             }
         }
 
