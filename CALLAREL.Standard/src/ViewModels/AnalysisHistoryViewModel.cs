@@ -499,10 +499,10 @@ public class AnalysisHistoryViewModel : ViewModelBase<AnalysisHistoryVMParameter
                 // For each interpretation of a take that has a combined result, one entry with the
                 // same interpretation range is removed. Only the first match is removed, so the
                 // combined value replaces the individual one.
-                var temp = totalInterpretations.Where(x => x.Value.Interpretation.InterpretationRange == t.InterpretationRange).FirstOrDefault();
-                if (temp != null)
+                var similar = totalInterpretations.Where(x => x.Value.Interpretation.InterpretationRange == t.InterpretationRange).FirstOrDefault();
+                if (similar != null)
                 {
-                    totalInterpretations.Remove(temp);
+                    totalInterpretations.Remove(similar);
                 }
             }
         }
