@@ -338,8 +338,8 @@ namespace CALLAREL.Standard.ViewModels
                 return new MvxCommand(async () =>
                 {
                     var filter = new List<FileDialogFilter>() { new FileDialogFilter(UIText.Label_PdfFile, $"*{ExtensionHelper.PdfExtension}") };
-                    var res = this.fileDialogService.SaveFileDialog(string.Format(UIText.FormatLabel_Save, UIText.Label_Report), default, this.GetPdfName(), filter);
-                    if (res != null)
+                    var selectedFilePath = this.fileDialogService.SaveFileDialog(string.Format(UIText.FormatLabel_Save, UIText.Label_Report), default, this.GetPdfName(), filter);
+                    if (selectedFilePath != null)
                     {
                         // An existing PDF from an earlier print, e-mail or save is reused and
                         // copied to the new location rather than rebuilt. The report therefore
@@ -350,17 +350,17 @@ namespace CALLAREL.Standard.ViewModels
                             // The copy goes to the chosen name, replacing a file the save dialog
                             // has asked about. The result of the copy is ignored, so the success
                             // notification is shown either way.
-                            FileHelper.TryCopyFile(this.lastCreatedPdfPath, res.Path, out _, res.FileName, true);
+                            FileHelper.TryCopyFile(this.lastCreatedPdfPath, selectedFilePath.Path, out _, selectedFilePath.FileName, true);
                         }
                         else
                         {
                             // CreateReport sets lastCreatedPdfPath to this file. Later print and
                             // e-mail actions then reuse this file.
-                            await this.CreateReport(res.FullPath).ConfigureAwait(true);
+                            await this.CreateReport(selectedFilePath.FullPath).ConfigureAwait(true);
                         }
 
                         var saveMessage = string.Format(StatusMessages.FormatText_SaveSuccess, UIText.Label_Report);
-                        this.notificationService.Success(saveMessage + "\n\n" + res.FullPath);
+                        this.notificationService.Success(saveMessage + "\n\n" + selectedFilePath.FullPath);
                     }
                 });
             }
