@@ -952,7 +952,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
     /// Gets the export settings command.
     /// </summary>
     /// <value> The export settings command. </value>
-    public IMvxCommand ExportSettingsCommand => new MvxCommand<ApplicationSettingsViewModelBase>(roSettings =>
+    public IMvxCommand ExportSettingsCommand => new MvxCommand<ApplicationSettingsViewModelBase>(settingsSection =>
     {
 
         // Show dialog 
@@ -967,7 +967,7 @@ public partial class ApplicationSettingsViewModel:MvxViewModel
 
             // Serializes only the passed section's Settings; the command parameter must not be
             // null.
-            string jsonSettings = JsonConvert.SerializeObject(roSettings.Settings);
+            string jsonSettings = JsonConvert.SerializeObject(settingsSection.Settings);
 
             // Overwrites any file at the chosen path; IO errors are not caught here.
             File.WriteAllText(path.FullPath, jsonSettings);
