@@ -4,8 +4,8 @@ namespace JALDATIX
 {
     internal class AirBoxProbe : ProbeEx
     {
-        internal AirBoxProbe(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
-            base(port, versionCode, version, friendlyName, serialNr, address)
+        internal AirBoxProbe(CKPort port, int typeId, string name, string sn, string version, byte address) :
+            base(port, typeId, name, sn, version, address)
         {
         }
         /// <summary>

@@ -9,8 +9,8 @@ namespace JALDATIX
             M3_MiddleDown = 0x03,
             M4_UpBottom = 0x04,
         }
-        internal AirControl(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
-            base(port, versionCode, version, friendlyName, serialNr, address)
+        internal AirControl(CKPort port, int typeId, string name, string sn, string version, byte address) :
+            base(port, typeId, name, sn, version, address)
         {
         }
         /// <summary>

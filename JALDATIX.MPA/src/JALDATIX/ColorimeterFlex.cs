@@ -86,8 +86,8 @@ namespace JALDATIX
         /// <summary>
         /// Flex probes take single measurements, started by the reed switch or by the application.
         /// </summary>
-        internal ColorimeterFlex(CKPort port, int id, string factory_no, string version, string change_request_no, byte type_id)
-           : base(port, id, factory_no, version, change_request_no, type_id)
+        internal ColorimeterFlex(CKPort port, int typeId, string name, string sn, string version, byte address)
+           : base(port, typeId, name, sn, version, address)
         {
             IsContinuousMeasurement = false;
             UsedTriggerMode = TriggerMode.ReedswitchAndApplication;

@@ -11,8 +11,8 @@ namespace JALDATIX
     {
         public bool WriteCalibrationDataPending { get; set; }
 
-        internal Corneometer( CKPort port, int id, string factory_no, string version, string change_request_no, byte type_id )
-            : base( port, id, factory_no, version, change_request_no, type_id )
+        internal Corneometer( CKPort port, int typeId, string name, string sn, string version, byte address )
+            : base( port, typeId, name, sn, version, address )
         {
             IsContinuousMeasurement = false;
             UsedTriggerMode = TriggerMode.ReedswitchAndApplication;

@@ -21,8 +21,8 @@ namespace JALDATIX
         public bool RequestStartMeasurement { get { return _RequestStartMeasurement; } set { _RequestStartMeasurement = value; } }
         public bool RequestSetPressure { get { return _RequestSetPressure; } set { _RequestSetPressure = value; } }
         public CutometerDualPos Position { get { return _cutpos; } set { _cutpos = value; } }
-        internal Cutometer(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
-            base(port, versionCode, version, friendlyName, serialNr, address)
+        internal Cutometer(CKPort port, int typeId, string name, string sn, string version, byte address) :
+            base(port, typeId, name, sn, version, address)
         {
         }
         protected override string ErrorMessage(int code)

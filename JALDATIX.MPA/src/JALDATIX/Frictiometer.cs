@@ -17,8 +17,8 @@ namespace JALDATIX
         public bool WriteCalibrationDataPending { get; set; }
         #endregion
         
-        internal Frictiometer( CKPort port, int id, string factory_no, string version, string change_request_no, byte type_id )
-            : base( port, id, factory_no, version, change_request_no, type_id )
+        internal Frictiometer( CKPort port, int typeId, string name, string sn, string version, byte address )
+            : base( port, typeId, name, sn, version, address )
         {
             // Friction is measured continuously, with a minimum spacing of one second between
             // values.

@@ -82,8 +82,8 @@ namespace JALDATIX
         }
         #endregion
 
-        internal GenericSimpleProbe(CKPort port, int id, string factory_no, string version, string change_request_no, byte type_id)
-            : base( port, id, factory_no, version, change_request_no, type_id )
+        internal GenericSimpleProbe(CKPort port, int typeId, string name, string sn, string version, byte address)
+            : base( port, typeId, name, sn, version, address )
         {
             // Every probe starts outside check-calibration mode.
             IsCheckCalMode = false;

@@ -11,7 +11,7 @@ namespace JALDATIX
     {
         bool _writeCalibrationDataPending = false;
 
-        internal Glossymeter(CKPort port, int deviceIndex, string portName, string typeText, string serialNumber, byte typeId) : base(port, deviceIndex, portName, typeText, serialNumber, typeId)
+        internal Glossymeter(CKPort port, int typeId, string name, string sn, string version, byte address) : base(port, typeId, name, sn, version, address)
         {
             this.IsContinuousMeasurement = false;
             this.UsedTriggerMode = TriggerMode.ReedswitchAndApplication;

@@ -20,7 +20,7 @@ namespace JALDATIX
             set { _writeCalibrationDataPending = value; }
         }
 
-        internal InvitroTewameter(CKPort port, int deviceIndex, string portName, string typeText, string serialNumber, byte typeId) : base(port, deviceIndex, portName, typeText, serialNumber, typeId)
+        internal InvitroTewameter(CKPort port, int typeId, string name, string sn, string version, byte address) : base(port, typeId, name, sn, version, address)
         {
             this.IsContinuousMeasurement = true;
             this.UsedTriggerMode = TriggerMode.ReedswitchAndApplication;

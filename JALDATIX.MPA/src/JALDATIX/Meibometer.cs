@@ -16,8 +16,8 @@ namespace JALDATIX
         /// </summary>
         MeasurementMode _currentMeasurementMode = MeasurementMode.RelativeToZeroReference;
         int _maxticks = 30;
-        internal Meibometer(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
-            base(port, versionCode, version, friendlyName, serialNr, address)
+        internal Meibometer(CKPort port, int typeId, string name, string sn, string version, byte address) :
+            base(port, typeId, name, sn, version, address)
         {
         }
 

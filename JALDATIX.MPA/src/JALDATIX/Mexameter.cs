@@ -10,7 +10,7 @@ namespace JALDATIX
     {
         bool _writeCalibrationDataPending = false;
 
-        internal Mexameter(CKPort port, int deviceIndex, string portName, string typeText, string serialNumber, byte typeId) : base(port, deviceIndex, portName, typeText, serialNumber, typeId)
+        internal Mexameter(CKPort port, int typeId, string name, string sn, string version, byte address) : base(port, typeId, name, sn, version, address)
         {
             this.IsContinuousMeasurement = false;
             this.UsedTriggerMode = TriggerMode.ReedswitchAndApplication;

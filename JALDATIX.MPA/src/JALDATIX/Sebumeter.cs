@@ -15,8 +15,8 @@ namespace JALDATIX
         /// </summary>
         SebumeterMeasurementMode _currentMeasurementMode = SebumeterMeasurementMode.RelativeToZeroReference;
         int _maxticks = 30;
-        internal Sebumeter(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
-            base(port, versionCode, version, friendlyName, serialNr, address)
+        internal Sebumeter(CKPort port, int typeId, string name, string sn, string version, byte address) :
+            base(port, typeId, name, sn, version, address)
         {
         }
         public int MaxTicks { get { return this._maxticks; } set { this._maxticks = value; } }

@@ -137,8 +137,8 @@ namespace JALDATIX
         private bool _BeingZeroed = false;
         public bool WriteCalibrationDataPending { get { return _BeingZeroed; } set { _BeingZeroed = value; } }
 
-        internal TewameterProbe(CKPort port, int versionCode, string version, string friendlyName, string serialNr, byte address) :
-            base(port, versionCode, version, friendlyName, serialNr, address)
+        internal TewameterProbe(CKPort port, int typeId, string name, string sn, string version, byte address) :
+            base(port, typeId, name, sn, version, address)
         {
             IsContinuousMeasurement = true;
             // Standard: Application Trigger Mode

@@ -10,9 +10,9 @@ namespace JALDATIX
     {
         #region Constructors
 
-        internal TewameterTriple(CKPort parent, Int32 ID,
-                                 String sn, String fwc, String hwc, Byte nCh)
-        : base(parent, ID, sn, fwc, hwc, nCh)
+        internal TewameterTriple(CKPort port, Int32 typeId,
+                                 String name, String sn, String version, Byte address)
+        : base(port, typeId, name, sn, version, address)
         {
             // Measurements repeat while triggered, no more often than once per second.
             IsContinuousMeasurement = true;

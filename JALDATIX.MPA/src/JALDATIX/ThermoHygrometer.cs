@@ -13,7 +13,7 @@ namespace JALDATIX
         bool _WriteCalibrationDataPending;
 
 
-        internal ThermoHygrometer(CKPort port, int nr, string serial, string productionDate, string version, byte writeProtect): base(port, nr, serial, productionDate, version, writeProtect)
+        internal ThermoHygrometer(CKPort port, int typeId, string name, string sn, string version, byte address): base(port, typeId, name, sn, version, address)
         {
             IsContinuousMeasurement = true;
             UsedTriggerMode = TriggerMode.Application;

@@ -9,9 +9,9 @@ namespace JALDATIX
     {
         #region Constructors
 
-        internal Thermometer(CKPort parent, Int32 ID,
-                             String sn, String fwc, String hwc, Byte nCh)
-            : base(parent, ID, sn, fwc, hwc, nCh)
+        internal Thermometer(CKPort port, Int32 typeId,
+                             String name, String sn, String version, Byte address)
+            : base(port, typeId, name, sn, version, address)
         {
             IsContinuousMeasurement = false;
             UsedTriggerMode         = TriggerMode.ReedswitchAndApplication;
