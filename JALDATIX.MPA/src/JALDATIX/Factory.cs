@@ -206,14 +206,14 @@ namespace JALDATIX
         /// Returns null for a type number the current mode does not map; the detector skips such
         /// probes.
         /// </summary>
-        internal Probe CreateProbe(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte id)
+        internal Probe CreateProbe(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte address)
         {
             if (mode == DispatchMode.Default)
-                return CreateProbeV1(ckPort, mid, serialnumber, versionnumber, id);
+                return CreateProbeV1(ckPort, mid, serialnumber, versionnumber, address);
             if (mode == DispatchMode.Legacy)
-                return CreateProbeV2(ckPort, mid, serialnumber, versionnumber, id);
+                return CreateProbeV2(ckPort, mid, serialnumber, versionnumber, address);
             if (mode == DispatchMode.Extended)
-                return CreateProbeV3(ckPort, mid, serialnumber, versionnumber, id);
+                return CreateProbeV3(ckPort, mid, serialnumber, versionnumber, address);
             return null;
         }
 
@@ -221,59 +221,59 @@ namespace JALDATIX
         /// Default mode table. The first check that matches wins, so ids that appear in more than
         /// one check must keep this order.
         /// </summary>
-        private Probe CreateProbeV1(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte id)
+        private Probe CreateProbeV1(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte address)
         {
             if (mid == (int) MeasurementId.Mid16)
             {
                 return new Corneometer(ckPort, mid, StringTable.Text028(), serialnumber,
-                    versionnumber, id);
+                    versionnumber, address);
             }
             // Accepts both the Mid and the Sensor number for the same probe class.
             if (mid == (int) MeasurementId.Mid23 || mid == (int) SensorId.Sensor2)
             {
-                return new Sebumeter(ckPort, mid, StringTable.Text029(), serialnumber, versionnumber, id);
+                return new Sebumeter(ckPort, mid, StringTable.Text029(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor4)
             {
-                return new Cutometer(ckPort, mid, StringTable.Text030(), serialnumber, versionnumber, id);
+                return new Cutometer(ckPort, mid, StringTable.Text030(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid48)
             {
                 return new CutometerMini(ckPort, mid, StringTable.Text031(), serialnumber, versionnumber,
-                    id);
+                    address);
             }
             if (mid == (int) SensorId.Sensor12)
             {
-                return new AirControl(ckPort, mid, StringTable.Text032(), serialnumber, versionnumber, id);
+                return new AirControl(ckPort, mid, StringTable.Text032(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor18)
             {
-                return new ThermoHygrometer(ckPort, mid, StringTable.Text033(), serialnumber, versionnumber, id);
+                return new ThermoHygrometer(ckPort, mid, StringTable.Text033(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid19)
             {
-                return new Mexameter(ckPort, mid, StringTable.Text034(), serialnumber, versionnumber, id);
+                return new Mexameter(ckPort, mid, StringTable.Text034(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid47)
             {
-                return new Glossymeter(ckPort, mid, StringTable.Text035(), serialnumber, versionnumber, id);
+                return new Glossymeter(ckPort, mid, StringTable.Text035(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid46)
             {
-                return new Colormeter(ckPort, mid, StringTable.Text038(), serialnumber, versionnumber, id);
+                return new Colormeter(ckPort, mid, StringTable.Text038(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid45 || mid == (int) SensorId.Sensor3)
             {
-                return new Phmeter(ckPort, mid, StringTable.Text036(), serialnumber, versionnumber, id);
+                return new Phmeter(ckPort, mid, StringTable.Text036(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid20)
             {
-                return new Tewameter(ckPort, mid, StringTable.Text037(), serialnumber, versionnumber, id);
+                return new Tewameter(ckPort, mid, StringTable.Text037(), serialnumber, versionnumber, address);
             }
             // Both 15 and 9 map to Thermometer here, but in Legacy and Extended only 9 does.
             if (mid == (int) SensorId.Sensor15 || mid == (int) SensorId.Sensor9)
             {
-                return new Thermometer(ckPort, mid, StringTable.Text039(), serialnumber, versionnumber, id);
+                return new Thermometer(ckPort, mid, StringTable.Text039(), serialnumber, versionnumber, address);
             }
             return null;
         }
@@ -283,124 +283,124 @@ namespace JALDATIX
         /// Legacy mode table, which uses Sensor numbers only; Mid-only probes such as CutometerMini
         /// give null here.
         /// </summary>
-        private Probe CreateProbeV2(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte id)
+        private Probe CreateProbeV2(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte address)
         {
             if (mid == (int) SensorId.Sensor1)
             {
                 return new Corneometer(ckPort, mid, StringTable.Text028(), serialnumber,
-                    versionnumber, id);
+                    versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor2)
             {
-                return new Sebumeter(ckPort, mid, StringTable.Text029(), serialnumber, versionnumber, id);
+                return new Sebumeter(ckPort, mid, StringTable.Text029(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor4)
             {
-                return new Cutometer(ckPort, mid, StringTable.Text030(), serialnumber, versionnumber, id);
+                return new Cutometer(ckPort, mid, StringTable.Text030(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor12)
             {
-                return new AirControl(ckPort, mid, StringTable.Text032(), serialnumber, versionnumber, id);
+                return new AirControl(ckPort, mid, StringTable.Text032(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor17)
             {
-                return new AirBoxProbe(ckPort, mid, StringTable.Text040(), serialnumber, versionnumber, id);
+                return new AirBoxProbe(ckPort, mid, StringTable.Text040(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor18)
             {
-                return new ThermoHygrometer(ckPort, mid, StringTable.Text033(), serialnumber, versionnumber, id);
+                return new ThermoHygrometer(ckPort, mid, StringTable.Text033(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor6)
             {
-                return new Mexameter (ckPort, mid, StringTable.Text034(), serialnumber, versionnumber, id);
+                return new Mexameter (ckPort, mid, StringTable.Text034(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor27)
             {
-                return new Glossymeter (ckPort, mid, StringTable.Text035(), serialnumber, versionnumber, id);
+                return new Glossymeter (ckPort, mid, StringTable.Text035(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor33)
             {
                 return new Meibometer(ckPort, mid,
                     StringTable.Text041(), serialnumber, versionnumber,
-                    id);
+                    address);
             }
             if (mid == (int) SensorId.Sensor9)
             {
-                return new Thermometer(ckPort, mid, StringTable.Text039(), serialnumber, versionnumber, id);
+                return new Thermometer(ckPort, mid, StringTable.Text039(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor3)
             {
-                return new Phmeter(ckPort, mid, StringTable.Text036(), serialnumber, versionnumber, id);
+                return new Phmeter(ckPort, mid, StringTable.Text036(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor24)
             {
                 return new Frictiometer(ckPort, mid,
                     StringTable.Text042(), serialnumber, versionnumber,
-                    id);
+                    address);
             }
             if (mid == (int) SensorId.Sensor5)
             {
-                return new Tewameter(ckPort, mid, StringTable.Text037(), serialnumber, versionnumber, id);
+                return new Tewameter(ckPort, mid, StringTable.Text037(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor63)
             {
-                return new TewameterHex(ckPort, mid, StringTable.Text043(), serialnumber, versionnumber, id);
+                return new TewameterHex(ckPort, mid, StringTable.Text043(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor68)
             {
-                return new TewameterNano(ckPort, mid, StringTable.Text044(), serialnumber, versionnumber, id);
+                return new TewameterNano(ckPort, mid, StringTable.Text044(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor41)
             {
-                return new TewameterTriple(ckPort, mid, StringTable.Text045(), serialnumber, versionnumber, id);
+                return new TewameterTriple(ckPort, mid, StringTable.Text045(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor54)
             {
-                return new InvitroTewameter(ckPort, mid, StringTable.Text046(), serialnumber, versionnumber, id);
+                return new InvitroTewameter(ckPort, mid, StringTable.Text046(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor60)
             {
                 return new TewameterProviskin(ckPort, mid, StringTable.Text047(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor61)
             {
-                return new TewameterProbe(ckPort, mid, StringTable.Text048(), serialnumber, versionnumber, id);
+                return new TewameterProbe(ckPort, mid, StringTable.Text048(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor8)
             {
-                return new Colormeter(ckPort, mid, StringTable.Text038(), serialnumber, versionnumber, id);
+                return new Colormeter(ckPort, mid, StringTable.Text038(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor71)
             {
-                return new ColorimeterFlex(ckPort, mid, StringTable.Text049(), serialnumber, versionnumber, id);
+                return new ColorimeterFlex(ckPort, mid, StringTable.Text049(), serialnumber, versionnumber, address);
             }
             // Four different Sensor numbers all create an Indentometer with the same name text.
             if (mid == (int) SensorId.Sensor52)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor65)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor66)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor67)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             // SPFMonoProbe is only mapped in this mode; Extended returns null for 73.
             if (mid == (int) SensorId.Sensor73)
             {
                 return new SPFMonoProbe(ckPort, mid, StringTable.Text051(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             return null;
         }
@@ -409,112 +409,112 @@ namespace JALDATIX
         /// Extended mode table, which joins the Default and Legacy numbers. It has no Meibometer or
         /// SPFMonoProbe, and 15 is not mapped to Thermometer.
         /// </summary>
-        private Probe CreateProbeV3(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte id)
+        private Probe CreateProbeV3(CKPort ckPort, int mid, string serialnumber, string versionnumber, byte address)
         {
             if (mid == (int) MeasurementId.Mid16 || mid == (int) SensorId.Sensor1)
             {
                 return new Corneometer(ckPort, mid, StringTable.Text028(), serialnumber,
-                    versionnumber, id);
+                    versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid23 || mid == (int) SensorId.Sensor2)
             {
-                return new Sebumeter(ckPort, mid, StringTable.Text029(), serialnumber, versionnumber, id);
+                return new Sebumeter(ckPort, mid, StringTable.Text029(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor4)
             {
-                return new Cutometer(ckPort, mid, StringTable.Text030(), serialnumber, versionnumber, id);
+                return new Cutometer(ckPort, mid, StringTable.Text030(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid48)
             {
                 return new CutometerMini(ckPort, mid, StringTable.Text031(), serialnumber, versionnumber,
-                    id);
+                    address);
             }
             if (mid == (int) SensorId.Sensor12)
             {
-                return new AirControl(ckPort, mid, StringTable.Text032(), serialnumber, versionnumber, id);
+                return new AirControl(ckPort, mid, StringTable.Text032(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor17)
             {
-                return new AirBoxProbe(ckPort, mid, StringTable.Text040(), serialnumber, versionnumber, id);
+                return new AirBoxProbe(ckPort, mid, StringTable.Text040(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor18)
             {
-                return new ThermoHygrometer(ckPort, mid, StringTable.Text033(), serialnumber, versionnumber, id);
+                return new ThermoHygrometer(ckPort, mid, StringTable.Text033(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid19 || mid == (int) SensorId.Sensor6)
             {
-                return new Mexameter(ckPort, mid, StringTable.Text034(), serialnumber, versionnumber, id);
+                return new Mexameter(ckPort, mid, StringTable.Text034(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid47 || mid == (int) SensorId.Sensor27)
             {
-                return new Glossymeter(ckPort, mid, StringTable.Text035(), serialnumber, versionnumber, id);
+                return new Glossymeter(ckPort, mid, StringTable.Text035(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor9)
             {
-                return new Thermometer(ckPort, mid, StringTable.Text039(), serialnumber, versionnumber, id);
+                return new Thermometer(ckPort, mid, StringTable.Text039(), serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid45 || mid == (int) SensorId.Sensor3)
             {
-                return new Phmeter(ckPort, mid, StringTable.Text036(), serialnumber, versionnumber, id);
+                return new Phmeter(ckPort, mid, StringTable.Text036(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor24)
             {
                 return new Frictiometer(ckPort, mid,
                     StringTable.Text042(), serialnumber, versionnumber,
-                    id);
+                    address);
             }
             if (mid == (int) MeasurementId.Mid20 || mid == (int) SensorId.Sensor5)
             {
-                return new Tewameter(ckPort, mid, StringTable.Text037(), serialnumber, versionnumber, id);
+                return new Tewameter(ckPort, mid, StringTable.Text037(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor63)
             {
-                return new TewameterHex(ckPort, mid, StringTable.Text043(), serialnumber, versionnumber, id);
+                return new TewameterHex(ckPort, mid, StringTable.Text043(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor68)
             {
-                return new TewameterNano(ckPort, mid, StringTable.Text044(), serialnumber, versionnumber, id);
+                return new TewameterNano(ckPort, mid, StringTable.Text044(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor41)
             {
-                return new TewameterTriple(ckPort, mid, StringTable.Text045(), serialnumber, versionnumber, id);
+                return new TewameterTriple(ckPort, mid, StringTable.Text045(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor54)
             {
-                return new InvitroTewameter(ckPort, mid, StringTable.Text046(), serialnumber, versionnumber, id);
+                return new InvitroTewameter(ckPort, mid, StringTable.Text046(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor60)
             {
                 return new TewameterProviskin(ckPort, mid, StringTable.Text047(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) MeasurementId.Mid46 || mid == (int) SensorId.Sensor8)
             {
-                return new Colormeter(ckPort, mid, StringTable.Text038(), serialnumber, versionnumber, id);
+                return new Colormeter(ckPort, mid, StringTable.Text038(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor71)
             {
-                return new ColorimeterFlex(ckPort, mid, StringTable.Text049(), serialnumber, versionnumber, id);
+                return new ColorimeterFlex(ckPort, mid, StringTable.Text049(), serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor52)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor65)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor66)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             if (mid == (int) SensorId.Sensor67)
             {
                 return new Indentometer(ckPort, mid, StringTable.Text050(),
-                    serialnumber, versionnumber, id);
+                    serialnumber, versionnumber, address);
             }
             return null;
         }
