@@ -14,22 +14,22 @@ namespace JALDATIX
         readonly Cutometer _cuto;
         readonly AirControl _airCtrl;
         readonly AirControl.AutoMode _mode;
-        readonly byte _delayTime;
-        readonly int _loadTime;
-        readonly int _relaxTime;
-        readonly int _sampleTime;
+        readonly byte _repetition;
+        readonly int _pressure;
+        readonly int _onTime;
+        readonly int _offTime;
 
-        internal CutoMeasurement(CKPort port, Broadcast broadCast, Cutometer cuto, AirControl airCtrl, AirControl.AutoMode mode, byte delayTime, int loadTime, int relaxTime, int sampleTime)
+        internal CutoMeasurement(CKPort port, Broadcast broadCast, Cutometer cuto, AirControl airCtrl, AirControl.AutoMode mode, byte repetition, int pressure, int onTime, int offTime)
         {
             _port = port;
             _broadCast = broadCast;
             _cuto = cuto;
             _airCtrl = airCtrl;
             _mode = mode;
-            _delayTime = delayTime;
-            _loadTime = loadTime;
-            _relaxTime = relaxTime;
-            _sampleTime = sampleTime;
+            _repetition = repetition;
+            _pressure = pressure;
+            _onTime = onTime;
+            _offTime = offTime;
         }
 
         #region -- ausgelagerte Variablen ausserhalb der Methode DoMeasurement --
@@ -100,7 +100,7 @@ namespace JALDATIX
             // The air control is started only after the averaged value has been sent, so its data
             // blocks are the next bytes to arrive on the port.
             _airCtrl.SelectProbe();
-            _airCtrl.SetAutoMode(_mode, _delayTime, _loadTime, _relaxTime, _sampleTime);
+            _airCtrl.SetAutoMode(_mode, _repetition, _pressure, _onTime, _offTime);
 
             bool cutoOK = true;
             Queue<byte> dataBuffer = new Queue<byte>();
