@@ -116,12 +116,12 @@ namespace JALDATIX
                 }
                 if (dataBuffer.Count > 0)
                 {
-                    byte probeNr = dataBuffer.First();
+                    byte marker = dataBuffer.First();
 
                     // A data block is 7 bytes: marker, two seconds bytes, a 2 ms tick count, a
                     // state byte and two raw value bytes. When fewer than 7 bytes are queued, the
                     // loop waits for more rather than reading a partial block.
-                    if (probeNr == 0xB3 && dataBuffer.Count >= 7)
+                    if (marker == 0xB3 && dataBuffer.Count >= 7)
                     {
                         var dataBlock = Util.DequeueRange(dataBuffer, 7);
 
@@ -153,7 +153,7 @@ namespace JALDATIX
                             _broadCast.OnCutoMeasurement(new CutometerMeasurementEventArgs(sec, msec, messwert, state, dataBlock) { Probe = _cuto });
                         }
                     }
-                    else if (probeNr == 0xB4 && dataBuffer.Count >= 2)
+                    else if (marker == 0xB4 && dataBuffer.Count >= 2)
                     {
                         // The end block is 2 bytes: the 0xB4 marker and one more byte.
                         var dataBlock = Util.DequeueRange(dataBuffer, 2);
