@@ -64,7 +64,7 @@ namespace JALDATIX
             }
             _cuto.SetAutoMode();
 
-            List<double> tempList = new List<double>();
+            List<double> offsetReadings = new List<double>();
 
             // Messungen auslesen, um einen Mittelwert der letzten messungen zu bilden
             for (int i = 0; i < MAX_AVERAGING_ROUND_COUNTER; i++)
@@ -74,7 +74,7 @@ namespace JALDATIX
                 var result = _cuto.ReadAutoModeMeasureValue();
                 if (result.State.isMeasurementOK && !result.State.isError)         // read OK
                 {
-                    tempList.Add(result.Value[0]);
+                    offsetReadings.Add(result.Value[0]);
                 }
                 else if (result.State.isError)
                 {
@@ -87,14 +87,14 @@ namespace JALDATIX
 
             // An empty list, which happens when none of the ten reads was OK and none flagged an
             // error, ends the measurement as a failure. Dividing by 1000 turns a reading of 1500 into 1.5.
-            if (tempList.Count == 0)
+            if (offsetReadings.Count == 0)
             {
                 _cuto.ResetAutoMode();
                 _cuto.SelectProbe();
                 _broadCast?.OnCutoMeasurement(new CutometerMeasurementEventArgs() { step = CutometerMeasurementEventArgs.StepType.Failure, Probe = _cuto });
                 return;
             }
-            double mean = tempList.Average() / 1000.0;
+            double mean = offsetReadings.Average() / 1000.0;
             _broadCast?.OnCutoMeasurement(new CutometerMeasurementEventArgs(mean) { Probe = _cuto });
 
             // The air control is started only after the averaged value has been sent, so its data

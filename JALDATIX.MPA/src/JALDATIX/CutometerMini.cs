@@ -69,7 +69,7 @@ namespace JALDATIX
             try
             {
                 // Offset: mean of ten resting displacement readings (0xB1 as Cutometer.ReadDisplacement), in mm.
-                List<double> tempList = new List<double>();
+                List<double> offsetReadings = new List<double>();
                 for (int i = 0; i < MAX_AVERAGING_ROUND_COUNTER; i++)
                 {
                     byte[] res = GetPort().DoCommand(4, new byte[] { 0xB1 });
@@ -80,9 +80,9 @@ namespace JALDATIX
                         return;
                     }
                     if (state.isMeasurementOK)
-                        tempList.Add(Util.IntFromTwoByte(res[2], res[3]));
+                        offsetReadings.Add(Util.IntFromTwoByte(res[2], res[3]));
                 }
-                broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs(tempList.Average() / 1000.0) { Probe = this });
+                broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs(offsetReadings.Average() / 1000.0) { Probe = this });
 
                 // Start command laid out like AirControl.SetAutoMode: mode byte (chosen: 0x03, the
                 // fixed M3 mode), cycles, pressure halved into one byte, on/off times in 10 ms units.
