@@ -43,17 +43,17 @@ namespace JALDATIX
                                         new Byte[] {   0xB1});
             ProbeState pfPS = new ProbeState(pfRspBuf[1]);
             // Raw two-byte value in hundredths, e.g. 12345 gives 123.45 g/h/m².
-            Double TEWL = (Int32)Util.IntFromTwoByte(pfRspBuf[2], pfRspBuf[3]) / 100.0; // g/h/m²
+            Double TEWL = Util.IntFromTwoByte(pfRspBuf[2], pfRspBuf[3]) / 100.0; // g/h/m²
             Byte[] tfRspBuf;
             // The second command carries a subcommand byte, so the expected reply is 11 bytes and
             // the values start at index 3, not 2.
             tfRspBuf = GetPort().DoCommand(11,
                                         new Byte[] {   0xB1, 0x03});
             ProbeState tfPS = new ProbeState(tfRspBuf[1]);
-            Double t1 = (Int32)Util.IntFromTwoByte(tfRspBuf[3],  tfRspBuf[4])  / 100.0;
-            Double t2 = (Int32)Util.IntFromTwoByte(tfRspBuf[5],  tfRspBuf[6])  / 100.0;
-            Double t3 = (Int32)Util.IntFromTwoByte(tfRspBuf[7],  tfRspBuf[8])  / 100.0;
-            Double t4 = (Int32)Util.IntFromTwoByte(tfRspBuf[9],  tfRspBuf[10]) / 100.0;
+            Double t1 = Util.IntFromTwoByte(tfRspBuf[3],  tfRspBuf[4])  / 100.0;
+            Double t2 = Util.IntFromTwoByte(tfRspBuf[5],  tfRspBuf[6])  / 100.0;
+            Double t3 = Util.IntFromTwoByte(tfRspBuf[7],  tfRspBuf[8])  / 100.0;
+            Double t4 = Util.IntFromTwoByte(tfRspBuf[9],  tfRspBuf[10]) / 100.0;
             // A TEWL above 650 is reported as 0, not clamped to 650.
             if (TEWL > 650) { TEWL = 0; }
             // t1 and t3 are capped at 50 and t2 and t4 at 100, so the two pairs differ in range.

@@ -43,7 +43,7 @@ namespace JALDATIX
                                         new Byte[] { 0xB1 });
             ProbeState pfPS = new ProbeState(pfRspBuf[1]);
             // Raw two-byte value in hundredths of g/h/m², e.g. 650 raw gives 6.5.
-            Double TEWL = (Int32)Util.IntFromTwoByte(pfRspBuf[2], pfRspBuf[3]) / 100.0; // g/h/m²
+            Double TEWL = Util.IntFromTwoByte(pfRspBuf[2], pfRspBuf[3]) / 100.0; // g/h/m²
 
             // The returned task is not awaited, so this call causes no pause before the next
             // command.
@@ -55,10 +55,10 @@ namespace JALDATIX
             tfRspBuf = GetPort().DoCommand(10,
                                         new Byte[] { 0xB2 });
             ProbeState tfPS = new ProbeState(tfRspBuf[1]);
-            Double t1 = (Int32)Util.IntFromTwoByte(tfRspBuf[2], tfRspBuf[3]) / 100.0;
-            Double t2 = (Int32)Util.IntFromTwoByte(tfRspBuf[4], tfRspBuf[5]) / 100.0;
-            Double t3 = (Int32)Util.IntFromTwoByte(tfRspBuf[6], tfRspBuf[7]) / 100.0;
-            Double t4 = (Int32)Util.IntFromTwoByte(tfRspBuf[8], tfRspBuf[9]) / 100.0;
+            Double t1 = Util.IntFromTwoByte(tfRspBuf[2], tfRspBuf[3]) / 100.0;
+            Double t2 = Util.IntFromTwoByte(tfRspBuf[4], tfRspBuf[5]) / 100.0;
+            Double t3 = Util.IntFromTwoByte(tfRspBuf[6], tfRspBuf[7]) / 100.0;
+            Double t4 = Util.IntFromTwoByte(tfRspBuf[8], tfRspBuf[9]) / 100.0;
             // A TEWL above 650 becomes 0; t1 and t3 are capped at 50, and t2 and t4 at 100.
             if (TEWL > 650) { TEWL = 0; }
             if (t1 > 50) { t1 = 50; }

@@ -41,9 +41,9 @@ namespace JALDATIX
                                           new Byte[] { 0xB1 });
             // Only this state is returned; the state of the temperature reply is ignored.
             ProbeState pfPS = new ProbeState(rspBufTEWL[1]);
-            Double TEWL1 = (Int32)Util.IntFromTwoByte(rspBufTEWL[2], rspBufTEWL[3]) / 100.0; // g/h/m²
-            Double TEWL2 = (Int32)Util.IntFromTwoByte(rspBufTEWL[4], rspBufTEWL[5]) / 100.0; // g/h/m²
-            Double TEWL3 = (Int32)Util.IntFromTwoByte(rspBufTEWL[6], rspBufTEWL[7]) / 100.0; // g/h/m²
+            Double TEWL1 = Util.IntFromTwoByte(rspBufTEWL[2], rspBufTEWL[3]) / 100.0; // g/h/m²
+            Double TEWL2 = Util.IntFromTwoByte(rspBufTEWL[4], rspBufTEWL[5]) / 100.0; // g/h/m²
+            Double TEWL3 = Util.IntFromTwoByte(rspBufTEWL[6], rspBufTEWL[7]) / 100.0; // g/h/m²
 
             Byte[] rspBufTemps;
             // Reply is 26 bytes: state at index 1, then 3 heads with 4 values of 2 bytes each, 8
@@ -51,20 +51,20 @@ namespace JALDATIX
             rspBufTemps = GetPort().DoCommand(26,
                                            new Byte[] { 0xB2 });
             ProbeState tfPS = new ProbeState(rspBufTemps[1]);
-            Double p1t1 = (Int32)Util.IntFromTwoByte(rspBufTemps[2],   rspBufTemps[3])  / 100.0;
-            Double p1t2 = (Int32)Util.IntFromTwoByte(rspBufTemps[4],   rspBufTemps[5])  / 100.0;
-            Double p1t3 = (Int32)Util.IntFromTwoByte(rspBufTemps[6],   rspBufTemps[7])  / 100.0;
-            Double p1t4 = (Int32)Util.IntFromTwoByte(rspBufTemps[8],   rspBufTemps[9])  / 100.0;
+            Double p1t1 = Util.IntFromTwoByte(rspBufTemps[2],   rspBufTemps[3])  / 100.0;
+            Double p1t2 = Util.IntFromTwoByte(rspBufTemps[4],   rspBufTemps[5])  / 100.0;
+            Double p1t3 = Util.IntFromTwoByte(rspBufTemps[6],   rspBufTemps[7])  / 100.0;
+            Double p1t4 = Util.IntFromTwoByte(rspBufTemps[8],   rspBufTemps[9])  / 100.0;
 
-            Double p2t1 = (Int32)Util.IntFromTwoByte(rspBufTemps[10],  rspBufTemps[11]) / 100.0;
-            Double p2t2 = (Int32)Util.IntFromTwoByte(rspBufTemps[12],  rspBufTemps[13]) / 100.0;
-            Double p2t3 = (Int32)Util.IntFromTwoByte(rspBufTemps[14],  rspBufTemps[15]) / 100.0;
-            Double p2t4 = (Int32)Util.IntFromTwoByte(rspBufTemps[16],  rspBufTemps[17]) / 100.0;
+            Double p2t1 = Util.IntFromTwoByte(rspBufTemps[10],  rspBufTemps[11]) / 100.0;
+            Double p2t2 = Util.IntFromTwoByte(rspBufTemps[12],  rspBufTemps[13]) / 100.0;
+            Double p2t3 = Util.IntFromTwoByte(rspBufTemps[14],  rspBufTemps[15]) / 100.0;
+            Double p2t4 = Util.IntFromTwoByte(rspBufTemps[16],  rspBufTemps[17]) / 100.0;
 
-            Double p3t1 = (Int32)Util.IntFromTwoByte(rspBufTemps[18],  rspBufTemps[19]) / 100.0;
-            Double p3t2 = (Int32)Util.IntFromTwoByte(rspBufTemps[20],  rspBufTemps[21]) / 100.0;
-            Double p3t3 = (Int32)Util.IntFromTwoByte(rspBufTemps[22],  rspBufTemps[23]) / 100.0;
-            Double p3t4 = (Int32)Util.IntFromTwoByte(rspBufTemps[24],  rspBufTemps[25]) / 100.0;
+            Double p3t1 = Util.IntFromTwoByte(rspBufTemps[18],  rspBufTemps[19]) / 100.0;
+            Double p3t2 = Util.IntFromTwoByte(rspBufTemps[20],  rspBufTemps[21]) / 100.0;
+            Double p3t3 = Util.IntFromTwoByte(rspBufTemps[22],  rspBufTemps[23]) / 100.0;
+            Double p3t4 = Util.IntFromTwoByte(rspBufTemps[24],  rspBufTemps[25]) / 100.0;
 
             // Each head gets the same limits: TEWL above 650 becomes 0, t1 and t3 are capped at
             // 50, t2 and t4 at 100.

@@ -37,7 +37,7 @@ namespace JALDATIX
             Byte[] rspBuf = GetPort().DoCommand(4,
                                              new Byte[] { 0xB1 });
             ProbeState ps = new ProbeState(rspBuf[1]);
-            Double temperature = (Int32)Util.IntFromTwoByte(rspBuf[2], rspBuf[3]) / 100.0; // C
+            Double temperature = Util.IntFromTwoByte(rspBuf[2], rspBuf[3]) / 100.0; // C
             return new ProbeMeasureValue(ps, new Double[] { temperature });
         }
 
