@@ -66,9 +66,7 @@ namespace JALDATIX
 
             // Value order: TEWL, MET, RH, ambient temperature, ambient humidity.
             double[] values = new double[5] { tewl, met, rh, ambientTemperature, ambientHumidity };
-            ProbeMeasureValue probeMeasureValue = new ProbeMeasureValue(state, values);
-
-            return probeMeasureValue;
+            return new ProbeMeasureValue(state, values);
         }
 
         protected override String ErrorMessage(int code)

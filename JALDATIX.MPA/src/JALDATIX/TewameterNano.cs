@@ -132,8 +132,7 @@ namespace JALDATIX
                 if (probeState.isError == true)
                 {
                     // Measurements not received.
-                    ProbeMeasureValue ErrorValue = new ProbeMeasureValue(probeState, measData);
-                    return ErrorValue;
+                    return new ProbeMeasureValue(probeState, measData);
                 }
                 else
                 {
@@ -146,8 +145,7 @@ namespace JALDATIX
                         measData[WavelenghtNo + i] = Util.IntFromTwoByte(rspBuf[5 + i * NoOfBytesPerWave],
                                                                          rspBuf[6 + i * NoOfBytesPerWave]) * 0.01;
                     }
-                    ProbeMeasureValue mValues = new ProbeMeasureValue(probeState, measData);
-                    return mValues;
+                    return new ProbeMeasureValue(probeState, measData);
                 }
             }
             else
@@ -162,8 +160,7 @@ namespace JALDATIX
             // first and expecting only a 2-byte reply.
             Byte[] data = new Byte[] { 0xB3 };
             Byte[] rspBuf = GetPort().DoCommand(2, data);
-            ProbeState probeState = new ProbeState(rspBuf[1]);
-            return probeState;
+            return new ProbeState(rspBuf[1]);
         }
 
         /// <summary>

@@ -160,8 +160,7 @@ namespace JALDATIX
                 if (probeState.isError == true)
                 {
                     // Measurements not received.
-                    ProbeMeasureValue ErrorValue = new ProbeMeasureValue(probeState, Values);
-                    return ErrorValue;
+                    return new ProbeMeasureValue(probeState, Values);
                 }
                 else
                 {
@@ -174,8 +173,7 @@ namespace JALDATIX
                         Values[WavelenghtNo + i] = Util.IntFromTwoByte(rspBuf[5 + i * NoOfBytesPerWave],
                                                                        rspBuf[6 + i * NoOfBytesPerWave]) * 0.01;
                     }
-                    ProbeMeasureValue mValues = new ProbeMeasureValue(probeState, Values);
-                    return mValues;
+                    return new ProbeMeasureValue(probeState, Values);
                 }
             }
             else
@@ -192,8 +190,7 @@ namespace JALDATIX
             // index 1 of a 2-byte reply.
             Byte[] data = new Byte[] { 0xB3 };
             Byte[] rspBuf = GetPort().DoCommand(2, data);
-            ProbeState probeState = new ProbeState(rspBuf[1]);
-            return probeState;
+            return new ProbeState(rspBuf[1]);
         }
 
         /// <summary>
