@@ -483,8 +483,7 @@ namespace JALDATIX
                 throw new SPFMonoException("No system error received.");
             }
 
-            var systemError = new SPFMonoSystemError(res[0]);
-            return systemError;
+            return new SPFMonoSystemError(res[0]);
         }
 
         protected override string ErrorMessage(int code)

@@ -79,8 +79,7 @@ namespace JALDATIX
             // Stored in hundredths, rounding half up for non-negative input: 0.125 gives 13; byte
             // order follows the machine.
             short j = (short)(source * 100.0 + 0.5);
-            byte[] returnMe = BitConverter.GetBytes(j);
-            return returnMe;
+            return BitConverter.GetBytes(j);
         }
 
         public static double LinearInterPolation(double x1, double y1, double x2, double y2, double x)
