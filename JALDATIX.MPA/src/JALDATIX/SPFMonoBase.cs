@@ -403,12 +403,12 @@ namespace JALDATIX
             var para = new byte[paralen];
 
             Console.WriteLine(string.Format("Number of expected bytes in respond: {0}", paralen));
-            byte senderid = 0;
+            byte payloadLength = 0;
             if (paralen > 0)
             {
                 SPFMonoUArtState uArtState = (SPFMonoUArtState)para[1];
-                senderid = para[2];
-                var receivercrc16 = BitConverter.ToUInt16(para.Skip(3 + senderid).ToArray(), 0);
+                payloadLength = para[2];
+                var receivercrc16 = BitConverter.ToUInt16(para.Skip(3 + payloadLength).ToArray(), 0);
 
                 if (uArtState.isError)
                 {
@@ -421,7 +421,7 @@ namespace JALDATIX
                 throw new SPFMonoException("Error: Probe did not respond.");
             }
 
-            Console.WriteLine(string.Format("Number of bytes in respond: {0}", senderid));
+            Console.WriteLine(string.Format("Number of bytes in respond: {0}", payloadLength));
 
             if (ev.isError)
             {
@@ -429,8 +429,8 @@ namespace JALDATIX
                 throw new SPFMonoException(string.Format("SPF Mono Probe threw error BB ({0}) on reading calibration ({1}).", ev, err));
             }
 
-            // Returns at most senderid bytes following a 3-byte header.
-            return para.Skip(3).Take(senderid).ToArray();
+            // Returns at most payloadLength bytes following a 3-byte header.
+            return para.Skip(3).Take(payloadLength).ToArray();
         }
 
         /// <summary>
