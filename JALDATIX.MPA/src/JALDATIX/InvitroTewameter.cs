@@ -151,35 +151,35 @@ namespace JALDATIX
 
 
         /// <summary>
-        /// Averages the samples, divides by the fixed rate of 3600 and multiplies by the sample
-        /// count.
+        /// Sums the trapezoid midpoints of the samples, divides by the 3600 seconds of an hour and
+        /// multiplies by the sample count.
         /// </summary>
         public static double GetSSWLPerSec(double[] data)
         {
-            int sampleFreq = 3600;
+            int secondsPerHour = 3600;
             int nSamples = data.Length;
 
-            return avgData(data) / sampleFreq * nSamples;
+            return TrapezIntegratedValue(data) / secondsPerHour * nSamples;
         }
 
         /// <summary>
         /// With several samples this adds up the trapezoid midpoints instead of dividing by the
         /// count: {2, 4, 6} gives 3 + 5 = 8.
         /// </summary>
-        private static double avgData(double[] data)
+        private static double TrapezIntegratedValue(double[] data)
         {
-            double avgd = 0;
+            double integratedValue = 0;
             if (1 == data.Length)
             {
-                avgd = data[0];
+                integratedValue = data[0];
             }
             else
             {
                 // An empty array skips the loop and returns 0.
                 for (int i = 1; i < data.Length; i++)
-                    avgd += (data[i - 1] + data[i]) / 2;
+                    integratedValue += (data[i - 1] + data[i]) / 2;
             }
-            return avgd;
+            return integratedValue;
         }
 
 
