@@ -113,26 +113,26 @@ namespace JALDATIX
             int nSensors = 2;
 
             // The result always holds four values, so on error the caller still gets four zeros.
-            double[] ptr = new double[nProbes * nSensors];
+            double[] zeros = new double[nProbes * nSensors];
 
-            ProbeState pState = SelectProbe();          if (pState.isError) return new ProbeMeasureValue(pState, ptr);
+            ProbeState pState = SelectProbe();          if (pState.isError) return new ProbeMeasureValue(pState, zeros);
 
             byte[] data = new byte[2] { 0xB3, 0x01 };
             // Reply length is 3 header bytes plus 4 bytes per sensor, 11 bytes in all.
             byte[] bytes = GetPort().DoCommand((byte)(3 + (bytesPerProbe * nSensors)), data);
 
             pState = new ProbeState(bytes[2]);
-                                        if (pState.isError) return new ProbeMeasureValue(pState, ptr);
+                                        if (pState.isError) return new ProbeMeasureValue(pState, zeros);
 
             // Each sensor uses 4 bytes: its first offset goes to slot i and its second to slot i +
             // 2, both in hundredths.
             for (int i = 0; i < nSensors; i++)
             {
-                ptr[i] = Util.IntFromTwoByte(bytes[3 + i * 4], bytes[4 + i * 4]) * 0.01;
-                ptr[i + nSensors] = Util.IntFromTwoByte(bytes[5 + i * 4], bytes[6 + i * 4]) * 0.01;
+                zeros[i] = Util.IntFromTwoByte(bytes[3 + i * 4], bytes[4 + i * 4]) * 0.01;
+                zeros[i + nSensors] = Util.IntFromTwoByte(bytes[5 + i * 4], bytes[6 + i * 4]) * 0.01;
             }
 
-            return new ProbeMeasureValue(pState, ptr);
+            return new ProbeMeasureValue(pState, zeros);
         }
 
         public ProbeState WriteCalibrationOffset()
