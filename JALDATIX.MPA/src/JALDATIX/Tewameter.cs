@@ -99,7 +99,7 @@ namespace JALDATIX
 
         public ProbeMeasureValue ReadZeroOffsets()
         {
-            const int entiresPerChannel = 4;
+            const int entriesPerChannel = 4;
             const int probCnt = 2;
             const int chCnt = 2;
 
@@ -115,7 +115,7 @@ namespace JALDATIX
             var cmd = new byte[] { 0xB3, 0x01 };
             // Each channel takes 4 bytes, two 2-byte values. zeros[0..1] hold each channel's first
             // value and zeros[2..3] its second. Channel 1 reads bytes 7-8 and 9-10.
-            var dataRead = GetPort().DoCommand(3 + entiresPerChannel * chCnt, cmd);
+            var dataRead = GetPort().DoCommand(3 + entriesPerChannel * chCnt, cmd);
             response = new ProbeState(dataRead[2]);
             if (response.isError)
             {
@@ -124,8 +124,8 @@ namespace JALDATIX
 
             for (int i = 0; i < chCnt; i++)
             {
-                zeros[i] = Util.IntFromTwoByte(dataRead[3 + i * entiresPerChannel], dataRead[4 + i * entiresPerChannel]) * 0.01;
-                zeros[i + chCnt] = Util.IntFromTwoByte(dataRead[5 + i * entiresPerChannel], dataRead[6 + i * entiresPerChannel]) * 0.01;
+                zeros[i] = Util.IntFromTwoByte(dataRead[3 + i * entriesPerChannel], dataRead[4 + i * entriesPerChannel]) * 0.01;
+                zeros[i + chCnt] = Util.IntFromTwoByte(dataRead[5 + i * entriesPerChannel], dataRead[6 + i * entriesPerChannel]) * 0.01;
 
             }
 
