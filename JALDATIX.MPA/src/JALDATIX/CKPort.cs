@@ -310,7 +310,7 @@ namespace JALDATIX
                 if (ftStatus != FTDI.FT_STATUS.FT_OK)
                 { throw new Exception("Failed at FTDI.RestartInTask with " + ftStatus.ToString() + "."); }
                 // Latency goes back to 2 ms after every purge.
-                MyFtdiDevice.SetLatency(2);
+                MyFtdiDevice.SetLatency(latency);
             }
             else
             {
