@@ -327,8 +327,8 @@ namespace JALDATIX
         {
             if (uart_mode)
             {
-                uint badToReadSize = 0;
-                ftStatus = MyFtdiDevice.GetRxBytesAvailable(ref badToReadSize);
+                uint bytesAvailable = 0;
+                ftStatus = MyFtdiDevice.GetRxBytesAvailable(ref bytesAvailable);
                 if (ftStatus != FTDI.FT_STATUS.FT_OK)
                 { throw new Exception("Failed to GetRxBytesAvailable Serial Port with " + ftStatus.ToString() + "."); }
 
@@ -336,9 +336,9 @@ namespace JALDATIX
 
                 // Sized before the 10 ms sleep, so bytes arriving during the sleep stay for the
                 // next read.
-                byte[] readBuffer = new byte[badToReadSize];
+                byte[] readBuffer = new byte[bytesAvailable];
                 uint readSize = 0;
-                ftStatus = MyFtdiDevice.Read(readBuffer, badToReadSize, ref readSize);
+                ftStatus = MyFtdiDevice.Read(readBuffer, bytesAvailable, ref readSize);
                 if (ftStatus != FTDI.FT_STATUS.FT_OK)
                 { throw new Exception("Failed to read from Serial Port with " + ftStatus.ToString() + "."); }
 
@@ -346,9 +346,9 @@ namespace JALDATIX
             }
             else
             {
-                byte[] dummyBuffer = new byte[CKSerialPort.BytesToRead];
-                CKSerialPort.Read(dummyBuffer, 0, dummyBuffer.Length);
-                return dummyBuffer;
+                byte[] readBuffer = new byte[CKSerialPort.BytesToRead];
+                CKSerialPort.Read(readBuffer, 0, readBuffer.Length);
+                return readBuffer;
             }
         }
 
