@@ -63,7 +63,7 @@ namespace JALDATIX
             return rv;
         }
 
-        private static void Matrix_TempHum_FromBytes(Byte[] b, uint nRows, uint nCols, out double[,] rH, out double[,] t, int start = 0)
+        private static void Matrix_TempHum_FromBytes(Byte[] b, uint nRows, uint nCols, out double[,] t, out double[,] rH, int start = 0)
         {
             // Requires 8 bytes per cell, 4 for each of the two matrices.
             if (b.Length < 8 * nRows * nCols) throw new TewameterHex.TewameterHexCalibrationCorruptException("Calibration dataset length mismatch");
@@ -98,8 +98,8 @@ namespace JALDATIX
                         byteRH.Reverse();
                     }
 
-                    rH[row, col] = BitConverter.ToSingle(byteT, 0);
-                    t[row, col] = BitConverter.ToSingle(byteRH, 0);
+                    t[row, col] = BitConverter.ToSingle(byteT, 0);
+                    rH[row, col] = BitConverter.ToSingle(byteRH, 0);
 
                     offsetT += 4;
                     offsetRH += 4;
