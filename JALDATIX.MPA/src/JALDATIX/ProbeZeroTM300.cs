@@ -45,8 +45,8 @@ namespace JALDATIX
 
             // Layout: bytes 0-3 version, 4 rows, 5 cols, 6 rH_std, 10 T_std, 14 TEWL_std, 18-24
             // date, matrices from 25. Neither version nor CRC is checked here.
-            ushort rows = (ushort)data[4];
-            ushort cols = (ushort)data[5];
+            ushort rows = data[4];
+            ushort cols = data[5];
 
             rv = new ProbeZeroTM300(rows, cols);
 
@@ -247,8 +247,8 @@ namespace JALDATIX
                     calVersionMinor);
             }
 
-            UInt16 n_rows = (ushort)data[4];
-            UInt16 n_cols = (ushort)data[5];
+            UInt16 n_rows = data[4];
+            UInt16 n_cols = data[5];
 
             // 35 is a 33-byte header plus a 2-byte CRC, with 4 bytes per cell. A 1x6 grid must be
             // 59 bytes.
