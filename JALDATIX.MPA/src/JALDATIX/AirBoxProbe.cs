@@ -51,9 +51,9 @@ namespace JALDATIX
         /// <summary>
         /// Messen von RAW-Messungen: G,P,D
         /// </summary>
-        /// <param name="messureType">The messure type.</param>
+        /// <param name="measureType">The measure type.</param>
         /// <returns></returns>
-        internal ProbeMeasureValue ReadValue(byte messureType)
+        internal ProbeMeasureValue ReadValue(byte measureType)
         {
             // An error on selection is read but not returned; the read goes ahead with the error
             // state attached.
@@ -61,9 +61,9 @@ namespace JALDATIX
             if (ps.isError)
                 ReadError();
             double d;
-            if (AirBoxCmd.CmdMeasure == messureType)
+            if (AirBoxCmd.CmdMeasure == measureType)
             {
-                byte[] res = GetPort().DoCommand(3, new byte[] { messureType });
+                byte[] res = GetPort().DoCommand(3, new byte[] { measureType });
                 // CmdMeasure returns a single byte, doubled; every other type returns a two-byte
                 // value.
                 d = res[2] * 2;    // G Gerätegröße
@@ -71,7 +71,7 @@ namespace JALDATIX
             }
             else
             {
-                byte[] res = GetPort().DoCommand(4, new byte[] { messureType });
+                byte[] res = GetPort().DoCommand(4, new byte[] { measureType });
                 d = Util.IntFromTwoByte(res[2], res[3]);    // P Peak, D Distance
                 return new ProbeMeasureValue(ps, new double[] { d });
             }
