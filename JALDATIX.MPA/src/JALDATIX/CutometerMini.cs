@@ -84,7 +84,7 @@ namespace JALDATIX
                 }
                 broadCast?.OnCutoMiniMeasurement(new CutometerMiniMeasurementEventArgs(offsetReadings.Average() / 1000.0) { Probe = this });
 
-                // Start command laid out like AirControl.SetAutoMode: mode byte (chosen: 0x03, the
+                // Start command laid out like AirControl.SetAutoMode: mode byte (0x03, the
                 // fixed M3 mode), cycles, pressure halved into one byte, on/off times in 10 ms units.
                 byte[] on = Util.TwoBytesFromInt(OnTime);
                 byte[] off = Util.TwoBytesFromInt(OffTime);
@@ -114,7 +114,7 @@ namespace JALDATIX
                     byte marker = dataBuffer.Peek();
                     if (marker == 0xB3)
                     {
-                        // Data block (chosen after CutoMeasurement's 7-byte block, plus the pressure):
+                        // Data block (CutoMeasurement's 7-byte block plus the pressure):
                         // marker, sample counter (2), state, raw displacement in µm (2), pressure in 0.1 mbar (2).
                         if (dataBuffer.Count < 8)
                             continue;

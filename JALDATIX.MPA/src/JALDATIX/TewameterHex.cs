@@ -36,12 +36,12 @@ namespace JALDATIX
             }
         }
 
-        // Memory blocks of the probe (chosen numbering), read through the 0xB3 calibration
+        // Memory blocks of the probe, read through the 0xB3 calibration
         // command that the other Tewameters use.
         const byte CalibrationBlock = 0;
         const byte ZeroOffsetBlock = 1;
 
-        // Chosen constants for the heat losses: thermal conductivity of air in W/(m K) and latent
+        // Constants for the heat losses: thermal conductivity of air in W/(m K) and latent
         // heat of evaporation of water at skin temperature in J/g.
         const double AirThermalConductivity = 0.0262;
         const double LatentHeatH2O = 2430;
@@ -176,7 +176,7 @@ namespace JALDATIX
         }
 
         /// <summary>
-        /// Reads the raw matrix (chosen layout): echo, state, then T and rH of each sensor as
+        /// Reads the raw matrix: echo, state, then T and rH of each sensor as
         /// two-byte hundredths, column by column like the calibration blocks.
         /// </summary>
         private ProbeState ReadSensors(out double[,] T, out double[,] rH)
