@@ -54,8 +54,8 @@ namespace CutometerAnalysis
             // them.
             if (sT > 9)
             {
-                m1Results.FitLowerCurve = ToMX18Sample(cutometerAlgorithms.Fparams.FitLowerCurve);
-                m1Results.FitUpperCurve = ToMX18Sample(cutometerAlgorithms.Fparams.FitUpperCurve);
+                m1Results.FitLowerCurve = ToMPA580Samples(cutometerAlgorithms.Fparams.FitLowerCurve);
+                m1Results.FitUpperCurve = ToMPA580Samples(cutometerAlgorithms.Fparams.FitUpperCurve);
             }
             // The IP values are taken from Qparams in every case, whatever the sampling time.
             m1Results.IP_Extension = cutometerAlgorithms.Qparams.IP_Extension;
@@ -163,8 +163,8 @@ namespace CutometerAnalysis
             results.SetQparameters(cutometerAlgorithms.Qparams);
             if (sT > 9)
             {
-                m1Results.FitLowerCurve = ToMX18Sample(cutometerAlgorithms.Fparams.FitLowerCurve);
-                m1Results.FitUpperCurve = ToMX18Sample(cutometerAlgorithms.Fparams.FitUpperCurve);
+                m1Results.FitLowerCurve = ToMPA580Samples(cutometerAlgorithms.Fparams.FitLowerCurve);
+                m1Results.FitUpperCurve = ToMPA580Samples(cutometerAlgorithms.Fparams.FitUpperCurve);
             }
             else
             {
@@ -208,7 +208,7 @@ namespace CutometerAnalysis
         /// Reverse mapping of ToCutometerSample. Its constructor arguments go in the order depth,
         /// pressure, count, and input order is kept.
         /// </summary>
-        internal static List<MPA580Sample> ToMX18Sample(IEnumerable<CutometerSample> samples)
+        internal static List<MPA580Sample> ToMPA580Samples(IEnumerable<CutometerSample> samples)
         {
             List<MPA580Sample> sampleList = new List<MPA580Sample>();
             foreach (CutometerSample cutometerSample in samples)
