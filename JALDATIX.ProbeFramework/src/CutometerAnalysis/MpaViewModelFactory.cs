@@ -9,25 +9,25 @@ namespace CutometerAnalysis
     {
         public static List<IMPAWrapperViewModel> ToViewModels( IEnumerable<IMPAWrapper> mpaWrappers )
         {
-            List<IMPAWrapperViewModel> wrappers = new List<IMPAWrapperViewModel>();
-            foreach( IMPAWrapper probeWrapper in mpaWrappers )
+            List<IMPAWrapperViewModel> viewModels = new List<IMPAWrapperViewModel>();
+            foreach( IMPAWrapper mpaWrapper in mpaWrappers )
             {
-                IMPAWrapperViewModel wrapper = ToViewModel( probeWrapper );
-                if( wrapper != null )
+                IMPAWrapperViewModel viewModel = ToViewModel( mpaWrapper );
+                if( viewModel != null )
                 {
-                    wrappers.Add( wrapper );
+                    viewModels.Add( viewModel );
                 }
             }
 
-            return wrappers;
+            return viewModels;
         }
 
         public static IMPAWrapperViewModel ToViewModel( IMPAWrapper mpaWrapper )
         {
             // Only SimpleMPAWrapper gets a view model. Any other IMPAWrapper implementation, or
             // null, yields null, and ToViewModels drops it.
-            return mpaWrapper is SimpleMPAWrapper assessedmpaWrapper
-                    ? new SimpleMPAWrapperViewModel( assessedmpaWrapper )
+            return mpaWrapper is SimpleMPAWrapper simpleMpaWrapper
+                    ? new SimpleMPAWrapperViewModel( simpleMpaWrapper )
                     : default;
         }
     }

@@ -19,10 +19,10 @@ namespace CutometerAnalysis
             var probeWrapperViewModels = new List<IProbeWrapperViewModel>();
             foreach (var probeWrapper in probeWrappers)
             {
-                var tmp = ToViewModel(probeWrapper);
-                if (tmp != null)
+                var viewModel = ToViewModel(probeWrapper);
+                if (viewModel != null)
                 {
-                    probeWrapperViewModels.Add(tmp);
+                    probeWrapperViewModels.Add(viewModel);
                 }
             }
             return probeWrapperViewModels;

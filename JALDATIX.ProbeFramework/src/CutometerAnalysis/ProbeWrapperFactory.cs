@@ -21,10 +21,10 @@ namespace CutometerAnalysis
 
             foreach (var probe in probes)
             {
-                var tmp = WrapProbe(probe, mpa);
-                if (tmp != null)
+                var wrapper = WrapProbe(probe, mpa);
+                if (wrapper != null)
                 {
-                    wrapperlist.Add(tmp);
+                    wrapperlist.Add(wrapper);
                 }
             }
             return wrapperlist;
