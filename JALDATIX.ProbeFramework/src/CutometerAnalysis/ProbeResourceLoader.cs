@@ -17,7 +17,7 @@ namespace CutometerAnalysis
         {
             // Any model not listed here falls back to the same resource name as Unknown, so an
             // unlisted model never throws at this step.
-            string resourcerName = modelEnum switch
+            string resourceName = modelEnum switch
             {
                 ProbeModel.Unknown => StringTable.LookupString38(),
                 ProbeModel.Sebumeter => StringTable.LookupString39(),
@@ -41,12 +41,11 @@ namespace CutometerAnalysis
 
             try
             {
-                string path = resourcerName;
                 // Resources are read from the assembly that holds this class, not from the calling
                 // assembly.
                 Assembly assembly = Assembly.GetAssembly(typeof(ProbeResourceLoader));
 
-                using (Stream stream = assembly.GetManifestResourceStream(path))
+                using (Stream stream = assembly.GetManifestResourceStream(resourceName))
                 {
                     // A name with no matching resource gives a null stream, which ends in a null
                     // result rather than an exception.
