@@ -189,10 +189,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
                 // If neither mapping matched, GetValueOrDefault supplies the enum's zero value.
                 // The raw device code and message are still passed along.
-                var probeMeasurementEventArgs =
-                    new ProbeErrorEventArgsBase(errorCode.GetValueOrDefault(), probeErrorEventArgs.Error.ErrorCode, probeErrorEventArgs.Error.ErrorMessage);
-
-                OnProbeError(probeMeasurementEventArgs);
+                OnProbeError(new ProbeErrorEventArgsBase(errorCode.GetValueOrDefault(), probeErrorEventArgs.Error.ErrorCode, probeErrorEventArgs.Error.ErrorMessage));
             }
         }
 
