@@ -95,9 +95,9 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 				case CutometerMeasurementEventArgs.StepType.MeasureValues:
 
 					CurrentPressureMbar = (int)e.pressure;
-					var handleAntwortMessungValue = new CTMiniSample(e.value, e.pressure, e.counter);
+					var sample = new CTMiniSample(e.value, e.pressure, e.counter);
 
-					newMeasurementEventArgs = new CTMiniMeasurementEventArgs(AdvancedProbeMeasurementEventType.MeasurementTick, handleAntwortMessungValue)
+					newMeasurementEventArgs = new CTMiniMeasurementEventArgs(AdvancedProbeMeasurementEventType.MeasurementTick, sample)
 					{
 						Offset = e.offset
 					};
