@@ -113,8 +113,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
 
 					IsMeasuring = false;
 
-					var errorEvent = new ProbeErrorEventArgsBase(ProbeErrorCode.CTMini_MeasurementFailed);
-					OnProbeError(errorEvent);
+					OnProbeError(new ProbeErrorEventArgsBase(ProbeErrorCode.CTMini_MeasurementFailed));
 
 					return;
 				// Unhandled steps produce no event. Returning here also guarantees

@@ -217,14 +217,13 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeWrapper
         /// </summary>
         private void HandleAutoModeChanged()
         {
-            var autoMode = CurrentConfiguration.AutoMode switch
+            AirBoxCmd.AutoMode = CurrentConfiguration.AutoMode switch
             {
                 CutometerAutomaticMode.M1M3 => CutometerAutoMode.M1_MiddleBottom,
                 CutometerAutomaticMode.M2M4 => CutometerAutoMode.M2_UpDownBottom,
                 CutometerAutomaticMode.M1M3_Repeat => CutometerAutoMode.M3_MiddleDown,
                 CutometerAutomaticMode.M2M4_Repeat => CutometerAutoMode.M4_UpBottom
             };
-            AirBoxCmd.AutoMode = autoMode;
 
             HandleTargetPressureChanged();
             HandleOnTimeChanged();
