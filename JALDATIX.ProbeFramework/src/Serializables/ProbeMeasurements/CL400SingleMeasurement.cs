@@ -61,12 +61,12 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
 
         public override void RecalculateAllParameters()
         {
-            RecalculateSebumParameters();
+            RecalculateColoriParameters();
         }
 
         protected override void RecalculateAllParametersOnTakeFinished()
         {
-            RecalculateSebumParameters();
+            RecalculateColoriParameters();
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         /// Last values come from every take, averages only from TakesForAverage, so the last value
         /// may belong to a take that the averages leave out.
         /// </summary>
-        private void RecalculateSebumParameters()
+        private void RecalculateColoriParameters()
         {
             LABLast = Takes?.LastOrDefault()?.LAB.Value;
 

@@ -72,12 +72,12 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
 
         public override void RecalculateAllParameters()
         {
-            RecalculateMoistureParameters();
+            RecalculateFrictioParameters();
         }
 
         protected override void RecalculateAllParametersOnTakeFinished()
         {
-            RecalculateMoistureParameters();
+            RecalculateFrictioParameters();
         }
 
         #endregion
@@ -92,7 +92,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         /// Last reads the final value of the newest take in Takes. The average looks only at
         /// TakesForAverage.
         /// </summary>
-        private void RecalculateMoistureParameters()
+        private void RecalculateFrictioParameters()
         {
             FrictioValueLast = Takes?.LastOrDefault()?.FrictioValueContainer.Values.LastOrDefault();
             if (TakesForAverage.Any())

@@ -50,18 +50,18 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
 
         public override void RecalculateAllParameters()
         {
-            RecalculateMoistureParameters();
+            RecalculateIdmParameters();
         }
 
         protected override void RecalculateAllParametersOnTakeFinished()
         {
-            RecalculateMoistureParameters();
+            RecalculateIdmParameters();
         }
 
         protected override void HandleProbeConfigurationChanged(IMeasurementConfigurationChangedEventArgs e)
         {
         }
-        private void RecalculateMoistureParameters()
+        private void RecalculateIdmParameters()
         {
             // Null when Takes is null or empty, since the null-conditional chain short-circuits
             // the whole expression.

@@ -42,12 +42,12 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
 
         public override void RecalculateAllParameters()
         {
-            RecalculateMoistureParameters();
+            RecalculateMeiboParameters();
         }
 
         protected override void RecalculateAllParametersOnTakeFinished()
         {
-            RecalculateMoistureParameters();
+            RecalculateMeiboParameters();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeMeasurements
         protected override void HandleProbeConfigurationChanged(IMeasurementConfigurationChangedEventArgs e)
         {
         }
-        private void RecalculateMoistureParameters()
+        private void RecalculateMeiboParameters()
         {
             // Both the last value and the average use MeiboMaxValue. The last value is null when
             // there is no take.
