@@ -150,8 +150,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
                     // Unlimited mode uses every sample's TEWL and TEWL_Error.
                     tewlSamples = Samples.Select(x => x.TEWL);
                     tewlSamples_error = Samples.Select(x => x.TEWL_Error);
-                    Tuple<double, double, double> tewUncetainty = CalculateTEWLUncertainty(tewlSamples, tewlSamples_error);
-                    TEWL_MeasurementUncertainty = tewUncetainty.Item3;
+                    Tuple<double, double, double> tewlUncertainty = CalculateTEWLUncertainty(tewlSamples, tewlSamples_error);
+                    TEWL_MeasurementUncertainty = tewlUncertainty.Item3;
                     return;
                 }
 
@@ -233,8 +233,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeTakes
 
             // Half the root of the summed squares. Example: sigma 3 and mu 4 give sqrt(9 + 16) / 2
             // = 2.5.
-            var uncertainy = Math.Sqrt(sigma * sigma + mu * mu) / 2;
-            return Tuple.Create(sigma, mu, uncertainy);
+            var uncertainty = Math.Sqrt(sigma * sigma + mu * mu) / 2;
+            return Tuple.Create(sigma, mu, uncertainty);
         }
 
         private Tuple<double, double, double> CalculateTEWLUncertainty(IEnumerable<double> values_TEWL, IEnumerable<double> values_TEWL_err)
