@@ -84,12 +84,12 @@ public struct GlossyValues : ISerializable
 	/// <returns>Returns the sum of both.</returns>
 	public static GlossyValues operator +(GlossyValues first, GlossyValues second)
 	{
-		// tempJSC holds the DSC sum. Each component adds independently.
-		double tempLocalGloss = first.Gloss + second.Gloss;
+		// Each component adds independently.
+		double tempGloss = first.Gloss + second.Gloss;
 		double tempDiffusion = first.Diffusion + second.Diffusion;
-		double tempJSC = first.DSC + second.DSC;
+		double tempDSC = first.DSC + second.DSC;
 
-		return new GlossyValues(tempLocalGloss, tempDiffusion, tempJSC);
+		return new GlossyValues(tempGloss, tempDiffusion, tempDSC);
 	}
 
 	/// <summary>
