@@ -120,11 +120,11 @@ public struct GlossyValues : ISerializable
 	{
 		// This is double divided by int, so it does not truncate. Only the count of results is
 		// used, and first must already be their sum. An empty sequence gives infinity or NaN.
-		var sum = new GlossyValues();
+		var average = new GlossyValues();
 		int count = results.Count();
-		sum.Gloss = first.Gloss / count;
-		sum.DSC = first.DSC / count;
-		sum.Diffusion = first.Diffusion / count;
-		return sum;
+		average.Gloss = first.Gloss / count;
+		average.DSC = first.DSC / count;
+		average.Diffusion = first.Diffusion / count;
+		return average;
 	}
 }

@@ -132,12 +132,12 @@ public struct LABValues : ISerializable
 		// The elements of results are never read; only their count is the divisor. For an average,
 		// first must be the sum of those same results. For example, an L sum of 150 over 3 results
 		// gives L = 50. An empty sequence gives a count of 0, so the result is infinity or NaN.
-		var sum = new LABValues();
+		var average = new LABValues();
 		int count = results.Count();
-		sum.Lightness = first.Lightness / count;
-		sum.RedGreenAxis = first.RedGreenAxis / count;
-		sum.YellowBlueAxis = first.YellowBlueAxis / count;
-		sum.ITA = first.ITA / count;
-		return sum;
+		average.Lightness = first.Lightness / count;
+		average.RedGreenAxis = first.RedGreenAxis / count;
+		average.YellowBlueAxis = first.YellowBlueAxis / count;
+		average.ITA = first.ITA / count;
+		return average;
 	}
 }

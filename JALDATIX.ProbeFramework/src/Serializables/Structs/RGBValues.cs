@@ -119,12 +119,12 @@ public struct RGBValues : ISerializable
 	{
 		// This is integer division, so it truncates: 200 / 3 = 66. An empty results gives a count
 		// of 0 and throws DivideByZeroException. The elements themselves are not read.
-		var sum = new RGBValues();
+		var average = new RGBValues();
 		int count = results.Count();
-		sum.R = (byte)(first.R / count);
-		sum.G = (byte)(first.G / count);
-		sum.B = (byte)(first.B / count);
-		return sum;
+		average.R = (byte)(first.R / count);
+		average.G = (byte)(first.G / count);
+		average.B = (byte)(first.B / count);
+		return average;
 	}
 
 	/// <summary>

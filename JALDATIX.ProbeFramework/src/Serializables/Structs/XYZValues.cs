@@ -125,11 +125,11 @@ public struct XYZValues : ISerializable, IEquatable<XYZValues>
 	{
 		// Only the count of results is the divisor, so first must already be their sum. An empty
 		// sequence gives infinity or NaN.
-		var sum = new XYZValues();
+		var average = new XYZValues();
 		int count = results.Count();
-		sum.X = first.X / count;
-		sum.Y = first.Y / count;
-		sum.Z = first.Z / count;
-		return sum;
+		average.X = first.X / count;
+		average.Y = first.Y / count;
+		average.Z = first.Z / count;
+		return average;
 	}
 }
