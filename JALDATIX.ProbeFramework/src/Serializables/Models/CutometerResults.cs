@@ -188,7 +188,7 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
                 throw new ArgumentException("Cannot add both CutometerResult as they do not have the same Mode!");
             }
 
-            CutometerResults results = new CutometerResults(first.Mode)
+            return new CutometerResults(first.Mode)
             {
                 RParameter0 = AddNullableDouble(first.RParameter0, second.RParameter0),
                 RParameter1 = AddNullableDouble(first.RParameter1, second.RParameter1),
@@ -213,8 +213,6 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
                 QParameter2 = AddNullableDouble(first.QParameter2, second.QParameter2),
                 QParameter3 = AddNullableDouble(first.QParameter3, second.QParameter3),
             };
-        
-            return results;
         }
 
         /// <summary>
@@ -224,7 +222,7 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
         public static CutometerResults operator /(CutometerResults first, double value)
         {
             // Nullable division is lifted, so a null parameter stays null whatever the divisor.
-            CutometerResults results = new CutometerResults(first.Mode)
+            return new CutometerResults(first.Mode)
             {
                 RParameter0 = first.RParameter0 / value,
                 RParameter1 = first.RParameter1 / value,
@@ -249,8 +247,6 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
                 QParameter2 = first.QParameter2 / value,
                 QParameter3 = first.QParameter3 / value
             };
-
-            return results;
         }
 
         /// <summary>
@@ -269,7 +265,7 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
 
             // The sequence is enumerated once per parameter, twenty times in all, so a lazy source
             // is re-evaluated each time.
-            CutometerResults _results = new CutometerResults(first.Mode)
+            return new CutometerResults(first.Mode)
             {
                 RParameter0 = first.RParameter0 / results.Where(x => x.RParameter0 != null).Count(),
                 RParameter1 = first.RParameter1 / results.Where(x => x.RParameter1 != null).Count(),
@@ -294,8 +290,6 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
                 QParameter2 = first.QParameter2 / results.Where(x => x.QParameter2 != null).Count(),
                 QParameter3 = first.QParameter3 / results.Where(x => x.QParameter3 != null).Count(),
             };
-
-            return _results;
         }
 
         /// <summary>
