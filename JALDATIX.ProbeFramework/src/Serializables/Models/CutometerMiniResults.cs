@@ -20,11 +20,11 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
                 return;
             }
 
-            var depJ = samples.Sum(s => s.PenetrationDepthMillimeters);
-            var dpJ = samples.Sum(s => s.PressureMbar);
+            var depthSum = samples.Sum(s => s.PenetrationDepthMillimeters);
+            var pressureSum = samples.Sum(s => s.PressureMbar);
 
             // A zero pressure sum leaves the index unset instead of dividing by zero.
-            if (dpJ == 0)
+            if (pressureSum == 0)
             {
                 ElasticityIndex = null;
                 return;
@@ -32,7 +32,7 @@ namespace JALDATIX.ProbeFramework.Serializables.Models
 
             // The ratio of summed depth to summed pressure; for example, 1.2 mm over 600 mbar
             // gives 0.002.
-            ElasticityIndex = depJ / dpJ;
+            ElasticityIndex = depthSum / pressureSum;
         }
     }
 }
