@@ -1,4 +1,5 @@
 using System;
+using JALDATIX.ProbeFramework.Definitions.Defaults.ProbeConfigurations;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 {
@@ -20,17 +21,17 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 
 		public override void ResetToDefault()
 		{
-			this.NumberValuesForAverage = 0; // Defaults apply
-			this.MeasuringIntervalSeconds = 1;   // 1 second
+			this.NumberValuesForAverage = CTMiniConfigurationDefaults.NUMBER_VALUES_FOR_AVERAGE; // Defaults apply
+			this.MeasuringIntervalSeconds = CTMiniConfigurationDefaults.MEASURING_INTERVAL_SECONDS;   // 1 second
 
 			// Detach from the old mode object before replacing it, so its later changes stop
 			// surfacing here. Then subscribe to the new one so its changes are forwarded.
 			this.UnsubscribeModeConfigurationEvents();
 			// 3 cycles, 450 mbar target, 3 s on, 3 s off.
-			this.CurrentModeConfiguration = new CutoModeConfiguration(3, 450, 3, 3);
+			this.CurrentModeConfiguration = new CutoModeConfiguration(CTMiniConfigurationDefaults.NUMBER_OF_CYCLES_FOR_AUTOMODE, CTMiniConfigurationDefaults.TARGET_PRESSURE_MILLIBAR_AUTOMODE, CTMiniConfigurationDefaults.ON_TIME_SECONDS_AUTOMODE, CTMiniConfigurationDefaults.OFF_TIME_SECONDS_AUTOMODE);
 			this.SubscribeModeConfigurationEvents();
 
-			this.MeasurementStartDelaySeconds = 3;
+			this.MeasurementStartDelaySeconds = CTMiniConfigurationDefaults.DELAY_MEASUREMENT_START_SECONDS;
 			this.AutostartMeasurement = true;
 		}
 

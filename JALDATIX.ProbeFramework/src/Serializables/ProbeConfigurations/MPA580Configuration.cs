@@ -1,5 +1,6 @@
 using System;
 using JALDATIX;
+using JALDATIX.ProbeFramework.Definitions.Defaults.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 
 namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
@@ -149,18 +150,18 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 
 		public override void ResetToDefault()
 		{
-			this.NumberValuesForAverage = 0; // Defaults apply
-			this.MeasuringIntervalSeconds = 1;   // 1 second
+			this.NumberValuesForAverage = MPA580ConfigurationDefaults.NUMBER_VALUES_FOR_AVERAGE; // Defaults apply
+			this.MeasuringIntervalSeconds = MPA580ConfigurationDefaults.MEASURING_INTERVAL_SECONDS;   // 1 second
 
 			// Detach the current mode objects first, so the ones about to be replaced no longer
 			// forward their changes.
 			this.UnsubscribeModeConfigurationEvents();
 			// Mode 1: 1 cycle, 450 mbar, 3 s on, 3 s off. Modes 2 to 4 use 350 mbar with 20/20,
 			// 3/17 and 20/3 seconds on/off.
-			this.Mode1Configuration = new CutoModeConfiguration(1, 450, 3, 3);
-			this.Mode2Configuration = new CutoModeConfiguration(1, 350, 20, 20);
-			this.Mode3Configuration = new CutoModeConfiguration(1, 350, 3, 17);
-			this.Mode4Configuration = new CutoModeConfiguration(1, 350, 20, 3);
+			this.Mode1Configuration = new CutoModeConfiguration(MPA580ConfigurationDefaults.NUMBER_OF_CYCLES_FOR_MODE_1, MPA580ConfigurationDefaults.TARGET_PRESSURE_MBAR_MODE_1, MPA580ConfigurationDefaults.ON_TIME_SECONDS_MODE_1, MPA580ConfigurationDefaults.OFF_TIME_SECONDS_MODE_1);
+			this.Mode2Configuration = new CutoModeConfiguration(MPA580ConfigurationDefaults.NUMBER_OF_CYCLES_FOR_MODE_2, MPA580ConfigurationDefaults.TARGET_PRESSURE_MBAR_MODE_2, MPA580ConfigurationDefaults.ON_TIME_SECONDS_MODE_2, MPA580ConfigurationDefaults.OFF_TIME_SECONDS_MODE_2);
+			this.Mode3Configuration = new CutoModeConfiguration(MPA580ConfigurationDefaults.NUMBER_OF_CYCLES_FOR_MODE_3, MPA580ConfigurationDefaults.TARGET_PRESSURE_MBAR_MODE_3, MPA580ConfigurationDefaults.ON_TIME_SECONDS_MODE_3, MPA580ConfigurationDefaults.OFF_TIME_SECONDS_MODE_3);
+			this.Mode4Configuration = new CutoModeConfiguration(MPA580ConfigurationDefaults.NUMBER_OF_CYCLES_FOR_MODE_4, MPA580ConfigurationDefaults.TARGET_PRESSURE_MBAR_MODE_4, MPA580ConfigurationDefaults.ON_TIME_SECONDS_MODE_4, MPA580ConfigurationDefaults.OFF_TIME_SECONDS_MODE_4);
 			// Attach to the new objects so that changing a mode's values raises this
 			// configuration's event.
 			this.SubscribeModeConfigurationEvents();
@@ -169,7 +170,7 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 			// CurrentModeConfiguration at the new Mode1Configuration, not at a replaced or null
 			// one.
 			this.AutoMode = CutometerAutomaticMode.NonCross;
-			this.MeasurementStartDelaySeconds = 3;
+			this.MeasurementStartDelaySeconds = MPA580ConfigurationDefaults.DELAY_MEASUREMENT_START_SECONDS;
 			this.AutostartMeasurement = true;
 		}
 
