@@ -7,6 +7,7 @@ using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
 using JALDATIX.ProbeFramework.Serializables.ProbeSamples;
 using JALDATIX.ProbeFramework.Serializables.ProbeTakes;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
+using JALDATIX.ProbeFramework.Serializables.Structs;
 using Xunit;
 
 namespace JALDATIX.ProbeFramework.Tests
@@ -78,6 +79,15 @@ namespace JALDATIX.ProbeFramework.Tests
             Assert.Equal((49.5 * 3 + 50.5 + 48.5 + 89.1) / 6, moisture.AverageValue.Value, 6);
             Assert.InRange(moisture.RobustAverageValue.Value, 49.0, 50.5);
             Assert.Equal(89.1 - 48.5, moisture.SpreadValue.Value, 6);
+        }
+
+        [Fact]
+        public void RGBAverage_OfBrightReadings_IsTheirMean()
+        {
+            // As the colour measurements average: the readings summed, then divided by the readings.
+            var readings = Enumerable.Repeat(new RGBValues(120, 200, 90), 3).ToList();
+
+            Assert.Equal(new RGBValues(120, 200, 90), readings.Aggregate((a, b) => a + b) / readings);
         }
 
         [Fact]

@@ -83,7 +83,7 @@ public struct RGBValues : ISerializable
 	public static RGBValues operator +(RGBValues first, RGBValues second)
 	{
 		// Each channel saturates at 255 instead of wrapping. For example, three readings with R =
-		// 120 sum to 255, not 360, so dividing that sum by 3 gives 85.
+		// 120 sum to 255, not 360, so the division by the readings sums them itself.
 		byte tempR = AddBytesWithClamp(first.R, second.R);
 		byte tempG = AddBytesWithClamp(first.G, second.G);
 		byte tempB = AddBytesWithClamp(first.B, second.B);
@@ -117,13 +117,14 @@ public struct RGBValues : ISerializable
 	/// <returns>Returns the quotient.</returns>
 	public static RGBValues operator /(RGBValues first, IEnumerable<RGBValues> results)
 	{
-		// This is integer division, so it truncates: 200 / 3 = 66. An empty results gives a count
-		// of 0 and throws DivideByZeroException. The elements themselves are not read.
+		// The channels of the results are summed in int, as first, a byte sum, stops at 255. This is
+		// integer division, so it truncates: 200 / 3 = 66. An empty results gives a count of 0 and
+		// throws DivideByZeroException.
 		var average = new RGBValues();
 		int count = results.Count();
-		average.R = (byte)(first.R / count);
-		average.G = (byte)(first.G / count);
-		average.B = (byte)(first.B / count);
+		average.R = (byte)(results.Sum(x => x.R) / count);
+		average.G = (byte)(results.Sum(x => x.G) / count);
+		average.B = (byte)(results.Sum(x => x.B) / count);
 		return average;
 	}
 
