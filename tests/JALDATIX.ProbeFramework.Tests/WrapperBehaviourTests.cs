@@ -4,6 +4,7 @@ using Hardware;
 using JALDATIX.Tests;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
+using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using Xunit;
@@ -48,6 +49,17 @@ namespace JALDATIX.ProbeFramework.Tests
             wrapper.CurrentMeasurementMode = ProbeMeasurementMode.Single;
             Assert.IsType<CM825SingleMeasurement>(wrapper.CreateMeasurement());
             Assert.False(probe.IsContinuousMeasurement);
+        }
+
+        [Fact]
+        public void FR700ConfigurationReset_RestoresRotationSpeedAndDelay()
+        {
+            var configuration = new FR700Configuration { RotationSpeed = 120, MeasurementDelaySeconds = 10 };
+
+            configuration.ResetToDefault();
+
+            Assert.Equal(60, configuration.RotationSpeed);
+            Assert.False(configuration.UseMeasurementDelay);
         }
     }
 }

@@ -56,8 +56,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 		}
 
 		/// <summary>
-		/// RotationSpeed and MeasurementDelaySeconds are not set here, so a new instance holds 0
-		/// for both until they are assigned.
+		/// RotationSpeed starts at 60, the speed the Frictiometer itself starts with, and the
+		/// measurement delay is off.
 		/// </summary>
 		public override void ResetToDefault()
 		{
@@ -70,6 +70,8 @@ namespace JALDATIX.ProbeFramework.Serializables.ProbeConfigurations
 			this.ContinuousTimeThresholdSeconds = 0;
 			this.StopEvent = StopEventType.Spontaneous;
 			this.AcceptedMeasurementTolerance = 0.0;
+			this.RotationSpeed = 60;
+			this.MeasurementDelaySeconds = 0;   // No delay
 		}
 	}
 }
