@@ -2,7 +2,9 @@ using System.Collections.Generic;
 using System.Linq;
 using Hardware;
 using JALDATIX.Tests;
+using JALDATIX.Algorithms.MPA580.CutometerModels;
 using JALDATIX.ProbeFramework.Definitions.Enums;
+using JALDATIX.ProbeFramework.Serializables.Models;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
 using Xunit;
@@ -40,6 +42,27 @@ namespace JALDATIX.ProbeFramework.Tests
             Assert.Equal(0.2, results.RParameter1);
             Assert.Equal(0.8, results.RParameter2.Value, 3);
             Assert.Equal(2.0, results.QParameter0);
+        }
+
+        [Fact]
+        public void Mode1OnConvertedSamples_HandsBackTheRFAndQParameters()
+        {
+            // The suction curve above, already in the algorithms' sample form.
+            var samples = Enumerable.Range(0, 401).Select(count => new CutometerSample
+            {
+                Depth = count <= 50 ? count / 50d : count <= 200 ? 1d : count <= 250 ? 1d - 0.8 * (count - 200) / 50d : 0.2,
+                Pressure = count <= 200 ? 450 : 0,
+                Count = count
+            }).ToList();
+            var computation = typeof(MPA580Wrapper).Assembly.GetType("CutometerAnalysis.CutometerComputation");
+            var arguments = new object[] { samples, 2, 2, 400, (byte)1, 2000, null };
+
+            var results = (CutometerResults)computation.GetMethod("ApplyMode1Results").Invoke(null, arguments);
+
+            Assert.Equal(1.0, results.RParameter0);
+            Assert.Equal(0.8, results.RParameter2.Value, 3);
+            Assert.Equal(2.0, results.QParameter0);
+            Assert.NotNull(arguments[6]);
         }
     }
 }

@@ -149,13 +149,13 @@ namespace CutometerAnalysis
 
         /// <summary>
         /// Runs the mode 1 computation on samples already in CutometerSample form, so no conversion
-        /// step is needed.
+        /// step is needed. The results and fit curves come back as from AnalyzeMode1.
         /// </summary>
-        public static void ApplyMode1Results(List<CutometerSample> samples, int pretest, int start,
-            int end, byte sT, int relax)
+        public static CutometerResults ApplyMode1Results(List<CutometerSample> samples, int pretest, int start,
+            int end, byte sT, int relax, out CutometerM1Results m1Results)
         {
             CutometerResults results = new CutometerResults(CutometerAutomaticMode.Mode1);
-            CutometerM1Results m1Results = new CutometerM1Results();
+            m1Results = new CutometerM1Results();
             CutometerAlgorithms cutometerAlgorithms = new CutometerAlgorithms(samples, sT, pretest, start);
             cutometerAlgorithms.ComputeMode1();
             results.SetRparameters(cutometerAlgorithms.Rparams);
@@ -175,6 +175,7 @@ namespace CutometerAnalysis
             }
             m1Results.IP_Extension = cutometerAlgorithms.Qparams.IP_Extension;
             m1Results.IP_Recovery = cutometerAlgorithms.Qparams.IP_Recovery;
+            return results;
         }
         #endregion
 
