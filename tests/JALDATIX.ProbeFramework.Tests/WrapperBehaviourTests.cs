@@ -4,6 +4,7 @@ using Hardware;
 using JALDATIX.Tests;
 using JALDATIX.ProbeFramework.Definitions.Enums;
 using JALDATIX.ProbeFramework.Definitions.EventArgs.ProbeMeasurementEventArgs;
+using JALDATIX.ProbeFramework.Interfaces;
 using JALDATIX.ProbeFramework.Serializables.ProbeConfigurations;
 using JALDATIX.ProbeFramework.Serializables.ProbeMeasurements;
 using JALDATIX.ProbeFramework.Serializables.ProbeWrapper;
@@ -49,6 +50,17 @@ namespace JALDATIX.ProbeFramework.Tests
             wrapper.CurrentMeasurementMode = ProbeMeasurementMode.Single;
             Assert.IsType<CM825SingleMeasurement>(wrapper.CreateMeasurement());
             Assert.False(probe.IsContinuousMeasurement);
+        }
+
+        [Fact]
+        public void CutometerMini_IsConvertedIntoAViewModel()
+        {
+            var probe = new CutometerMini(bus, 0, "CutometerMini", "0001", "1.0", 0xA1);
+            var factory = typeof(CTMiniWrapper).Assembly.GetType("CutometerAnalysis.ProbeViewModelFactory");
+
+            var viewModels = (List<IProbeWrapperViewModel>)factory.GetMethod("WrapAndConvertProbes").Invoke(null, new object[] { new[] { probe }, new JALDATIX.MPA("simulated", broadcast) });
+
+            Assert.Equal(ProbeModel.CutometerMini, Assert.Single(viewModels).ProbeModel);
         }
 
         [Fact]

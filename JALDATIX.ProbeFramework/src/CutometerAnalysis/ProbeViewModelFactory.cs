@@ -29,8 +29,7 @@ namespace CutometerAnalysis
         }
 
         /// <summary>
-        /// Type patterns never match null, so a null wrapper falls to default and returns null. A
-        /// CTMiniWrapper has no case below either, so it also yields null.
+        /// Type patterns never match null, so a null wrapper falls to default and returns null.
         /// </summary>
         public static IProbeWrapperViewModel ToViewModel(IProbeWrapper probeWrapper)
         {
@@ -74,6 +73,8 @@ namespace CutometerAnalysis
                     return new TMHexWrapperViewModel(tewameterHex);
                 case JALDATIX.ProbeFramework.Serializables.ProbeWrapper.RTH100Wrapper thermoHygrometer:
                     return new RTH100WrapperViewModel(thermoHygrometer);
+                case JALDATIX.ProbeFramework.Serializables.ProbeWrapper.CTMiniWrapper cutometerMini:
+                    return new CTMiniWrapperViewModel(cutometerMini);
                 // Null here marks a wrapper with no view model. ToViewModels drops these.
                 default:
                     return null;
