@@ -103,6 +103,16 @@ namespace JALDATIX.Tests
         }
 
         [Fact]
+        public void SPFMonoCalibrationData_PassesItsOwnCRCCheckAfterUpdate()
+        {
+            var cal = new SPFMonoCalibrationData { DarkOffset = 65, LEDWavelength = 311.5f };
+
+            cal.UpdateCRC();
+
+            Assert.Null(Record.Exception(() => cal.CheckCRC()));
+        }
+
+        [Fact]
         public void TewameterProbe_KeepsEachSensorsTEWLTemperatureAndHumidityTogether()
         {
             var probe = new TewameterProbe(new TewameterBus(), 61, "TW24", "0001", "1.0", 0xA1);

@@ -385,8 +385,8 @@ namespace JALDATIX
 
         public void UpdateCRC()
         {
-            // The CRC covers bytes from index 3 onward and is written to bytes 0-1.
-            ushort calculatedCRC = Crc16Calculator.ComputeCrc16(Data.Skip(3).ToArray());
+            // The CRC covers bytes from index 2 onward and is written to bytes 0-1.
+            ushort calculatedCRC = Crc16Calculator.ComputeCrc16(Data.Skip(2).ToArray());
             CRC = calculatedCRC;
         }
     }
