@@ -225,9 +225,9 @@ namespace JALDATIX.Algorithms.MPA580.CutometerParameters
         {
             Initializer();
 
-            // Overwrites the stored offTime, so every later Compute call on this instance also
-            // uses offTime equal to onTime.
-            offTime = onTime;
+            // The symmetric mode takes the off time equal to the on time; the stored offTime is
+            // left as it is for the other Compute methods.
+            var offTime = onTime;
 
             var depthX = CutometerAlgorithms.GetDepthAt(onTime);
             var depthXoffTime = CutometerAlgorithms.GetDepthAt(onTime + offTime);
