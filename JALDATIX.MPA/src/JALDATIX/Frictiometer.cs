@@ -45,7 +45,7 @@ namespace JALDATIX
             return  new ProbeMeasureValue( state, new double [] { value } );
         }
 
-        internal new ProbeMeasureValue GetPort()
+        internal ProbeMeasureValue SendSpeed()
         {
             // MotorSpeed is limited to 0–255 so the cast to byte cannot wrap around.
             var speed = MotorSpeed;
