@@ -77,6 +77,20 @@ namespace JALDATIX.Tests
         }
 
         [Fact]
+        public void Poller_SendsTheFrictiometersMotorSpeed()
+        {
+            var bus = new SimulatedBus();
+            bus.Attach(24, 0, 1, 0, 0, 0).Address = 0xA1;
+            var probe = new Frictiometer(bus, 24, "FR 700", "00000001", "1.2", 0xA1);
+            probe.SetSpeed(120);
+
+            new ProbeScanner(bus, new Broadcast(), new[] { probe }, null).Do();
+
+            Assert.Contains(bus.Commands, c => c.SequenceEqual(new byte[] { 0xB2, 120 }));
+            Assert.False(probe.SetSpeedPending);
+        }
+
+        [Fact]
         public void ProbeMeasureValueTMHex_CopyKeepsTheTemperatureAndHumidityGrids()
         {
             var T = new double[5, 6];

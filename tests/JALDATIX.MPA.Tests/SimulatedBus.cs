@@ -20,6 +20,7 @@ namespace JALDATIX.Tests
 
         private readonly List<SimulatedProbe> probes = new List<SimulatedProbe>();
         private SimulatedProbe selected;
+        public readonly List<byte[]> Commands = new List<byte[]>();
 
         public SimulatedBus() : base("simulated")
         {
@@ -34,6 +35,7 @@ namespace JALDATIX.Tests
 
         public override byte[] DoCommandWithTimeOut(int expectedReadBytesCount, int timeOut_ms, params byte[] cmd)
         {
+            Commands.Add(cmd);
             var reply = new byte[expectedReadBytesCount];
             reply[0] = cmd[0];
             byte command = cmd[0];

@@ -95,6 +95,13 @@ namespace Hardware
                     else
                         _broadCast?.OnCalibrationResult(new JALDATIX.CalibrationResultEventArgs(phmeter, calVal));
                 }
+                else if (simpleProbe is JALDATIX.Frictiometer frictiometer && frictiometer.SetSpeedPending)
+                {
+                    // The motor speed set since the last tick is sent to the probe.
+                    frictiometer.SetSpeedPending = false;
+                    if (frictiometer.SendSpeed().State.isError)
+                        OnProbeError(frictiometer, frictiometer.ReadError());
+                }
                 else if (state.isPosChangeReedswitch || (simpleProbe.IsContinuousMeasurement == true && simpleProbe.MeasurementStarted))
                 {
                     JALDATIX.ProbeMeasureValue measVal = simpleProbe.ReadMeasureValue();
