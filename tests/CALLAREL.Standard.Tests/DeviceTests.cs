@@ -183,6 +183,20 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
+        public async Task MeasurementClient_KeepsItsSession_WhenConnectedAgain()
+        {
+            using (var device = Device(FreePorts.Concat(new[] { "--probe", "CM 825=42.1" }).ToArray()))
+            {
+                var client = new MeasurementTcpClient(new Dictionary<string, Type>());
+                await client.ConnectAsync("127.0.0.1", device.MeasurementPort);
+                await client.ConnectAsync("127.0.0.1", device.MeasurementPort);
+
+                Assert.True(client.IsConnected);
+                await client.DisconnectAsync();
+            }
+        }
+
+        [Fact]
         public async Task MeasurementClient_EndsTheConnection_OnAnEventTypeNotInItsProbeMap()
         {
             using (var device = Device(FreePorts.Concat(new[] { "--probe", "CM 825=42.1" }).ToArray()))

@@ -132,13 +132,14 @@ namespace CALLAREL.Standard.Services {
         /// Establishes the TCP session, starts the read loop and the keep-alive writer and
         /// waits for the host's <see cref="Hello"/> within <see cref="Options.HelloTimeout"/>.
         /// Fires ConnectionStateChanged(true) once the Hello lands. A failed or timed-out
-        /// attempt tears the session down without throwing; check <see cref="IsConnected"/>.
+        /// attempt tears the session down without throwing; check <see cref="IsConnected"/>. An
+        /// existing session is kept.
         /// </summary>
         public async Task ConnectAsync(string host, int port, CancellationToken ct = default) {
             await _connectLock.WaitAsync(ct).ConfigureAwait(false);
             try {
                 try {
-                    if (_tcpClient != null) throw new InvalidOperationException("Already connected");
+                    if (_tcpClient != null) return;
                     // Linked to the caller's token, so cancelling that token after a successful
                     // connect also stops the read, ping and watchdog loops.
                     _cts = CancellationTokenSource.CreateLinkedTokenSource(ct);
@@ -217,7 +218,7 @@ namespace CALLAREL.Standard.Services {
             try { _cts?.Cancel(); } catch { /* swallow; we are tearing down anyway */ }
             try { _tcpClient?.Close(); } catch { }
             try { _tcpClient?.Dispose(); } catch { }
-            // Clearing the field lets a later ConnectAsync pass its "Already connected" check. It
+            // Clearing the field lets a later ConnectAsync pass its already-connected check. It
             // also makes the read loop's ReferenceEquals guard fail for the old client.
             _tcpClient = null;
             try { _cts?.Dispose(); } catch { }
