@@ -60,6 +60,19 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
+        public void TripleRange_RestoringTheBackup_ShowsTheStoredSeparators_AndSeesTheNextEdit()
+        {
+            var ranges = TripleRange(30, 60);
+            ranges.FirstSeparatorValue = 40;
+            ranges.RestoreBackup();
+            Assert.Equal(30, ranges.FirstSeparatorValue);
+            Assert.False(ranges.IsChanged);
+
+            ranges.FirstSeparatorValue = 45;
+            Assert.True(ranges.IsChanged);
+        }
+
+        [Fact]
         public async Task ProductRecommendation_RecommendsTheProductMatchingLowMoistureAndTheConcern_NotTheBlockedOne()
         {
             using (var app = Start(out var recorder))
@@ -247,6 +260,11 @@ namespace CALLAREL.Standard.Tests
             app.Ioc.RegisterSingleton<ISCSDialogService>(recorder);
             return app;
         }
+
+        private static InterpretationValueTripleRangeViewModel TripleRange(double first, double second) => new InterpretationValueTripleRangeViewModel(
+            new InterpretationValueRange<SkinTypeInterpretationRange>(0, first, SkinTypeInterpretationRange.MoistureDry),
+            new InterpretationValueRange<SkinTypeInterpretationRange>(first, second, SkinTypeInterpretationRange.MoistureSlightlyDry),
+            new InterpretationValueRange<SkinTypeInterpretationRange>(second, 100, SkinTypeInterpretationRange.MoisturePreventLoss));
 
         private static ESubject Customer() => new ESubject { FirstName = "Jane", LastName = "Doe", Email = "jane@example.org", BirthDate = BirthDate, Gender = Gender.Female };
 

@@ -49,8 +49,14 @@ public abstract class InterpretationValueRangeViewModelBase : Notifier
     public ICommand RestoreBackupCommand => new CKCommand(RestoreBackup);
     public void RestoreBackup()
     {
-        // A deep copy is restored so that later edits cannot alter the backup.
-        ValueRanges = BackupValueRanges.DeepCopy();
+        // The backup's bounds are written into the live ranges, which the derived editors and the
+        // stored configuration share; the backup itself is never handed out, so later edits
+        // cannot alter it.
+        for (int i = 0; i < ValueRanges.Count; i++)
+        {
+            ValueRanges[i].Minimum = BackupValueRanges[i].Minimum;
+            ValueRanges[i].Maximum = BackupValueRanges[i].Maximum;
+        }
         CheckIfHasChanged();
         BackupRestored();
     }
