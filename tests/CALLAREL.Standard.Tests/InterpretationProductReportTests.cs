@@ -73,6 +73,18 @@ namespace CALLAREL.Standard.Tests
         }
 
         [Fact]
+        public void TripleRange_FirstSeparatorPushingTheSecondBackToTheStoredValues_IsUnchanged()
+        {
+            var ranges = TripleRange(30, 31);
+            ranges.SecondSeparatorValue = 20;
+            Assert.True(ranges.IsChanged);
+
+            ranges.FirstSeparatorValue = 30;
+            Assert.Equal(31, ranges.SecondSeparatorValue);
+            Assert.False(ranges.IsChanged);
+        }
+
+        [Fact]
         public async Task ProductRecommendation_RecommendsTheProductMatchingLowMoistureAndTheConcern_NotTheBlockedOne()
         {
             using (var app = Start(out var recorder))

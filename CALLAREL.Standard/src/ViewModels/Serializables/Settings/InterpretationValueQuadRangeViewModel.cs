@@ -53,8 +53,8 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
                 FirstRange.Maximum = value;
                 SecondRange.Minimum = value;
                 RaisePropertyChanged(() => FirstSeparatorValue);
-                OnRangeChanged();
                 CheckSecondSeparatorAboveFirst();
+                OnRangeChanged();
             }
         }
     }
@@ -76,8 +76,8 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
                 SecondRange.Maximum = value;
                 ThirdRange.Minimum = value;
                 RaisePropertyChanged(() => SecondSeparatorValue);
-                OnRangeChanged();
                 CheckFirstAndThirdSeparatorsAroundSecond();
+                OnRangeChanged();
             }
         }
     }
@@ -100,8 +100,8 @@ public class InterpretationValueQuadRangeViewModel : InterpretationValueRangeVie
                 ThirdRange.Maximum = value;
                 FourthRange.Minimum = value;
                 RaisePropertyChanged(() => ThirdSeparatorValue);
-                OnRangeChanged();
                 CheckSecondSeparatorBelowThird();
+                OnRangeChanged();
             }
         }
     }

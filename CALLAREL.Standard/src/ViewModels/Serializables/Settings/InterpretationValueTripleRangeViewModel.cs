@@ -61,12 +61,13 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
 
                     RaisePropertyChanged(() => FirstSeparatorValue);
 
-                    OnRangeChanged();
-
                     // If this separator reached the second one, the second is pushed to one
                     // interval above it. The clamp above keeps that push at or below Maximum -
-                    // ValueInterval.
+                    // ValueInterval. The push comes first, so IsChanged and RangeChanged listeners
+                    // see the final bands.
                     CheckSecondSeparatorValue();
+
+                    OnRangeChanged();
                 }
             }
         }
@@ -98,9 +99,9 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
 
                     RaisePropertyChanged(() => SecondSeparatorValue);
 
-                    OnRangeChanged();
-
                     CheckFirstSeparatorValue();
+
+                    OnRangeChanged();
                 }
             }
         }
@@ -129,7 +130,7 @@ namespace CALLAREL.Standard.ViewModels.Serializables.Settings
 
         /// <summary>
         /// Writes the band edges directly rather than through the setter, so it neither re-clamps
-        /// nor calls OnRangeChanged again.
+        /// nor calls OnRangeChanged; the calling setter raises it afterwards.
         /// </summary>
         private void CheckSecondSeparatorValue()
         {
