@@ -6,6 +6,9 @@ using System.Threading;
 using System.Threading.Tasks;
 using CALLAREL.DataModel.Definitions.Enums;
 using CALLAREL.DataModel.Entities;
+using CALLAREL.DataModel.Serializables;
+using CALLAREL.DataModel.Serializables.MeasurePoint;
+using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
 using CALLAREL.Localization;
 using CALLAREL.Standard.Device;
 using CALLAREL.Standard.Helpers;
@@ -14,6 +17,7 @@ using CALLAREL.Standard.Managers;
 using CALLAREL.Standard.Services;
 using CALLAREL.Standard.ViewModels;
 using CALLAREL.Standard.ViewModels.Entities.Take;
+using CALLAREL.Standard.ViewModels.Serializables.MeasurePoint;
 using MdsDevice;
 using MvvmCross.Commands;
 using MvvmCross.Navigation;
@@ -90,6 +94,21 @@ namespace CALLAREL.Standard.Tests
                 Assert.True(few > 0);
                 Assert.True(many > 2 * few, $"{few} -> {many}");
             }
+        }
+
+        [Fact]
+        public void ImageMeasurePoint_WithItsOnlyValueDeleted_SelectsNoImageSet()
+        {
+            var ranges = new[] { new InterpretationValueRange<SkinTypeInterpretationRange>(0, 100, SkinTypeInterpretationRange.WrinklesFew) };
+            var interpretation = new MeasurementInterpretationRange(ranges, SkinTypeInterpretation.Wrinkles, PhysicalMeasurePoint.Forehead, SkinTypeInterpretationRange.WrinklesFew, IdealInterpretationPosition.Low);
+            var point = new SingleValueImageMeasurePointViewModel(new SingleValueImageMeasurePoint(SkinAnalysisType.Wrinkles, interpretation, PhysicalMeasurePoint.Forehead));
+            point.AppendImageSetAndValue(new ImageSet("raw.jpg", "result.jpg"), 12);
+            Assert.NotNull(point.SelectedImageSet);
+
+            point.DeleteLastValue();
+
+            Assert.Empty(point.ImageSets);
+            Assert.Null(point.SelectedImageSet);
         }
 
         [Fact]

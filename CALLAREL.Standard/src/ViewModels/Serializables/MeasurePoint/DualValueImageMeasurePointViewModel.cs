@@ -138,14 +138,18 @@ public class DualValueImageMeasurePointViewModel : DualValueMeasurePointViewMode
         // Trigger image sets update if one image sets have been deleted.
         RaisePropertyChanged(() => ImageSets);
         RaisePropertyChanged(() => ImageSetCollection);
-        // The selection is kept while its set is still held; if no sets remain, the old selection
-        // is left as it is.
+        // The selection is kept while its set is still held; otherwise it moves to the last set,
+        // and if no sets remain it is cleared.
         if (!ImageSets.Contains(SelectedImageSet))
         {
             var lastImageSet = ImageSets.LastOrDefault();
             if (lastImageSet != null)
             {
                 SelectedImageSet = lastImageSet;
+            }
+            else
+            {
+                SelectedImageSet = null;
             }
         }
 

@@ -123,13 +123,17 @@ namespace CALLAREL.Standard.ViewModels.Serializables.MeasurePoint
             RaisePropertyChanged(() => ImageSets);
             RaisePropertyChanged(() => ImageSetCollection);
             // The current selection is kept if it is still in the list. Otherwise it moves to the
-            // last set, and with no sets left it is not touched.
+            // last set, and with no sets left it is cleared.
             if (!ImageSets.Contains(SelectedImageSet))
             {
                 var lastImageSet = ImageSets.LastOrDefault();
                 if (lastImageSet != null)
                 {
                     SelectedImageSet = lastImageSet;
+                }
+                else
+                {
+                    SelectedImageSet = null;
                 }
             }
         }
