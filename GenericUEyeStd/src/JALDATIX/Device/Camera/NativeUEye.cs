@@ -170,6 +170,7 @@ namespace JALDATIX.Device.Camera
 
         public void StartCaptureLoop()
         {
+            UeyeApi.EnableEvent(_hCam, 2);
             // Continuous capture starts before the task so IS_WaitEvent has frames to wait for;
             // its return value is not checked.
             UeyeApi.CaptureVideo(_hCam, UeyeApi.Wait);
@@ -198,9 +199,9 @@ namespace JALDATIX.Device.Camera
             // the field is set to null, which the order in StopCaptureLoop keeps.
             while (!_cts.IsCancellationRequested)
             {
-                // Waits up to 1000 ms for event 1; a timeout or a freed buffer just loops again
-                // without delivering a frame.
-                if (UeyeApi.WaitEvent(_hCam, 1, 1000) == 0 && _pMem != IntPtr.Zero)
+                // Waits up to 1000 ms for the frame event (2); a timeout or a freed buffer just
+                // loops again without delivering a frame.
+                if (UeyeApi.WaitEvent(_hCam, 2, 1000) == 0 && _pMem != IntPtr.Zero)
                 {
                     int bytesPerPixel = _bpp / 8;
                     // A new array per frame, so subscribers may keep the frame without it being
