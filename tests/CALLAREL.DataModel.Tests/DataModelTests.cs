@@ -102,6 +102,21 @@ namespace CALLAREL.DataModel.Tests
         }
 
         [Fact]
+        public void InterpretationRange_KeepsAnIdentifierOfAnotherEnumWhenStored()
+        {
+            var formatter = new BinaryFormatter();
+            using (var stream = new MemoryStream())
+            {
+                formatter.Serialize(stream, new InterpretationValueRange<CalibrationResult>(0, 10, CalibrationResult.Warning));
+                stream.Position = 0;
+
+                var range = (InterpretationValueRange<CalibrationResult>)formatter.Deserialize(stream);
+
+                Assert.Equal(CalibrationResult.Warning, range.Identifier);
+            }
+        }
+
+        [Fact]
         public void Takes_KeepTheirMeasurePointsAndValues()
         {
             string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

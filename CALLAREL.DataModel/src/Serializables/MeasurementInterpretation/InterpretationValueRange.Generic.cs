@@ -41,8 +41,8 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
                 this.Minimum = (double)info.GetValue("InterpretationValueRange+<Minimum>k__BackingField", typeof(double));
                 this.Maximum = (double)info.GetValue("InterpretationValueRange+<Maximum>k__BackingField", typeof(double));
                 this.ValueInterval = (double)info.GetValue("InterpretationValueRange+<ValueInterval>k__BackingField", typeof(double));
-                // The identifier is restored only for SkinTypeInterpretationRange; other enum
-                // types keep a null Identifier.
+                // Only SkinTypeInterpretationRange first maps the identifier from a string; other
+                // enum types read it as the enum itself.
                 if (typeof(TEnum) == typeof(SkinTypeInterpretationRange)) // For new Skin Type Interpretation Range
                 {
                     // The identifier is first read as a string and mapped to a current member; if
@@ -53,10 +53,10 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
                         base.Identifier = (SkinTypeInterpretationRange)skinType;
                         identifierUpdatedFromString = true;
                     }
-                    if (!identifierUpdatedFromString)
-                    {
-                        this.Identifier = (TEnum)info.GetValue("InterpretationValueRange+<Identifier>k__BackingField", typeof(TEnum));
-                    }
+                }
+                if (!identifierUpdatedFromString)
+                {
+                    this.Identifier = (TEnum)info.GetValue("InterpretationValueRange+<Identifier>k__BackingField", typeof(TEnum));
                 }
             }
             else
@@ -73,10 +73,10 @@ namespace CALLAREL.DataModel.Serializables.MeasurementInterpretation
                         base.Identifier = (SkinTypeInterpretationRange)skinType;
                         identifierUpdatedFromString = true;
                     }
-                    if (!identifierUpdatedFromString)
-                    {
-                        this.Identifier = (TEnum)info.GetValue("Identifier", typeof(TEnum));
-                    }
+                }
+                if (!identifierUpdatedFromString)
+                {
+                    this.Identifier = (TEnum)info.GetValue("Identifier", typeof(TEnum));
                 }
             }
         }
