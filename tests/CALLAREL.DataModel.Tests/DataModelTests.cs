@@ -12,6 +12,7 @@ using CALLAREL.DataModel.Serializables;
 using CALLAREL.DataModel.Serializables.MeasurementInterpretation;
 using CALLAREL.DataModel.Serializables.MeasurePoint;
 using CALLAREL.DataModel.Serializables.ROI;
+using CALLAREL.DataModel.Serializables.Settings;
 using Xunit;
 
 namespace CALLAREL.DataModel.Tests
@@ -114,6 +115,12 @@ namespace CALLAREL.DataModel.Tests
 
                 Assert.Equal(CalibrationResult.Warning, range.Identifier);
             }
+        }
+
+        [Fact]
+        public void AnalysisSettings_DifferingInTheMagnificationFlagAreNotEqual()
+        {
+            Assert.False(new AnalysisSettings().Equals(new AnalysisSettings { UseVisiofaceMagnify = true }));
         }
 
         [Fact]

@@ -149,13 +149,13 @@ namespace CALLAREL.DataModel.Serializables.Settings
         public bool Equals(AnalysisSettings other)
         {
             // Each list is compared through CheckIfEqualContent on this instance's list, so a null
-            // list here depends on that helper's null handling. UseVisiofaceMagnify is not
-            // compared, so two settings differing only in it count as equal.
+            // list here depends on that helper's null handling.
             return this.UseFacialSkinTour == other.UseFacialSkinTour &&
                 this.UsedFacialSkinTourMeasurements.CheckIfEqualContent(other.UsedFacialSkinTourMeasurements) &&
                 this.UseFaceBodyMeasurements == other.UseFaceBodyMeasurements &&
                 this.UsedFaceBodyMeasurementMeasurements.CheckIfEqualContent(other.UsedFaceBodyMeasurementMeasurements) &&
                 this.UseVisioface == other.UseVisioface &&
+                this.UseVisiofaceMagnify == other.UseVisiofaceMagnify &&
                 this.UsedVisiofaceMeasurements.CheckIfEqualContent(other.UsedVisiofaceMeasurements) &&
                 this.UsePorphyrine == other.UsePorphyrine &&
                 this.UseSunProtection == other.UseSunProtection &&
