@@ -50,6 +50,26 @@ namespace JALDATIX.IP.ImageLib.Tests
         }
 
         [Fact]
+        public void BlobsDetection_WithoutParameterUsesTheDefaults()
+        {
+            using (var bitmap = new Bitmap(64, 64, PixelFormat.Format24bppRgb))
+            {
+                using (var g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.White);
+                    g.FillEllipse(Brushes.Black, 16, 16, 32, 32);
+                }
+                var detection = new BlobsDetection(null);
+
+                using (var outlined = detection.Apply(bitmap))
+                {
+                    Assert.Equal(bitmap.Size, outlined.Size);
+                    Assert.NotNull(detection.BlobList);
+                }
+            }
+        }
+
+        [Fact]
         public void HistoSpread_OfALargeBlackImageAboutWhiteIs255()
         {
             using (var bitmap = new Bitmap(200, 200, PixelFormat.Format24bppRgb))

@@ -32,7 +32,7 @@ namespace JALDATIX.IP.ImageLib.Packs
 
         public BlobsDetection(Parameter parameter)
         {
-            _parameter = parameter;
+            _parameter = parameter ?? new Parameter();
         }
 
         public Bitmap Apply(Bitmap bitmap)
@@ -47,8 +47,8 @@ namespace JALDATIX.IP.ImageLib.Packs
 
             Bitmap bitmap_Complete = null;
 
-            // Any channel other than Green, Red or Natural, including a null parameter, uses the
-            // Blue component.
+            // Any channel other than Green, Red or Natural uses the Blue component; a null
+            // parameter was replaced by the defaults, which pick Blue.
             if (_parameter != null && _parameter.ColorChannel == ColorChannel.Green)
             {
                 bitmap_Complete = new GrayScaleByComponent(ColorComponent.Green_Saturation_Sättigung).Apply(bitmap, r, coreCnt);
@@ -83,8 +83,7 @@ namespace JALDATIX.IP.ImageLib.Packs
             new HistogramEqualization(FilterWorkPlace.InBitmap).Apply(bitmap_Complete, r, coreCnt);
             bitmap_Complete.Save("Histo.bmp");
 
-            // The cast keeps only the low 8 bits, so a ThresholdKernelSize of 300 gives 44. A null
-            // _parameter fails here even though the branches above allow it.
+            // The cast keeps only the low 8 bits, so a ThresholdKernelSize of 300 gives 44.
             new Treshold((byte)_parameter.ThresholdKernelSize, FilterWorkPlace.InBitmap).Apply(bitmap_Complete, r, coreCnt);
             // The copy is taken before labelling so outlines are drawn over the untouched colour
             // input.
