@@ -183,7 +183,7 @@ namespace CALLAREL.Wpf
 
         private void CheckMainDatabaseVersion(DataModel.Repositories.IMetadataRepository metadataRepository)
         {
-            if (!CheckDBVersion(metadataRepository, Constants.CALLAREL_MAIN_DB_VERSION))
+            if (!CheckDBVersion(metadataRepository, Constants.CALLAREL_MAIN_DB_VERSION, FileStructureHelper.MainDatabaseFilePathName, FileStructureHelper.MainDatabaseBackupFileName))
             {
                 App.Current.Shutdown();
                 Environment.Exit(0);
@@ -192,7 +192,7 @@ namespace CALLAREL.Wpf
 
         private void CheckProductDatabaseVersion(DataModel.Repositories.IMetadataRepository metadataRepository)
         {
-            if(!CheckDBVersion(metadataRepository, Constants.PRODUCT_DATABASE_VERSION))
+            if(!CheckDBVersion(metadataRepository, Constants.PRODUCT_DATABASE_VERSION, FileStructureHelper.ProductDatabaseFilePathName, FileStructureHelper.ProductDatabaseBackupFileName))
             {
                 App.Current.Shutdown();
                 Environment.Exit(0);
@@ -361,10 +361,10 @@ namespace CALLAREL.Wpf
         }
 
         /// <summary>
-        /// Returns false when startup should stop. On a migration result the main database file is
-        /// copied over the previous backup, then the required version is stamped.
+        /// Returns false when startup should stop. On a migration result the checked database file is
+        /// copied over its previous backup, then the required version is stamped.
         /// </summary>
-        private bool CheckDBVersion(DataModel.Repositories.IMetadataRepository metadataRepository,string dbModelVersion)
+        private bool CheckDBVersion(DataModel.Repositories.IMetadataRepository metadataRepository,string dbModelVersion, string databaseFile, string backupFile)
         {
             var currentDBversion = metadataRepository.GetDataVersion();
 
@@ -383,11 +383,11 @@ namespace CALLAREL.Wpf
                     messageBoxService.ShowOkMessageBox($"The application have an invalid data version ({currentDBversion}) which cannot be used in this version (Required:{dbModelVersion}).");
                     return false;
                 case DataVersionComparison.INCOMPATIBLE_DB_MIGRATION:
-                    File.Copy(FileStructureHelper.MainDatabaseFilePathName, FileStructureHelper.MainDatabaseBackupFileName, true);
+                    File.Copy(databaseFile, backupFile, true);
                     metadataRepository.SaveDatabaseVersion(dbModelVersion);
                     return true;
                 case DataVersionComparison.COMPATIBLE_DB_MIGRATION:
-                    File.Copy(FileStructureHelper.MainDatabaseFilePathName, FileStructureHelper.MainDatabaseBackupFileName, true);
+                    File.Copy(databaseFile, backupFile, true);
                     metadataRepository.SaveDatabaseVersion(dbModelVersion);
                     return true;
                 case DataVersionComparison.USE_LOWER_VERSION:

@@ -31,6 +31,7 @@ namespace CALLAREL.Standard.Helpers
         public static string MainDatabaseFilePathName => Path.Combine(DataBaseFolder, MAIN_DATABASE_FILENAME);
         public static string MainDatabaseBackupFileName => Path.Combine(BackupFolder, MAIN_DATABASE_BACKUP_FILENAME);
         public static string ProductDatabaseFilePathName => Path.Combine(DataBaseFolder, PRODUCT_DATABASE_FILENAME);
+        public static string ProductDatabaseBackupFileName => Path.Combine(BackupFolder, PRODUCT_DATABASE_BACKUP_FILENAME);
         public static string ErrorLogFilePathName => Path.Combine(LogFolder, ERROR_LOGGER_FILENAME);
         public static string VisioscopeConfigFileNamePath => Path.Combine(CombineIfNotCreate(RootFolder, CAMERA_FOLDERNAME), VISIOSCOPECONFIG_FILENAME);
         public static string EyecatcherVideoFileNamePath => Path.Combine(EyecatcherVideoFolder, EYECATCHER_VIDEO_FILENAME);

@@ -76,6 +76,7 @@ namespace CALLAREL.Standard.Definitions.Constants
         public const string MAIN_DATABASE_FILENAME = "CALLAREL.fdb";
         public const string MAIN_DATABASE_BACKUP_FILENAME = "CALLAREL_Backup.fdb";
         public const string PRODUCT_DATABASE_FILENAME = "CALLARELProducts.fdb";
+        public const string PRODUCT_DATABASE_BACKUP_FILENAME = "CALLARELProducts_Backup.fdb";
 
         /// <summary>
         /// The layout settings inside a layout archive.
