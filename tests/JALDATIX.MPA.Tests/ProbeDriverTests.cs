@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Hardware;
@@ -7,7 +8,7 @@ namespace JALDATIX.Tests
 {
     public class ProbeDriverTests
     {
-        private const byte ReedswitchChanged = 0x02, Error = 0x40;
+        private const byte ReedswitchChanged = 0x02, MeasurementOK = 0x04, Error = 0x40;
 
         [Fact]
         public void DetectProbes_CreatesTheProbesOnTheBusWithTheirSerialNumbers()
@@ -88,6 +89,30 @@ namespace JALDATIX.Tests
 
             Assert.Contains(bus.Commands, c => c.SequenceEqual(new byte[] { 0xB2, 120 }));
             Assert.False(probe.SetSpeedPending);
+        }
+
+        [Fact]
+        public void Poller_StartsTheCutometersAutoModeWithTheConfiguredSettings()
+        {
+            var bus = new SimulatedBus();
+            var head = bus.Attach(0, 1500, 1, 0, 0, 0);
+            head.Address = 0xA1;
+            head.State = ReedswitchChanged | MeasurementOK;
+            bus.Attach(0, 0, 2, 0, 0, 0).Address = 0xA2;
+            var cutometer = new Cutometer(bus, 0, "Cutometer", "00000001", "1.2", 0xA1);
+            var airControl = new AirControl(bus, 0, "Air control", "00000002", "1.2", 0xA2);
+            AirBoxCmd.AutoMode = CutometerAutoMode.M3_MiddleDown;
+            AirBoxCmd.Repetition = 2;
+            AirBoxCmd.Pressure = 200;
+            AirBoxCmd.OnTime = 2000;
+            AirBoxCmd.OffTime = 1000;
+
+            // The simulated bus streams no data blocks, so the measurement stops at its first
+            // read of the port.
+            Assert.ThrowsAny<InvalidOperationException>(() => new ProbeScanner(bus, new Broadcast(), new Probe[] { cutometer, airControl }, null).Do());
+
+            // Mode, repetitions, pressure / 2, then the times in 10 ms, low byte first.
+            Assert.Contains(bus.Commands, c => c.SequenceEqual(new byte[] { 0xB2, 3, 2, 100, 200, 0, 100, 0 }));
         }
 
         [Fact]

@@ -6,7 +6,8 @@ namespace JALDATIX.Tests
     /// <summary>
     /// Plays the adapter's bus for the drivers: every reply starts with the echoed command byte.
     /// 0xA0 is the collision scan, 0xA1-0xAF assign an address (or select the probe that has it),
-    /// 0xB9 reads the serial number, 0xB0 the state, 0xB1 a measurement and 0xB6 the error.
+    /// 0xB9 reads the serial number, 0xB0 the state, 0xB1 (0xB3 in auto mode) a measurement and 0xB6
+    /// the error.
     /// </summary>
     internal class SimulatedBus : CKPort
     {
@@ -62,7 +63,7 @@ namespace JALDATIX.Tests
                 selected.SerialNumber.CopyTo(reply, 1);
             else if (command == 0xB0)
                 reply[1] = selected.State;
-            else if (command == 0xB1)
+            else if (command == 0xB1 || command == 0xB3)
             {
                 reply[1] = selected.State;
                 reply[2] = (byte)(selected.Raw & 0xFF);

@@ -138,7 +138,7 @@ namespace Hardware
                 if (state.isPosChangeReedswitch)
                 {
                     // wird ein Messkopf aufgefahren, startet die automatische Messung
-                    JALDATIX.CutoMeasurement cutoMeasurement = new JALDATIX.CutoMeasurement(_port, _broadCast, _cuto, _airCtrl, JALDATIX.AirControl.AutoMode.M1_MiddleBottom, 0x01, 400, 3000, 3000);
+                    JALDATIX.CutoMeasurement cutoMeasurement = new JALDATIX.CutoMeasurement(_port, _broadCast, _cuto, _airCtrl, (JALDATIX.AirControl.AutoMode)JALDATIX.AirBoxCmd.AutoMode, JALDATIX.AirBoxCmd.Repetition, JALDATIX.AirBoxCmd.Pressure, JALDATIX.AirBoxCmd.OnTime, JALDATIX.AirBoxCmd.OffTime);
                     // Runs synchronously inside the tick and blocks polling until the measurement
                     // completes.
                     cutoMeasurement.DoMeasurement();
