@@ -231,9 +231,9 @@ namespace JALDATIX.Algorithms.MPA580
 		{
 			int t1 = Convert.ToInt32(time * 100.0);
 			var startSample = Samples.First(s => s.Count == t1);
-			// Pressure is matched by an exact depth value, so the first sample with equal depth is
-			// used, whatever its time.
-			return PressureSamples.First(p => p.Depth == startSample.Depth).Pressure;
+			// The pressure samples line up one to one with the depth samples, so the pressure is
+			// read at the same index.
+			return PressureSamples[Samples.IndexOf(startSample)].Pressure;
 		}
 
 		/// <summary>

@@ -42,5 +42,20 @@ namespace JALDATIX.Algorithms.MPA580.Tests
             // Q0: off time x depth at the end of suction.
             Assert.Equal(2.0, algorithms.Qparams.ParamQ0);
         }
+
+        [Fact]
+        public void Mode2_TakesThePressureAtTheEndOfSuction_NotAtAnEarlierSampleOfTheSameDepth()
+        {
+            // The pressure rises with the samples, so the depth of 1 mm, first reached at 0.5 s,
+            // has a lower pressure there than at the end of suction.
+            var samples = SuctionCurve();
+            samples.ForEach(s => s.Pressure = s.Count <= 200 ? s.Count : 0);
+            var algorithms = new CutometerAlgorithms(samples, 1, 2, 2);
+
+            algorithms.ComputeMode2();
+
+            // R4 relates the pressure at the deepest point to the pressure at the end of suction.
+            Assert.Equal(100, algorithms.Rparams.ParamR4);
+        }
     }
 }
