@@ -190,5 +190,20 @@ namespace JALDATIX.IP.ImageAnalyzer.Tests
                 Assert.True(spot.DeltaE > 10);
             }
         }
+
+        [Fact]
+        public void ManualBlobSelector_CountsTheTopValueInTheSpotsHistogram()
+        {
+            using (var bitmap = Draw(60, 60, Skin, g => g.FillRectangle(Brushes.White, 20, 20, 10, 10)))
+            using (var selector = new ManualBlobSelector(bitmap))
+            {
+                var curve = new[] { new Point(20, 20), new Point(29, 20), new Point(29, 29), new Point(20, 29) };
+
+                selector.BlobSelection(new[] { curve }, out List<Blob> blobs);
+
+                // Every pixel of the white spot has the value 255 in each channel.
+                Assert.Equal(1f, Assert.Single(blobs).HistogrammValues[255], 3);
+            }
+        }
     }
 }

@@ -329,9 +329,9 @@ namespace ImageMetrics
                 blob.HistogramDeviation = Util.ColorToDoubleGray(dev[2], dev[1], dev[0]);
 
                 // Blob histogram
-                blob.HistogrammValues = new float[255];
+                blob.HistogrammValues = new float[256];
                 float sum = 0f;
-                for (int i = 0; i < 255; i++)
+                for (int i = 0; i < 256; i++)
                 {
                     blob.HistogrammValues[i] = (float)Util.ColorToDoubleGray(
                         histo[i, 2], // R
@@ -343,7 +343,7 @@ namespace ImageMetrics
                 // Normalises the bins to sum to 1; when all are zero they are left unscaled.
                 if (sum > 0f)
                 {
-                    for (int i = 0; i < 255; i++)
+                    for (int i = 0; i < 256; i++)
                     {
                         blob.HistogrammValues[i] /= sum;
                     }
