@@ -98,6 +98,18 @@ namespace JALDATIX.IP.ImageAnalyzer.Tests
         }
 
         [Fact]
+        public void ColorImage_WithAnEmptyMaskGivesTheLightnessOfBlack()
+        {
+            using (var bitmap = Draw(10, 10, Color.FromArgb(255, 0, 0)))
+            using (var mask = Draw(10, 10, Color.Black))
+            {
+                new ColorImage(bitmap, mask).Calculate(out double l, out double a, out double b, out double ita);
+
+                Assert.Equal(0, l, 1);
+            }
+        }
+
+        [Fact]
         public void RednessImage_MarksTheColouredPatchAndAveragesItsRed()
         {
             using (var bitmap = Draw(20, 20, Color.FromArgb(128, 128, 128), g => g.FillRectangle(new SolidBrush(Color.FromArgb(200, 60, 60)), 5, 5, 10, 10)))

@@ -109,10 +109,13 @@ namespace JALDATIX.IP.ImageAnalyzer
                 }
             }
 
-            // With no nonzero mask pixel, countMaskPixel is 0 and this division throws.
-            Statistik[0] = (byte)(B / countMaskPixel);
-            Statistik[1] = (byte)(G / countMaskPixel);
-            Statistik[2] = (byte)(R / countMaskPixel);
+            // With no nonzero mask pixel the means stay 0.
+            if (countMaskPixel > 0)
+            {
+                Statistik[0] = (byte)(B / countMaskPixel);
+                Statistik[1] = (byte)(G / countMaskPixel);
+                Statistik[2] = (byte)(R / countMaskPixel);
+            }
         }
     }
 }
