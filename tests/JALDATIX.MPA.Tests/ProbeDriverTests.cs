@@ -152,6 +152,15 @@ namespace JALDATIX.Tests
         }
 
         [Fact]
+        public void SPFMonoSilicannCommand_WithAReplyTooShortForItsCRC_ReportsNoResponse()
+        {
+            var probe = new SilicannProbe(new SilicannBus());
+
+            // The module is given 10 s before the command is sent.
+            Assert.Throws<SPFMonoException>(() => probe.DoSilicannCmd(new byte[] { 0xB5, 0x11, 0x21, 0x29, 0x43 }));
+        }
+
+        [Fact]
         public void TewameterProbe_KeepsEachSensorsTEWLTemperatureAndHumidityTogether()
         {
             var probe = new TewameterProbe(new TewameterBus(), 61, "TW24", "0001", "1.0", 0xA1);
@@ -160,6 +169,33 @@ namespace JALDATIX.Tests
 
             Assert.Equal(24, sensors.Count);
             Assert.All(sensors, s => { Assert.Equal(s.TEWL, s.T1); Assert.Equal(s.TEWL, s.rH2); });
+        }
+
+        private class SilicannProbe : SPFMonoBase
+        {
+            public SilicannProbe(CKPort port) : base(port, 0, "SPF mono", "00000001", "1.0", 0xA1)
+            {
+            }
+        }
+
+        /// <summary>
+        /// Echoes each command with a state of 0 and a parameter length of 3.
+        /// </summary>
+        private class SilicannBus : CKPort
+        {
+            public SilicannBus() : base("simulated")
+            {
+            }
+
+            public override byte[] DoCommandWithTimeOut(int expectedReadBytesCount, int timeOut_ms, params byte[] cmd)
+            {
+                var reply = new byte[expectedReadBytesCount];
+                cmd.CopyTo(reply, 0);
+                reply[expectedReadBytesCount - 1] = 3;
+                return reply;
+            }
+
+            public override byte[] DoCommand(int expectedReadBytesCount, params byte[] cmd) => DoCommandWithTimeOut(expectedReadBytesCount, 2000, cmd);
         }
 
         /// <summary>

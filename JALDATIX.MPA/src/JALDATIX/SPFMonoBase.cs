@@ -397,14 +397,14 @@ namespace JALDATIX
                 }
             }
 
-            // The last reply byte is the parameter length. Zero is treated as no response and
-            // throws.
+            // The last reply byte is the parameter length. A length too short for the state,
+            // payload length and CRC bytes is treated as no response and throws.
             var paralen = dataRead.Last();
             var para = new byte[paralen];
 
             Console.WriteLine(string.Format("Number of expected bytes in respond: {0}", paralen));
             byte payloadLength = 0;
-            if (paralen > 0)
+            if (paralen > 4)
             {
                 SPFMonoUArtState uArtState = (SPFMonoUArtState)para[1];
                 payloadLength = para[2];
