@@ -152,6 +152,15 @@ namespace JALDATIX.Tests
         }
 
         [Fact]
+        public void SPFMonoUArtState_TakesOnlyBitsOneToSixAsErrors()
+        {
+            Assert.False(((SPFMonoUArtState)1).isError);
+            Assert.True(((SPFMonoUArtState)2).isError);
+            Assert.True(((SPFMonoUArtState)64).isError);
+            Assert.False(((SPFMonoUArtState)128).isError);
+        }
+
+        [Fact]
         public void SPFMonoSilicannCommand_WithAReplyTooShortForItsCRC_ReportsNoResponse()
         {
             var probe = new SilicannProbe(new SilicannBus());

@@ -46,7 +46,7 @@ namespace JALDATIX
         /// <summary>
         /// check if general error
         /// </summary>
-        public bool isError { get { return (state & 127) != 0; } }
+        public bool isError { get { return (state & 126) != 0; } }
         /// <summary>
         /// If the flag is 0, the processor has already been initialized; if the flag is a 1 it has just been initialized.
         /// </summary>
