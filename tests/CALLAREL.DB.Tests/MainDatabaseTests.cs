@@ -52,6 +52,14 @@ namespace CALLAREL.DB.Tests
         }
 
         [Fact]
+        public void CreateSQLQuery_HandsOnTheErrorOfAFailedQuery()
+        {
+            var users = new EUserRepository(new DBContext(path).UnitOfWork);
+
+            Assert.ThrowsAny<Exception>(() => users.CreateSQLQuery("select * from NO_SUCH_TABLE"));
+        }
+
+        [Fact]
         public async Task Customers_AreSavedReadBackAfterReopeningAndDeleted()
         {
             var subjects = new DBContext(path).RepositoryFactory.SubjectRepository;

@@ -28,7 +28,7 @@ namespace JALDATIX.Nhibernate.Repositories
             catch (Exception e)
             {
                 Console.WriteLine(e.Message);
-                return null;
+                throw;
             }
         }
 

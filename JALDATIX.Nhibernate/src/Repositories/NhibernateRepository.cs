@@ -247,10 +247,9 @@ namespace JALDATIX.Nhibernate.Repositories
             }
             catch(Exception e)
             {
+                // Any failure is written to the console and handed on to the caller.
                 Console.WriteLine(e.Message);
-                // Any failure is written to the console and turned into null, so callers must
-                // check for null rather than catch.
-                return null;
+                throw;
             }
         }
     }
