@@ -1,7 +1,7 @@
 using JALDATIX.Wpf.UI.Helpers;
 using Microsoft.Xaml.Behaviors;
 using System;
-using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Data;
 using System.Windows.Media;
@@ -131,10 +131,10 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     }
 
     /// <summary>
-    /// This holds the elements that have an animation type. The bool is the "next coerce is a
-    /// repeat" flag that IsRepeatState toggles.
+    /// This holds the elements that have an animation type, without keeping them alive. The bool
+    /// is the "next coerce is a repeat" flag that IsRepeatState toggles.
     /// </summary>
-    static readonly Dictionary<FrameworkElement, bool> _animatedElements = new();
+    static readonly ConditionalWeakTable<FrameworkElement, StrongBox<bool>> _animatedElements = new();
 
     private static void AnimationTypePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
     {
@@ -157,12 +157,12 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
 
     private static void AddFrameworkElement(FrameworkElement element)
     {
-        if (!_animatedElements.ContainsKey(element)) _animatedElements.Add(element, false);
+        _animatedElements.GetOrCreateValue(element);
     }
 
     private static void RemoveFrameworkElement(FrameworkElement element)
     {
-        if (_animatedElements.ContainsKey(element)) _animatedElements.Remove(element);
+        _animatedElements.Remove(element);
     }
 
     /// <summary>
@@ -366,7 +366,7 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     /// </summary>
     static bool IsAnimated(FrameworkElement element)
     {
-        return _animatedElements.ContainsKey(element);
+        return _animatedElements.TryGetValue(element, out _);
     }
 
 
@@ -375,8 +375,9 @@ public class VisibilityAnimationManager : Behavior<FrameworkElement>
     /// </summary>
     static bool IsRepeatState(FrameworkElement element)
     {
-        var isRepeat = _animatedElements[element];
-        _animatedElements[element] = !isRepeat;
+        _animatedElements.TryGetValue(element, out var flag);
+        var isRepeat = flag.Value;
+        flag.Value = !isRepeat;
         return isRepeat;
     }
 
